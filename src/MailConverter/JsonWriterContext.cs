@@ -1,0 +1,33 @@
+using System;
+
+namespace MailConverter
+{
+    internal class JsonWriterContext
+    {
+        public hudpd Writer { get; private set; }
+        public vjiml Settings { get; private set; }
+        public int IndentLevel { get; set; }
+
+        public JsonWriterContext(hudpd jsonWriter, vjiml settings = null)
+        {
+            if (jsonWriter == null)
+                throw new ArgumentNullException("jsonWriter");
+
+            // vjiml.kjclh is passed when no settings are given, because Reset keeps the current
+            // Settings, which are still unset at this point.
+            Reset(jsonWriter, settings ?? vjiml.kjclh);
+        }
+
+        public void Reset(hudpd jsonWriter, vjiml settings = null)
+        {
+            if (jsonWriter == null)
+                throw new ArgumentNullException("jsonWriter");
+
+            Writer = jsonWriter;
+            // A null argument keeps the previous settings. The indent always restarts at 0, so a
+            // reused context begins at column zero.
+            Settings = settings ?? Settings;
+            IndentLevel = 0;
+        }
+    }
+}

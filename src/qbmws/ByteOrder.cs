@@ -1,0 +1,8 @@
+namespace qbmws
+{
+	internal enum ByteOrder
+	{
+		BigEndian = 0,
+		LittleEndian = 1,
+	}
+}

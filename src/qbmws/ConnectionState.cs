@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	internal enum ConnectionState
+	{
+		Disconnected = 0,
+		Connecting = 1,
+		Connected = 2,
+	}
+}

@@ -1,0 +1,8 @@
+namespace qbmws
+{
+	internal enum EndpointRole
+	{
+		Client = 0,
+		Server = 1,
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+namespace qbmws
+{
+	internal interface IActionDispatcher
+	{
+		void Dispatch(Action action);
+	}
+}

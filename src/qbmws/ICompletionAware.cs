@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface ICompletionAware
+	{
+		bool IsCompleted { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface IContextHolder
+	{
+		ivatb Context { get; }
+	}
+}

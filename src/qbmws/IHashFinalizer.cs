@@ -1,0 +1,8 @@
+using System;
+namespace qbmws
+{
+	internal interface IHashFinalizer : navkb , IDisposable
+	{
+		int Finish(byte[] output, int offset);
+	}
+}

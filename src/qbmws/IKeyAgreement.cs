@@ -1,0 +1,8 @@
+namespace qbmws
+{
+	internal interface IKeyAgreement
+	{
+		byte[] ComputeSharedSecret(byte[] peerPublicKey);
+		void GenerateKeyPair(out byte[] privateKey, out byte[] publicKey);
+	}
+}

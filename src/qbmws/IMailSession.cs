@@ -1,0 +1,19 @@
+namespace qbmws
+{
+	internal interface IMailSession
+	{
+		/// <summary>
+		/// Each call sends commands on this session, so it only works after a connection is open.
+		/// </summary>
+		jlzhw Login(string uid, string pwd);
+		ndkts AuthenticateDigest(string mnonce, byaeb algo, QualityOfProtection saslLevel);
+		void SendCommand(string data);
+		void SelectFolder(string folder);
+		void CreateFolder(string folder);
+		hreka GetMessage(string s);
+		void StoreMessage(string folder, hreka message);
+		void CopyMessage(string t, string s);
+		void MoveMessage(string t, string s);
+		cteer GetCapabilities();
+	}
+}

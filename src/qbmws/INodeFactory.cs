@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface INodeFactory : jnukr
+	{
+		IFileSystemNode CreateNode<T>(IFileSystemNode parent, string name, T state);
+	}
+}

@@ -1,0 +1,8 @@
+namespace qbmws
+{
+	internal interface IProgressCounter
+	{
+		long BytesProcessed { get; }
+		bool IsEnabled { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface ISecureChannel : emccm
+	{
+		bool IsSecure { get; }
+	}
+}

@@ -1,0 +1,387 @@
+namespace qbmws
+{
+    internal interface INodeResolver
+    {
+        System.Collections.Generic.IEnumerable<vbaor> GetNodes(System.Collections.Generic.IEnumerable<jizhw> keys);
+
+        System.Collections.Generic.IEnumerable<TNode> GetNodes<TNode>(System.Collections.Generic.IEnumerable<jizhw> keys) where TNode : class, vbaor;
+
+        vbaor GetNode(jizhw key);
+
+        TNode GetNode<TNode>(jizhw key) where TNode : class, vbaor;
+
+        bool Contains(jizhw key);
+
+        bool ContainsNode(vbaor node);
+
+        IStorageNode GetRoot();
+    }
+
+    /// <summary>
+    /// The int return value is supplied by the implementation for each segment. It has the same
+    /// shape as SegmentHandler below.
+    /// </summary>
+    internal delegate int SegmentProcessor<T0>(System.ArraySegment<T0> segment);
+
+    internal interface INodeFactory
+    {
+        ydgtc CreateEntry(string name, IStorageNode parent, baifn options);
+
+        ktpaa CreateStream(string name, IStorageNode parent, baifn options);
+
+        IStorageNode CreateStorage(string name, IStorageNode parent, baifn options);
+    }
+
+    internal interface ILinkedItem
+    {
+        void Unlink();
+
+        void Link(ILinkedItem other);
+    }
+
+    internal interface IAsyncDisposableResource
+    {
+        System.Threading.Tasks.Task DisposeAsync();
+    }
+
+    internal interface IByteSource
+    {
+        byte[] GetBytes();
+    }
+
+    /// <summary>
+    /// Send and Receive return a byte count. Poll takes its own timeout, separate from the Timeout
+    /// property.
+    /// </summary>
+    internal interface IBlockingChannel
+    {
+        int Timeout { get; set; }
+
+        bool Poll(int timeout);
+
+        int Receive(byte[] buffer, int offset, int count);
+
+        int Send(byte[] buffer, int offset, int count);
+
+        void Close();
+    }
+
+    internal interface ISigner
+    {
+        byte[] Sign(byte[] data, bgbqq algorithm);
+
+        bool Verify(byte[] data, byte[] signature, bgbqq algorithm);
+    }
+
+    internal interface IKeyMaterialDeriverFactory
+    {
+        Rebex.Security.Cryptography.KeyMaterialDeriver CreateDeriver(byte[] secret);
+    }
+
+    internal interface IAlgorithmTransform
+    {
+        Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier Algorithm { get; }
+
+        byte[] Transform(byte[] data);
+    }
+
+    internal interface IAsyncReceiver : hcrir, System.IDisposable, IAsyncDisposableResource
+    {
+        System.Threading.Tasks.Task<int> ReceiveAsync(System.ArraySegment<byte> data);
+    }
+
+    internal interface IDataChannel
+    {
+        ChannelKind Kind { get; }
+
+        void Write(byte[] buffer, int offset, int count, WriteFlags flags);
+
+        int Read(byte[] buffer, int offset, int count);
+
+        int Available();
+    }
+
+    internal interface IPacketReader : System.IDisposable
+    {
+        int Count { get; }
+
+        int Position { get; set; }
+
+        void Skip(int count);
+
+        byte ReadByte();
+
+        void Read(byte[] buffer, int offset, int count);
+
+        byte[] ReadBytes(int count);
+
+        pqotd<byte> ReadByteSegment(int count);
+
+        byte[] ReadRemaining();
+
+        bool ReadBoolean();
+
+        long ReadInt64();
+
+        ulong ReadUInt64();
+
+        int ReadInt32();
+
+        uint ReadUInt32();
+
+        short ReadInt16();
+
+        ushort ReadUInt16();
+
+        byte[] ReadData();
+
+        string ReadString();
+
+        string ReadText();
+
+        string[] ReadStringList();
+
+        byte[] ReadNumber();
+
+        string ReadName();
+
+        pqotd<byte> ReadDataSegment();
+
+        pqotd<byte> ReadNumberSegment();
+
+        pqotd<byte> ReadSegment(pqotd<byte> buffer);
+    }
+
+    internal interface IFileSystemItemTracker
+    {
+        void Add(Rebex.IO.FileSystemItem item);
+
+        void Remove(Rebex.IO.FileSystemItem item);
+
+        bool Contains(Rebex.IO.FileSystemItem item);
+
+        bool ContainsPath(string path);
+    }
+
+    internal interface IPrivateKeyCodec
+    {
+        Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo Decode(byte[] data);
+
+        byte[] Encode(Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo key);
+    }
+
+    internal interface IHandler
+    {
+        void Handle(igfis item);
+    }
+
+    internal interface IValueStore
+    {
+        object GetValue(string name);
+
+        void SetValue(string name, object value);
+    }
+
+    internal interface IStorageNode : vbaor, System.Collections.Generic.IEnumerable<vbaor>, System.Collections.IEnumerable
+    {
+        System.Collections.Generic.IEnumerable<IStorageNode> GetStorages();
+
+        System.Collections.Generic.IEnumerable<ktpaa> GetStreams();
+
+        vbaor Add(vbaor node);
+
+        pobyd GetInfo();
+    }
+
+    internal interface IInterfaceProvider
+    {
+        TInterface GetInterface<TInterface>() where TInterface : class;
+    }
+
+    internal interface ILogSink
+    {
+        Rebex.LogLevel Level { get; }
+
+        void Write(Rebex.LogLevel level, string area, string message);
+
+        void Write(Rebex.LogLevel level, string area, string message, byte[] buffer, int offset, int length);
+    }
+
+    internal interface IContextProvider
+    {
+        ursml Context { get; }
+    }
+
+    internal interface IReadOnlyMap
+    {
+        object this[string key] { get; }
+
+        System.Collections.Generic.ICollection<string> Keys { get; }
+
+        System.Collections.Generic.ICollection<object> Values { get; }
+
+        bool ContainsKey(string key);
+
+        System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, object>> GetEnumerator();
+    }
+
+    internal interface IAsyncSender : hcrir, System.IDisposable, IAsyncDisposableResource
+    {
+        System.Threading.Tasks.Task<int> SendAsync(System.ArraySegment<byte> data);
+
+        System.Threading.Tasks.Task ShutdownAsync();
+    }
+
+    internal interface IAsyncSegmentSource<T0>
+    {
+        System.Threading.Tasks.Task ForEachAsync(System.Func<System.ArraySegment<T0>, object, System.Threading.Tasks.Task> callback, object state);
+    }
+
+    internal interface IByteTransform
+    {
+        byte[] Transform(byte[] data);
+    }
+
+    /// <summary>
+    /// This takes five segment arguments and returns an int.
+    /// </summary>
+    internal interface IAeadTransform : System.IDisposable
+    {
+        int Process(pqotd<byte> first, pqotd<byte> second, pqotd<byte> third, pqotd<byte> fourth, pqotd<byte> fifth);
+    }
+
+    internal interface IExtensionHolder : vlqle
+    {
+        hreka GetExtension();
+    }
+
+    internal interface IPropertyAccessor
+    {
+        T GetProperty<T>(object target, string name);
+
+        void SetProperty<T>(object target, string name, T value);
+    }
+
+    internal interface ISymmetricAlgorithm
+    {
+        byte[] Key { get; set; }
+
+        byte[] IV { get; set; }
+
+        int KeySize { get; set; }
+
+        System.Security.Cryptography.KeySizes[] LegalKeySizes { get; }
+
+        System.Security.Cryptography.ICryptoTransform CreateEncryptor();
+
+        System.Security.Cryptography.ICryptoTransform CreateEncryptor(byte[] key, byte[] iv);
+
+        System.Security.Cryptography.ICryptoTransform CreateDecryptor();
+
+        System.Security.Cryptography.ICryptoTransform CreateDecryptor(byte[] key, byte[] iv);
+
+        void GenerateKey();
+
+        void GenerateIV();
+    }
+
+    internal interface IIndexedList<T0>
+    {
+        T0 this[int index] { get; }
+
+        int Count { get; }
+    }
+
+    internal interface IKeyAlgorithmFactory
+    {
+        uwlfk Create();
+
+        uwlfk CreateFromPrivateKey(Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo privateKey);
+
+        uwlfk CreateFromPublicKey(Rebex.Security.Cryptography.Pkcs.PublicKeyInfo publicKey);
+    }
+
+    /// <summary>
+    /// GetByte takes a long index, and Length is also a long, so the buffer may be larger than an
+    /// int can index.
+    /// </summary>
+    internal interface IByteBuffer
+    {
+        byte[] ToArray();
+
+        void WriteTo(System.IO.Stream stream);
+
+        byte GetByte(long index);
+
+        long Length { get; }
+    }
+
+    internal interface IAsyncStream : poqvm
+    {
+        long Seek(psyla origin, long offset);
+
+        System.Threading.Tasks.Task<int> ReadAsync(byte[] buffer, int offset, int count);
+
+        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count);
+
+        System.Threading.Tasks.Task FlushAsync();
+    }
+
+    internal delegate T1 Transformer<T0, T1>(T0 input);
+
+    internal interface ICipherFactory
+    {
+        nzjbc CreateFirst(byte[] key, gskso options);
+
+        qkxoi CreateSecond(byte[] key, gskso options);
+
+        tymwc CreateThird(byte[] key, gskso options);
+
+        IAeadTransform CreateAeadTransform(byte[] key, gskso options);
+    }
+
+    internal interface IAsyncWriter
+    {
+        bool CanWriteAsync { get; }
+
+        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count, System.Threading.CancellationToken cancellationToken);
+    }
+
+    internal delegate int SegmentHandler<T0>(System.ArraySegment<T0> segment);
+
+    internal interface IKeyProvider
+    {
+        System.Security.Cryptography.CspParameters GetCspParameters();
+
+        Rebex.Security.Cryptography.Pkcs.PublicKeyInfo GetPublicKey();
+
+        Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo GetPrivateKey(bool exportable);
+    }
+
+    /// <summary>
+    /// TransformBlock returns the number of bytes written. SetKey and SetIV are separate calls.
+    /// </summary>
+    internal interface IBlockTransform : System.IDisposable
+    {
+        int InputBlockSize { get; }
+
+        void SetKey(byte[] key);
+
+        void SetIV(byte[] iv);
+
+        int TransformBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
+    }
+
+    internal interface ISyncStream : vlqle
+    {
+        long Length { get; }
+
+        int Read(byte[] buffer, int offset, int count);
+
+        void Write(byte[] buffer, int offset, int count);
+
+        long Seek(psyla origin, long offset);
+
+        void Flush();
+    }
+}

@@ -1,0 +1,125 @@
+namespace qbmws {
+
+using System;
+using System.IO;
+
+internal static class JsonSerializer {
+
+    private const string SerializationFailedMessage =
+        @"Serialization to JSON failed. See inner exception for details.";
+
+
+    /// <summary>
+    /// Serializes the specified <see cref="hflux"/>.
+    /// </summary>
+    /// <param name="jToken">The <see cref="hflux"/> to serialize.</param>
+    /// <param name="jWriterVisitorContext">The JSON writer visitor context to serialize to.</param>
+    /// <exception cref="System.ArgumentNullException">
+    /// The <paramref name="jToken"/> is <c>null</c>.
+    /// or 
+    /// <paramref name="jWriterVisitorContext"/> is <c>null</c>.
+    /// </exception>
+    /// <exception cref="JsonException">
+    /// An error occured during serialization of JSON document to JSON.
+    /// </exception>
+    public static void Serialize(hflux jToken, wymfb jWriterVisitorContext) {
+        if (jToken == null)
+            throw new ArgumentNullException("jToken");
+
+        if (jWriterVisitorContext == null)
+            throw new ArgumentNullException("jWriterVisitorContext");
+
+        // The context's writer gets the newline from the settings for this call only.
+        JTextWriter writer = jWriterVisitorContext.izakv;
+        // Note: save NewLine to restore it if exception will occur.
+        string savedNewLine = writer.NewLine;
+
+        try {
+            writer.NewLine = jWriterVisitorContext.udqiw.fohsz;
+            rmalq visitor = new rmalq();
+            jToken.cubmo(visitor, jWriterVisitorContext);
+        }
+        catch (Exception ex) {
+            // Throw an Json exception to support documented contract of Json exceptions ("An error 
+            // occured during serialization of JSON document to JSON.").
+            throw new dycng(SerializationFailedMessage, ex);
+        }
+        finally {
+            // The caller's writer gets its newline back even when serialization fails.
+            writer.NewLine = savedNewLine;
+        }
+    }
+
+    /// <exception cref="System.ArgumentException">
+    /// <paramref name="formattingSettings"/> is <c>null</c>.
+    /// </exception>
+    /// <exception cref="JsonException">
+    /// An error occured during serialization of JSON document to JSON.
+    /// </exception>
+	public static void Serialize(hflux jToken, vjiml formattingSettings, TextWriter jsonTextWriter) {
+		if (jToken == null) 
+			throw new ArgumentNullException("jToken");
+		
+		if (formattingSettings == null)
+			throw new ArgumentNullException("formattingSettings");
+
+		if (jsonTextWriter == null)
+			throw new ArgumentNullException("jsonTextWriter");
+
+		// Note: will return null if jsonTextWriter is not of type JTextWriter.
+		var writer = jsonTextWriter as JTextWriter;
+		// A JTextWriter given by the caller is used directly and left open; it is owned by the
+		// caller.
+		var writerProvided = writer != null;
+
+		try {
+			if (writer == null)
+				writer = new JTextWriter(jsonTextWriter);
+
+			// Note: The using statement is not used here to ensure "formattingSettings" correctness.
+			var context = new wymfb(writer, formattingSettings);
+			Serialize(jToken, context);
+		}
+		finally {
+			// A wrapper made here is detached before it is disposed, so disposing it does not
+			// close the caller's writer.
+			if (writerProvided == false && writer != null) {
+				writer.DetachWriter();
+				writer.Dispose();
+			}
+		}
+	}
+
+    /// <exception cref="System.ArgumentException">
+    /// <paramref name="formattingSettings"/> is <c>null</c>.
+    /// </exception>
+    /// <exception cref="JsonException">
+    /// An error occured during serialization of JSON document to JSON.
+    /// </exception>
+	public static void Serialize(hflux jToken, TextWriter jsonTextWriter) => Serialize(jToken, vjiml.kjclh, jsonTextWriter);
+
+    /// <summary>
+    /// Serializes to JSON text.
+    /// </summary>
+    /// <param name="jToken">Token to serialize</param>
+    /// <param name="formattingSettings">The JSON formatting settings.</param>
+    /// <exception cref="JsonException"></exception>
+    /// <returns>Processed JSON token</returns>
+	public static string ToJson(hflux jToken, vjiml formattingSettings) {
+		// All output goes to a StringWriter; no stream is involved.
+		var stringWriter = new StringWriter();
+		Serialize(jToken, formattingSettings, stringWriter);
+		return stringWriter.ToString();
+	}
+
+    /// <summary>
+    /// Serializes to JSON text.
+    /// </summary>
+    /// <param name="jToken">Token to serialize.</param>
+    /// <exception cref="JsonException"></exception>
+    /// <returns>Serialized JSON token as string.</returns>
+    /// <seealso cref="ToJson(hflux, vjiml)"/>
+    /// <seealso cref="kjclh"/>
+    public static string ToJson(hflux jToken) => ToJson(jToken, vjiml.kjclh);
+}
+}

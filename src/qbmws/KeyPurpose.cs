@@ -1,0 +1,8 @@
+namespace qbmws
+{
+	internal enum KeyPurpose
+	{
+		Signing = 1,
+		Encryption = 2,
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace qbmws
+{
+	[Serializable]
+	internal class TextToken : PhraseToken
+	{
+		/// <summary>
+		/// Keeps the text exactly as given, unlike AtomToken, which passes it through ovoae.rnrph.
+		/// </summary>
+		public TextToken(string value)
+			: base(value)
+		{
+		}
+	}
+}

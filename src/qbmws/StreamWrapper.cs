@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace qbmws
+{
+	/// <summary>
+	/// Forwards every call to the inner stream. Access after dispose throws
+	/// ObjectDisposedException.
+	/// </summary>
+	internal class StreamWrapper : ymbfb, rliyd, llscs
+	{
+		private readonly bool leaveOpen;
+
+		private Stream inner;
+
+		private readonly bool innerFlag;
+
+		private readonly bool innerSecondFlag;
+
+		bool rliyd.ecfqw => innerFlag;
+
+		bool llscs.dqgwx => innerSecondFlag;
+
+		public override bool CanRead => GetInner().CanRead;
+
+		public override bool CanSeek => GetInner().CanSeek;
+
+		public override bool CanWrite => GetInner().CanWrite;
+
+		public override long Length => GetInner().Length;
+
+		public override long Position
+		{
+			get
+			{
+				return GetInner().Position;
+			}
+			set
+			{
+				GetInner().Position = value;
+			}
+		}
+
+		protected StreamWrapper(Stream stream, bool leaveOpen)
+		{
+			if (stream == null)
+			{
+				throw new ArgumentNullException("inner");
+			}
+			inner = stream;
+			this.leaveOpen = leaveOpen;
+			// The two interface flags are read once, at construction, from the inner stream.
+			innerFlag = (stream as rliyd)?.ecfqw ?? false;
+			innerSecondFlag = (stream as llscs)?.dqgwx ?? false;
+		}
+
+		internal static Stream CreateLeaveOpen(Stream stream)
+		{
+			return new StreamWrapper(stream, leaveOpen: true);
+		}
+
+		protected void EnsureNotDisposed()
+		{
+			GetInner();
+		}
+
+		protected Stream GetInner()
+		{
+			return inner ?? throw new ObjectDisposedException(null, "Cannot access a closed stream.");
+		}
+
+		public override void Flush()
+		{
+			GetInner().Flush();
+		}
+
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			return GetInner().Read(buffer, offset, count);
+		}
+
+		public virtual Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+		{
+			return vgrqp.pgdhl(GetInner(), buffer, offset, count, cancellationToken);
+		}
+
+		public override long Seek(long offset, SeekOrigin origin)
+		{
+			return GetInner().Seek(offset, origin);
+		}
+
+		public override void SetLength(long value)
+		{
+			GetInner().SetLength(value);
+		}
+
+		public override void Write(byte[] buffer, int offset, int count)
+		{
+			GetInner().Write(buffer, offset, count);
+		}
+
+		public virtual Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+		{
+			return vgrqp.upuis(GetInner(), buffer, offset, count, cancellationToken);
+		}
+
+		protected override void thmzl()
+		{
+			Stream stream = inner;
+			if (stream == null)
+			{
+				return;
+			}
+			// The field is cleared before closing, so repeated disposal is a no-op and later
+			// access throws.
+			inner = null;
+			if (!leaveOpen)
+			{
+				stream.Close();
+			}
+		}
+
+		protected override async Task<bool> zqfga()
+		{
+			Stream stream = inner;
+			if (stream == null)
+			{
+				return true;
+			}
+			inner = null;
+			if (!leaveOpen)
+			{
+				// Async disposal is preferred when the inner stream supports it. Otherwise the
+				// stream is closed synchronously.
+				cepfd asyncDisposable = stream as cepfd;
+				if (asyncDisposable != null)
+				{
+					await jjcdn.woaym(asyncDisposable.DisposeAsync(), false);
+				}
+				else
+				{
+					stream.Close();
+				}
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,640 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Microsoft.Win32.SafeHandles;
+using System;
+using Rebex.IO;
+using System.Threading.Tasks;
+namespace qbmws{
+internal class yibxi:ymbfb{
+private readonly yibxi.adoag streamMapping;
+public yibxi(yibxi.adoag mapping){
+streamMapping=mapping;
+// The field is set before the null check, but the exception stops construction anyway.
+if(mapping==null){
+throw new ArgumentNullException("mapping");}
+}
+public override bool CanRead{
+get{
+return streamMapping.eyrnr();
+}}
+public override bool CanSeek{
+get{
+return streamMapping.nkina();
+}}
+public override bool CanWrite{
+get{
+return streamMapping.nwrar();
+}}
+public override long Length{
+get{
+return streamMapping.qrock();
+}}
+public override long Position{
+get{
+return streamMapping.rqppn();
+}
+set{
+streamMapping.boyeq(value);
+}}
+public override void Flush(){
+streamMapping.hefoe();
+}
+public override long Seek(long offset,SeekOrigin origin){
+return streamMapping.dqvvt(offset,origin);
+}
+public override void SetLength(long value){
+streamMapping.aolqu(value);
+}
+public override int Read(byte[]buffer,int offset,int count){
+return streamMapping.bsszw(buffer,offset,count);
+}
+public override void Write(byte[]buffer,int offset,int count){
+streamMapping.rasmy(buffer,offset,count);
+}
+/// <summary>
+/// Builds a delegate table over the stream. The optional mapping may replace any entry before the
+/// wrapper is built, and with no mapping it behaves as the stream itself.
+/// </summary>
+public static yibxi lqrfe(Stream stream,Func<yibxi.adoag,yibxi.adoag>mapping=null){
+if(stream==null){
+throw new ArgumentNullException("stream");}
+mapping=mapping??(p=>p);
+var defaultMapping=new yibxi.adoag();
+defaultMapping.eyrnr=()=>stream.CanRead;
+defaultMapping.pydry=stream.Close;
+defaultMapping.nkina=()=>stream.CanSeek;
+defaultMapping.hefoe=stream.Flush;
+defaultMapping.nwrar=()=>stream.CanWrite;
+defaultMapping.qrock=()=>stream.Length;
+defaultMapping.rqppn=()=>stream.Position;
+defaultMapping.bsszw=stream.Read;
+defaultMapping.dqvvt=stream.Seek;
+defaultMapping.aolqu=stream.SetLength;
+defaultMapping.boyeq=p=>stream.Position=p;
+defaultMapping.rasmy=stream.Write;
+var mappedStream=mapping(defaultMapping);
+return new yibxi(mappedStream);}
+protected override void thmzl(){
+// The close delegate may be cleared by the mapping to leave the inner stream open.
+if(streamMapping.pydry==null){
+return;}
+streamMapping.pydry();
+}
+public class adoag{
+public Func<bool>eyrnr{get;set;}
+public Func<bool>nwrar{get;set;}
+public Func<bool>nkina{get;set;}
+public Func<long>qrock{get;set;}
+public Func<long>rqppn{get;set;}
+public Action pydry{get;set;}
+public Action hefoe{get;set;}
+public Func<byte[],int,int,int>bsszw{get;set;}
+public Func<long,SeekOrigin,long>dqvvt{get;set;}
+public Action<long>aolqu{get;set;}
+public Action<long>boyeq{get;set;}
+public Action<byte[],int,int>rasmy{get;set;}
+}
+}
+internal class jzxfd:fvylz,kztvr,poqvm,ndkts,vlqle{
+private readonly global::System.IO.FileStream stream;
+private readonly SafeFileHandle handle;
+private bool disposed;
+[System.Security.SecuritySafeCritical]
+public jzxfd(global::System.IO.FileStream fs,zinmh access):base(access){
+stream=fs;
+handle=fs.SafeFileHandle;
+}
+[System.Security.SecuritySafeCritical]
+public jzxfd(SafeFileHandle sfh,zinmh access):base(access){
+// Casting zinmh to FileAccess requires the two enums to share values. The handle must have been
+// opened for async I/O to match the true flag.
+stream=new global::System.IO.FileStream(sfh,(System.IO.FileAccess)access,4096,true);
+handle=sfh;
+}
+/// <summary>
+/// Idempotent close. Unlike zpwit, it closes without flushing to disk.
+/// </summary>
+Task poqvm.tmape(bool abrupt){
+if(disposed){
+return sbelp.dyrna;}
+disposed=true;
+stream.Close();
+return sbelp.dyrna;
+}
+long ndkts.jqkxo{
+get{
+CheckDisposed();
+return stream.Length;
+}}
+public void zpwit(bool ed){
+if(!disposed){
+disposed=true;
+// Flush(true) also flushes OS buffers to disk before the close.
+stream.Flush(true);
+stream.Close();
+}}
+public int lzcmb(byte[]buffer,int offset,int count){
+CheckDisposed();
+ibcii();
+try{
+return stream.Read(buffer,offset,count);
+}catch(global::System.Exception e){
+throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+}}
+public void ixupn(byte[]buffer,int offset,int count){
+CheckDisposed();
+cquwn();
+try{
+stream.Write(buffer,offset,count);
+}catch(global::System.Exception e){
+throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+}}
+public long vkynb(psyla origin,long offset){
+CheckDisposed();
+try{
+return stream.Seek(offset,TranslateSeekOrigin(origin));
+}catch(global::System.Exception e){
+throw jukte.hqjaq(FilesystemExceptionStatus.SeekFault,e);
+}}
+[System.Security.SecuritySafeCritical]
+public void uoqgo(hreka info){
+CheckDisposed();
+// On Windows NT, times and size are set through the native handle. Elsewhere, only the size flag
+// is honored.
+if(global::System.Environment.OSVersion.Platform==global::System.PlatformID.Win32NT){
+xhrjc.lhipo(handle,info);
+return;
+}
+try{
+if((info.velmc&wdncu.nnnup)!=0){
+stream.SetLength(info.mpdoy);
+}}catch(global::System.Exception e){
+throw blmvk.uwpmk(e);
+}}
+async Task<int>kztvr.kaytx(byte[]buffer,int offset,int count){
+CheckDisposed();
+ibcii();
+try{
+var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
+return result;
+}catch(global::System.Exception e){
+throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+}}
+public global::System.IO.FileStream ranxp(){
+return stream;
+}
+async Task kztvr.mdhtt(byte[]buffer,int offset,int count){
+CheckDisposed();
+cquwn();
+try{
+await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
+}catch(global::System.Exception e){
+throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+}}
+Task kztvr.nwxdi(){
+CheckDisposed();
+stream.Flush(true);
+return sbelp.dyrna;
+}
+private global::System.IO.SeekOrigin TranslateSeekOrigin(psyla origin){
+switch(origin){
+case psyla.cocyx:
+return global::System.IO.SeekOrigin.Begin;
+case psyla.txphh:
+return global::System.IO.SeekOrigin.Current;
+case psyla.jvuyo:
+return global::System.IO.SeekOrigin.End;
+default:
+throw new global::System.InvalidOperationException(iazca.ccira("Unknown FileSeekOrigin: {0}",origin));
+}}
+private void CheckDisposed(){
+if(disposed){
+throw new ObjectDisposedException("DotNetFile");}}
+public void kwuwq(){
+CheckDisposed();
+stream.Flush(true);
+}}
+internal class blmvk:jukte{
+private readonly FileShare readShare;
+private readonly FileShare additionalWriteShare;
+public blmvk():this(FileShare.Read,FileShare.None){
+}
+public blmvk(FileShare readShare,FileShare writeShare){
+// Only the Read, Write and Delete bits are kept; any other FileShare flags passed in are dropped.
+this.readShare=readShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
+additionalWriteShare=writeShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
+}
+[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability","CA2000:Dispose objects before losing scope",Justification="Reason = \"CallDispose() is used.\"")]
+public override jlzhw fcbhy(string path,string pattern){
+if(path==null){
+throw new ArgumentNullException("path");}
+// A null or empty pattern lists everything.
+if(pattern==null||pattern.Length==0){
+pattern="*";}
+var di=GetDirectoryInfo(path);
+if(!di.Exists){
+throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+// The "." and ".." entries are built from the listed directory itself and are handed out before
+// any real entry.
+var currentItem=CreateItem(di,".");
+var parentItem=CreateItem(di,"..");
+blmvk.DirectoryEnumerator result=null;
+try{
+// Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
+// listing errors raised here are converted through uwpmk.
+if(!qmyoz.zzywm){
+result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
+}else{
+result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
+}}catch(global::System.Exception e){
+throw uwpmk(e);
+}
+return result;
+}
+public override ndkts ykqet(string path,byaeb mode,zinmh access){
+if(path==null){
+throw new ArgumentNullException("path");}
+jukte.nxcmx(mode,access);
+try{
+var fileAccess=access;
+var share=readShare;
+// When access equals jvfxk under the wtbca mask, the extra write share is added. For modes zutyc,
+// csiaa and qarsn the OS handle is opened with wtbca access instead, while the wrapper still
+// records the caller's access.
+if((access&zinmh.wtbca)==zinmh.jvfxk){
+share|=additionalWriteShare;
+switch(mode){
+case byaeb.zutyc:
+case byaeb.csiaa:
+case byaeb.qarsn:
+fileAccess=zinmh.wtbca;
+break;
+}}
+// Cast straight to FileMode and FileAccess, so byaeb and zinmh values must match those enums
+// numerically. 4096 is the buffer size and true asks for asynchronous I/O.
+return new jzxfd(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override void ufuuy(string path){
+if(path==null){
+throw new ArgumentNullException("path");}
+if(Directory.Exists(path)){
+throw jukte.mgszq(FilesystemExceptionStatus.AlreadyExists);}
+// Fails with PathNotFound rather than creating missing parent folders, even though CreateDirectory
+// would create them.
+if(!Directory.Exists(Path.GetDirectoryName(path))){
+throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+try{
+Directory.CreateDirectory(path);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override void sbcaw(string path){
+if(path==null){
+throw new ArgumentNullException("path");}
+try{
+Directory.Delete(path);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override void mrxdq(string path){
+if(path==null){
+throw new ArgumentNullException("path");}
+var fileInfo=GetFileInfo(path);
+if(!fileInfo.Exists){
+throw jukte.mgszq(FilesystemExceptionStatus.FileNotFound);}
+try{
+File.Delete(path);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override hreka mqslm(string path){
+return nhnzm(path);
+}
+internal static hreka nhnzm(string path){
+if(path==null){
+throw new global::System.ArgumentNullException("path");}
+global::System.IO.FileSystemInfo info=GetFileInfo(path);
+// A missing file is retried as a directory. null means neither exists.
+if(!info.Exists){
+info=GetDirectoryInfo(path);
+if(!info.Exists){
+return null;}
+}
+return CreateItem(info,null);
+}
+private static hreka CreateItem(FileSystemInfo fsi,string name){
+// Only a FileInfo gets a size. Directories report null size. Only the listed attribute bits are
+// passed on.
+ItemType?type=(fsi is System.IO.FileInfo)?ItemType.File:ItemType.Directory;
+denez?attrs=(denez)(fsi.Attributes&(FileAttributes.ReadOnly|FileAttributes.Hidden|FileAttributes.System|FileAttributes.Archive|FileAttributes.SparseFile|FileAttributes.ReparsePoint));
+var fileName=name??fsi.Name;
+long?fileSize=(fsi is System.IO.FileInfo)?((System.IO.FileInfo)fsi).Length:(long?)null;
+var creationTime=fsi.CreationTimeUtc;
+var lastModifiedTime=fsi.LastWriteTimeUtc;
+var lastAccessTime=fsi.LastAccessTimeUtc;
+return new hreka(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
+}
+public override void vdica(string path,hreka info){
+if(path==null){
+throw new global::System.ArgumentNullException("path");}
+var fileInfo=GetFileInfo(path);
+if(!fileInfo.Exists){
+var di=GetDirectoryInfo(path);
+// A directory path is accepted, but neither its times nor its size are changed.
+if(di.Exists){
+return;}
+throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+// Only the times whose flag bits are set in velmc are written. The size is changed separately,
+// below, by opening the file.
+if((info.velmc&(wdncu.uuyze|wdncu.zhqef|wdncu.bqyyt))!=0){
+if((info.velmc&wdncu.bqyyt)!=0){
+fileInfo.LastAccessTimeUtc=info.yapmo;
+}
+if((info.velmc&wdncu.zhqef)!=0){
+fileInfo.LastWriteTimeUtc=info.dubvz;
+}
+if((info.velmc&wdncu.uuyze)!=0){
+fileInfo.CreationTimeUtc=info.kzmjw;
+}}
+if((info.velmc&wdncu.nnnup)!=0){
+try{
+using(var fs=File.Open(path,FileMode.Open)){
+fs.SetLength(info.mpdoy);
+}}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+}
+public override void kkctr(string sourcePath,string targetPath){
+if(sourcePath==null){
+throw new global::System.ArgumentNullException("sourcePath");}
+if(targetPath==null){
+throw new global::System.ArgumentNullException("targetPath");}
+try{
+if(Directory.Exists(sourcePath)){
+// Thrown inside the try, so the caller receives it after conversion by uwpmk.
+throw new NotSupportedException("COPY is not supported for directories.");
+}
+File.Copy(sourcePath,targetPath);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override void knkkw(string sourcePath,string targetPath){
+if(sourcePath==null){
+throw new global::System.ArgumentNullException("sourcePath");}
+if(targetPath==null){
+throw new global::System.ArgumentNullException("targetPath");}
+try{
+// Directory.Move also moves single files, so this one call covers both kinds of item.
+Directory.Move(sourcePath,targetPath);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+public override cteer gknmd(){
+var flag=true;
+return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
+}
+private static global::System.IO.FileInfo GetFileInfo(string path){
+try{
+return new global::System.IO.FileInfo(path);
+}catch(global::System.NotSupportedException){
+throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+}catch(global::System.ArgumentException){
+throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+private static global::System.IO.DirectoryInfo GetDirectoryInfo(string path){
+try{
+return new global::System.IO.DirectoryInfo(path);
+}catch(global::System.NotSupportedException){
+throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+}catch(global::System.ArgumentException){
+throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+internal static global::System.Exception uwpmk(global::System.Exception e){
+var argumentException=e as global::System.ArgumentException;
+if(argumentException!=null){
+// Argument errors about "path" are thrown here rather than returned, so callers doing "throw
+// uwpmk(e)" still end up with an InvalidPath failure.
+if(argumentException.ParamName=="path"){
+throw jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+}
+throw new FilesystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
+}
+if(e is global::System.IO.FileNotFoundException){
+return jukte.mgszq(FilesystemExceptionStatus.FileNotFound);
+}
+if(e is global::System.IO.DirectoryNotFoundException){
+return jukte.mgszq(FilesystemExceptionStatus.PathNotFound);
+}
+if(e is global::System.IO.DriveNotFoundException){
+return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+}
+if(e is global::System.IO.PathTooLongException){
+return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+}
+int errorCode=dyqqo.erowl(e);
+FilesystemExceptionStatus status;
+string message;
+if(qmyoz.ozocp){
+// Only the low 16 bits are kept, so an HRESULT is reduced to its system error code before lookup.
+errorCode&=0xffff;
+message=xhrjc.fvovc(errorCode,out status);
+if(status!=FilesystemExceptionStatus.Unspecified){
+return new FilesystemException(status,errorCode,message,e);
+}}else{
+// Checked whether or not ozocp is set, before the platform-specific codes. Values 66 and 39 are
+// compared as raw error numbers for the platforms named by the qmyoz flags.
+if((uint)errorCode==0x80070005){
+return new FilesystemException(FilesystemExceptionStatus.AccessDenied,errorCode,"Access denied.",e);}
+if(qmyoz.egdef||qmyoz.kcbgc){
+switch((uint)errorCode){
+case 66:
+return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+}}
+else if(qmyoz.wjusq){
+switch((uint)errorCode){
+case 39:
+return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+}}
+}
+if(qmyoz.zzywm){
+switch((uint)errorCode){
+case 0x80070091:
+return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+case 0x80131620:
+// This error code alone is ambiguous, so the message prefix is checked to pick out a missing
+// directory. Any other message falls through to the generic error.
+if(e.Message.StartsWith("Directory does not exist",global::System.StringComparison.Ordinal)){
+return new FilesystemException(FilesystemExceptionStatus.InvalidPath,errorCode,"Invalid path.",e);}
+break;
+}}
+// Every error not matched above ends up Unspecified, keeping the original error code and inner
+// exception.
+message=(e is global::System.IO.IOException)?"I/O error.":"Unspecified I/O error.";
+return new FilesystemException(FilesystemExceptionStatus.Unspecified,errorCode,message,e);
+}
+private class DirectoryEnumerator:jlzhw,vlqle{
+private IEnumerator<string>entries;
+private hreka currentItem;
+private hreka parentItem;
+private bool hasNext;
+/// <summary>
+/// Reads one entry ahead: hasNext records whether Current is valid, so null is returned once the
+/// entries are exhausted.
+/// </summary>
+private string NextName(){
+if(entries==null){
+throw new ObjectDisposedException(GetType().FullName);}
+if(hasNext){
+var name=entries.Current;
+hasNext=entries.MoveNext();
+return name;
+}
+return null;
+}
+public hreka uvptd(){
+// Each of the two leading items is returned once, then cleared.
+var item=currentItem;if(item!=null){
+currentItem=null;
+return item;
+}
+item=parentItem;if(item!=null){
+parentItem=null;
+return item;
+}
+string name=null;
+try{
+name=NextName();
+}catch(global::System.Exception e){
+throw blmvk.uwpmk(e);
+}
+if(name==null){
+return null;}
+// The entry string from Directory is a full path, so nhnzm looks it up again and may return null
+// if it vanished after listing.
+item=blmvk.nhnzm(name);
+return item;
+}
+public void uoqgo(hreka info){
+}
+public void zpwit(bool ed){
+if(entries!=null){
+entries.Dispose();
+entries=null;
+}}
+public DirectoryEnumerator(hreka parent,hreka parentParent,IEnumerable<string>directoryEntries){
+currentItem=parent;
+parentItem=parentParent;
+entries=directoryEntries.GetEnumerator();
+hasNext=entries.MoveNext();
+}}
+}
+internal class cndti:MemoryStream{
+private Encoding textEncoding;
+public cndti(Encoding encoding):base(){
+textEncoding=encoding;
+}
+public Encoding exmmx{
+get{
+return textEncoding;
+}
+set{
+textEncoding=value;
+}}
+}
+/// <summary>
+/// Fixed-size circular byte buffer. readPosition is where the oldest byte sits and available is how
+/// many bytes follow it, wrapping at capacity. All reads and writes lock syncRoot so the two
+/// counters change together.
+/// </summary>
+internal class vonqk{
+private readonly byte[]data;
+private readonly int capacity;
+private int readPosition;
+private int available;
+private readonly object syncRoot;
+public vonqk(int size){
+data=new byte[size];
+capacity=size;
+syncRoot=new object();
+}
+/// <summary>
+/// Drops all buffered bytes without clearing the array contents.
+/// </summary>
+public void qudli(){
+readPosition=available=0;
+}
+public int xzgwz{
+get{
+return capacity;
+}}
+public int mhasr{
+get{
+return capacity-available;
+}}
+public int yennn{
+get{
+return available;
+}}
+public int titxe(byte[]buffer,int offset,int count){
+qmyoz.anaxq(buffer,offset,count);
+if(count==0){
+return 0;
+}
+lock(syncRoot){
+// Copies at most what is buffered and returns that count, so asking more than available is not an
+// error. Example: capacity 8, readPosition 6, available 5, count 5 takes 2 bytes from 6..7, then 3
+// from 0..2, leaving readPosition 3.
+var result=count=Math.Min(count,available);
+while(count>0){
+// Each pass copies only up to the physical end of the array; the wrap to index 0 happens on the
+// next pass.
+var write=Math.Min(count,capacity-readPosition);
+Array.Copy(data,readPosition,buffer,offset,write);
+offset+=write;
+count-=write;
+readPosition=(readPosition+write)%capacity;
+available-=write;
+}
+return result;
+}}
+public void xyukc(byte[]buffer,int offset,int count){
+qmyoz.anaxq(buffer,offset,count);
+if(count==0){
+return;
+}
+lock(syncRoot){
+// The write is all-or-nothing: if the free space is too small, nothing is copied and the buffer is
+// unchanged.
+if(count>mhasr){
+throw new InvalidOperationException("Not enough space in the buffer.");
+}
+// The write slot sits right after the buffered data. Example: capacity 8, readPosition 6,
+// available 3 gives (6+3)%8 = 1.
+var from=(readPosition+available)%data.Length;
+while(count>0){
+var write=Math.Min(count,capacity-from);
+Array.Copy(buffer,offset,data,from,write);
+offset+=write;
+count-=write;
+from=(from+write)%capacity;
+available+=write;
+}}
+}
+public int muqkl(){
+lock(syncRoot){
+// -1 marks an empty buffer, so byte values 0..255 never clash with it.
+if(available==0)return-1;
+var result=data[readPosition];
+readPosition=(readPosition+1)%capacity;
+available--;
+return result;
+}}
+}
+}

@@ -1,0 +1,6 @@
+using System;
+using System.Threading.Tasks;
+namespace qbmws
+{
+	internal delegate Task<int> AsyncSegmentWriter<T>(ArraySegment<T> segment);
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+namespace qbmws
+{
+    internal static class yjzwm
+    {
+        /// <summary>
+        /// Yields MinSize, MinSize+SkipSize, and so on up to MaxSize, e.g. 512..1024 by 256 gives
+        /// 512, 768, 1024. A SkipSize of zero with MinSize &lt;= MaxSize never ends.
+        /// </summary>
+        public static IEnumerable<int> ltzdr(this KeySizes keySizes)
+        {
+            if (keySizes == null) throw new System.ArgumentNullException(nameof(keySizes));
+            int step = keySizes.MinSize;
+            while (step <= keySizes.MaxSize)
+            {
+                yield return step;
+                step += keySizes.SkipSize;
+            }
+        }
+
+        /// <summary>
+        /// Flattens every range lazily in collection order; duplicates across ranges are kept.
+        /// </summary>
+        public static IEnumerable<int> awqld(this IEnumerable<KeySizes> keySizesCollection)
+        {
+            if (keySizesCollection == null) throw new System.ArgumentNullException(nameof(keySizesCollection));
+            return (from keySizes in keySizesCollection
+                    from keySize in keySizes.ltzdr()
+                    select keySize);
+        }
+    }
+}

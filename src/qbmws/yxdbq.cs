@@ -1,0 +1,89 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Reads a text segment line by line. position advances past each line terminator, and ayqjs
+	/// reports the end.
+	/// </summary>
+	internal class yxdbq
+	{
+		private readonly kpxwl data;
+
+		private int position;
+
+		private readonly int length;
+
+		public int rkqrs
+        {
+			get { return position; }
+			set
+			{
+				if (value < 0 || value > length)
+				{
+					throw mhaki.gywhl("value", value, "Offset is out of range of valid values.");
+				}
+
+				position = value;
+			}
+		}
+
+		public int qzfmk
+        {
+			get { return length; }
+		}
+
+		public bool ayqjs
+        {
+			get { return position >= length; }
+		}
+
+		public yxdbq(string text)
+			: this(new kpxwl(text))
+		{
+		}
+
+		public yxdbq(kpxwl segment)
+		{
+			data = segment;
+			length = segment.utpgj;
+		}
+
+		public kpxwl bxzqf()
+		{
+			// The returned index is relative to the segment, and the search starts at position.
+			int lineEnd = zmwxw.uiuza(data, '\n', position);
+
+			kpxwl source, line;
+
+			// If no newline remains, the rest of the text is the last line and the reader moves to
+			// the end.
+			if (lineEnd < 0)
+			{
+				source = data;
+				line = source.lisbx(position);
+				position = length;
+			}
+			else
+			{
+				int end = lineEnd;
+				if (end > 0)
+				{
+					source = data;
+					// A CR directly before the LF is dropped, so both CRLF and bare LF endings
+					// give the same line text.
+					if (source[end - 1] == '\r') {
+						end--;
+					}
+				}
+
+				source = data;
+				line = source.uqokv(position, end - position);
+
+				// The reader skips past the LF itself. Example: in "ab\r\ncd" the first line is
+				// "ab" and the next read starts at index 4.
+				position = lineEnd + 1;
+			}
+
+			return line;
+		}
+	}
+}

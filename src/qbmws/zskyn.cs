@@ -1,0 +1,149 @@
+using System;
+using System.Security;
+using System.Security.Cryptography;
+using Rebex.Security.Cryptography;
+using Rebex.Security.Cryptography.Pkcs;
+namespace qbmws
+{
+    [SecuritySafeCritical]
+    internal class zskyn : tznac, dnlkj, jebzq, dawgg
+    {
+        private jxmnx primeModulus;
+
+        public zskyn(afptb factory)
+            : base(factory)
+        {
+        }
+
+        /// <summary>
+        /// Reads the group prime back from the key's exported public parameters, so the cached
+        /// modulus always matches the key the native handle now holds.
+        /// </summary>
+        private void CachePrime()
+        {
+            DiffieHellmanParameters diffieHellmanParameters = bsmjw.fqvun(xxldp());
+            primeModulus = jxmnx.xtdqr(diffieHellmanParameters.P);
+        }
+
+        /// <summary>
+        /// Any freshly generated key has a new group, so the prime cache is refreshed right after
+        /// the base generation step.
+        /// </summary>
+        protected override void mjjqb(object source = null)
+        {
+            base.mjjqb(source);
+            CachePrime();
+        }
+
+        public override bool hzdbd(bgbqq parameters)
+        {
+            return false;
+        }
+
+        public byte[] qehoa()
+        {
+            return bsmjw.wkezu(xxldp());
+        }
+
+        /// <summary>
+        /// The peer value is checked against the cached prime before the native agreement runs, so
+        /// a key without a cached prime cannot be used here.
+        /// </summary>
+        public virtual KeyMaterialDeriver tcxbi(byte[] peerPublicKeyBlob)
+        {
+            mqvvl();
+            tnnqr.ttmxn(jxmnx.xtdqr(peerPublicKeyBlob), primeModulus);
+            return bdvit(peerPublicKeyBlob);
+        }
+
+        /// <summary>
+        /// Same prime check as the deriver path; a null agreement result is passed back as null
+        /// rather than post-processed.
+        /// </summary>
+        public byte[] elmwf(byte[] peerPublicKeyBlob)
+        {
+            mqvvl();
+            tnnqr.ttmxn(jxmnx.xtdqr(peerPublicKeyBlob), primeModulus);
+            byte[] agreement = difho(peerPublicKeyBlob);
+            if (agreement == null)
+            {
+                return null;
+            }
+            return dxekt.ygnos(agreement);
+        }
+
+        /// <summary>
+        /// A non-empty X imports a full private key, a non-empty Y only a public key, and with
+        /// neither value the parameters seed a new key generation.
+        /// </summary>
+        public void tukuj(DiffieHellmanParameters privateKey)
+        {
+            if (privateKey.X != null && privateKey.X.Length != 0)
+            {
+                byte[] blob = bsmjw.epxdr(privateKey, includePrivateValue: true, isPublic: true);
+                ogygk(blob, null);
+                CachePrime();
+            }
+            else if (privateKey.Y != null && privateKey.Y.Length != 0)
+            {
+                byte[] blob2 = bsmjw.epxdr(privateKey, includePrivateValue: false, isPublic: true);
+                ryghe(blob2);
+                CachePrime();
+            }
+            else
+            {
+                mjjqb(privateKey);
+            }
+        }
+
+        public override void tfpsu(PublicKeyInfo publicKey)
+        {
+            mqvvl();
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Generates a key first if none exists yet, so reading parameters never fails on an empty
+        /// instance.
+        /// </summary>
+        public DiffieHellmanParameters csruf(bool includePrivateValue)
+        {
+            mqvvl();
+            if (!pcmow())
+            {
+                mjjqb();
+            }
+            // Private values are returned only when asked for and when the key is allowed to
+            // export them; otherwise only public parameters come back.
+            if (!includePrivateValue || !gtmiu)
+            {
+                return bsmjw.fqvun(xxldp());
+            }
+            return bsmjw.pnmts(eccav());
+        }
+
+        /// <summary>
+        /// Only DiffieHellmanParameters sources set the group on the native handle before key
+        /// creation; other sources leave the provider defaults.
+        /// </summary>
+        [SecuritySafeCritical]
+        protected override void tdwzq(krger.otogc hHandle, object source)
+        {
+            if (source is DiffieHellmanParameters)
+            {
+                byte[] array = bsmjw.epxdr((DiffieHellmanParameters)source, includePrivateValue: false, isPublic: false);
+                krger.dsgku(krger.BCryptSetProperty(hHandle, "DHParameters", array, array.Length, 0u));
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds a public blob in the key's own group with the given value as Y.
+        /// </summary>
+        protected override byte[] rgnmh(byte[] hashedValue)
+        {
+            DiffieHellmanParameters diffieHellmanParameters = bsmjw.fqvun(xxldp());
+            diffieHellmanParameters.Y = hashedValue;
+            return bsmjw.epxdr(diffieHellmanParameters, includePrivateValue: false, isPublic: true);
+        }
+    }
+}
