@@ -146,7 +146,7 @@ namespace Rebex.Mime
 				{
 					pqotd<byte> seg = (pqotd<byte>)next;
 					// The segment's three fields are passed as array, offset and count.
-					this.outputBuffer.Write(seg.qkwef, seg.spgkl, seg.qnegm);
+					this.outputBuffer.Write(seg.qkwef, seg.spgkl, seg.zplfo);
 
 					return true;
 				}
