@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using MailConverter;
 
 namespace qbmws
 {
@@ -44,10 +45,10 @@ namespace qbmws
                         cfbStream.Position = streamIndex;
                         using (ldezj cfbReader = new ldezj(cfbStream, false))
                         {
-                            if (cfbReader.lzrga("CONTENTS") == null)
-                                throw new jjecw("Compound file doesn't contain the 'CONTENTS' stream.");
+                            if (cfbReader.FindEntry("CONTENTS") == null)
+                                throw new CompoundFileException("Compound file doesn't contain the 'CONTENTS' stream.");
 
-                            Stream contentsStream = cfbReader.lzrga("CONTENTS").kyngs();
+                            Stream contentsStream = cfbReader.FindEntry("CONTENTS").kyngs();
                             // streamIndex is reused here as the fill offset into bytes.
                             streamIndex = 0;
                             bytes = new byte[contentsStream.Length];

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using qbmws;
 
 namespace Rebex.OutlookMessages
 {
@@ -616,32 +617,32 @@ namespace Rebex.OutlookMessages
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, short value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int16, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Integer16, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, int value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int32, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Integer32, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, long value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int64, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Integer64, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, float value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Single, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Floating32, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, double value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Double, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Floating64, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, decimal value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Decimal, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Currency, value));
 		}
 
 		/// <summary>
@@ -649,12 +650,12 @@ namespace Rebex.OutlookMessages
 		/// </summary>
 		public MsgProperty SetTimeProperty(MsgPropertyTag tag, DateTime value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Time, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Time, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, DateTime value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Date, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.FloatingTime, value));
 		}
 
 		/// <summary>
@@ -662,59 +663,59 @@ namespace Rebex.OutlookMessages
 		/// </summary>
 		public MsgProperty SetCurrencyProperty(MsgPropertyTag tag, int value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Currency, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Currency, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, bool value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Bool, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Boolean, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, string value)
 		{
 			// The string data type code follows the owner's IsUnicode setting, so the same call
 			// stores different types per message.
-			return Add(new MsgProperty(this, tag, (MsgDataType)(this.Owner.IsUnicode ? 0x1F : 0x1E), value));
+			return Add(new MsgProperty(this, tag, (MsgPropertyType)(this.Owner.IsUnicode ? 0x1F : 0x1E), value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, byte[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Binary, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Binary, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, Guid value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Guid, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.Guid, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, short[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int16Array, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleInteger16, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, int[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int32Array, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleInteger32, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, long[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.Int64Array, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleInteger64, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, float[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.SingleArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleFloating32, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, double[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.DoubleArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleFloating64, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, decimal[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.DecimalArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleCurrency, value));
 		}
 
 		/// <summary>
@@ -722,28 +723,28 @@ namespace Rebex.OutlookMessages
 		/// </summary>
 		public MsgProperty SetTimeProperty(MsgPropertyTag tag, DateTime[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.TimeArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleTime, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, DateTime[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.DateArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleFloatingTime, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, Guid[] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.GuidArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleGuid, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, string[] value)
 		{
 			// The string array type code likewise follows the owner's IsUnicode setting.
-			return Add(new MsgProperty(this, tag, (MsgDataType)(this.Owner.IsUnicode ? 0x101F : 0x101E), value));
+			return Add(new MsgProperty(this, tag, (MsgPropertyType)(this.Owner.IsUnicode ? 0x101F : 0x101E), value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, byte[][] value)
 		{
-			return Add(new MsgProperty(this, tag, MsgDataType.BinaryArray, value));
+			return Add(new MsgProperty(this, tag, MsgPropertyType.MultipleBinary, value));
 		}
 
 		#endregion
