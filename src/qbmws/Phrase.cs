@@ -148,38 +148,38 @@ namespace qbmws
 			}
 
 			string actual = ToString();
-			qbmws.cnwto.fmtrh(writer, actual, false, streamline, 76);
+			qbmws.HeaderEncoder.WriteField(writer, actual, false, streamline, 76);
 		}
 
 
-		internal static Phrase Parse(qbmws.lgtej reader)
+		internal static Phrase Parse(qbmws.MimeParser reader)
 		{
 			Phrase words = new Phrase();
 
 		    while (true)
 			{
 				// skip blanks
-                reader.xgvvb();
+                reader.SkipSymbols();
 
                 // quit at end.
-                if (reader.tdkpr)
+                if (reader.IsEnd)
                     break;
 
 				// optimization for '.'
-				if (reader.ffrip == '.')
+				if (reader.CurrentChar == '.')
 				{
 					words.Append(new TextToken("."), true);
-					reader.enqik();
-					reader.xgvvb();
+					reader.ReadChar();
+					reader.SkipSymbols();
 				}
-				else if (ovoae.kuoud(reader.ffrip))
+				else if (ovoae.kuoud(reader.CurrentChar))
 				{
-					PhraseToken filler = reader.rjvgd();
+					PhraseToken filler = reader.ReadToken();
 					words.Append(filler, true);
 				}
 				else
 				{
-					reader.enqik();
+					reader.ReadChar();
                     break;
 				}
 			}

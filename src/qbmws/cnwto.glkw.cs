@@ -17,10 +17,10 @@ namespace qbmws
 		/// </summary>
 		public static void WriteField(TextWriter writer, string text, bool validityCheck, bool forceQuotedString, int wrappingThreshold)
 		{
-			ywiaj ewriter = writer as ywiaj;
+			JoinableStringWriter ewriter = writer as JoinableStringWriter;
 			int lineLengthModifier;
 
-			// Only a ywiaj writer wraps; for any other writer the threshold becomes int.MaxValue,
+			// Only a JoinableStringWriter writer wraps; for any other writer the threshold becomes int.MaxValue,
 			// so no fold is ever inserted.
 			if (ewriter == null)
 			{
@@ -29,7 +29,7 @@ namespace qbmws
 			}
 			else
 			{
-				lineLengthModifier = ewriter.blbnf;
+				lineLengthModifier = ewriter.TotalLength;
 			}
 
 			bool quoting = forceQuotedString;
@@ -74,13 +74,13 @@ namespace qbmws
 					lineLengthModifier++;
 					if (ewriter != null && lineLengthModifier + quotedCharsCount >= wrappingThreshold)
 					{
-						// On the first overflow with ewriter.yirqe set, the count drops by
-						// ewriter.blbnf and no fold goes into the text; ewriter.upbha runs later,
+						// On the first overflow with ewriter.HasBufferedData set, the count drops by
+						// ewriter.TotalLength and no fold goes into the text; ewriter.Fold runs later,
 						// and only if the text is written plain.
-						if (!mustWrap && ewriter.yirqe)
+						if (!mustWrap && ewriter.HasBufferedData)
 						{
 							lineWrappingIndex = -1;
-							lineLengthModifier -= ewriter.blbnf;;
+							lineLengthModifier -= ewriter.TotalLength;;
 							mustWrap = true;
 							sb.Append(c);
 							continue;
@@ -111,7 +111,7 @@ namespace qbmws
 				{
 					if (mustWrap)
 					{
-						ewriter.upbha();
+						ewriter.Fold();
 					}
 					text = sb.ToString();
 				}
@@ -136,10 +136,10 @@ namespace qbmws
 		/// </summary>
 		public static void WriteEncodedWords(TextWriter writer, string text, int wrappingThreshold)
 		{
-			ywiaj eWriter = writer as ywiaj;
+			JoinableStringWriter eWriter = writer as JoinableStringWriter;
 
 			byte[] bytes;
-			Encoding charset = ovoae.jahra(eWriter != null ? eWriter.wtuat : null, null, text, out bytes);
+			Encoding charset = ovoae.jahra(eWriter != null ? eWriter.StringEncoding : null, null, text, out bytes);
 			// The invariant culture keeps the lowercased charset name the same on every system.
 			string charsetName = charset.WebName.ToLower(CultureInfo.InvariantCulture);
 
@@ -188,7 +188,7 @@ namespace qbmws
 				// limit; nyuyx('\t') is then called before anything is written.
 				if (currentChunk.Length == 0)
 				{
-					eWriter.nyuyx('\t');
+					eWriter.WriteLineBreak('\t');
 					currentChunk = encoder.NextChunk();
 				}
 				while (currentChunk != null)
@@ -213,16 +213,16 @@ namespace qbmws
 						{
 							// Once the line reaches the threshold, the open word is closed before
 							// the next chunk is written.
-							if (eWriter.blbnf >= wrappingThreshold)
+							if (eWriter.TotalLength >= wrappingThreshold)
 							{
 								writer.Write("?=");
 								encodedBlock = false;
-								eWriter.nyuyx('\t');
+								eWriter.WriteLineBreak('\t');
 							}
 						}
-						else if (eWriter.blbnf >= linewrappingIndex - currentChunk.Length)
+						else if (eWriter.TotalLength >= linewrappingIndex - currentChunk.Length)
 						{
-							eWriter.nyuyx('\t');
+							eWriter.WriteLineBreak('\t');
 						}
 
 						if (!encodedBlock)
@@ -259,14 +259,14 @@ namespace qbmws
 		/// </summary>
 		public static void WrapLine(TextWriter writer)
 		{
-			ywiaj eWriter = writer as ywiaj;
+			JoinableStringWriter eWriter = writer as JoinableStringWriter;
 			if (eWriter == null)
 			{
 				writer.Write(' ');
 			}
 			else
 			{
-				eWriter.tdrjo(' ', '\t');
+				eWriter.WriteJoinable(' ', '\t');
 			}
 		}
 
@@ -275,14 +275,14 @@ namespace qbmws
 		/// </summary>
 		public static void WriteValue(TextWriter writer, string value, int wrappingThreshold)
 		{
-			ywiaj eWriter = writer as ywiaj;
+			JoinableStringWriter eWriter = writer as JoinableStringWriter;
 			if (eWriter == null)
 			{
 				wrappingThreshold = int.MaxValue;
 			}
 
 			// Tabs mark fold points. Empty parts are skipped, but a separator is still written
-			// before the next part, so both "a\t\tb" and "a\tb" write "a\r\n\tb" to a ywiaj
+			// before the next part, so both "a\t\tb" and "a\tb" write "a\r\n\tb" to a JoinableStringWriter
 			// writer.
 			string[] parts = value.Split('\t');
 			for (int i = 0; i < parts.Length; i++)

@@ -265,7 +265,7 @@ namespace qbmws
 		/// and comments starting at the current position.
 		/// </summary>
 		/// <returns>Returns the quoted text.</returns>
-		public titap ReadQuotedString()
+		public AtomToken ReadQuotedString()
 		{
 			SkipSymbols();
 			string quotedText;
@@ -282,7 +282,7 @@ namespace qbmws
 			}
 
 			this.position = endPosition;
-			return new titap(quotedText);
+			return new AtomToken(quotedText);
 		}
 
 		/// <summary>
@@ -291,7 +291,7 @@ namespace qbmws
 		/// </summary>
 		/// <returns>Returns an unsanitized value.</returns>
 		/// <exception cref="MimeException">The atom is invalid.</exception>
-		public jxezz ReadAtom()
+		public TextToken ReadAtom()
 		{
 			MimeException exception;
 			var atom = TryReadAtom(out exception);
@@ -306,7 +306,7 @@ namespace qbmws
 		/// starting at the current position.
 		/// </summary>
 		/// <param name="exception"><c>exception</c> contains an error if an error occured; otherwise it is <b>null</b>.</param>
-		public jxezz TryReadAtom(out MimeException exception)
+		public TextToken TryReadAtom(out MimeException exception)
 		{
 			SkipSymbols();
 			// At the end CurrentChar throws instead of filling exception. A leading '.' is
@@ -335,7 +335,7 @@ namespace qbmws
 
 			exception = null;
 
-			return new jxezz(text);
+			return new TextToken(text);
 		}
 
 		/// <summary>
@@ -385,7 +385,7 @@ namespace qbmws
 		/// Reads an encoded word, a quoted string or an atom after skipping all whitespaces
 		/// and comments starting at the current position.
 		/// </summary>
-		public wlklq ReadToken()
+		public PhraseToken ReadToken()
 		{
 			SkipSymbols();
 			// A '=' that does not begin a valid encoded word falls through to ReadAtom.
@@ -394,7 +394,7 @@ namespace qbmws
 				string encoded = ReadEncodedWord();
 				if (encoded != null)
 				{
-					return new jxezz(encoded);
+					return new TextToken(encoded);
 				}
 			}
 			if (CurrentChar == '\"')

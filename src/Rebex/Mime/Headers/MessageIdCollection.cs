@@ -58,7 +58,7 @@ namespace Rebex.Mime.Headers
 				throw new ArgumentNullException("messageIDs");
 			}
 
-			return new MessageIdCollection(new qbmws.lgtej(messageIDs));
+			return new MessageIdCollection(new qbmws.MimeParser(messageIDs));
 		}
 
 
@@ -152,7 +152,7 @@ namespace Rebex.Mime.Headers
 				{
 					// The separator is written only between identifiers, never before the first
 					// one; an empty collection writes nothing.
-					qbmws.cnwto.jfnne(writer);
+					qbmws.HeaderEncoder.WrapLine(writer);
 				}
 				first = false;
 				id.Encode(writer);
@@ -160,15 +160,15 @@ namespace Rebex.Mime.Headers
 		}
 
 
-		private MessageIdCollection(qbmws.lgtej reader) : this()
+		private MessageIdCollection(qbmws.MimeParser reader) : this()
 		{
 			// Delimiters are skipped before the exit check, so commas or semicolons at the start
 			// or end never reach the identifier parser.
 			while (true)
 			{
 				// skip RFC2822 delimiters (i.e. comma and semicolon)
-				reader.xgvvb(new[] { ',', ';' });
-				if (reader.tdkpr)
+				reader.SkipSymbols(new[] { ',', ';' });
+				if (reader.IsEnd)
 				{
 					break;
 				}
@@ -182,7 +182,7 @@ namespace Rebex.Mime.Headers
 		}
 
 
-		internal new static IHeader Parse(qbmws.lgtej reader)
+		internal new static IHeader Parse(qbmws.MimeParser reader)
 		{
 			return new MessageIdCollection(reader);
 		}

@@ -95,7 +95,7 @@ namespace Rebex.Mime.Headers
 
 		// static methods
 
-		internal static IHeader Parse(qbmws.lgtej reader)
+		internal static IHeader Parse(qbmws.MimeParser reader)
 		{
 			string source = qbmws.Phrase.Parse(reader).ToString();
 			// Exactly one dot is allowed; "1.0.1" splits into three parts and is rejected.

@@ -48,14 +48,14 @@ namespace Rebex.Mime.Headers
             if (writer == null)
                 throw new ArgumentNullException("writer");
 
-			qbmws.cnwto.ejzfy(writer, data, 76);
+			qbmws.HeaderEncoder.WriteValue(writer, data, 76);
 		}
 
 
-		static internal IHeader Parse(qbmws.lgtej reader)
+		static internal IHeader Parse(qbmws.MimeParser reader)
 		{
 			// Parsed text is stored without the check the public constructor applies.
-			return new Received(qbmws.cnwto.tvjxw(reader.psldz), false);
+			return new Received(qbmws.HeaderEncoder.RemoveLineWraps(reader.SourceText), false);
 		}
 	}
 }

@@ -118,14 +118,14 @@ namespace Rebex.Mime.Headers
 
 		// static methods
 
-		private static atgus ReadAddress(qbmws.lgtej reader)
+		private static atgus ReadAddress(qbmws.MimeParser reader)
 		{
 			// The whole MailAddress is parsed, but only its jgaol part is kept for this header.
 			MailAddress ma = new MailAddress(reader);
 			return ma.jgaol;
 		}
 
-		internal static IHeader Parse(qbmws.lgtej reader)
+		internal static IHeader Parse(qbmws.MimeParser reader)
 		{
 			// Parsed values go through the private constructor and skip the check in the public
 			// one.

@@ -52,13 +52,13 @@ namespace Rebex.Mime.Headers
 
 			// Written with 256 where Received passes 76; this number is the only difference
 			// between the two Encode methods.
-			qbmws.cnwto.ejzfy(writer, value, 256);
+			qbmws.HeaderEncoder.WriteValue(writer, value, 256);
 		}
 
 
-		static internal IHeader Parse(qbmws.lgtej reader)
+		static internal IHeader Parse(qbmws.MimeParser reader)
 		{
-			return new Unparsed(qbmws.cnwto.tvjxw(reader.psldz), false);
+			return new Unparsed(qbmws.HeaderEncoder.RemoveLineWraps(reader.SourceText), false);
 		}
 	}
 }

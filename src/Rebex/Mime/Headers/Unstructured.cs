@@ -67,13 +67,13 @@ namespace Rebex.Mime.Headers
 				throw new ArgumentNullException("writer");
 			}
 
-			qbmws.cnwto.fmtrh(writer, value, true, false, 108);
+			qbmws.HeaderEncoder.WriteField(writer, value, true, false, 108);
 		}
 
 
-		static internal IHeader Parse(qbmws.lgtej reader)
+		static internal IHeader Parse(qbmws.MimeParser reader)
 		{
-			return new Unstructured(qbmws.ovoae.rnrph(reader.vjvro), false);
+			return new Unstructured(qbmws.ovoae.rnrph(reader.UnwrappedText), false);
 		}
 	}
 }
