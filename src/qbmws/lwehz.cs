@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace qbmws
+{
+	/// <summary>
+	/// Typed views over untyped lists.
+	/// </summary>
+	internal static class lwehz
+	{
+		/// <summary>
+		/// Enumerates the items of the list as T.
+		/// </summary>
+		public static IEnumerable<T> zcuys<T>(ObjectList list)
+		{
+			foreach (object item in list)
+				yield return (T)item;
+		}
+	}
+}
