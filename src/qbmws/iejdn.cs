@@ -73,8 +73,8 @@ namespace qbmws{
 		/// <summary>
 		/// Feeds the whole stream and processes the end of the input.
 		/// </summary>
-		public void Load(Stream input){
-			byte[] buffer=new byte[65536];
+		public void Load(Stream input,int bufferSize){
+			byte[] buffer=new byte[bufferSize];
 			int n;
 			while((n=input.Read(buffer,0,buffer.Length))>0){
 				this.Write(buffer,0,n);

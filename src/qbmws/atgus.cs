@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+
+namespace qbmws
+{
+	/// <summary>
+	/// An addr-spec: the user part (gfdse) and the host part (lkwib) of an e-mail address.
+	/// </summary>
+	[Serializable]
+	internal class atgus
+	{
+		private readonly string user;
+		private readonly string host;
+
+		public atgus(string address)
+		{
+			int at = address.LastIndexOf('@');
+			if (at < 0)
+			{
+				user = address;
+			}
+			else
+			{
+				user = address.Substring(0, at);
+				host = address.Substring(at + 1);
+			}
+		}
+
+		public string gfdse
+		{
+			get { return user; }
+		}
+
+		public string lkwib
+		{
+			get { return host; }
+		}
+
+		public override string ToString()
+		{
+			return host == null ? user : user + "@" + host;
+		}
+
+		/// <summary>
+		/// Writes the address, within angle brackets when angle is set.
+		/// </summary>
+		public void rckff(TextWriter writer, bool angle)
+		{
+			writer.Write(angle ? "<" + ToString() + ">" : ToString());
+		}
+	}
+}
