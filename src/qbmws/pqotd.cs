@@ -57,6 +57,19 @@ namespace qbmws
 		}
 
 		/// <summary>
+		/// The item at index, relative to the segment.
+		/// </summary>
+		public T this[int index]
+		{
+			get
+			{
+				if (index < 0 || index >= count)
+					throw new ArgumentOutOfRangeException("index");
+				return array[offset + index];
+			}
+		}
+
+		/// <summary>
 		/// The part of this segment that starts at index (relative to the segment) and holds count items.
 		/// </summary>
 		public pqotd<T> tzntj(int index, int count)

@@ -1,0 +1,15 @@
+using System;
+
+namespace qbmws
+{
+	/// <summary>
+	/// Thrown when a value in a mail header, such as a time zone name, cannot be understood.
+	/// </summary>
+	internal class gigyc : FormatException
+	{
+		public gigyc(string message)
+			: base(message)
+		{
+		}
+	}
+}

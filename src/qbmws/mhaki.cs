@@ -1,0 +1,18 @@
+using System;
+
+namespace qbmws
+{
+	/// <summary>
+	/// Builds the exceptions that argument checks throw.
+	/// </summary>
+	internal static class mhaki
+	{
+		/// <summary>
+		/// An <see cref="ArgumentOutOfRangeException"/> naming the argument and its value.
+		/// </summary>
+		public static ArgumentOutOfRangeException gywhl(string paramName, object actualValue, string message)
+		{
+			return new ArgumentOutOfRangeException(paramName, actualValue, message);
+		}
+	}
+}

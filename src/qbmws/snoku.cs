@@ -1,0 +1,13 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Shared empty arrays.
+	/// </summary>
+	internal static class snoku
+	{
+		/// <summary>
+		/// An empty byte array.
+		/// </summary>
+		public static readonly byte[] fehis = new byte[0];
+	}
+}
