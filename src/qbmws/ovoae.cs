@@ -94,7 +94,8 @@ namespace qbmws
 
 		/// <summary>
 		/// Decodes the RFC 2047 encoded words in text. White space between two adjacent encoded
-		/// words is dropped; a word that cannot be decoded stays as it is.
+		/// words is dropped, and adjacent words in one charset are decoded together, so a character
+		/// split between them stays whole. A word that cannot be decoded stays as it is.
 		/// </summary>
 		public static string rnrph(string text)
 		{
@@ -102,38 +103,48 @@ namespace qbmws
 				return text;
 
 			StringBuilder sb = new StringBuilder(text.Length);
+			System.IO.MemoryStream pending = new System.IO.MemoryStream();
+			Encoding pendingCharset = null;
 			int pos = 0;
-			int pendingSpaceStart = -1;
+			bool afterWord = false;
 			while (pos < text.Length)
 			{
 				int start = text.IndexOf("=?", pos, StringComparison.Ordinal);
-				string decoded = null;
+				Encoding charset = null;
+				byte[] bytes = null;
 				int end = -1;
 				if (start >= 0)
-					decoded = DecodeWord(text, start, out end);
-				if (decoded == null)
+					bytes = DecodeWord(text, start, out end, out charset);
+				string between = text.Substring(pos, (bytes == null ? (start < 0 ? text.Length : start + 2) : start) - pos);
+				bool dropBetween = bytes != null && afterWord && between.Trim().Length == 0;
+				if (pendingCharset != null && !(dropBetween && charset.WebName == pendingCharset.WebName))
 				{
-					int stop = start < 0 ? text.Length : start + 2;
-					sb.Append(text, pos, stop - pos);
-					pos = stop;
-					pendingSpaceStart = -1;
+					sb.Append(pendingCharset.GetString(pending.ToArray()));
+					pending.SetLength(0);
+					pendingCharset = null;
+				}
+				if (!dropBetween)
+					sb.Append(between);
+				pos += between.Length;
+				if (bytes == null)
+				{
+					afterWord = false;
 					continue;
 				}
-
-				string between = text.Substring(pos, start - pos);
-				// only white space between two encoded words is dropped
-				if (!(pendingSpaceStart >= 0 && between.Trim().Length == 0))
-					sb.Append(between);
-				sb.Append(decoded);
+				pending.Write(bytes, 0, bytes.Length);
+				pendingCharset = charset;
 				pos = end;
-				pendingSpaceStart = pos;
+				afterWord = true;
 			}
+			if (pendingCharset != null)
+				sb.Append(pendingCharset.GetString(pending.ToArray()));
 			return sb.ToString();
 		}
 
-		private static string DecodeWord(string text, int start, out int end)
+		private static byte[] DecodeWord(string text, int start, out int end, out Encoding charset)
 		{
 			end = -1;
+			charset = null;
 			int q1 = text.IndexOf('?', start + 2);
 			if (q1 < 0) return null;
 			int q2 = text.IndexOf('?', q1 + 1);
@@ -149,7 +160,7 @@ namespace qbmws
 			string payload = text.Substring(q2 + 1, q3 - q2 - 1);
 			if (payload.IndexOf(' ') >= 0) return null;
 
-			Encoding charset = dtlwa(charsetName);
+			charset = dtlwa(charsetName);
 			if (charset == null) return null;
 
 			byte[] bytes;
@@ -168,7 +179,7 @@ namespace qbmws
 			}
 
 			end = q3 + 2;
-			return charset.GetString(bytes);
+			return bytes;
 		}
 
 		private static byte[] QDecode(string payload)

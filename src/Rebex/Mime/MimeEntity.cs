@@ -42,10 +42,21 @@ namespace Rebex.Mime
 			set { defaultCharset = value; }
 		}
 
+		/// <summary>
+		/// The multipart entity this one is a part of. Setting it moves the entity to the end of
+		/// the new parent's parts.
+		/// </summary>
 		public MimeEntity Parent
 		{
 			get { return parent; }
-			set { parent = value; }
+			set
+			{
+				if (parent != null)
+					parent.parts.Remove(this);
+				parent = value;
+				if (value != null)
+					value.parts.Add(this);
+			}
 		}
 
 		public List<MimeEntity> Parts

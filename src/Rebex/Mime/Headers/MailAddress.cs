@@ -32,7 +32,9 @@ namespace Rebex.Mime.Headers
 			int stop = FindOutsideQuotes(text, start, ',');
 			if (lt >= 0 && (stop < 0 || lt < stop))
 			{
-				displayName = Phrase.Parse(new MimeParser(text.Substring(start, lt - start)));
+				string name = text.Substring(start, lt - start).Trim();
+				// adjacent encoded words are decoded together, so a character split between them stays whole
+				displayName = name.StartsWith("=?", StringComparison.Ordinal) ? new Phrase(ovoae.rnrph(name)) : Phrase.Parse(new MimeParser(name));
 				int gt = text.IndexOf('>', lt);
 				if (gt < 0)
 					throw MimeException.fioig(lt, iazca.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
