@@ -60,7 +60,7 @@ namespace Rebex.Samples
 			// A bare mask such as "*.eml" has no directory part, so the current directory is
 			// searched.
 			if (string.IsNullOrEmpty(sourceDir))
-				sourceDir = @".\";
+				sourceDir = ".";
 
 			if (!Directory.Exists(sourceDir))
 			{
