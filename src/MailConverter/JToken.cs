@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using qbmws;
 
 namespace MailConverter
 {
@@ -397,12 +398,12 @@ namespace MailConverter
 
         public virtual void WriteTo(TextWriter writer, vjiml settings)
         {
-            vnjwh.xwisb(this, settings, writer);
+            JsonSerializer.Serialize(this, settings, writer);
         }
 
         public virtual string ToJsonString()
         {
-            return vnjwh.qynur(this, vjiml.kjclh);
+            return JsonSerializer.ToJson(this, vjiml.kjclh);
         }
 
         /// <summary>
@@ -424,22 +425,22 @@ namespace MailConverter
         /// </summary>
         public static TJResult Load<TJResult>(Stream stream) where TJResult : JToken
         {
-            return mnelq.ueczj<TJResult>(stream);
+            return JsonParser.Read<TJResult>(stream);
         }
 
         public static TJResult Parse<TJResult>(string json) where TJResult : JToken
         {
-            return mnelq.liuqx<TJResult>(json);
+            return JsonParser.Parse<TJResult>(json);
         }
 
         public static JToken Load(Stream stream)
         {
-            return mnelq.fnbnd(stream);
+            return JsonParser.Read(stream);
         }
 
         public static JToken Parse(string json)
         {
-            return mnelq.sbnjo(json);
+            return JsonParser.Parse(json);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using qbmws;
 
 namespace MailConverter
 {
@@ -14,14 +15,14 @@ namespace MailConverter
                 throw new ArgumentNullException("context");
             
             var b = context.Writer;
-            b.rbupn();
+            b.WriteStartObject();
 
             var count = value.qdemm;
             // With no members, nothing is written between the opening and closing calls, and no
             // line break or indent.
             if (count == 0)
             {
-                b.grhnd();
+                b.WriteEndObject();
             }
             else
             {
@@ -37,7 +38,7 @@ namespace MailConverter
                     // The separator goes only between members, never after the last one.
                     if (index != count)
                     {
-                        b.wvcgy();
+                        b.WritePropertySeparator();
                         b.WriteLine();
                     }
                 }
@@ -47,7 +48,7 @@ namespace MailConverter
                 context.IndentLevel--;
                 b.WriteLine();
                 WriteIndent(context);
-                b.grhnd();
+                b.WriteEndObject();
             }
         }
 
@@ -57,11 +58,11 @@ namespace MailConverter
                 throw new ArgumentNullException("context");
 
             var b = context.Writer;
-            b.ytslw();
+            b.WriteStartArray();
 
             if (value.adcjx)
             {
-                b.fwdsa();
+                b.WriteEndArray();
             }
             else
             {
@@ -77,7 +78,7 @@ namespace MailConverter
 
                     if (i != value.tyuux - 1)
                     {
-                        b.rdmll();
+                        b.WriteItemSeparator();
                         b.WriteLine();
                     }
                 }
@@ -85,7 +86,7 @@ namespace MailConverter
                 context.IndentLevel--;
                 b.WriteLine();
                 WriteIndent(context);
-                b.fwdsa();
+                b.WriteEndArray();
             }
         }
 
@@ -96,15 +97,15 @@ namespace MailConverter
 
             var b = context.Writer;
             WriteIndent(context);
-            b.hopap(value.hchpt);
+            b.WritePropertyName(value.hchpt.EscapeJson());
             if (context.Settings.obowk)
             {
                 b.Write(' ');
             }
+            b.BeginPropertyValue();
             // The value is written with the same context, so nested containers indent one level
             // deeper.
             value.qeqqz.Accept(this, context);
-            b.kosyk();
         }
 
         public override void VisitValue(JValue value, JsonWriterContext context)
@@ -118,19 +119,19 @@ namespace MailConverter
                 case hyzck.srhfp:
                     // The text is re-derived through the bool cast. A stored text that
                     // Convert.ToBoolean rejects throws here.
-                    b.eqxxo(((bool?)value).Value ? "true" : "false", hyzck.srhfp);
+                    b.WriteValue(((bool?)value).Value ? "true" : "false", hyzck.srhfp);
                     break;
 
                 case hyzck.naxiz:
-                    b.zfoeh(value.Value);
+                    b.WriteString(value.Value);
                     break;
 
                 case hyzck.polza:
-                    b.rtqkc();
+                    b.WriteNull();
                     break;
 
                 case hyzck.pzjon:
-                    b.eqxxo(value.Value, hyzck.pzjon);
+                    b.WriteValue(value.Value, hyzck.pzjon);
                     break;
 
                 default:

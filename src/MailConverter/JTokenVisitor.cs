@@ -1,3 +1,5 @@
+using qbmws;
+
 namespace MailConverter
 {
     /// <summary>

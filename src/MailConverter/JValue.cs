@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using qbmws;
 
 namespace MailConverter
 {
@@ -163,12 +164,12 @@ namespace MailConverter
 
         public static JValue LoadValue(Stream stream)
         {
-            return mnelq.ueczj<JValue>(stream);
+            return JsonParser.Read<JValue>(stream);
         }
 
         public static JValue ParseValue(string json)
         {
-            return mnelq.liuqx<JValue>(json);
+            return JsonParser.Parse<JValue>(json);
         }
     }
 }

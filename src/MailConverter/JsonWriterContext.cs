@@ -1,14 +1,15 @@
 using System;
+using qbmws;
 
 namespace MailConverter
 {
     internal class JsonWriterContext
     {
-        public hudpd Writer { get; private set; }
+        public JTextWriter Writer { get; private set; }
         public vjiml Settings { get; private set; }
         public int IndentLevel { get; set; }
 
-        public JsonWriterContext(hudpd jsonWriter, vjiml settings = null)
+        public JsonWriterContext(JTextWriter jsonWriter, vjiml settings = null)
         {
             if (jsonWriter == null)
                 throw new ArgumentNullException("jsonWriter");
@@ -18,7 +19,7 @@ namespace MailConverter
             Reset(jsonWriter, settings ?? vjiml.kjclh);
         }
 
-        public void Reset(hudpd jsonWriter, vjiml settings = null)
+        public void Reset(JTextWriter jsonWriter, vjiml settings = null)
         {
             if (jsonWriter == null)
                 throw new ArgumentNullException("jsonWriter");

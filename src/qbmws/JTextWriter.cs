@@ -1,7 +1,9 @@
 namespace qbmws {
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using MailConverter;
 
 /// <summary>
 /// Special TextWriter for writing JSON objects.
@@ -112,7 +114,7 @@ internal class JTextWriter : TextWriter {
     public virtual void WriteByte(byte value) {
         // Every numeric overload formats through the same provider, so decimal marks do not follow
         // the current culture.
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -120,7 +122,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="zepgq"/>
     /// </summary>
     public virtual void WriteSByte(sbyte value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -128,7 +130,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="wvnmc"/>
     /// </summary>
     public virtual void WriteInt16(short value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -136,7 +138,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="vgkkv"/>
     /// </summary>
     public virtual void WriteUInt16(ushort value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
 
@@ -145,7 +147,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="smaww"/>
     /// </summary>
     public virtual void WriteInt32(int value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -153,7 +155,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="grwvw"/>
     /// </summary>
     public virtual void WriteUInt32(uint value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
 
@@ -162,7 +164,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="yifef"/>
     /// </summary>
     public virtual void WriteInt64(long value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -170,7 +172,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="aypie"/>
     /// </summary>
     public virtual void WriteUInt64(ulong value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
 
@@ -179,7 +181,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="dzxoz"/>
     /// </summary>
     public virtual void WriteSingle(float value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
 
@@ -188,7 +190,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="wxsbo"/>
     /// </summary>
     public virtual void WriteDouble(double value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
     /// <summary>
@@ -196,7 +198,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="qhgwh"/>
     /// </summary>
     public virtual void WriteDecimal(decimal value) {
-        var text = Convert.ToString(value, idbpa.jfdab);
+        var text = Convert.ToString(value, CultureInfo.InvariantCulture);
         WriteValue(text, hyzck.pzjon);
     }
 
@@ -209,7 +211,7 @@ internal class JTextWriter : TextWriter {
             throw new ArgumentNullException("value");
 
         // Escaped here; WriteRawString writes its value without escaping.
-        var text = bnwcg.kwzzb(value);
+        var text = value.EscapeJson();
         WriteValue(text, hyzck.naxiz);
     }
 

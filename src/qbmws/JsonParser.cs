@@ -3,10 +3,11 @@ namespace qbmws {
     using System.Collections.Generic;
     using System.IO;
     using System.Text;
+    using MailConverter;
 
     internal static class JsonParser {
         // Note: based on http://www.ietf.org/rfc/rfc4627.txt
-        private static readonly hflux[] EmptyArray = new hflux[0];
+        private static readonly JToken[] EmptyArray = new JToken[0];
 
         /// <summary>
         /// Reads the JSON document from specified <paramref name="jsonStream"/>.
@@ -19,7 +20,7 @@ namespace qbmws {
         /// <exception cref="JsonException">
         /// The input contains an invalid JSON document.
         /// </exception>
-        public static hflux Read(Stream jsonStream) {
+        public static JToken Read(Stream jsonStream) {
             if (jsonStream == null)
                 throw new ArgumentNullException("jsonStream");
 
@@ -39,7 +40,7 @@ namespace qbmws {
         /// <exception cref="JsonException">
         /// The <paramref name="json"/> is not a valid JSON document.
         /// </exception>
-        public static hflux Parse(string json) {
+        public static JToken Parse(string json) {
             // An empty string is rejected here as an ArgumentException, not reported as the
             // parser's "Empty input." error, which only input made of whitespace alone can reach.
             if (string.IsNullOrEmpty(json))
@@ -63,7 +64,7 @@ namespace qbmws {
         /// <exception cref="JsonException">
         /// The input contains an invalid JSON document.
         /// </exception>
-        public static TJResult Read<TJResult>(Stream jsonStream) where TJResult : hflux => (TJResult)Read(jsonStream);
+        public static TJResult Read<TJResult>(Stream jsonStream) where TJResult : JToken => (TJResult)Read(jsonStream);
 
         /// <summary>
         /// Parses the JSON document.
@@ -77,7 +78,7 @@ namespace qbmws {
         /// <exception cref="JsonException">
         /// The <paramref name="json"/> is not a valid JSON document.
         /// </exception>
-        public static TJResult Parse<TJResult>(string json) where TJResult : hflux => (TJResult)Parse(json);
+        public static TJResult Parse<TJResult>(string json) where TJResult : JToken => (TJResult)Parse(json);
         #endregion
 
         #region Private classes
@@ -345,7 +346,7 @@ namespace qbmws {
             /// Parse exceptions pass through unchanged; any other failure, such as a bad index or
             /// bad hex, is wrapped so callers see one exception type.
             /// </summary>
-            public hflux Parse() {
+            public JToken Parse() {
                 try {
                     SkipWhitespace();
 
@@ -370,7 +371,7 @@ namespace qbmws {
                 }
             }
 
-            private hflux ParseValue() {
+            private JToken ParseValue() {
                 // The start is taken before whitespace is skipped, so a value's range can include
                 // the whitespace in front of it.
                 var start = GetPosition();
@@ -386,7 +387,7 @@ namespace qbmws {
                     case '"':
                         Next();
                         var text = ParseString();
-                        return new frmct(hyzck.naxiz, text, start, GetPosition());
+                        return new JValue(hyzck.naxiz, text, start, GetPosition());
                     case '{':
                         Next();
                         return ParseObject();
@@ -395,19 +396,19 @@ namespace qbmws {
                         return ParseArray();
                     case 't':
                         ReadLiteral(@"true");
-                        return new frmct(hyzck.srhfp, @"true", start, GetPosition());
+                        return new JValue(hyzck.srhfp, @"true", start, GetPosition());
                     case 'f':
                         ReadLiteral(@"false");
-                        return new frmct(hyzck.srhfp, @"false", start, GetPosition());
+                        return new JValue(hyzck.srhfp, @"false", start, GetPosition());
                     case 'n':
                         ReadLiteral(@"null");
-                        return new frmct(hyzck.polza, @"null", start, GetPosition());
+                        return new JValue(hyzck.polza, @"null", start, GetPosition());
                     default:
                         // Only a digit or '-' starts a number; a leading '+' is not taken here,
                         // though ParseIntegerPart would skip it.
                         if (char.IsDigit(ch) || ch == '-') {
                             var number = ParseNumber();
-                            return new frmct(hyzck.pzjon, number, start, GetPosition());
+                            return new JValue(hyzck.pzjon, number, start, GetPosition());
                         }
                         // Invalid JSON.
                         Next();
@@ -417,7 +418,7 @@ namespace qbmws {
                 }
             }
 
-            private hflux ParseObject() {
+            private JToken ParseObject() {
                 // The '{' has already been consumed, so the range starts one char back.
                 var start = GetPosition() - 1;
                 SkipWhitespace();
@@ -493,7 +494,7 @@ namespace qbmws {
 
                 // Items go into a pooled list starting at capacity 8; cbstd hands the finished
                 // items to the array node.
-                var items = qjaqp.sswvz<hflux>(8);
+                var items = qjaqp.sswvz<JToken>(8);
 
                 do {
                     var item = ParseValue();

@@ -2,6 +2,7 @@ namespace qbmws {
 
 using System;
 using System.IO;
+using MailConverter;
 
 internal static class JsonSerializer {
 
@@ -10,9 +11,9 @@ internal static class JsonSerializer {
 
 
     /// <summary>
-    /// Serializes the specified <see cref="hflux"/>.
+    /// Serializes the specified <see cref="JToken"/>.
     /// </summary>
-    /// <param name="jToken">The <see cref="hflux"/> to serialize.</param>
+    /// <param name="jToken">The <see cref="JToken"/> to serialize.</param>
     /// <param name="jWriterVisitorContext">The JSON writer visitor context to serialize to.</param>
     /// <exception cref="System.ArgumentNullException">
     /// The <paramref name="jToken"/> is <c>null</c>.
@@ -22,7 +23,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-    public static void Serialize(hflux jToken, wymfb jWriterVisitorContext) {
+    public static void Serialize(JToken jToken, JsonWriterContext jWriterVisitorContext) {
         if (jToken == null)
             throw new ArgumentNullException("jToken");
 
@@ -30,14 +31,14 @@ internal static class JsonSerializer {
             throw new ArgumentNullException("jWriterVisitorContext");
 
         // The context's writer gets the newline from the settings for this call only.
-        JTextWriter writer = jWriterVisitorContext.izakv;
+        JTextWriter writer = jWriterVisitorContext.Writer;
         // Note: save NewLine to restore it if exception will occur.
         string savedNewLine = writer.NewLine;
 
         try {
-            writer.NewLine = jWriterVisitorContext.udqiw.fohsz;
-            rmalq visitor = new rmalq();
-            jToken.cubmo(visitor, jWriterVisitorContext);
+            writer.NewLine = jWriterVisitorContext.Settings.fohsz;
+            JTokenIndentedWriter visitor = new JTokenIndentedWriter();
+            jToken.Accept(visitor, jWriterVisitorContext);
         }
         catch (Exception ex) {
             // Throw an Json exception to support documented contract of Json exceptions ("An error 
@@ -56,7 +57,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(hflux jToken, vjiml formattingSettings, TextWriter jsonTextWriter) {
+	public static void Serialize(JToken jToken, vjiml formattingSettings, TextWriter jsonTextWriter) {
 		if (jToken == null) 
 			throw new ArgumentNullException("jToken");
 		
@@ -77,7 +78,7 @@ internal static class JsonSerializer {
 				writer = new JTextWriter(jsonTextWriter);
 
 			// Note: The using statement is not used here to ensure "formattingSettings" correctness.
-			var context = new wymfb(writer, formattingSettings);
+			var context = new JsonWriterContext(writer, formattingSettings);
 			Serialize(jToken, context);
 		}
 		finally {
@@ -96,7 +97,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(hflux jToken, TextWriter jsonTextWriter) => Serialize(jToken, vjiml.kjclh, jsonTextWriter);
+	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, vjiml.kjclh, jsonTextWriter);
 
     /// <summary>
     /// Serializes to JSON text.
@@ -105,7 +106,7 @@ internal static class JsonSerializer {
     /// <param name="formattingSettings">The JSON formatting settings.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Processed JSON token</returns>
-	public static string ToJson(hflux jToken, vjiml formattingSettings) {
+	public static string ToJson(JToken jToken, vjiml formattingSettings) {
 		// All output goes to a StringWriter; no stream is involved.
 		var stringWriter = new StringWriter();
 		Serialize(jToken, formattingSettings, stringWriter);
@@ -118,8 +119,8 @@ internal static class JsonSerializer {
     /// <param name="jToken">Token to serialize.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Serialized JSON token as string.</returns>
-    /// <seealso cref="ToJson(hflux, vjiml)"/>
+    /// <seealso cref="ToJson(JToken, vjiml)"/>
     /// <seealso cref="kjclh"/>
-    public static string ToJson(hflux jToken) => ToJson(jToken, vjiml.kjclh);
+    public static string ToJson(JToken jToken) => ToJson(jToken, vjiml.kjclh);
 }
 }

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using MailConverter;
+
+namespace qbmws
+{
+	/// <summary>
+	/// A JSON array.
+	/// </summary>
+	internal class chbfe : JToken
+	{
+		private readonly JToken[] items;
+
+		public chbfe(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(jlwcd.cbpti, startPosition, endPosition)
+		{
+			if (items == null)
+				throw new ArgumentNullException("items");
+
+			this.items = items;
+		}
+
+		/// <summary>
+		/// Number of items.
+		/// </summary>
+		public int tyuux
+		{
+			get { return items.Length; }
+		}
+
+		/// <summary>
+		/// True when the array has no items.
+		/// </summary>
+		public bool adcjx
+		{
+			get { return items.Length == 0; }
+		}
+
+		public JToken this[int index]
+		{
+			get { return items[index]; }
+		}
+
+		public override IEnumerator<JToken> GetEnumerator()
+		{
+			return ((IEnumerable<JToken>)items).GetEnumerator();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using MailConverter;
+
+namespace qbmws
+{
+	/// <summary>
+	/// A JSON object: its properties by name. It enumerates its properties in the order they were added.
+	/// </summary>
+	internal class rvdqx : JToken
+	{
+		private readonly IDictionary<string, ilpmn> properties;
+
+		public rvdqx(IDictionary<string, ilpmn> properties, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(jlwcd.lmchu, startPosition, endPosition)
+		{
+			if (properties == null)
+				throw new ArgumentNullException("properties");
+
+			this.properties = properties;
+		}
+
+		/// <summary>
+		/// Number of properties.
+		/// </summary>
+		public int qdemm
+		{
+			get { return properties.Count; }
+		}
+
+		/// <summary>
+		/// The value of the named property, or null when there is no such property.
+		/// </summary>
+		public override JToken this[string propertyName]
+		{
+			get
+			{
+				ilpmn property;
+				return properties.TryGetValue(propertyName, out property) ? property.qeqqz : null;
+			}
+		}
+
+		public override IEnumerator<JToken> GetEnumerator()
+		{
+			foreach (var property in properties.Values)
+				yield return property;
+		}
+	}
+}

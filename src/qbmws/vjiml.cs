@@ -1,0 +1,36 @@
+using System;
+
+namespace qbmws
+{
+	/// <summary>
+	/// How JSON text is laid out: line break, indent and spacing.
+	/// </summary>
+	internal sealed class vjiml
+	{
+		/// <summary>
+		/// The default layout: each member on its own line, indented by two spaces per level,
+		/// with a space after each ':'.
+		/// </summary>
+		public static readonly vjiml kjclh = new vjiml();
+
+		/// <summary>
+		/// Line break written after each member.
+		/// </summary>
+		public string fohsz { get; } = Environment.NewLine;
+
+		/// <summary>
+		/// Indent character.
+		/// </summary>
+		public char dpzbd { get; } = ' ';
+
+		/// <summary>
+		/// Number of indent characters per level.
+		/// </summary>
+		public int ovypo { get; } = 2;
+
+		/// <summary>
+		/// Whether a space follows the ':' of a property.
+		/// </summary>
+		public bool obowk { get; } = true;
+	}
+}
