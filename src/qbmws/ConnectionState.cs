@@ -5,5 +5,6 @@ namespace qbmws
 		Disconnected = 0,
 		Connecting = 1,
 		Connected = 2,
+		Value3 = 3,
 	}
 }

@@ -178,14 +178,6 @@ namespace qbmws
         Value2 = 2,
     }
 
-    internal enum ConnectionState
-    {
-        Value0 = 0,
-        Value1 = 1,
-        Value2 = 2,
-        Value3 = 3,
-    }
-
     internal enum Preference
     {
         Value0 = 0,
