@@ -6,7 +6,7 @@ namespace qbmws
     /// <summary>
     /// Provides methods for adding attachments to the <see cref="MailMessage"/>.
     /// </summary>
-    internal class AttachmentCollection : fcmln<scpfh>
+    internal class AttachmentCollection : CheckedList<scpfh>
     {
 
         /// <include file="NetMail.namespace.xdoc" path="NetMail/AttachmentCollection/Constructor[not(@backref)]/*" />
@@ -33,9 +33,9 @@ namespace qbmws
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
         public scpfh AddOpened(rksuj contentStream, string fileName)
         {
-            // The collection's count is read before nrcux adds the attachment, so each new one
+            // The collection's count is read before Add stores the attachment, so each new one
             // receives the number already present, 0 for the first.
-            return this.nrcux(new scpfh(base.hfzfq, contentStream, base.qxvhr.Count, fileName));
+            return this.Add(new scpfh(base.Owner, contentStream, base.Items.Count, fileName));
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace qbmws
         public scpfh Add(Stream stream, string name, string mediaType)
         {
             // All Add overloads build the attachment with the same count argument and hand it to
-            // nrcux; they differ only in the extra values passed.
-            return this.nrcux(new scpfh(base.hfzfq, stream, base.qxvhr.Count, name, mediaType));
+            // Add; they differ only in the extra values passed.
+            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace qbmws
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
         public scpfh Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier)
         {
-            return this.nrcux(new scpfh(base.hfzfq, stream, base.qxvhr.Count, name, mediaType, contentId, depth, renderingIdentifier));
+            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier));
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace qbmws
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
         public scpfh Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
         {
-            return this.nrcux(new scpfh(base.hfzfq, stream, base.qxvhr.Count, name, mediaType, contentId, depth, renderingIdentifier, renderingPlacement));
+            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier, renderingPlacement));
         }
 
         /// <summary>
@@ -136,11 +136,11 @@ namespace qbmws
         public scpfh AddHidden(Stream stream, string name, string contentId, string depth, string renderingIdentifier)
         {
             // Hidden attachments always pass a null media type.
-            scpfh attachment = new scpfh(base.hfzfq, stream, base.qxvhr.Count, name, null, contentId, depth, renderingIdentifier);
-            // The hidden flag is set before nrcux, so the attachment is already marked when it
+            scpfh attachment = new scpfh(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier);
+            // The hidden flag is set before Add, so the attachment is already marked when it
             // joins the collection.
-            attachment.ythas.pxdjg(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
-            return this.nrcux(attachment);
+            attachment.ythas.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
+            return this.Add(attachment);
         }
 
         /// <summary>
@@ -157,10 +157,10 @@ namespace qbmws
         {
             // Keep this in step with the other AddHidden overload, which builds the same
             // attachment without a rendering placement.
-            scpfh attachment = new scpfh(base.hfzfq, stream, base.qxvhr.Count, name, null, contentId, depth, renderingIdentifier, renderingPlacement);
-            // Sets the same hidden flag as the shorter overload, again before nrcux.
-            attachment.ythas.pxdjg(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
-            return this.nrcux(attachment);
+            scpfh attachment = new scpfh(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier, renderingPlacement);
+            // Sets the same hidden flag as the shorter overload, again before Add.
+            attachment.ythas.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
+            return this.Add(attachment);
         }
     }
 }

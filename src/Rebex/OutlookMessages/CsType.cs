@@ -22,13 +22,16 @@ namespace Rebex.OutlookMessages
 		/// </summary>
 		internal static bool IsType<T>(MsgPropertyType dataType, bool throwIfUnknown)
 		{
-			Type type = GetType(dataType);
+			Type type = GetClrType(dataType);
 			if (type == null && throwIfUnknown)
 				throw new ArgumentException("Unsupported MSG data type.");
 			return type == typeof(T);
 		}
 
-		private static Type GetType(MsgPropertyType dataType)
+		/// <summary>
+		/// The CLR type values of the data type are kept as, or null when there is none.
+		/// </summary>
+		internal static Type GetClrType(MsgPropertyType dataType)
 		{
 			switch (dataType)
 			{
@@ -49,7 +52,7 @@ namespace Rebex.OutlookMessages
 				default:
 					if ((dataType & (MsgPropertyType)0x1000) == 0)
 						return null;
-					Type element = GetType(dataType & ~(MsgPropertyType)0x1000);
+					Type element = GetClrType(dataType & ~(MsgPropertyType)0x1000);
 					return element == null ? null : element.MakeArrayType();
 			}
 		}

@@ -1,0 +1,16 @@
+using System.IO;
+
+namespace qbmws
+{
+    internal static class ewxpb
+    {
+        /// <summary>
+        /// The file name of a stream opened on a file, or null for any other stream.
+        /// </summary>
+        internal static string gsweq(Stream stream)
+        {
+            FileStream file = stream as FileStream;
+            return file == null ? null : Path.GetFileName(file.Name);
+        }
+    }
+}
