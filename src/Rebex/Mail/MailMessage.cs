@@ -36,8 +36,12 @@ namespace Rebex.Mail
 		{
 			try
 			{
-				MimeMessage message = new MimeMessage();
-				message.exjso(File.OpenRead(path), false, BufferSize);
+				MimeMessage message = MsgMimeConverter.Load(path);
+				if (message == null)
+				{
+					message = new MimeMessage();
+					message.exjso(File.OpenRead(path), false, BufferSize);
+				}
 				mime = message;
 			}
 			catch (Exception ex) when (!(ex is MailException))
@@ -58,6 +62,10 @@ namespace Rebex.Mail
 					case MailFormat.Mime:
 						using (FileStream output = File.Create(path))
 							mime.Save(output);
+						break;
+					case MailFormat.OutlookMsg:
+						using (FileStream output = File.Create(path))
+							MsgMimeConverter.Save(mime, output);
 						break;
 					default:
 						throw new NotSupportedException(iazca.ccira("Format '{0}' is not supported.", format));
