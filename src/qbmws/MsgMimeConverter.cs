@@ -194,8 +194,9 @@ namespace qbmws
             {
                 int kind = r.GetPropertyValue<int>(MsgPropertyTag.RecipientType, 1) & 3;
                 string address = GetSmtpAddress(r, MsgPropertyTag.SmtpAddress, MsgPropertyTag.AddressType, MsgPropertyTag.EmailAddress);
+                string name = r.GetPropertyValue<string>(MsgPropertyTag.DisplayName);
                 if (kind > 0 && address != null)
-                    recipients[kind - 1].Add(new MailAddress(address, r.GetPropertyValue<string>(MsgPropertyTag.DisplayName)));
+                    recipients[kind - 1].Add(new MailAddress(address, name == address ? null : name));
             }
             for (int kind = 0; kind < recipients.Length; kind++)
             {

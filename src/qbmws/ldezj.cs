@@ -28,7 +28,6 @@ namespace qbmws
         private readonly int miniStreamCutoff;
         private readonly long sectorCount;
         private readonly byte[] directory;
-        private readonly byte[] miniStream;
         private readonly myiof root;
 
         public ldezj(Stream fileStream, bool leaveOpen) : base(fileStream, leaveOpen)
@@ -81,7 +80,7 @@ namespace qbmws
             if (directory.Length < EntrySize || directory[66] != myiof.RootType)
                 throw new CompoundFileException("The compound file has no root entry.");
             root = new myiof(GetName(0), myiof.RootType);
-            miniStream = ReadChain(BitConverter.ToInt32(directory, 116), GetSize(0));
+            root.Data = ReadChain(BitConverter.ToInt32(directory, 116), GetSize(0));
             AddChildren(root, string.Empty, BitConverter.ToInt32(directory, 76), new bool[directory.Length / EntrySize]);
         }
 
@@ -180,9 +179,9 @@ namespace qbmws
             {
                 int count = Math.Min(MiniSectorSize, size - offset);
                 long at = GetMiniSectorOffset(miniSector);
-                if (miniSector < 0 || miniSector >= miniFat.Count || at + count > miniStream.Length)
+                if (miniSector < 0 || miniSector >= miniFat.Count || at + count > root.Data.Length)
                     throw new CompoundFileException("Mini sector number {0} is past the end of the mini stream.", miniSector);
-                Array.Copy(miniStream, at, data, offset, count);
+                Array.Copy(root.Data, at, data, offset, count);
                 miniSector = miniFat[miniSector];
             }
             return data;
