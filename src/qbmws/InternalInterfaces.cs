@@ -17,12 +17,6 @@ namespace qbmws
         IStorageNode GetRoot();
     }
 
-    /// <summary>
-    /// The int return value is supplied by the implementation for each segment. It has the same
-    /// shape as SegmentHandler below.
-    /// </summary>
-    internal delegate int SegmentProcessor<T0>(System.ArraySegment<T0> segment);
-
     internal interface INodeFactory
     {
         ydgtc CreateEntry(string name, IStorageNode parent, baifn options);
@@ -37,11 +31,6 @@ namespace qbmws
         void Unlink();
 
         void Link(ILinkedItem other);
-    }
-
-    internal interface IAsyncDisposableResource
-    {
-        System.Threading.Tasks.Task DisposeAsync();
     }
 
     internal interface IByteSource
@@ -339,15 +328,6 @@ namespace qbmws
 
         IAeadTransform CreateAeadTransform(byte[] key, gskso options);
     }
-
-    internal interface IAsyncWriter
-    {
-        bool CanWriteAsync { get; }
-
-        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count, System.Threading.CancellationToken cancellationToken);
-    }
-
-    internal delegate int SegmentHandler<T0>(System.ArraySegment<T0> segment);
 
     internal interface IKeyProvider
     {

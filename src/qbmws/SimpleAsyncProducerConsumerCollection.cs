@@ -9,7 +9,7 @@ namespace qbmws
     /// Supports asynchronously adding elements from multiple threads and taking elements as asynchronously-available.
     /// </summary>
     /// <typeparam name="T">Specifies the type of elements in the collection.</typeparam>
-	internal class SimpleAsyncProducerConsumerCollection<T> : uyhfa<T>, IDisposable
+	internal class SimpleAsyncProducerConsumerCollection<T> : IAsyncQueue<T>, IDisposable
     {
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace qbmws
         /// </summary>
         /// <param name="item">The item.</param>
         /// <exception cref="ObjectDisposedException">The collection has been disposed.</exception>
-        public void sttuj(T item)
+        public void Add(T item)
         {
             this.ThrowIfDisposed();
             this.AddItem(item);
@@ -58,7 +58,7 @@ namespace qbmws
         /// </summary>
         /// <param name="item">The item.</param>
         /// <exception cref="ObjectDisposedException">The collection has been disposed.</exception>
-        public Task kmzyb(T item)
+        public Task AddAsync(T item)
         {
             this.ThrowIfDisposed();
             this.AddItem(item);
@@ -72,7 +72,7 @@ namespace qbmws
         /// <param name="cancellationToken">The cancellation token to use to cancel the take.</param>
         /// <returns>A task that represents the retrieval of an item.</returns>
         /// <exception cref="ObjectDisposedException">The collection has been disposed.</exception>
-        public Task<T> dwgot(CancellationToken cancellationToken)
+        public Task<T> TakeAsync(CancellationToken cancellationToken)
         {
             this.ThrowIfDisposed();
             return this.TakeItemAsync(cancellationToken);
@@ -83,7 +83,7 @@ namespace qbmws
         /// </summary>
         /// <returns>A new array containing the elements.</returns>
         /// <exception cref="ObjectDisposedException">The collection has been disposed.</exception>
-        public T[] erutf()
+        public T[] ToArray()
         {
             this.ThrowIfDisposed();
             // This is a snapshot: the items stay in the collection and the semaphore count is

@@ -9,7 +9,7 @@ namespace qbmws
 	/// Forwards every call to the inner stream. Access after dispose throws
 	/// ObjectDisposedException.
 	/// </summary>
-	internal class StreamWrapper : ymbfb, rliyd, llscs
+	internal class StreamWrapper : ymbfb, IAsyncByteSource, IAsyncWriter
 	{
 		private readonly bool leaveOpen;
 
@@ -19,9 +19,9 @@ namespace qbmws
 
 		private readonly bool innerSecondFlag;
 
-		bool rliyd.ecfqw => innerFlag;
+		bool IAsyncByteSource.IsAvailable => innerFlag;
 
-		bool llscs.dqgwx => innerSecondFlag;
+		bool IAsyncWriter.CanWriteAsync => innerSecondFlag;
 
 		public override bool CanRead => GetInner().CanRead;
 
@@ -52,8 +52,8 @@ namespace qbmws
 			inner = stream;
 			this.leaveOpen = leaveOpen;
 			// The two interface flags are read once, at construction, from the inner stream.
-			innerFlag = (stream as rliyd)?.ecfqw ?? false;
-			innerSecondFlag = (stream as llscs)?.dqgwx ?? false;
+			innerFlag = (stream as IAsyncByteSource)?.IsAvailable ?? false;
+			innerSecondFlag = (stream as IAsyncWriter)?.CanWriteAsync ?? false;
 		}
 
 		internal static Stream CreateLeaveOpen(Stream stream)
@@ -81,7 +81,7 @@ namespace qbmws
 			return GetInner().Read(buffer, offset, count);
 		}
 
-		public virtual Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+		public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
 		{
 			return vgrqp.pgdhl(GetInner(), buffer, offset, count, cancellationToken);
 		}
@@ -101,7 +101,7 @@ namespace qbmws
 			GetInner().Write(buffer, offset, count);
 		}
 
-		public virtual Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+		public override Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
 		{
 			return vgrqp.upuis(GetInner(), buffer, offset, count, cancellationToken);
 		}
@@ -134,7 +134,7 @@ namespace qbmws
 			{
 				// Async disposal is preferred when the inner stream supports it. Otherwise the
 				// stream is closed synchronously.
-				cepfd asyncDisposable = stream as cepfd;
+				IAsyncDisposableResource asyncDisposable = stream as IAsyncDisposableResource;
 				if (asyncDisposable != null)
 				{
 					await jjcdn.woaym(asyncDisposable.DisposeAsync(), false);

@@ -228,7 +228,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="reader">The method to invoke to consume existing data.</param>
 		/// <returns>The <paramref name="reader"/>'s return value.</returns>
-		public int bipck(agjtu<T0> reader)
+		public int bipck(SegmentProcessor<T0> reader)
 		{
 			var segment = pioiq();
 
@@ -247,7 +247,7 @@ namespace qbmws {
 		/// from the front of the buffer.
 		/// </summary>
 		/// <param name="reader">The method to invoke to consume existing data.</param>
-		public async void uilty(ulivc<T0> reader)
+		public async void uilty(AsyncSegmentReader<T0> reader)
 		{
 			var segment = pioiq();
 
@@ -263,7 +263,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="writer">The method to invoke to produce new data.</param>
 		/// <returns>The <paramref name="writer"/>'s return value.</returns>
-		public int qznjr(loltt<T0> writer)
+		public int qznjr(SegmentHandler<T0> writer)
 		{
 			var segment = yohkr();
 
@@ -283,7 +283,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="writer">The method to invoke to produce new data.</param>
 		/// <returns>The <paramref name="writer"/>'s return value.</returns>
-		public async Task<int> nnarq(vwety<T0> writer)
+		public async Task<int> nnarq(AsyncSegmentWriter<T0> writer)
 		{
 			var segment = yohkr();
 

@@ -1,0 +1,8 @@
+using System.Threading.Tasks;
+namespace qbmws
+{
+	internal interface IAsyncDisposableResource
+	{
+		Task DisposeAsync();
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.ExceptionServices;
+
+namespace qbmws
+{
+	/// <summary>
+	/// Exception helpers.
+	/// </summary>
+	internal static class dyqqo
+	{
+		/// <summary>
+		/// Throws the exception again, keeping the stack trace it was first thrown with.
+		/// </summary>
+		public static void jquwe(Exception exception)
+		{
+			ExceptionDispatchInfo.Capture(exception).Throw();
+		}
+
+		/// <summary>
+		/// The HRESULT the exception carries.
+		/// </summary>
+		public static int erowl(Exception exception)
+		{
+			return exception.HResult;
+		}
+	}
+}
