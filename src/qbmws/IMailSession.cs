@@ -5,8 +5,8 @@ namespace qbmws
 		/// <summary>
 		/// Each call sends commands on this session, so it only works after a connection is open.
 		/// </summary>
-		jlzhw Login(string uid, string pwd);
-		ndkts AuthenticateDigest(string mnonce, byaeb algo, QualityOfProtection saslLevel);
+		IExtensionHolder Login(string uid, string pwd);
+		ISyncStream AuthenticateDigest(string mnonce, byaeb algo, QualityOfProtection saslLevel);
 		void SendCommand(string data);
 		void SelectFolder(string folder);
 		void CreateFolder(string folder);

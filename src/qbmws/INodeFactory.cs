@@ -1,6 +1,6 @@
 namespace qbmws
 {
-	internal interface INodeFactory : jnukr
+	internal partial interface INodeFactory : jnukr
 	{
 		IFileSystemNode CreateNode<T>(IFileSystemNode parent, string name, T state);
 	}

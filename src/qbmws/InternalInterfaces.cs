@@ -17,7 +17,7 @@ namespace qbmws
         IStorageNode GetRoot();
     }
 
-    internal interface INodeFactory
+    internal partial interface INodeFactory
     {
         ydgtc CreateEntry(string name, IStorageNode parent, baifn options);
 
@@ -182,11 +182,6 @@ namespace qbmws
         pobyd GetInfo();
     }
 
-    internal interface IInterfaceProvider
-    {
-        TInterface GetInterface<TInterface>() where TInterface : class;
-    }
-
     internal interface ILogSink
     {
         Rebex.LogLevel Level { get; }
@@ -237,11 +232,6 @@ namespace qbmws
     internal interface IAeadTransform : System.IDisposable
     {
         int Process(pqotd<byte> first, pqotd<byte> second, pqotd<byte> third, pqotd<byte> fourth, pqotd<byte> fifth);
-    }
-
-    internal interface IExtensionHolder : vlqle
-    {
-        hreka GetExtension();
     }
 
     internal interface IPropertyAccessor
@@ -305,17 +295,6 @@ namespace qbmws
         long Length { get; }
     }
 
-    internal interface IAsyncStream : poqvm
-    {
-        long Seek(psyla origin, long offset);
-
-        System.Threading.Tasks.Task<int> ReadAsync(byte[] buffer, int offset, int count);
-
-        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count);
-
-        System.Threading.Tasks.Task FlushAsync();
-    }
-
     internal delegate T1 Transformer<T0, T1>(T0 input);
 
     internal interface ICipherFactory
@@ -350,18 +329,5 @@ namespace qbmws
         void SetIV(byte[] iv);
 
         int TransformBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
-    }
-
-    internal interface ISyncStream : vlqle
-    {
-        long Length { get; }
-
-        int Read(byte[] buffer, int offset, int count);
-
-        void Write(byte[] buffer, int offset, int count);
-
-        long Seek(psyla origin, long offset);
-
-        void Flush();
     }
 }

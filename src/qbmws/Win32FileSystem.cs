@@ -1,5 +1,6 @@
 using Microsoft.Win32.SafeHandles;
 using Rebex.IO;
+using Rebex.IO.FileSystem;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -17,7 +18,7 @@ namespace qbmws
 		/// Lazy listing over one find handle. The first item comes from FindFirstFile, so the first
 		/// call only marks the search as started.
 		/// </summary>
-		private class FindEnumerator : jlzhw, vlqle
+		private class FindEnumerator : IExtensionHolder, IMailConverter
 		{
 			private FindHandle search;
 
@@ -26,12 +27,12 @@ namespace qbmws
 				search = handle;
 			}
 
-			public void uoqgo(hreka info)
+			public void Load(hreka info)
 			{
 			}
 
 			[SecuritySafeCritical]
-			public hreka uvptd()
+			public hreka GetExtension()
 			{
 				// A zero handle means the directory or mask matched nothing, and the listing is
 				// simply empty.
@@ -64,7 +65,7 @@ namespace qbmws
 				return Win32FileSystem.FromFindData(ref search.Data, null);
 			}
 
-			public void zpwit(bool disposing)
+			public void Convert(bool disposing)
 			{
 				search.Close();
 			}
@@ -280,7 +281,7 @@ namespace qbmws
 			}
 			if (PathFormat.mlfwu(path))
 			{
-				throw new FilesystemException(FilesystemExceptionStatus.InvalidPath, "Path contains invalid characters.");
+				throw new FileSystemException(FilesystemExceptionStatus.InvalidPath, "Path contains invalid characters.");
 			}
 			// The \\?\ prefix turns off normalization, so forward slashes must be changed first. A
 			// path starting with \\ becomes \\?\UNC\server\share.
@@ -297,7 +298,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override jlzhw fcbhy(string path, string mask)
+		public override IExtensionHolder Login(string path, string mask)
 		{
 			if (path == null)
 			{
@@ -322,7 +323,7 @@ namespace qbmws
 				switch (lastWin32Error)
 				{
 				default:
-					throw CreateException((tkpjn)lastWin32Error);
+					throw CreateException((ErrorCode)lastWin32Error);
 				// File-not-found (2) and no-more-files (18) give an empty listing instead of an
 				// error.
 				case 2:
@@ -335,7 +336,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override hreka mqslm(string path)
+		public override hreka GetMessage(string path)
 		{
 			if (path == null)
 			{
@@ -363,7 +364,7 @@ namespace qbmws
 			return FromAttributeData(ref pFileInformation, name);
 		}
 
-		public override ndkts ykqet(string path, byaeb mode, zinmh access)
+		public override ISyncStream AuthenticateDigest(string path, byaeb mode, QualityOfProtection access)
 		{
 			if (path == null)
 			{
@@ -375,17 +376,17 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		private ndkts OpenFile(string path, byaeb mode, zinmh access)
+		private ISyncStream OpenFile(string path, byaeb mode, QualityOfProtection access)
 		{
 			uint num = 0u;
 			uint num2 = share;
-			if ((access & zinmh.jvfxk) != 0)
+			if ((access & QualityOfProtection.Integrity) != 0)
 			{
 				// The high bit asks for read access and the next bit for write access. Read-only
 				// opens also add readOnlyShare, so other writers can be allowed.
 				num |= 0x80000000u;
 			}
-			if ((access & zinmh.jpgij) != 0)
+			if ((access & QualityOfProtection.Confidentiality) != 0)
 			{
 				num |= 0x40000000u;
 			}
@@ -404,7 +405,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void ufuuy(string path)
+		public override void CreateFolder(string path)
 		{
 			if (path == null)
 			{
@@ -418,7 +419,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void sbcaw(string path)
+		public override void SelectFolder(string path)
 		{
 			if (path == null)
 			{
@@ -427,12 +428,12 @@ namespace qbmws
 			path = ToLongPath(path);
 			if (!jfxfk.RemoveDirectory(path))
 			{
-				throw CreateException((tkpjn)Marshal.GetLastWin32Error());
+				throw CreateException((ErrorCode)Marshal.GetLastWin32Error());
 			}
 		}
 
 		[SecuritySafeCritical]
-		public override void mrxdq(string path)
+		public override void SendCommand(string path)
 		{
 			if (path == null)
 			{
@@ -446,7 +447,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void vdica(string path, hreka info)
+		public override void StoreMessage(string path, hreka info)
 		{
 			if (path == null)
 			{
@@ -467,25 +468,25 @@ namespace qbmws
 				// does nothing.
 				if ((pFileInformation.baneu & 0x10) == 0)
 				{
-					ndkts stream = OpenFile(path, byaeb.ljfjz, zinmh.jpgij);
+					ISyncStream stream = OpenFile(path, byaeb.ljfjz, QualityOfProtection.Confidentiality);
 					try
 					{
-						stream.uoqgo(info);
+						stream.Load(info);
 					}
 					finally
 					{
-						stream.zpwit(true);
+						stream.Convert(true);
 					}
 				}
 			}
 		}
 
-		public override void kkctr(string sourcePath, string targetPath)
+		public override void CopyMessage(string sourcePath, string targetPath)
 		{
 			CopyOrMove(false, sourcePath, targetPath);
 		}
 
-		public override void knkkw(string sourcePath, string targetPath)
+		public override void MoveMessage(string sourcePath, string targetPath)
 		{
 			CopyOrMove(true, sourcePath, targetPath);
 		}
@@ -519,7 +520,7 @@ namespace qbmws
 			// The target must not exist. Only not-found errors (2 and 3) let the operation go on.
 			if (jfxfk.GetFileAttributesEx(targetPath, jfxfk.encks.sdtts, out pFileInformation))
 			{
-				throw CreateException(tkpjn.yvxzi);
+				throw CreateException(ErrorCode.Code80);
 			}
 			int lastWin32Error = Marshal.GetLastWin32Error();
 			if (lastWin32Error != 2 && lastWin32Error != 3)
@@ -536,7 +537,7 @@ namespace qbmws
 				// A parent that exists but is a file is reported as path not found.
 				if ((pFileInformation.baneu & 0x10) == 0)
 				{
-					throw CreateException(tkpjn.uwlmf);
+					throw CreateException(ErrorCode.Code3);
 				}
 			}
 			else
@@ -568,88 +569,88 @@ namespace qbmws
 		[SecuritySafeCritical]
 		private static Exception LastErrorException()
 		{
-			return CreateException((tkpjn)Marshal.GetLastWin32Error());
+			return CreateException((ErrorCode)Marshal.GetLastWin32Error());
 		}
 
-		private static Exception CreateException(tkpjn error)
+		private static Exception CreateException(ErrorCode error)
 		{
 			return CreateException(error, null);
 		}
 
-		private static Exception CreateException(tkpjn error, Exception innerException)
+		private static Exception CreateException(ErrorCode error, Exception innerException)
 		{
 			string message = ResolveError(error, out var status);
-			return new FilesystemException(status, (int)error, message, innerException);
+			return new FileSystemException(status, (int)error, message, innerException);
 		}
 
 		internal static string GetErrorMessage(int error, out FilesystemExceptionStatus status)
 		{
-			return ResolveError((tkpjn)error, out status);
+			return ResolveError((ErrorCode)error, out status);
 		}
 
-		private static string ResolveError(tkpjn error, out FilesystemExceptionStatus status)
+		private static string ResolveError(ErrorCode error, out FilesystemExceptionStatus status)
 		{
 			switch (error)
 			{
 			default:
 				status = FilesystemExceptionStatus.Unspecified;
 				break;
-			case tkpjn.yvxzi:
-			case tkpjn.vyvcn:
+			case ErrorCode.Code80:
+			case ErrorCode.Code183:
 				status = FilesystemExceptionStatus.AlreadyExists;
 				break;
 			// Error code 0 means no Win32 error was recorded.
-			case default(tkpjn):
+			case default(ErrorCode):
 				status = FilesystemExceptionStatus.Unspecified;
 				return "Unable to determine error.";
-			case tkpjn.cqxmd:
+			case ErrorCode.Code29:
 				status = FilesystemExceptionStatus.WriteFault;
 				break;
-			case tkpjn.bwxje:
+			case ErrorCode.Code145:
 				status = FilesystemExceptionStatus.DirectoryNotEmpty;
 				break;
-			case tkpjn.bxdtv:
+			case ErrorCode.Code25:
 				status = FilesystemExceptionStatus.SeekFault;
 				break;
-			case tkpjn.uwqrz:
+			case ErrorCode.Code5:
 				status = FilesystemExceptionStatus.AccessDenied;
 				break;
-			case tkpjn.udupa:
+			case ErrorCode.Code6:
 				status = FilesystemExceptionStatus.InvalidHandle;
 				break;
-			case tkpjn.tyrew:
+			case ErrorCode.Code112:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case tkpjn.ozurv:
+			case ErrorCode.Code39:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case tkpjn.lnpbv:
-			case tkpjn.ziemf:
+			case ErrorCode.Code123:
+			case ErrorCode.Code267:
 				status = FilesystemExceptionStatus.InvalidPath;
 				break;
-			case tkpjn.ljsom:
+			case ErrorCode.Code110:
 				status = FilesystemExceptionStatus.OpenFailed;
 				break;
-			case tkpjn.uwlmf:
+			case ErrorCode.Code3:
 				status = FilesystemExceptionStatus.PathNotFound;
 				break;
-			case tkpjn.mxayg:
+			case ErrorCode.Code32:
 				status = FilesystemExceptionStatus.SharingViolation;
 				break;
-			case tkpjn.vkirr:
+			case ErrorCode.Code2:
 				status = FilesystemExceptionStatus.FileNotFound;
 				break;
-			case tkpjn.qdpdz:
+			case ErrorCode.Code30:
 				status = FilesystemExceptionStatus.ReadFault;
 				break;
-			case tkpjn.tiprz:
+			case ErrorCode.Code206:
 				status = FilesystemExceptionStatus.InvalidPath;
 				return "Path is too long.";
 			}
 			return lsilq(status);
 		}
 
-		public override cteer gknmd()
+		public override cteer GetCapabilities()
 		{
 			return PathFormat;
 		}

@@ -4,6 +4,7 @@ using System.Text;
 using Microsoft.Win32.SafeHandles;
 using System;
 using Rebex.IO;
+using Rebex.IO.FileSystem;
 using System.Threading.Tasks;
 namespace qbmws{
 internal class yibxi:ymbfb{
@@ -96,45 +97,45 @@ public Action<long>boyeq{get;set;}
 public Action<byte[],int,int>rasmy{get;set;}
 }
 }
-internal class jzxfd:fvylz,kztvr,poqvm,ndkts,vlqle{
+internal class jzxfd:fvylz,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
 private readonly global::System.IO.FileStream stream;
 private readonly SafeFileHandle handle;
 private bool disposed;
 [System.Security.SecuritySafeCritical]
-public jzxfd(global::System.IO.FileStream fs,zinmh access):base(access){
+public jzxfd(global::System.IO.FileStream fs,QualityOfProtection access):base(access){
 stream=fs;
 handle=fs.SafeFileHandle;
 }
 [System.Security.SecuritySafeCritical]
-public jzxfd(SafeFileHandle sfh,zinmh access):base(access){
-// Casting zinmh to FileAccess requires the two enums to share values. The handle must have been
+public jzxfd(SafeFileHandle sfh,QualityOfProtection access):base(access){
+// Casting QualityOfProtection to FileAccess requires the two enums to share values. The handle must have been
 // opened for async I/O to match the true flag.
 stream=new global::System.IO.FileStream(sfh,(System.IO.FileAccess)access,4096,true);
 handle=sfh;
 }
 /// <summary>
-/// Idempotent close. Unlike zpwit, it closes without flushing to disk.
+/// Idempotent close. Unlike Convert, it closes without flushing to disk.
 /// </summary>
-Task poqvm.tmape(bool abrupt){
+Task IAsyncMailConverter.ConvertAsync(bool abrupt){
 if(disposed){
 return sbelp.dyrna;}
 disposed=true;
 stream.Close();
 return sbelp.dyrna;
 }
-long ndkts.jqkxo{
+long ISyncStream.Length{
 get{
 CheckDisposed();
 return stream.Length;
 }}
-public void zpwit(bool ed){
+public void Convert(bool ed){
 if(!disposed){
 disposed=true;
 // Flush(true) also flushes OS buffers to disk before the close.
 stream.Flush(true);
 stream.Close();
 }}
-public int lzcmb(byte[]buffer,int offset,int count){
+public int Read(byte[]buffer,int offset,int count){
 CheckDisposed();
 ibcii();
 try{
@@ -142,7 +143,7 @@ return stream.Read(buffer,offset,count);
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
 }}
-public void ixupn(byte[]buffer,int offset,int count){
+public void Write(byte[]buffer,int offset,int count){
 CheckDisposed();
 cquwn();
 try{
@@ -150,7 +151,7 @@ stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
-public long vkynb(psyla origin,long offset){
+public long Seek(psyla origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
@@ -158,12 +159,12 @@ return stream.Seek(offset,TranslateSeekOrigin(origin));
 throw jukte.hqjaq(FilesystemExceptionStatus.SeekFault,e);
 }}
 [System.Security.SecuritySafeCritical]
-public void uoqgo(hreka info){
+public void Load(hreka info){
 CheckDisposed();
 // On Windows NT, times and size are set through the native handle. Elsewhere, only the size flag
 // is honored.
 if(global::System.Environment.OSVersion.Platform==global::System.PlatformID.Win32NT){
-xhrjc.lhipo(handle,info);
+Win32FileSystem.SetItemInfo(handle,info);
 return;
 }
 try{
@@ -172,7 +173,7 @@ stream.SetLength(info.mpdoy);
 }}catch(global::System.Exception e){
 throw blmvk.uwpmk(e);
 }}
-async Task<int>kztvr.kaytx(byte[]buffer,int offset,int count){
+async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 ibcii();
 try{
@@ -184,7 +185,7 @@ throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
 public global::System.IO.FileStream ranxp(){
 return stream;
 }
-async Task kztvr.mdhtt(byte[]buffer,int offset,int count){
+async Task IAsyncStream.WriteAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 cquwn();
 try{
@@ -192,7 +193,7 @@ await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
-Task kztvr.nwxdi(){
+Task IAsyncStream.FlushAsync(){
 CheckDisposed();
 stream.Flush(true);
 return sbelp.dyrna;
@@ -211,7 +212,7 @@ throw new global::System.InvalidOperationException(iazca.ccira("Unknown FileSeek
 private void CheckDisposed(){
 if(disposed){
 throw new ObjectDisposedException("DotNetFile");}}
-public void kwuwq(){
+public void Flush(){
 CheckDisposed();
 stream.Flush(true);
 }}
@@ -226,7 +227,7 @@ this.readShare=readShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 additionalWriteShare=writeShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 }
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability","CA2000:Dispose objects before losing scope",Justification="Reason = \"CallDispose() is used.\"")]
-public override jlzhw fcbhy(string path,string pattern){
+public override IExtensionHolder Login(string path,string pattern){
 if(path==null){
 throw new ArgumentNullException("path");}
 // A null or empty pattern lists everything.
@@ -252,7 +253,7 @@ throw uwpmk(e);
 }
 return result;
 }
-public override ndkts ykqet(string path,byaeb mode,zinmh access){
+public override ISyncStream AuthenticateDigest(string path,byaeb mode,QualityOfProtection access){
 if(path==null){
 throw new ArgumentNullException("path");}
 jukte.nxcmx(mode,access);
@@ -262,22 +263,22 @@ var share=readShare;
 // When access equals jvfxk under the wtbca mask, the extra write share is added. For modes zutyc,
 // csiaa and qarsn the OS handle is opened with wtbca access instead, while the wrapper still
 // records the caller's access.
-if((access&zinmh.wtbca)==zinmh.jvfxk){
+if((access&QualityOfProtection.IntegrityAndConfidentiality)==QualityOfProtection.Integrity){
 share|=additionalWriteShare;
 switch(mode){
 case byaeb.zutyc:
 case byaeb.csiaa:
 case byaeb.qarsn:
-fileAccess=zinmh.wtbca;
+fileAccess=QualityOfProtection.IntegrityAndConfidentiality;
 break;
 }}
-// Cast straight to FileMode and FileAccess, so byaeb and zinmh values must match those enums
+// Cast straight to FileMode and FileAccess, so byaeb and QualityOfProtection values must match those enums
 // numerically. 4096 is the buffer size and true asks for asynchronous I/O.
 return new jzxfd(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override void ufuuy(string path){
+public override void CreateFolder(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 if(Directory.Exists(path)){
@@ -291,7 +292,7 @@ Directory.CreateDirectory(path);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override void sbcaw(string path){
+public override void SelectFolder(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 try{
@@ -299,7 +300,7 @@ Directory.Delete(path);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override void mrxdq(string path){
+public override void SendCommand(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
@@ -310,7 +311,7 @@ File.Delete(path);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override hreka mqslm(string path){
+public override hreka GetMessage(string path){
 return nhnzm(path);
 }
 internal static hreka nhnzm(string path){
@@ -337,7 +338,7 @@ var lastModifiedTime=fsi.LastWriteTimeUtc;
 var lastAccessTime=fsi.LastAccessTimeUtc;
 return new hreka(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
 }
-public override void vdica(string path,hreka info){
+public override void StoreMessage(string path,hreka info){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
@@ -347,8 +348,15 @@ var di=GetDirectoryInfo(path);
 if(di.Exists){
 return;}
 throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
-// Only the times whose flag bits are set in velmc are written. The size is changed separately,
-// below, by opening the file.
+if((info.velmc&wdncu.nnnup)!=0){
+try{
+using(var fs=File.Open(path,FileMode.Open)){
+fs.SetLength(info.mpdoy);
+}}catch(global::System.Exception e){
+throw uwpmk(e);
+}}
+// Only the times whose flag bits are set in velmc are written. The size is changed first, by
+// opening the file, because that would otherwise overwrite the write time just set.
 if((info.velmc&(wdncu.uuyze|wdncu.zhqef|wdncu.bqyyt))!=0){
 if((info.velmc&wdncu.bqyyt)!=0){
 fileInfo.LastAccessTimeUtc=info.yapmo;
@@ -359,15 +367,8 @@ fileInfo.LastWriteTimeUtc=info.dubvz;
 if((info.velmc&wdncu.uuyze)!=0){
 fileInfo.CreationTimeUtc=info.kzmjw;
 }}
-if((info.velmc&wdncu.nnnup)!=0){
-try{
-using(var fs=File.Open(path,FileMode.Open)){
-fs.SetLength(info.mpdoy);
-}}catch(global::System.Exception e){
-throw uwpmk(e);
-}}
 }
-public override void kkctr(string sourcePath,string targetPath){
+public override void CopyMessage(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
@@ -381,7 +382,7 @@ File.Copy(sourcePath,targetPath);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override void knkkw(string sourcePath,string targetPath){
+public override void MoveMessage(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
@@ -392,7 +393,7 @@ Directory.Move(sourcePath,targetPath);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override cteer gknmd(){
+public override cteer GetCapabilities(){
 var flag=true;
 return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
 }
@@ -400,9 +401,9 @@ private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
 return new global::System.IO.FileInfo(path);
 }catch(global::System.NotSupportedException){
-throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
-throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
@@ -410,9 +411,9 @@ private static global::System.IO.DirectoryInfo GetDirectoryInfo(string path){
 try{
 return new global::System.IO.DirectoryInfo(path);
 }catch(global::System.NotSupportedException){
-throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
-throw new FilesystemException(FilesystemExceptionStatus.InvalidPath);
+throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
@@ -424,7 +425,7 @@ if(argumentException!=null){
 if(argumentException.ParamName=="path"){
 throw jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
 }
-throw new FilesystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
+throw new FileSystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
 }
 if(e is global::System.IO.FileNotFoundException){
 return jukte.mgszq(FilesystemExceptionStatus.FileNotFound);
@@ -444,42 +445,42 @@ string message;
 if(qmyoz.ozocp){
 // Only the low 16 bits are kept, so an HRESULT is reduced to its system error code before lookup.
 errorCode&=0xffff;
-message=xhrjc.fvovc(errorCode,out status);
+message=Win32FileSystem.GetErrorMessage(errorCode,out status);
 if(status!=FilesystemExceptionStatus.Unspecified){
-return new FilesystemException(status,errorCode,message,e);
+return new FileSystemException(status,errorCode,message,e);
 }}else{
 // Checked whether or not ozocp is set, before the platform-specific codes. Values 66 and 39 are
 // compared as raw error numbers for the platforms named by the qmyoz flags.
 if((uint)errorCode==0x80070005){
-return new FilesystemException(FilesystemExceptionStatus.AccessDenied,errorCode,"Access denied.",e);}
+return new FileSystemException(FilesystemExceptionStatus.AccessDenied,errorCode,"Access denied.",e);}
 if(qmyoz.egdef||qmyoz.kcbgc){
 switch((uint)errorCode){
 case 66:
-return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
 else if(qmyoz.wjusq){
 switch((uint)errorCode){
 case 39:
-return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
 }
 if(qmyoz.zzywm){
 switch((uint)errorCode){
 case 0x80070091:
-return new FilesystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
+return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 case 0x80131620:
 // This error code alone is ambiguous, so the message prefix is checked to pick out a missing
 // directory. Any other message falls through to the generic error.
 if(e.Message.StartsWith("Directory does not exist",global::System.StringComparison.Ordinal)){
-return new FilesystemException(FilesystemExceptionStatus.InvalidPath,errorCode,"Invalid path.",e);}
+return new FileSystemException(FilesystemExceptionStatus.InvalidPath,errorCode,"Invalid path.",e);}
 break;
 }}
 // Every error not matched above ends up Unspecified, keeping the original error code and inner
 // exception.
 message=(e is global::System.IO.IOException)?"I/O error.":"Unspecified I/O error.";
-return new FilesystemException(FilesystemExceptionStatus.Unspecified,errorCode,message,e);
+return new FileSystemException(FilesystemExceptionStatus.Unspecified,errorCode,message,e);
 }
-private class DirectoryEnumerator:jlzhw,vlqle{
+private class DirectoryEnumerator:IExtensionHolder,IMailConverter{
 private IEnumerator<string>entries;
 private hreka currentItem;
 private hreka parentItem;
@@ -498,7 +499,7 @@ return name;
 }
 return null;
 }
-public hreka uvptd(){
+public hreka GetExtension(){
 // Each of the two leading items is returned once, then cleared.
 var item=currentItem;if(item!=null){
 currentItem=null;
@@ -521,9 +522,9 @@ return null;}
 item=blmvk.nhnzm(name);
 return item;
 }
-public void uoqgo(hreka info){
+public void Load(hreka info){
 }
-public void zpwit(bool ed){
+public void Convert(bool ed){
 if(entries!=null){
 entries.Dispose();
 entries=null;

@@ -20,6 +20,33 @@ namespace Rebex.IO.FileSystem
 		{
 		}
 
+		public FileSystemException(FilesystemExceptionStatus status)
+			: this(status, 0, qbmws.jukte.lsilq(status), null)
+		{
+		}
+
+		public FileSystemException(FilesystemExceptionStatus status, string message)
+			: this(status, 0, message, null)
+		{
+		}
+
+		public FileSystemException(FilesystemExceptionStatus status, int errorCode, string message, Exception innerException)
+			: base(message, innerException)
+		{
+			Status = status;
+			ErrorCode = errorCode;
+		}
+
+		/// <summary>
+		/// The kind of failure.
+		/// </summary>
+		public FilesystemExceptionStatus Status { get; }
+
+		/// <summary>
+		/// The system's error code, or 0 when there is none.
+		/// </summary>
+		public int ErrorCode { get; }
+
 		protected FileSystemException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{

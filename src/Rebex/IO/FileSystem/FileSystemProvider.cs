@@ -7,7 +7,7 @@ namespace Rebex.IO.FileSystem
 	/// <summary>
 	/// Base for providers. Disposal and interface lookup cascade to the inner services.
 	/// </summary>
-	internal abstract class FileSystemProvider : hsczr, IDisposable
+	internal abstract class FileSystemProvider : IInterfaceProvider, IDisposable
 	{
 		private bool disposed;
 
@@ -44,16 +44,16 @@ namespace Rebex.IO.FileSystem
 			}
 		}
 
-		TInterface hsczr.xmyfj<TInterface>()
+		TInterface IInterfaceProvider.GetInterface<TInterface>()
 		{
 			// The provider itself is checked first, then the inner services in order. The first
 			// match wins.
 			return (this as TInterface) ?? FindInInnerServices<TInterface>();
 		}
 
-		internal virtual IEnumerable<hsczr> GetInnerServices()
+		internal virtual IEnumerable<IInterfaceProvider> GetInnerServices()
 		{
-			return new hsczr[0];
+			return new IInterfaceProvider[0];
 		}
 
 		internal qnsgn DisposeCore()
@@ -79,10 +79,10 @@ namespace Rebex.IO.FileSystem
 
 		private TInterface FindInInnerServices<TInterface>() where TInterface : class
 		{
-			foreach (hsczr item in GetInnerServices())
+			foreach (IInterfaceProvider item in GetInnerServices())
 			{
 				TInterface val;
-				if ((val = item.xmyfj<TInterface>()) != null)
+				if ((val = item.GetInterface<TInterface>()) != null)
 				{
 					return val;
 				}
@@ -92,9 +92,9 @@ namespace Rebex.IO.FileSystem
 
 		private void DisposeInnerServices()
 		{
-			foreach (hsczr item in GetInnerServices())
+			foreach (IInterfaceProvider item in GetInnerServices())
 			{
-				IDisposable disposable = item.xmyfj<IDisposable>();
+				IDisposable disposable = item.GetInterface<IDisposable>();
 				// This skips a service that resolves back to this provider, which would otherwise
 				// dispose it again from within itself.
 				if (disposable != null && disposable != this)

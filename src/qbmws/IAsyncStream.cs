@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+namespace qbmws
+{
+	internal interface IAsyncStream : IAsyncMailConverter
+	{
+		long Seek(psyla origin, long offset);
+		Task<int> ReadAsync(byte[] buffer, int offset, int count);
+		Task WriteAsync(byte[] buffer, int offset, int count);
+		Task FlushAsync();
+	}
+}

@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface IExtensionHolder : IMailConverter
+	{
+		hreka GetExtension();
+	}
+}

@@ -1,0 +1,7 @@
+namespace qbmws
+{
+	internal interface IInterfaceProvider
+	{
+		TInterface GetInterface<TInterface>() where TInterface : class;
+	}
+}

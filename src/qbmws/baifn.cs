@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Settings a node is made with.
+	/// </summary>
+	internal class baifn
+	{
+	}
+}

@@ -1,0 +1,36 @@
+namespace qbmws
+{
+	/// <summary>
+	/// How paths are written on a file system: its separators, the characters a path may not hold
+	/// and whether names are case-sensitive.
+	/// </summary>
+	internal class cteer
+	{
+		/// <summary>Directory separator.</summary>
+		public readonly char uyfpj;
+
+		/// <summary>Volume separator.</summary>
+		public readonly char yhzdr;
+
+		private readonly char[] invalidPathChars;
+
+		/// <summary>
+		/// Of the settings, the separators and the invalid characters are what paths are checked
+		/// and built with here.
+		/// </summary>
+		public cteer(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
+		{
+			uyfpj = directorySeparator;
+			yhzdr = volumeSeparator;
+			this.invalidPathChars = invalidPathChars;
+		}
+
+		/// <summary>
+		/// True when the path holds a character paths may not hold.
+		/// </summary>
+		public bool mlfwu(string path)
+		{
+			return path.IndexOfAny(invalidPathChars) >= 0;
+		}
+	}
+}

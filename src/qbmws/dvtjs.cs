@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Reads or writes what a directory view holds.
+	/// </summary>
+	internal interface dvtjs
+	{
+	}
+}

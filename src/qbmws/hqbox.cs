@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Settings a node is copied with.
+	/// </summary>
+	internal class hqbox
+	{
+	}
+}

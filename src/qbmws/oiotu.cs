@@ -1,0 +1,11 @@
+using System;
+
+namespace qbmws
+{
+	/// <summary>
+	/// The failure a message writer is stopped with.
+	/// </summary>
+	internal class oiotu : Exception
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace qbmws
+{
+	/// <summary>
+	/// The values an hreka carries.
+	/// </summary>
+	[Flags]
+	internal enum wdncu
+	{
+		/// <summary>Creation time.</summary>
+		uuyze = 1,
+		/// <summary>Last write time.</summary>
+		zhqef = 2,
+		/// <summary>Last access time.</summary>
+		bqyyt = 4,
+		/// <summary>Length.</summary>
+		nnnup = 8,
+	}
+}
