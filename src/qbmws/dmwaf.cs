@@ -12,7 +12,7 @@ namespace qbmws
 
 		public static jercy<T0> vmkcc<T0>(T0 value)
 		{
-			return new jercy<T0>(value);
+			return value;
 		}
 	}
 }

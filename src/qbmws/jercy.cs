@@ -1,23 +1,21 @@
+using System;
+
 namespace qbmws
 {
 	/// <summary>
-	/// A value that may be absent.
+	/// A value that may be absent; the default (kdphv) is absent.
 	/// </summary>
-	internal struct jercy<T0>
+	internal struct jercy<T>
 	{
-		/// <summary>
-		/// No value.
-		/// </summary>
-		public static readonly jercy<T0> kdphv = default(jercy<T0>);
+		public static readonly jercy<T> kdphv = default(jercy<T>);
 
-		private readonly T0 value;
-
+		private readonly T value;
 		private readonly bool hasValue;
 
-		public jercy(T0 value)
+		private jercy(T value)
 		{
 			this.value = value;
-			this.hasValue = true;
+			hasValue = true;
 		}
 
 		/// <summary>
@@ -31,18 +29,16 @@ namespace qbmws
 		/// <summary>
 		/// The value; throws when there is none.
 		/// </summary>
-		public T0 mmrqp()
+		public T mmrqp()
 		{
 			if (!hasValue)
-			{
-				throw new System.InvalidOperationException("No value is present.");
-			}
+				throw new InvalidOperationException("No value.");
 			return value;
 		}
 
-		public static implicit operator jercy<T0>(T0 value)
+		public static implicit operator jercy<T>(T value)
 		{
-			return new jercy<T0>(value);
+			return new jercy<T>(value);
 		}
 	}
 }

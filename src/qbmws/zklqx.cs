@@ -1,20 +1,18 @@
 using System;
+using System.Threading;
 
 namespace qbmws
 {
-	/// <summary>
-	/// Delegate helpers.
-	/// </summary>
 	internal static class zklqx
 	{
 		/// <summary>
-		/// A function that calls the given one on first use only and hands back that first result
-		/// ever after.
+		/// A factory that runs the given one on its first call only and returns that first result
+		/// on every call, so what the factory allocates is allocated once.
 		/// </summary>
-		public static Func<T0> mrwgk<T0>(Func<T0> factory)
+		public static Func<T> mrwgk<T>(Func<T> factory)
 		{
-			Lazy<T0> lazy = new Lazy<T0>(factory);
-			return () => lazy.Value;
+			Lazy<T> result = new Lazy<T>(factory, LazyThreadSafetyMode.ExecutionAndPublication);
+			return () => result.Value;
 		}
 
 		/// <summary>
