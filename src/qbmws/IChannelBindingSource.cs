@@ -1,10 +1,11 @@
+using System.Security.Authentication.ExtendedProtection;
 using Rebex.Security.Authentication;
 namespace qbmws
 {
 	internal interface IChannelBindingSource
 	{
-		ChannelBinding GetBinding(xgqhg kind);
-		bool HasBinding(xgqhg kind);
+		ChannelBinding GetBinding(ChannelBindingKind kind);
+		bool HasBinding(ChannelBindingKind kind);
 		ChannelBinding GetChannelBinding(ChannelBindingType bindingType);
 		bool HasChannelBinding(ChannelBindingType bindingType);
 	}

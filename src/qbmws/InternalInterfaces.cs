@@ -242,14 +242,6 @@ namespace qbmws
         byte[] Transform(byte[] data);
     }
 
-    /// <summary>
-    /// This takes five segment arguments and returns an int.
-    /// </summary>
-    internal interface IAeadTransform : System.IDisposable
-    {
-        int Process(pqotd<byte> first, pqotd<byte> second, pqotd<byte> third, pqotd<byte> fourth, pqotd<byte> fifth);
-    }
-
     internal interface IExtensionHolder : vlqle
     {
         hreka GetExtension();

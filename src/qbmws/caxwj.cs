@@ -6,7 +6,7 @@ namespace qbmws
     [SecuritySafeCritical]
     internal class caxwj : wsrce, ucoqd
     {
-        public caxwj(afptb factory)
+        public caxwj(BCryptAlgorithm factory)
             : base(factory)
         { }
 
@@ -18,9 +18,9 @@ namespace qbmws
         {
             switch (parameters.ypoyr)
             {
-                case ygimk.swyea:
+                case SignaturePaddingScheme.Pkcs1:
                     break;
-                case ygimk.bmjzt:
+                case SignaturePaddingScheme.Pss:
                     if (parameters.fxuml != parameters.vhkfh)
                     {
                         return false;

@@ -9,7 +9,7 @@ namespace qbmws
     [SecuritySafeCritical]
     internal class jjllw : tznac, uritv, luinx
     {
-        public jjllw(afptb factory)
+        public jjllw(BCryptAlgorithm factory)
             : base(factory)
         {
         }
@@ -37,7 +37,7 @@ namespace qbmws
         protected override void tdwzq(krger.otogc hHandle, object source)
         {
             Encoding unicode = Encoding.Unicode;
-            uwazq uwazq2 = sccnb.rfyln;
+            uwazq uwazq2 = sccnb.AlgorithmName;
             byte[] bytes = unicode.GetBytes(uwazq2.xaisc + "\0");
             krger.dsgku(krger.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
         }

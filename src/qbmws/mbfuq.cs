@@ -10,15 +10,15 @@ namespace qbmws
     {
         private readonly string parameterSetName;
         private bool isSeedPreferred;
-        public mbfuq(afptb factory)
+        public mbfuq(BCryptAlgorithm factory)
             : base(factory)
         {
-            parameterSetName = factory.rfyln.xaisc;
+            parameterSetName = factory.AlgorithmName.xaisc;
         }
         public override bool hzdbd(bgbqq parameters)
         {
             mqvvl();
-            return parameters.ypoyr == ygimk.guxoa && parameters.fxuml != SignatureHashAlgorithm.Unsupported;
+            return parameters.ypoyr == SignaturePaddingScheme.Default && parameters.fxuml != SignatureHashAlgorithm.Unsupported;
         }
 
         public virtual byte[] huknr(byte[] digest, bgbqq parameters)
@@ -96,7 +96,7 @@ namespace qbmws
         protected override void tdwzq(krger.otogc hHandle, object source)
         {
             Encoding unicode = Encoding.Unicode;
-            uwazq uwazq2 = sccnb.rfyln;
+            uwazq uwazq2 = sccnb.AlgorithmName;
             byte[] bytes = unicode.GetBytes(uwazq2.xaisc + "\0");
             krger.dsgku(krger.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
         }

@@ -6,7 +6,7 @@ namespace qbmws
     [SecuritySafeCritical]
     internal class mzihx : tznac, dnlkj, jebzq, luinx
     {
-        public mzihx(afptb factory)
+        public mzihx(BCryptAlgorithm factory)
             : base(factory)
         { }
 
@@ -33,9 +33,9 @@ namespace qbmws
         /// </summary>
         protected override byte[] rgnmh(byte[] hashedValue)
         {
-            ywele hashingAlgorithmId = xwmvx.greed(sccnb.mftmn.hbfvs);
-            bool swapEndian = sccnb.mftmn.nzjnh == "ecdh-sha2-curve25519";
-            fktvt keyExchange = sccnb.qbgny.ppmio;
+            ywele hashingAlgorithmId = xwmvx.greed(sccnb.ComplexName.hbfvs);
+            bool swapEndian = sccnb.ComplexName.nzjnh == "ecdh-sha2-curve25519";
+            fktvt keyExchange = sccnb.KeyInfo.KeySize;
             return xwmvx.xbngf(hashedValue, hashingAlgorithmId, keyExchange.pkyjr, swapEndian);
         }
     }

@@ -13,7 +13,7 @@ namespace qbmws
         /// </summary>
         public override bool hzdbd(bgbqq parameters)
         {
-            if (parameters.ypoyr != ygimk.guxoa)
+            if (parameters.ypoyr != SignaturePaddingScheme.Default)
             {
                 return false;
             }
@@ -32,7 +32,7 @@ namespace qbmws
             }
         }
 
-        public ornra(afptb factory)
+        public ornra(BCryptAlgorithm factory)
             : base(factory)
         {
         }

@@ -7,7 +7,7 @@ namespace qbmws
     [SecuritySafeCritical]
     internal class pcvlo : tznac, xzzbg, luinx
     {
-        public pcvlo(afptb factory)
+        public pcvlo(BCryptAlgorithm factory)
             : base(factory)
         { }
 
@@ -17,7 +17,7 @@ namespace qbmws
         public override bool hzdbd(bgbqq parameters)
         {
             mqvvl();
-            return parameters.ypoyr == ygimk.guxoa && parameters.fxuml != SignatureHashAlgorithm.MD5SHA1;
+            return parameters.ypoyr == SignaturePaddingScheme.Default && parameters.fxuml != SignatureHashAlgorithm.MD5SHA1;
         }
 
         public virtual byte[] bjihc(byte[] digest, bgbqq parameters)

@@ -57,6 +57,22 @@ namespace qbmws
 		}
 
 		/// <summary>
+		/// True for a segment over no array at all (the default value), unlike an empty one.
+		/// </summary>
+		public bool pdslm
+		{
+			get { return array == null; }
+		}
+
+		/// <summary>
+		/// The segment as a span of its items: the same window, since this type serves for spans too.
+		/// </summary>
+		public pqotd<T> ynhsn
+		{
+			get { return this; }
+		}
+
+		/// <summary>
 		/// The item at index, relative to the segment.
 		/// </summary>
 		public T this[int index]

@@ -9,7 +9,7 @@ namespace qbmws
     [SecuritySafeCritical]
     internal abstract class wsrce : tznac, xzzbg, luinx
     {
-        protected wsrce(afptb factory)
+        protected wsrce(BCryptAlgorithm factory)
             : base(factory)
         { }
 

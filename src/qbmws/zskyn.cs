@@ -1,4 +1,5 @@
 using System;
+using System.Numerics;
 using System.Security;
 using System.Security.Cryptography;
 using Rebex.Security.Cryptography;
@@ -8,9 +9,9 @@ namespace qbmws
     [SecuritySafeCritical]
     internal class zskyn : tznac, dnlkj, jebzq, dawgg
     {
-        private jxmnx primeModulus;
+        private BigInteger? primeModulus;
 
-        public zskyn(afptb factory)
+        public zskyn(BCryptAlgorithm factory)
             : base(factory)
         {
         }
@@ -22,7 +23,7 @@ namespace qbmws
         private void CachePrime()
         {
             DiffieHellmanParameters diffieHellmanParameters = bsmjw.fqvun(xxldp());
-            primeModulus = jxmnx.xtdqr(diffieHellmanParameters.P);
+            primeModulus = new BigInteger(diffieHellmanParameters.P, true, true);
         }
 
         /// <summary>
@@ -52,7 +53,7 @@ namespace qbmws
         public virtual KeyMaterialDeriver tcxbi(byte[] peerPublicKeyBlob)
         {
             mqvvl();
-            tnnqr.ttmxn(jxmnx.xtdqr(peerPublicKeyBlob), primeModulus);
+            tnnqr.ttmxn(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
             return bdvit(peerPublicKeyBlob);
         }
 
@@ -63,7 +64,7 @@ namespace qbmws
         public byte[] elmwf(byte[] peerPublicKeyBlob)
         {
             mqvvl();
-            tnnqr.ttmxn(jxmnx.xtdqr(peerPublicKeyBlob), primeModulus);
+            tnnqr.ttmxn(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
             byte[] agreement = difho(peerPublicKeyBlob);
             if (agreement == null)
             {

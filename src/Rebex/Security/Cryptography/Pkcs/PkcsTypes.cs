@@ -32,7 +32,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
     internal interface ICertificateFinder
     {
-        Rebex.Security.Certificates.CertificateChain Find(SubjectIdentifier subjectIdentifier, Rebex.Security.Certificates.CertificateStore additionalStore);
+        System.Security.Cryptography.X509Certificates.X509Chain Find(SubjectIdentifier subjectIdentifier, System.Security.Cryptography.X509Certificates.X509Store additionalStore);
     }
 
     internal enum PrivateKeyFormat

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace qbmws
+{
+	internal static class hnqjt
+	{
+		/// <summary>
+		/// Copies a string as null-terminated UTF-16 into unmanaged memory, which the caller frees
+		/// with Marshal.FreeHGlobal.
+		/// </summary>
+		public static IntPtr vcaur(string value)
+		{
+			return Marshal.StringToHGlobalUni(value);
+		}
+	}
+}

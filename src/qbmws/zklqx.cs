@@ -1,0 +1,18 @@
+using System;
+using System.Threading;
+
+namespace qbmws
+{
+	internal static class zklqx
+	{
+		/// <summary>
+		/// A factory that runs the given one on its first call only and returns that first result
+		/// on every call, so what the factory allocates is allocated once.
+		/// </summary>
+		public static Func<T> mrwgk<T>(Func<T> factory)
+		{
+			Lazy<T> result = new Lazy<T>(factory, LazyThreadSafetyMode.ExecutionAndPublication);
+			return () => result.Value;
+		}
+	}
+}
