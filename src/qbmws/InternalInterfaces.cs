@@ -17,13 +17,7 @@ namespace qbmws
         IStorageNode GetRoot();
     }
 
-    /// <summary>
-    /// The int return value is supplied by the implementation for each segment. It has the same
-    /// shape as SegmentHandler below.
-    /// </summary>
-    internal delegate int SegmentProcessor<T0>(System.ArraySegment<T0> segment);
-
-    internal interface INodeFactory
+    internal partial interface INodeFactory
     {
         ydgtc CreateEntry(string name, IStorageNode parent, baifn options);
 
@@ -37,11 +31,6 @@ namespace qbmws
         void Unlink();
 
         void Link(ILinkedItem other);
-    }
-
-    internal interface IAsyncDisposableResource
-    {
-        System.Threading.Tasks.Task DisposeAsync();
     }
 
     internal interface IByteSource
@@ -193,11 +182,6 @@ namespace qbmws
         pobyd GetInfo();
     }
 
-    internal interface IInterfaceProvider
-    {
-        TInterface GetInterface<TInterface>() where TInterface : class;
-    }
-
     internal interface ILogSink
     {
         Rebex.LogLevel Level { get; }
@@ -240,19 +224,6 @@ namespace qbmws
     internal interface IByteTransform
     {
         byte[] Transform(byte[] data);
-    }
-
-    /// <summary>
-    /// This takes five segment arguments and returns an int.
-    /// </summary>
-    internal interface IAeadTransform : System.IDisposable
-    {
-        int Process(pqotd<byte> first, pqotd<byte> second, pqotd<byte> third, pqotd<byte> fourth, pqotd<byte> fifth);
-    }
-
-    internal interface IExtensionHolder : vlqle
-    {
-        hreka GetExtension();
     }
 
     internal interface IPropertyAccessor
@@ -316,17 +287,6 @@ namespace qbmws
         long Length { get; }
     }
 
-    internal interface IAsyncStream : poqvm
-    {
-        long Seek(psyla origin, long offset);
-
-        System.Threading.Tasks.Task<int> ReadAsync(byte[] buffer, int offset, int count);
-
-        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count);
-
-        System.Threading.Tasks.Task FlushAsync();
-    }
-
     internal delegate T1 Transformer<T0, T1>(T0 input);
 
     internal interface ICipherFactory
@@ -339,15 +299,6 @@ namespace qbmws
 
         IAeadTransform CreateAeadTransform(byte[] key, gskso options);
     }
-
-    internal interface IAsyncWriter
-    {
-        bool CanWriteAsync { get; }
-
-        System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count, System.Threading.CancellationToken cancellationToken);
-    }
-
-    internal delegate int SegmentHandler<T0>(System.ArraySegment<T0> segment);
 
     internal interface IKeyProvider
     {
@@ -370,18 +321,5 @@ namespace qbmws
         void SetIV(byte[] iv);
 
         int TransformBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset);
-    }
-
-    internal interface ISyncStream : vlqle
-    {
-        long Length { get; }
-
-        int Read(byte[] buffer, int offset, int count);
-
-        void Write(byte[] buffer, int offset, int count);
-
-        long Seek(psyla origin, long offset);
-
-        void Flush();
     }
 }

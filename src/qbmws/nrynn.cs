@@ -6,7 +6,7 @@ namespace qbmws
 	/// A growable list whose items live in a block rented from <typeparamref name="TProvider"/>;
 	/// the block goes back when the list is released.
 	/// </summary>
-	internal struct nrynn<T, TProvider> where TProvider : struct, xpnhb<T>
+	internal struct nrynn<T, TProvider> where TProvider : struct, IBufferPool<T>
 	{
 		private zhrmm<T> buffer;
 
@@ -14,7 +14,7 @@ namespace qbmws
 
 		public nrynn(int capacity)
 		{
-			buffer = default(TProvider).kghfw(capacity);
+			buffer = default(TProvider).Rent(capacity);
 			count = 0;
 		}
 
@@ -25,14 +25,14 @@ namespace qbmws
 		{
 			if (count == buffer.Items.zplfo)
 			{
-				zhrmm<T> larger = default(TProvider).kghfw(count == 0 ? 4 : count * 2);
+				zhrmm<T> larger = default(TProvider).Rent(count == 0 ? 4 : count * 2);
 				if (count > 0)
 				{
 					Array.Copy(buffer.Items.qkwef, buffer.Items.spgkl, larger.Items.qkwef, larger.Items.spgkl, count);
 				}
 				if (buffer.nfewv != null)
 				{
-					default(TProvider).tgdgt(buffer);
+					default(TProvider).Return(buffer);
 				}
 				buffer = larger;
 			}
@@ -70,7 +70,7 @@ namespace qbmws
 		{
 			if (buffer.nfewv != null)
 			{
-				default(TProvider).tgdgt(buffer);
+				default(TProvider).Return(buffer);
 			}
 			buffer = default(zhrmm<T>);
 			count = 0;
