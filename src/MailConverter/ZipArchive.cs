@@ -6,7 +6,7 @@ using Path = System.IO.Path;
 namespace MailConverter
 {
     /// <summary>
-    /// Base for reading compound files. Subclasses supply the stream, header, directory entries and
+    /// Base for reading and writing compound files. Subclasses supply the stream, header, directory entries and
     /// allocation tables. This class resolves paths, computes offsets and grows the tables.
     /// </summary>
     internal abstract class CompoundFileArchive : IDisposable
