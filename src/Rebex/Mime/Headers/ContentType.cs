@@ -70,8 +70,30 @@ namespace Rebex.Mime.Headers
 				HeaderEncoder.WrapLine(writer);
 				writer.Write(p.Key);
 				writer.Write('=');
-				HeaderEncoder.WriteField(writer, p.Value, false, p.Value.Length == 0, int.MaxValue);
+				WriteValue(writer, p.Value);
 			}
+		}
+
+		/// <summary>
+		/// Writes a parameter value: a token as it is, other text quoted (RFC 2045 5.1), and text
+		/// beyond ASCII as encoded words within quotes.
+		/// </summary>
+		private static void WriteValue(TextWriter writer, string value)
+		{
+			bool token = value.Length > 0;
+			foreach (char c in value)
+			{
+				if (c > 126)
+				{
+					StringWriter encoded = new StringWriter();
+					HeaderEncoder.WriteEncodedWords(encoded, value, int.MaxValue);
+					writer.Write("\"" + encoded + "\"");
+					return;
+				}
+				if (c <= ' ' || "()<>@,;:\\\"/[]?=".IndexOf(c) >= 0)
+					token = false;
+			}
+			writer.Write(token ? value : ovoae.bfjkn(value, '"', '"'));
 		}
 
 		/// <summary>
