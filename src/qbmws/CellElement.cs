@@ -4,7 +4,7 @@ using System.Text;
 namespace qbmws
 {
     /// <summary>Holds the current cell settings.</summary>
-    internal class CellElement : UngroupElement
+    internal partial class CellElement : ufsjr
     {
         private int borderWidth;
 

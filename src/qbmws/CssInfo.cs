@@ -17,5 +17,11 @@ namespace qbmws
             // construction.
             WordInfo = controlWordInfo;
         }
+
+        /// <summary>Gets the CSS declarations of this information, for a style attribute.</summary>
+        internal virtual string ToStyle()
+        {
+            return string.Empty;
+        }
     }
 }

@@ -34,6 +34,9 @@ namespace qbmws
             set { name = value; }
         }
 
+        /// <summary>Gets or sets the generic family of the font (\froman, \fswiss, ...).</summary>
+        public StyleFontValue.GenericFontFamily Generic { get; set; }
+
         /// <summary>The charset (ISO-8859-x or SHIFT-JIS).</summary>
         public int CharSet
         {

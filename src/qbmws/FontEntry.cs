@@ -34,6 +34,9 @@ namespace qbmws
             set { fontName = value; }
         }
 
+        /// <summary>Gets or sets the generic family of the font (\froman, \fswiss, ...).</summary>
+        public StyleFontValue.GenericFontFamily Generic { get; set; }
+
         /// <summary>
         /// Gets or sets the character set.
         /// </summary>

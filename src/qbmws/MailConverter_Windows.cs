@@ -11,7 +11,7 @@ namespace qbmws {
   /// Holds a cell's row, column and span plus a link to its parent. All four are plain fields, with
   /// no validation and no checks between them.
   /// </summary>
-  internal class CellElement:ufsjr
+  internal partial class CellElement:ufsjr
   {
     private tzwos parent;
     private int column ;

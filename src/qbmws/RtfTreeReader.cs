@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace qbmws
+{
+    /// <summary>
+    /// Converts an RTF document to HTML through the element tree: it holds the parser state the elements
+    /// read and change, makes a paragraph (<see cref="BodyElement"/>) for the text, places it in the body
+    /// or in the current table cell, and hands the control words to it.
+    /// </summary>
+    internal sealed class RtfTreeReader : RtfReader
+    {
+        private readonly Stack<CharacterStyle> styles = new Stack<CharacterStyle>();
+        private readonly BodyElement root;
+        private BodyElement paragraph;
+        private bool filled;
+
+        /// <summary>The character formatting in force.</summary>
+        internal CharacterStyle Style;
+
+        /// <summary>The paragraph formatting in force.</summary>
+        internal paema pebsg;
+
+        /// <summary>The table (or its row) that paragraphs marked \intbl go to, or <c>null</c> outside tables.</summary>
+        internal bxbja eatup;
+
+        /// <summary>Initializes a new instance of the <see cref="RtfTreeReader"/> class.</summary>
+        /// <param name="rtf">The RTF document.</param>
+        internal RtfTreeReader(byte[] rtf)
+            : base(rtf)
+        {
+            Info = new jyecx(this);
+            Style = new CharacterStyle(Info);
+            mxqjo();
+            root = new BodyElement(Info, new paema(this));
+        }
+
+        /// <summary>Reads the document and returns it as HTML.</summary>
+        internal string ToHtml()
+        {
+            Read();
+            if (paragraph != null && !filled)
+            {
+                Remove(paragraph);
+            }
+
+            root.lhyva();
+            return root.ToHtml();
+        }
+
+        /// <summary>Resets the paragraph formatting (\pard).</summary>
+        internal void mxqjo()
+        {
+            pebsg = null;
+            pebsg = new paema(this);
+        }
+
+        /// <summary>Gets the font with the specified number, or <c>null</c>.</summary>
+        internal FontCss Font(int number)
+        {
+            FontEntry entry;
+            return Fonts.TryGetValue(number, out entry) ? new FontCss(entry.FamilyName, entry.CharSet, Info) { Generic = entry.Generic } : null;
+        }
+
+        /// <summary>Gets the colour with the specified number, or <c>null</c> for the default one.</summary>
+        internal StyleColourValue Colour(int number)
+        {
+            return number >= 0 && number < Colours.Count ? Colours[number] : null;
+        }
+
+        /// <summary>A group keeps the character formatting of the enclosing group.</summary>
+        protected override void OnGroupStart()
+        {
+            styles.Push(Style);
+            Style = Style.Clone();
+        }
+
+        /// <summary>Restores the character formatting of the enclosing group.</summary>
+        protected override void OnGroupEnd()
+        {
+            Style = styles.Pop();
+        }
+
+        /// <summary>Adds the text to the current paragraph.</summary>
+        protected override void OnText(string text)
+        {
+            Paragraph();
+            if (!filled)
+            {
+                Place(true);
+                filled = true;
+            }
+
+            paragraph.sgfyu(new swtvy(text, Info, Info.yuzzx));
+        }
+
+        /// <summary>Ends the paragraph at \par, \cell and \row; hands the other words to the paragraph.</summary>
+        protected override void OnWord(string name, bool hasValue, int value)
+        {
+            string word = hasValue ? name + value.ToString(CultureInfo.InvariantCulture) : name;
+            Paragraph();
+            if (name == "row")
+            {
+                paragraph.kxmzm(word);
+                if (!filled)
+                {
+                    Remove(paragraph);
+                }
+
+                paragraph = null;
+                return;
+            }
+
+            if (name == "par" || name == "cell")
+            {
+                if (!filled)
+                {
+                    Place(true);
+                }
+
+                paragraph.kxmzm(word);
+                paragraph = null;
+                return;
+            }
+
+            paragraph.kxmzm(word);
+            if (!filled)
+            {
+                Place(false);
+            }
+        }
+
+        private void Paragraph()
+        {
+            if (paragraph == null)
+            {
+                paragraph = new BodyElement(Info, new paema(this));
+                filled = false;
+                root.sgfyu(paragraph);
+                Place(false);
+            }
+        }
+
+        /// <summary>
+        /// Moves the paragraph, while it is empty, to where it belongs: the current cell of the table
+        /// (with <paramref name="open"/>, a new cell after an ended one), or the body once a paragraph
+        /// with content is no longer marked \intbl.
+        /// </summary>
+        private void Place(bool open)
+        {
+            bxbja target = root;
+            if (eatup != null)
+            {
+                if (open && !pebsg.secnw)
+                {
+                    eatup = null;
+                }
+                else
+                {
+                    target = (eatup as dprti ?? (dprti)eatup.wukmn).Cell(open);
+                }
+            }
+
+            if (paragraph.vkaaa != target)
+            {
+                Remove(paragraph);
+                target.sgfyu(paragraph);
+            }
+        }
+
+        private static void Remove(bxbja element)
+        {
+            var parent = element.vkaaa;
+            for (int i = 0; i < parent.eiprh; i++)
+            {
+                if (parent[i] == element)
+                {
+                    parent.jvzlu(i);
+                    return;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+namespace qbmws
+{
+    /// <summary>A table: its children are its rows.</summary>
+    internal class itomo : bxbja
+    {
+        /// <summary>Initializes a new instance of the <see cref="itomo"/> class with its first row.</summary>
+        /// <param name="state">The parser state.</param>
+        /// <param name="container">The group the table is placed in.</param>
+        internal itomo(RtfTreeReader state, bxbja container)
+            : base(state.Info, null)
+        {
+            sgfyu(new dprti(state, null));
+        }
+
+        /// <summary>Gets the tag used for this element.</summary>
+        public override string udgxx
+        {
+            get { return "table"; }
+        }
+
+        /// <summary>Passes the control word to the current (last) row.</summary>
+        internal override bool kxmzm(string controlWord)
+        {
+            return wukmn.kxmzm(controlWord);
+        }
+
+        /// <summary>Gets the attributes of the start tag.</summary>
+        protected override string Attributes()
+        {
+            return " style=\"" + new TableElement(WordInfo).ToHtml() + "\"";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace qbmws
+{
+    /// <summary>Paragraph alignments set by the RTF control words \ql, \qc, \qr, \qj and \qd.</summary>
+    internal enum tzwos
+    {
+        smoppAlignLeft,
+        smoppAlignCenter,
+        smoppAlignRight,
+        smoppJustify,
+        smoppDistribute
+    }
+}

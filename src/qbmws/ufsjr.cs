@@ -1,0 +1,22 @@
+namespace qbmws
+{
+    /// <summary>Base class of the elements that contribute CSS declarations (tables and cells).</summary>
+    internal abstract class ufsjr : UngroupElement
+    {
+        /// <summary>Initializes a new instance of the <see cref="ufsjr"/> class.</summary>
+        /// <param name="controlWordInfo">The control word info.</param>
+        protected ufsjr(jyecx controlWordInfo)
+            : base(controlWordInfo)
+        {
+        }
+
+        /// <summary>Gets the CSS declarations of this element.</summary>
+        internal abstract string sxhdj();
+
+        /// <summary>Serializes this element to HTML: its CSS declarations.</summary>
+        internal override string ToHtml()
+        {
+            return sxhdj();
+        }
+    }
+}
