@@ -69,7 +69,7 @@ namespace qbmws
             var d = Decoration;
             if (d.Bold) sb.Append("font-weight:bold;");
             if (d.Italic) sb.Append("font-style:italic;");
-            if (d.Underline || d.StrikeOut) sb.Append("text-decoration:").Append(d.Underline ? "underline " : "").Append(d.StrikeOut ? "line-through" : "").Append(';');
+            if (d.Underline || d.StrikeOut) sb.Append("text-decoration:").Append(d.Underline && d.StrikeOut ? "underline line-through;" : d.Underline ? "underline;" : "line-through;");
             if (d.SmallCaps) sb.Append("font-variant:small-caps;");
             if (d.Hidden) sb.Append("display:none;");
             return sb.ToString();
