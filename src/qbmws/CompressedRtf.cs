@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Text;
 
@@ -43,12 +42,14 @@ namespace qbmws
             }
 
             // The compressed size counts the bytes after its own field.
-            int end = (int)Math.Min(data.Length, BinaryPrimitives.ReadUInt32LittleEndian(data) + 4L);
-            int rawSize = (int)Math.Min(BinaryPrimitives.ReadUInt32LittleEndian(data.AsSpan(4)), int.MaxValue);
-            uint type = BinaryPrimitives.ReadUInt32LittleEndian(data.AsSpan(8));
+            int end = (int)Math.Min(data.Length, BitConverter.ToUInt32(data, 0) + 4L);
+            int rawSize = (int)Math.Min(BitConverter.ToUInt32(data, 4), int.MaxValue);
+            uint type = BitConverter.ToUInt32(data, 8);
             if (type == Uncompressed)
             {
-                return data.AsSpan(16, Math.Min(rawSize, data.Length - 16)).ToArray();
+                var raw = new byte[Math.Min(rawSize, data.Length - 16)];
+                Array.Copy(data, 16, raw, 0, raw.Length);
+                return raw;
             }
 
             if (type != Compressed)
@@ -62,7 +63,7 @@ namespace qbmws
                 crc = CrcTable[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
             }
 
-            if (crc != BinaryPrimitives.ReadUInt32LittleEndian(data.AsSpan(12)))
+            if (crc != BitConverter.ToUInt32(data, 12))
             {
                 throw new InvalidDataException("Compressed RTF has a wrong CRC.");
             }
