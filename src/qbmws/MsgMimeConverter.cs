@@ -224,7 +224,13 @@ namespace qbmws
             {
                 html = Encoding.UTF8.GetBytes((string)htmlBody.Value);
             }
-            // A body kept only as compressed RTF (MsgPropertyTag.RtfCompressed) gets its HTML from the RTF converter here.
+            // A body kept only as compressed RTF gets its HTML from the RTF converter.
+            byte[] rtf = p.GetPropertyValue<byte[]>(MsgPropertyTag.RtfCompressed);
+            if (html == null && rtf != null)
+            {
+                html = Encoding.UTF8.GetBytes(CompressedRtf.ToHtml(rtf));
+                htmlCharset = Encoding.UTF8;
+            }
 
             List<scpfh> inline = new List<scpfh>(), attached = new List<scpfh>();
             string htmlText = html == null ? null : htmlCharset.GetString(html);

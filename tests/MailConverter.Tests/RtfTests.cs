@@ -1,4 +1,6 @@
 using System.Text;
+using Rebex.Mail;
+using Rebex.Mime;
 using qbmws;
 using Xunit;
 
@@ -16,6 +18,37 @@ public class RtfTests
 		Encoding.ASCII.GetBytes("MELA").CopyTo(data, 8);
 		raw.CopyTo(data, 16);
 		return CompressedRtf.ToHtml(data);
+	}
+
+	private static string HtmlOf(MimeEntity entity)
+	{
+		if (entity.ContentType.MediaType == "text/html")
+			return Encoding.GetEncoding(entity.ContentType.CharSet).GetString(((MemoryStream)entity.GetContentStream()).ToArray());
+		return entity.Parts.Select(HtmlOf).FirstOrDefault(h => h != null);
+	}
+
+	[Fact]
+	public void ToMimeGivesRtfBodiesAnHtmlBody()
+	{
+		var dir = TestFiles.NewDir();
+		foreach (var name in new[] { "HtmlSampleEmail.msg", "RtfSampleEmail.msg", "RtfWithShortRussianString.msg" })
+			File.Copy(TestFiles.Sample(name), Path.Combine(dir, name));
+		Assert.Equal(0, TestFiles.Run(dir, "to-mime", "*.msg", ".").Code);
+
+		var message = new MailMessage();
+		message.Load(Path.Combine(dir, "HtmlSampleEmail.eml"));
+		var html = HtmlOf(message.Mime);
+		Assert.Contains("<html", html);
+		Assert.Contains("BOOK ONE: 1805", html);
+		Assert.DoesNotContain("\\htmltag", html);
+
+		message.Load(Path.Combine(dir, "RtfSampleEmail.eml"));
+		html = HtmlOf(message.Mime);
+		Assert.Contains("font-family:Courier New", html);
+		Assert.Contains("CHAPTER I", html);
+
+		message.Load(Path.Combine(dir, "RtfWithShortRussianString.eml"));
+		Assert.Contains("Имя пользователя", HtmlOf(message.Mime));
 	}
 
 	[Fact]
