@@ -344,6 +344,14 @@ namespace Rebex.Mime
 		}
 
 		/// <summary>
+		/// True when body data was read or set.
+		/// </summary>
+		internal bool HasBody
+		{
+			get { return body != null && body.Length > 0; }
+		}
+
+		/// <summary>
 		/// Returns the body with its transfer encoding undone.
 		/// </summary>
 		public Stream GetContentStream()

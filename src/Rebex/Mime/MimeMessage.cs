@@ -26,7 +26,7 @@ namespace Rebex.Mime
 					input.Dispose();
 			}
 
-			if (Headers.Count == 0 && Parts.Count == 0 && ContentMessage == null && GetContentStream().Length == 0)
+			if (Headers.Count == 0 && Parts.Count == 0 && ContentMessage == null && !HasBody)
 				throw new MimeException(MimeErrorMessages.NoHeadersAndNoBody, MimeExceptionStatus.MessageParserError);
 		}
 
