@@ -179,7 +179,7 @@ namespace qbmws
 				}
 				else
 				{
-					reader.ReadChar();
+					// the delimiter is left for the caller
                     break;
 				}
 			}

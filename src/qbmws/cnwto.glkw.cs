@@ -211,9 +211,9 @@ namespace qbmws
 					{
 						if (encodedBlock)
 						{
-							// Once the line reaches the threshold, the open word is closed before
-							// the next chunk is written.
-							if (eWriter.TotalLength >= wrappingThreshold)
+							// Where the next chunk and the closing "?=" would pass the threshold,
+							// the open word is closed before the chunk is written.
+							if (eWriter.TotalLength + currentChunk.Length + 2 > wrappingThreshold)
 							{
 								writer.Write("?=");
 								encodedBlock = false;

@@ -38,6 +38,10 @@ public class MimeTests
 		var to = ((MailAddressCollection)m.GetHeader("To")).Select(a => a.DisplayName + "|" + a.Address);
 		Assert.Equal(new[] { "Mr X|x@y.z", "Quoted, Name|q@y.z", "|g@y.z" }, to);
 		Assert.Equal("Müller!", m.GetHeader("Comments").ToString());
+
+		var reader = new MimeParser("John Doe <j@d.e>");
+		Assert.Equal("John Doe", Phrase.Parse(reader).ToString());
+		Assert.Equal('<', reader.CurrentChar);
 	}
 
 	[Fact]
@@ -52,6 +56,13 @@ public class MimeTests
 		Assert.Equal("Grüße aus Köln", again.GetHeader("Subject").ToString());
 		Assert.Equal("Müller, Peter", ((MailAddressCollection)again.GetHeader("To")).Single().DisplayName);
 		Assert.Equal(m.GetHeader("X-Long").ToString().Replace("\t", " "), again.GetHeader("X-Long").ToString().Replace("\t", " "));
+
+		var folded = new MemoryStream();
+		var writer = new JoinableStringWriter(folded, Encoding.UTF8, default);
+		writer.Write(new string('a', 93));
+		writer.WriteJoinable(' ', '\t');
+		writer.Write('b');
+		Assert.Equal(new string('a', 93) + "\r\n\tb", Encoding.ASCII.GetString(folded.ToArray()));
 	}
 
 	[Fact]

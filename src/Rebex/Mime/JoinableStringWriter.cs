@@ -117,9 +117,8 @@ namespace Rebex.Mime
 		/// <param name="c">Character to be written.</param>
 		public override void Write(char c)
 		{
-			// Pending whitespace is written first, so the length check in Write(string) then sees
-			// an empty buffer and a single character never causes a fold.
-			this.FlushJoinable();
+			// Write(string) checks the length with pending whitespace still held, so a character
+			// that would pass the limit folds the line there.
 			Write(c.ToString());
 		}
 

@@ -178,7 +178,7 @@ namespace Rebex.Mime
 			// Bytes are taken from outputBuffer first; new items are converted only while more
 			// space remains.
 			int i = 0;
-			while (i < count)
+			while (count > 0)
 			{
 				int j = outputBuffer.Read(buffer, offset, count);
 
