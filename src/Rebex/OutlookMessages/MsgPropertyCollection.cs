@@ -104,18 +104,18 @@ namespace Rebex.OutlookMessages
 		}
 
 		/// <summary>
-		/// Keeps the side tables in step after a removal from the base collection. Plain properties
-		/// leave the tag index; LID and named properties leave only their per-LID or per-name list,
-		/// and an emptied list stays in its dictionary.
+		/// Keeps the side tables in step after a removal from the base collection. Every property
+		/// leaves the tag index; LID and named properties also leave their per-LID or per-name list,
+		/// and an emptied list leaves its dictionary.
 		/// </summary>
 		private void RemoveFromIndexes(MsgProperty property)
 		{
 			MsgPropertyKind kind = property.Kind;
+			this.tagIndex.Remove(property.Tag);
 
 			switch (kind)
 			{
 				case MsgPropertyKind.Property:
-					this.tagIndex.Remove(property.Tag);
 					break;
 				case MsgPropertyKind.PropertyCustomLid:
 					{
@@ -123,6 +123,8 @@ namespace Rebex.OutlookMessages
 						if (this.lidIndex.TryGetValue(property.Lid, out propertiesByLid))
 						{
 							propertiesByLid.Remove(property);
+							if (propertiesByLid.Count == 0)
+								this.lidIndex.Remove(property.Lid);
 						}
 						break;
 					}
@@ -132,6 +134,8 @@ namespace Rebex.OutlookMessages
 						if (this.name8Index.TryGetValue(property.Name, out propertiesByName))
 						{
 							propertiesByName.Remove(property);
+							if (propertiesByName.Count == 0)
+								this.name8Index.Remove(property.Name);
 						}
 						break;
 					}
@@ -145,11 +149,11 @@ namespace Rebex.OutlookMessages
 		public void Remove(MsgPropertyTag tag)
 		{
 			MsgProperty property;
-			// Only the tag index and base collection are updated here; an absent tag is ignored.
+			// A LID or named property also leaves its list; an absent tag is ignored.
 			if (this.tagIndex.TryGetValue(tag, out property))
 			{
 				base.Remove(property);
-				this.tagIndex.Remove(tag);
+				RemoveFromIndexes(property);
 			}
 		}
 
@@ -174,6 +178,7 @@ namespace Rebex.OutlookMessages
 					{
 						properties.Remove(i--);
 						base.Remove(property);
+						this.tagIndex.Remove(property.Tag);
 					}
 				}
 				// An emptied list is dropped so ContainsLid and the LID indexer report it as
@@ -201,6 +206,7 @@ namespace Rebex.OutlookMessages
 					{
 						properties.Remove(i--);
 						base.Remove(property);
+						this.tagIndex.Remove(property.Tag);
 					}
 				}
 				// An emptied list is dropped so the name indexer returns null for it.
