@@ -74,7 +74,7 @@ namespace qbmws
                     if (tableRow != null)
                     {
                         tableRow.bcrgk.ittqt.sgfyu(new dprti(hugvj, tableRow.bcrgk.zvbhi));
-                        hugvj.eatup = tableRow.bcrgk.ittqt;
+                        hugvj.eatup = tableRow.bcrgk.ittqt.wukmn;
                     }
 
                     return true;

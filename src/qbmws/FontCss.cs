@@ -70,9 +70,9 @@ namespace qbmws
         /// <returns>A 32-bit signed integer hash code.</returns>
         public override int GetHashCode()
         {
-            // Hashing requires a non-null Name, and this constructor leaves it null. Uses only
-            // Name, matching Equals.
-            return Name.GetHashCode();
+            // The first constructor leaves Name null, which hashes to 0. Uses only Name,
+            // matching Equals.
+            return Name == null ? 0 : Name.GetHashCode();
         }
     }
 }

@@ -93,9 +93,9 @@ namespace qbmws
         /// </returns>
         public override int GetHashCode()
         {
-            // FamilyName must be non-null before hashing, and the first constructor leaves it
-            // null. Uses only the name, matching Equals.
-            return FamilyName.GetHashCode();
+            // The first constructor leaves FamilyName null, which hashes to 0. Uses only the
+            // name, matching Equals.
+            return FamilyName == null ? 0 : FamilyName.GetHashCode();
         }
     }
 }

@@ -20,11 +20,11 @@ namespace qbmws
         public StyleColourValue(String name, int red, int green, int blue, int tint, int shade)
         {
             this.name = name;
-            this.red = red;
-            this.green = green;
-            this.blue = blue;
-            this.tint = tint;
-            this.shade = shade;
+            this.red = Clamp(red);
+            this.green = Clamp(green);
+            this.blue = Clamp(blue);
+            this.tint = Clamp(tint);
+            this.shade = Clamp(shade);
         }
 
         public string Name

@@ -145,12 +145,12 @@ namespace qbmws
             string genericName = GetGenericFamilyName();
             string family = GetFamilyName();
 
-            // This checks FamilyName rather than the resolved family, so an alternate name on its
-            // own adds no output.
-            if (genericName == null && FamilyName == null) return "";
+            // The resolved family counts, so an alternate name on its own is written and an
+            // empty name is not.
+            if (genericName == null && family.Length == 0) return "";
             // The specific family is listed before the generic name.
-            if (FamilyName != null && genericName != null) return iazca.dgwod("font-family:{0},{1};", family, genericName);
-            if (FamilyName != null) return iazca.ccira("font-family:{0};", family);
+            if (family.Length > 0 && genericName != null) return iazca.dgwod("font-family:{0},{1};", family, genericName);
+            if (family.Length > 0) return iazca.ccira("font-family:{0};", family);
             return iazca.ccira("font-family:{0};", genericName);
         }
     }

@@ -75,6 +75,7 @@ public class RtfTests
 			@"{\*\htmltag148 <b>}\htmlrtf {\b\htmlrtf0 bold\htmlrtf }\htmlrtf0 {\*\htmltag156 </b>}" +
 			@"{\*\htmltag241 <!--a\par b\{\}-->}{\*\mhtmltag1 x}{\*\htmltag64}\htmlrtf\par\htmlrtf0 {\*\htmltag27 </body></html>}}");
 		Assert.Equal("<html>\r\n<body>Привет &amp; x\r\n<b>bold</b><!--a\r\nb{}--></body></html>", html);
+		Assert.Equal("\U0001F600", HtmlEntities.Decode("#128512"));
 	}
 
 	[Fact]
