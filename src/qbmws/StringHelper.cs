@@ -245,7 +245,7 @@ namespace qbmws
 		}
 		public static bool TryParseDateTime(string value, out DateTime result)
 		{
-			return DateTime.TryParse(value, out result);
+			return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out result);
 		}
 		public static bool TryParseEnum<TEnum>(string value, bool ignoreCase, out TEnum result) where TEnum : struct
 		{
@@ -581,7 +581,12 @@ namespace qbmws
 					value <<= 5;
 				}
 				// Letters map from 'A' as 0. Digits subtract 24, so '2' (50) gives 26 and '7'
-				// gives 31. '=' matches neither branch and adds zero bits.
+				// gives 31. '=' matches neither branch and adds zero bits; any other character
+				// outside the alphabet is not base32.
+				if (block[i] != StringHelper.PaddingChar && Array.IndexOf(StringHelper.Base32Alphabet, block[i]) < 0)
+				{
+					throw new FormatException("Data are not base32 encoded.");
+				}
 				if (char.IsLetter(block[i]))
 				{
 					value += block[i] - StringHelper.LetterOffset;

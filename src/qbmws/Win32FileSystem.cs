@@ -394,8 +394,8 @@ namespace qbmws
 			{
 				num2 |= readOnlyShare;
 			}
-			// 0x40000080 is the normal attribute plus write-through, so data reaches the disk
-			// without waiting for a flush.
+			// 0x40000080 is the normal attribute plus overlapped I/O, which the asynchronous
+			// FileStream that jzxfd wraps around the handle needs.
 			SafeFileHandle safeFileHandle = jfxfk.CreateFile(path, num, num2, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
 			if (safeFileHandle.IsInvalid)
 			{

@@ -247,13 +247,16 @@ namespace qbmws {
 		/// from the front of the buffer.
 		/// </summary>
 		/// <param name="reader">The method to invoke to consume existing data.</param>
-		public async void uilty(AsyncSegmentReader<T0> reader)
+		/// <returns>The <paramref name="reader"/>'s return value.</returns>
+		public async Task<int> uilty(AsyncSegmentReader<T0> reader)
 		{
 			var segment = pioiq();
 
 			var count = await jjcdn.czhzp(reader.Invoke(segment), false);
 
 			bggrt(count);
+
+			return count;
 		}
 
 		/// <summary>

@@ -518,9 +518,9 @@ throw blmvk.uwpmk(e);
 if(name==null){
 return null;}
 // The entry string from Directory is a full path, so nhnzm looks it up again and may return null
-// if it vanished after listing.
+// if it vanished after listing; the next entry is taken then.
 item=blmvk.nhnzm(name);
-return item;
+return item??GetExtension();
 }
 public void Load(hreka info){
 }
@@ -569,8 +569,9 @@ syncRoot=new object();
 /// Drops all buffered bytes without clearing the array contents.
 /// </summary>
 public void qudli(){
+lock(syncRoot){
 readPosition=available=0;
-}
+}}
 public int xzgwz{
 get{
 return capacity;

@@ -7,7 +7,7 @@ namespace qbmws
     {
         /// <summary>
         /// Yields MinSize, MinSize+SkipSize, and so on up to MaxSize, e.g. 512..1024 by 256 gives
-        /// 512, 768, 1024. A SkipSize of zero with MinSize &lt;= MaxSize never ends.
+        /// 512, 768, 1024. A SkipSize of zero gives MinSize alone.
         /// </summary>
         public static IEnumerable<int> ltzdr(this KeySizes keySizes)
         {
@@ -16,6 +16,8 @@ namespace qbmws
             while (step <= keySizes.MaxSize)
             {
                 yield return step;
+                if (keySizes.SkipSize == 0)
+                    yield break;
                 step += keySizes.SkipSize;
             }
         }

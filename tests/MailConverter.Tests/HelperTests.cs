@@ -1,0 +1,41 @@
+using System.Globalization;
+using System.Security.Cryptography;
+using qbmws;
+using Xunit;
+
+namespace MailConverter.Tests;
+
+public class HelperTests
+{
+	[Fact]
+	public async Task AsyncReadOfABufferCanBeAwaited()
+	{
+		using var buffer = new pspzn<byte>(16);
+		buffer.qznjr(segment => 4);
+		int consumed = await buffer.uilty(async segment => { await Task.Yield(); return 3; });
+		Assert.Equal(3, consumed);
+		Assert.Equal(1, buffer.vhawv);
+	}
+
+	[Fact]
+	public void FixedKeySizeIsListedOnce()
+	{
+		Assert.Equal(new[] { 256 }, new KeySizes(256, 256, 0).ltzdr().Take(3));
+	}
+
+	[Fact]
+	public void DatesParseAlikeInEveryCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.True(StringHelper.TryParseDateTime("01/02/2025", out DateTime date));
+			Assert.Equal(new DateTime(2025, 1, 2), date);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+}
