@@ -185,7 +185,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -200,7 +200,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -215,7 +215,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -230,7 +230,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -247,7 +247,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -263,7 +263,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -280,7 +280,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -295,7 +295,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -310,7 +310,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
@@ -327,14 +327,14 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 
             if (value.ValueType != hyzck.naxiz)
                 throw new dycng(CastNotSupported);
 
-            return Convert.ToDateTime(value.Value, CultureInfo.InvariantCulture);
+            return DateTime.Parse(value.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
 
         public static explicit operator Guid?(JToken jToken)
@@ -342,7 +342,7 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue;
+            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
             if (value.ValueType == hyzck.polza)
                 return null;
 

@@ -97,14 +97,14 @@ namespace MailConverter
         public string Value { get; private set; }
 
         /// <summary>
-        /// True for numbers whose text has no dot. For example "42" counts as an integer and "42.0"
-        /// does not.
+        /// True for numbers whose text has no dot and no exponent. For example "42" counts as an
+        /// integer and "42.0" and "1E-07" do not.
         /// </summary>
         public bool IsInteger
         {
             get 
             {
-                return ValueType == hyzck.pzjon && !Value.Contains(".");
+                return ValueType == hyzck.pzjon && Value.IndexOfAny(new[] { '.', 'e', 'E' }) < 0;
             }
         }
 

@@ -159,11 +159,11 @@ namespace qbmws {
 
             /// <summary>
             /// A negative or overflowing sum makes end zero or less, and that answers false instead
-            /// of passing the length check.
+            /// of passing the length check. A stream that cannot seek has no length to check.
             /// </summary>
             public bool CanRead(int count) {
                 var end = position + count;
-                return end > 0 && !(end > reader.BaseStream.Length);
+                return end > 0 && (!reader.BaseStream.CanSeek || !(end > reader.BaseStream.Length));
             }
 
             /// <summary>
@@ -357,7 +357,7 @@ namespace qbmws {
 
                     SkipWhitespace();
 
-                    // Only whitespace may follow the top-level value; "1 2" fails here.
+                    // Only whitespace may follow the top-level value; "true 1" fails here.
                     if (!IsEnd())
                         throw new dycng(
                             iazca.hbtkx(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
@@ -478,7 +478,8 @@ namespace qbmws {
             }
 
             private chbfe ParseArray() {
-                var start = GetPosition();
+                // The '[' has already been consumed, so the range starts one char back.
+                var start = GetPosition() - 1;
 
                 SkipWhitespace();
 
@@ -509,7 +510,7 @@ namespace qbmws {
             }
 
             private void ReadLiteral(string literal) {
-                var start = GetPosition();
+                var start = column;
                 // Each char of the literal is consumed and compared; "tru" or "trux" fails with
                 // the column where the literal began.
                 foreach (var expected in literal) {
@@ -596,15 +597,14 @@ namespace qbmws {
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(NumberDigitFormat, current),
                             line, startColumn));
 
-                // Whitespace is skipped between digits, so "1 2" reads as 12.
+                // Whitespace ends the digits, so "1 2" is two values.
                 while (!IsEnd() && char.IsDigit(Peek())) {
                     buffer.Append(Next());
-                    SkipWhitespace();
                 }
 
-                // With only the integer part checked, "00" and "007" fail here, while "0" and "05"
-                // get past this check.
-                CheckLeadingZeroes(startColumn, true);
+                // The integer part is checked in full, so "00", "05" and "-05" fail here, also
+                // before a fraction or exponent.
+                CheckLeadingZeroes(startColumn);
             }
 
             private void ParseExponent() {
@@ -638,7 +638,6 @@ namespace qbmws {
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
                     buffer.Append(Next());
-                    SkipWhitespace();
                 }
             }
 
@@ -663,7 +662,6 @@ namespace qbmws {
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
                     buffer.Append(Next());
-                    SkipWhitespace();
                 }
             }
 
@@ -943,12 +941,13 @@ namespace qbmws {
             /// <summary>
             /// An integer part that starts with '0' and has a second char fails only if that char
             /// is also '0'; without integerPartOnly, any multi-char number that starts with '0'
-            /// fails, so "05" is rejected at the end of ParseNumber.
+            /// fails, so "05" is rejected. A leading '-' is passed over first.
             /// </summary>
             private void CheckLeadingZeroes(int startColumn, bool integerPartOnly = false) {
-                if (buffer.Length <= 1 || buffer[0] != '0')
+                var first = buffer.Length > 0 && buffer[0] == '-' ? 1 : 0;
+                if (buffer.Length - first <= 1 || buffer[first] != '0')
                     return;
-                if (!integerPartOnly || buffer[1] == '0')
+                if (!integerPartOnly || buffer[first + 1] == '0')
                     throw new dycng(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(LeadingZeroesFormat, buffer.ToString()),
                             line, startColumn));
