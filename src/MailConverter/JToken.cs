@@ -222,7 +222,8 @@ namespace MailConverter
             if (value.ValueType != hyzck.pzjon)
                 throw new dycng(CastNotSupported);
             
-            return Convert.ToDecimal(value.Value, CultureInfo.InvariantCulture);
+            // Float styles take an exponent too, as in "1E-07", the text a small double gets.
+            return decimal.Parse(value.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
         public static explicit operator int?(JToken jToken)

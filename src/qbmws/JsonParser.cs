@@ -127,7 +127,7 @@ namespace qbmws {
             /// The position is advanced by the number of chars actually read, which can be fewer
             /// than the block asked for.
             /// </summary>
-            public void ReadBlock(pqotd<char> block) => position += reader.Read(block.qkwef, block.spgkl, block.zplfo);
+            public void ReadBlock(pqotd<char> block) => position += reader.ReadBlock(block.qkwef, block.spgkl, block.zplfo);
 
             public string ReadString(int count) {
                 var pooled = qjaqp.sswvz<char>(count);

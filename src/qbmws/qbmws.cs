@@ -356,16 +356,17 @@ fs.SetLength(info.mpdoy);
 throw uwpmk(e);
 }}
 // Only the times whose flag bits are set in velmc are written. The size is changed first, by
-// opening the file, because that would otherwise overwrite the write time just set.
+// opening the file, because that would otherwise overwrite the write time just set; the creation
+// time goes before the write time too, since where it cannot be stored it sets the write time.
 if((info.velmc&(wdncu.uuyze|wdncu.zhqef|wdncu.bqyyt))!=0){
+if((info.velmc&wdncu.uuyze)!=0){
+fileInfo.CreationTimeUtc=info.kzmjw;
+}
 if((info.velmc&wdncu.bqyyt)!=0){
 fileInfo.LastAccessTimeUtc=info.yapmo;
 }
 if((info.velmc&wdncu.zhqef)!=0){
 fileInfo.LastWriteTimeUtc=info.dubvz;
-}
-if((info.velmc&wdncu.uuyze)!=0){
-fileInfo.CreationTimeUtc=info.kzmjw;
 }}
 }
 public override void CopyMessage(string sourcePath,string targetPath){
