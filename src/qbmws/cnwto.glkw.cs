@@ -220,7 +220,9 @@ namespace qbmws
 								eWriter.WriteLineBreak('\t');
 							}
 						}
-						else if (eWriter.TotalLength >= linewrappingIndex - currentChunk.Length)
+						// A line that holds only the fold character is not broken again, so no
+						// header line is made of whitespace alone.
+						else if (eWriter.TotalLength > 1 && eWriter.TotalLength >= linewrappingIndex - currentChunk.Length)
 						{
 							eWriter.WriteLineBreak('\t');
 						}

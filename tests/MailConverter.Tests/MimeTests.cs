@@ -57,6 +57,9 @@ public class MimeTests
 		Assert.Equal("Müller, Peter", ((MailAddressCollection)again.GetHeader("To")).Single().DisplayName);
 		Assert.Equal(m.GetHeader("X-Long").ToString().Replace("\t", " "), again.GetHeader("X-Long").ToString().Replace("\t", " "));
 
+		Assert.Contains("filename=\"Отчёт.pdf\"", Write(Parse("Content-Disposition: attachment; filename=\"Отчёт.pdf\"\r\n\r\nbody")));
+		Assert.DoesNotContain("\r\n\t\r\n", Write(Parse("Subject: Q3" + string.Concat(Enumerable.Repeat("の売上報告", 6)) + "\r\n\r\nbody")));
+
 		var folded = new MemoryStream();
 		var writer = new JoinableStringWriter(folded, Encoding.UTF8, default);
 		writer.Write(new string('a', 93));

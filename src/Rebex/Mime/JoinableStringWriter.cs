@@ -74,9 +74,9 @@ namespace Rebex.Mime
 		/// </summary>
 		public override System.Text.Encoding Encoding
 		{
-			// Output bytes are always produced with EncodingTools.Default; the encoding given to
-			// the constructor is only exposed through StringEncoding.
-			get { return Rebex.EncodingTools.Default; }
+			// Output bytes are produced with the encoding given to the constructor, or UTF-8 (as
+			// the reader takes raw header text) when none is given.
+			get { return this.encoding ?? Rebex.EncodingTools.UTF8; }
 		}
 
 		/// <summary>
@@ -151,12 +151,12 @@ namespace Rebex.Mime
 		}
 
 		/// <summary>
-		/// Encodes with EncodingTools.Default and normalises line endings: CR bytes are dropped and
+		/// Encodes with the writer's Encoding and normalises line endings: CR bytes are dropped and
 		/// every LF is written as CRLF, so both "\n" and "\r\n" yield one CRLF.
 		/// </summary>
 		private void WriteRaw(string s)
 		{
-			byte[] buf = Rebex.EncodingTools.Default.GetBytes(s);
+			byte[] buf = this.Encoding.GetBytes(s);
 
 			for (int i = 0; i < buf.Length; i++)
 			{
