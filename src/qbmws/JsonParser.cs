@@ -521,8 +521,7 @@ namespace qbmws {
             }
 
             private string ParseNumber() {
-                // The column is taken before any digit is read, so errors about leading zeroes
-                // point at where the number starts.
+                // The column is taken before any digit is read, where the number starts.
                 var startColumn = column; // Note: we're interested for the error's position.
 
                 try {
@@ -533,14 +532,12 @@ namespace qbmws {
                     // A number followed by end, '}', ']' or ',' is an integer; "-0" comes back as
                     // "0".
                     if (IsEnd()) {
-                        CheckLeadingZeroes(startColumn);
                         return IsZero() ? @"0" : buffer.ToString();
                     }
 
                     var current = Peek();
 
                     if (current == '}' || current == ']' || current == ',') {
-                        CheckLeadingZeroes(startColumn);
                         return IsZero() ? @"0" : buffer.ToString();
                     }
 
@@ -939,15 +936,12 @@ namespace qbmws {
                 iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(UnexpectedEndFormat, message), line, column));
 
             /// <summary>
-            /// An integer part that starts with '0' and has a second char fails only if that char
-            /// is also '0'; without integerPartOnly, any multi-char number that starts with '0'
-            /// fails, so "05" is rejected. A leading '-' is passed over first.
+            /// An integer part of more than one digit that starts with '0' fails, so "00", "05" and
+            /// "-05" are rejected. A leading '-' is passed over first.
             /// </summary>
-            private void CheckLeadingZeroes(int startColumn, bool integerPartOnly = false) {
+            private void CheckLeadingZeroes(int startColumn) {
                 var first = buffer.Length > 0 && buffer[0] == '-' ? 1 : 0;
-                if (buffer.Length - first <= 1 || buffer[first] != '0')
-                    return;
-                if (!integerPartOnly || buffer[first + 1] == '0')
+                if (buffer.Length - first > 1 && buffer[first] == '0')
                     throw new dycng(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(LeadingZeroesFormat, buffer.ToString()),
                             line, startColumn));

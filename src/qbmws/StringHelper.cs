@@ -581,9 +581,9 @@ namespace qbmws
 					value <<= 5;
 				}
 				// Letters map from 'A' as 0. Digits subtract 24, so '2' (50) gives 26 and '7'
-				// gives 31. '=' matches neither branch and adds zero bits; any other character
-				// outside the alphabet is not base32.
-				if (block[i] != StringHelper.PaddingChar && Array.IndexOf(StringHelper.Base32Alphabet, block[i]) < 0)
+				// gives 31. '=', the alphabet's last entry, matches neither branch and adds zero
+				// bits; a character outside the alphabet is not base32.
+				if (Array.IndexOf(StringHelper.Base32Alphabet, block[i]) < 0)
 				{
 					throw new FormatException("Data are not base32 encoded.");
 				}
