@@ -11,16 +11,16 @@ namespace qbmws
     {
         private static System.Collections.Concurrent.ConcurrentDictionary<string, BCryptAlgorithm>                       s_cache;
 
-        private readonly System.Func<BCryptAlgorithm, tznac>  _algFactory;
+        private readonly System.Func<BCryptAlgorithm, BCryptAsymmetricAlgorithm>  _algFactory;
 
-        private readonly System.Lazy<kwnzu>         _algorithmHandle;
+        private readonly System.Lazy<BCryptAlgorithmHandle>         _algorithmHandle;
 
 
         private bool                                _canSign;
         private bool                                _canAgreeKey;
         private bool                                _canEncrypt;
         private bool                                _canEncapsulate;
-        private htzhf                               _complexName;
+        private BCryptComplexName                               _complexName;
         private BCryptKeyInfo                       _keyInfo;
 
 
@@ -34,7 +34,7 @@ namespace qbmws
             Initialize();
         }
 
-        public BCryptAlgorithm(htzhf complexName, BCryptKeyInfo keyInfo, System.Func<BCryptAlgorithm, tznac> algFactory, yknhc capability)
+        public BCryptAlgorithm(BCryptComplexName complexName, BCryptKeyInfo keyInfo, System.Func<BCryptAlgorithm, BCryptAsymmetricAlgorithm> algFactory, BCryptAlgorithmCapability capability)
         {
             if (complexName == null)
                 throw new System.ArgumentNullException("complexName");
@@ -57,15 +57,15 @@ namespace qbmws
 
             // Each flag is tested independently, so one algorithm may carry several capabilities;
             // RSA, for example, gets both sign and encrypt.
-            CanSign = (capability & yknhc.saptx) != (yknhc)0;
-            CanAgreeKey       = (capability & yknhc.jxruz) != (yknhc)0;
-            CanEncrypt      = (capability & yknhc.aoukw) != (yknhc)0;
-            CanEncapsulate       = (capability & yknhc.vuzlx) != (yknhc)0;
+            CanSign = (capability & BCryptAlgorithmCapability.saptx) != (BCryptAlgorithmCapability)0;
+            CanAgreeKey       = (capability & BCryptAlgorithmCapability.jxruz) != (BCryptAlgorithmCapability)0;
+            CanEncrypt      = (capability & BCryptAlgorithmCapability.aoukw) != (BCryptAlgorithmCapability)0;
+            CanEncapsulate       = (capability & BCryptAlgorithmCapability.vuzlx) != (BCryptAlgorithmCapability)0;
 
             // The handle is opened only on first access. ExecutionAndPublication makes concurrent
             // first readers share a single handle, so no extra native handle is created and
             // leaked.
-            _algorithmHandle       = new System.Lazy<kwnzu>(CreateAlgorithmHandle, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
+            _algorithmHandle       = new System.Lazy<BCryptAlgorithmHandle>(CreateAlgorithmHandle, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
         }
 
         public bool CanSign
@@ -92,12 +92,12 @@ namespace qbmws
             private set { _canEncapsulate = value; }
         }
 
-        public kwnzu AlgorithmHandle
+        public BCryptAlgorithmHandle AlgorithmHandle
         {
             get { return _algorithmHandle.Value; }
         }
 
-        public htzhf ComplexName
+        public BCryptComplexName ComplexName
         {
             get { return _complexName; }
             private set { _complexName = value; }
@@ -109,7 +109,7 @@ namespace qbmws
             private set { _keyInfo = value; }
         }
 
-        public uwazq AlgorithmName
+        public BCryptAlgorithmName AlgorithmName
         {
             get { return ComplexName.glqhl; }
         }
@@ -175,7 +175,7 @@ namespace qbmws
             return null;
         }
 
-        public static BCryptAlgorithm FromTraits(uzimo traits)
+        public static BCryptAlgorithm FromTraits(IBCryptAlgorithmTraits traits)
         {
             if (traits == null)
                 throw new System.ArgumentNullException("bCryptAlgorithmTraits");
@@ -194,7 +194,7 @@ namespace qbmws
         /// Every call builds a new object through the factory; only the descriptor and handle are
         /// shared.
         /// </summary>
-        public tznac CreateAlgorithm()
+        public BCryptAsymmetricAlgorithm CreateAlgorithm()
         {
             return _algFactory(this);
         }
@@ -228,20 +228,20 @@ namespace qbmws
         private static BCryptAlgorithm RsaFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new htzhf("rsa", ywele.aibys, uwazq.qudiw, AsymmetricKeyAlgorithmId.RSA),
+                new BCryptComplexName("rsa", KeyBlobFamily.aibys, BCryptAlgorithmName.qudiw, AsymmetricKeyAlgorithmId.RSA),
                 keyInfo,
 				BCryptAlgorithmFactories.CreateRsa,
-				yknhc.saptx | yknhc.aoukw
+				BCryptAlgorithmCapability.saptx | BCryptAlgorithmCapability.aoukw
             );
         }
 
         private static BCryptAlgorithm DhFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new htzhf("dh", ywele.eovah, uwazq.zqznu, AsymmetricKeyAlgorithmId.DiffieHellman),
+                new BCryptComplexName("dh", KeyBlobFamily.eovah, BCryptAlgorithmName.zqznu, AsymmetricKeyAlgorithmId.DiffieHellman),
                 keyInfo,
                 BCryptAlgorithmFactories.CreateDh,
-                yknhc.jxruz
+                BCryptAlgorithmCapability.jxruz
             );
         }
 
@@ -249,10 +249,10 @@ namespace qbmws
         private static BCryptAlgorithm DsaFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new htzhf("dsa", ywele.aibys, uwazq.nuyyn, AsymmetricKeyAlgorithmId.DSA),
+                new BCryptComplexName("dsa", KeyBlobFamily.aibys, BCryptAlgorithmName.nuyyn, AsymmetricKeyAlgorithmId.DSA),
                 keyInfo,
                 BCryptAlgorithmFactories.CreateDsa,
-                yknhc.saptx
+                BCryptAlgorithmCapability.saptx
             );
         }
 
@@ -302,54 +302,54 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlKem(string complexName)
         {
-            jercy<htzhf> name   = GetMlKemComplexName(complexName);
+            jercy<BCryptComplexName> name   = GetMlKemComplexName(complexName);
 
             if (name.gyxjt == true)
                 return null;
 
             // The key size is derived from the name; a zero size rejects the name even though it
             // was recognised.
-            fktvt           keySize       = new fktvt(fuvda.ytvgd(complexName));
+            BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
 
             if (keySize.pnhiw == 0)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
-            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, yknhc.vuzlx);
+            BCryptComplexName       complex     = name.mmrqp();
+            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, BCryptAlgorithmCapability.vuzlx);
 
             return s_cache.GetOrAdd(complexName, result);
         }
 
         private static BCryptAlgorithm RegisterEcdsa(string complexName, bool skipSupportCheck)
         {
-            jercy<htzhf> name = GetEcdsaComplexName(complexName);
+            jercy<BCryptComplexName> name = GetEcdsaComplexName(complexName);
 
             if (name.gyxjt == true)
                 return null;
 
-            htzhf           complex = name.mmrqp();
+            BCryptComplexName           complex = name.mmrqp();
             BCryptAlgorithm           result = null;
-            yknhc         capability = yknhc.saptx;
+            BCryptAlgorithmCapability         capability = BCryptAlgorithmCapability.saptx;
 
             // NIST curves are registered without a support check. The other curves are gated on
             // what the platform supports.
             switch (complexName)
             {
                 case "ecdsa-sha2-nistp256":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-nistp384":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-nistp521":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.eidrp), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.eidrp), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-brainpoolp256r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         // With skipSupportCheck the instance is returned without being cached, so
                         // later calls that do check support are not affected.
                         if (skipSupportCheck)
@@ -360,7 +360,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-brainpoolp384r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -369,7 +369,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-brainpoolp512r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.srynj), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.srynj), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -378,7 +378,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-secp256k1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -387,7 +387,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-curve25519":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.yydgq), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.yydgq), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         // Curve25519 is gated on a different platform check from the Brainpool and
@@ -405,50 +405,50 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlDsa(string complexName)
         {
-            jercy<htzhf> name   = GetMlDsaComplexName(complexName);
+            jercy<BCryptComplexName> name   = GetMlDsaComplexName(complexName);
 
             if (name.gyxjt == true)
                 return null;
 
-            fktvt           keySize       = new fktvt(fuvda.ytvgd(complexName));
+            BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
 
             if (keySize.pnhiw == 0)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
-            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, yknhc.saptx);
+            BCryptComplexName       complex     = name.mmrqp();
+            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, BCryptAlgorithmCapability.saptx);
 
             return s_cache.GetOrAdd(complexName, result);
         }
 
         private static BCryptAlgorithm RegisterEcdh(string complexName, bool skipSupportCheck)
         {
-            jercy<htzhf> name = GetEcdhComplexName(complexName);
+            jercy<BCryptComplexName> name = GetEcdhComplexName(complexName);
 
             if (name.gyxjt == true)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
+            BCryptComplexName       complex     = name.mmrqp();
             BCryptAlgorithm       result    = null;
-            yknhc     capability = yknhc.jxruz;
+            BCryptAlgorithmCapability     capability = BCryptAlgorithmCapability.jxruz;
 
             switch (complexName)
             {
                 case "ecdh-sha2-nistp256":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-nistp384":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-nistp521":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.eidrp), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.eidrp), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-brainpoolp256r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -457,7 +457,7 @@ namespace qbmws
 
                 case "ecdh-sha2-brainpoolp384r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -466,7 +466,7 @@ namespace qbmws
 
                 case "ecdh-sha2-brainpoolp512r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.srynj), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.srynj), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -475,7 +475,7 @@ namespace qbmws
 
                 case "ecdh-sha2-secp256k1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -484,7 +484,7 @@ namespace qbmws
 
                 case "ecdh-sha2-curve25519":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, fktvt.yydgq), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.yydgq), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCapiCurveSupported() ? i : null;
@@ -507,138 +507,138 @@ namespace qbmws
         }
 
         // SSH-based names, https://tools.ietf.org/html/rfc5656#section-10.1
-        private static jercy<htzhf> GetEcdsaComplexName(string complexName)
+        private static jercy<BCryptComplexName> GetEcdsaComplexName(string complexName)
         {
             switch (complexName)
             {
                 case "ecdsa-sha2-nistp256":
-                    return new htzhf("ecdsa-sha2-nistp256", ywele.pyeom, uwazq.dbjze, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp256", KeyBlobFamily.pyeom, BCryptAlgorithmName.dbjze, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-nistp384":
-                    return new htzhf("ecdsa-sha2-nistp384", ywele.pyeom, uwazq.nfbre, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp384", KeyBlobFamily.pyeom, BCryptAlgorithmName.nfbre, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-nistp521":
-                    return new htzhf("ecdsa-sha2-nistp521", ywele.pyeom, uwazq.meezd, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp521", KeyBlobFamily.pyeom, BCryptAlgorithmName.meezd, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp256r1":
-                    return new htzhf("ecdsa-sha2-brainpoolp256r1", ywele.gjxbn, uwazq.vretj, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp256r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.vretj, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp384r1":
-                    return new htzhf("ecdsa-sha2-brainpoolp384r1", ywele.gjxbn, uwazq.cbrgw, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp384r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.cbrgw, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp512r1":
-                    return new htzhf("ecdsa-sha2-brainpoolp512r1", ywele.gjxbn, uwazq.muozm, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp512r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.muozm, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-secp256k1":
-                    return new htzhf("ecdsa-sha2-secp256k1", ywele.gjxbn, uwazq.bmglj, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-secp256k1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.bmglj, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-curve25519":
-                    return new htzhf("ecdsa-sha2-curve25519", ywele.gjxbn, uwazq.cerie, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-curve25519", KeyBlobFamily.gjxbn, BCryptAlgorithmName.cerie, AsymmetricKeyAlgorithmId.ECDsa);
             }
 
             // Returns the empty result for any name not listed; matching is exact and
             // case-sensitive.
-            return jercy<htzhf>.kdphv;
+            return jercy<BCryptComplexName>.kdphv;
         }
 
-        private static jercy<htzhf> GetMlDsaComplexName(string complexName)
+        private static jercy<BCryptComplexName> GetMlDsaComplexName(string complexName)
         {
-            uwazq algorithmName;
+            BCryptAlgorithmName algorithmName;
 
             switch (complexName)
             {
                 case "mldsa44":
-                    algorithmName = uwazq.ujefd;
+                    algorithmName = BCryptAlgorithmName.ujefd;
                     break;
 
                 case "mldsa65":
-                    algorithmName = uwazq.cdgwk;
+                    algorithmName = BCryptAlgorithmName.cdgwk;
                     break;
 
                 case "mldsa87":
-                    algorithmName = uwazq.bjrcm;
+                    algorithmName = BCryptAlgorithmName.bjrcm;
                     break;
 
                 default:
-                    return jercy<htzhf>.kdphv;
+                    return jercy<BCryptComplexName>.kdphv;
             }
 
-            return new htzhf(complexName, ywele.aibys, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
+            return new BCryptComplexName(complexName, KeyBlobFamily.aibys, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
         }
 
         // SSH-based names and further ECDH variants
-        private static jercy<htzhf> GetEcdhComplexName(string complexName)
+        private static jercy<BCryptComplexName> GetEcdhComplexName(string complexName)
         {
             switch (complexName)
             {
                 case "ecdh-sha2-nistp256":
-                    return new htzhf("ecdh-sha2-nistp256", ywele.eovah, uwazq.sonqu, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp256", KeyBlobFamily.eovah, BCryptAlgorithmName.sonqu, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-nistp384":
-                    return new htzhf("ecdh-sha2-nistp384", ywele.eovah, uwazq.czndh, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp384", KeyBlobFamily.eovah, BCryptAlgorithmName.czndh, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-nistp521":
-                    return new htzhf("ecdh-sha2-nistp521", ywele.eovah, uwazq.buulc, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp521", KeyBlobFamily.eovah, BCryptAlgorithmName.buulc, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp256r1":
-                    return new htzhf("ecdh-sha2-brainpoolp256r1", ywele.njscu, uwazq.dwpod, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp256r1", KeyBlobFamily.njscu, BCryptAlgorithmName.dwpod, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp384r1":
-                    return new htzhf("ecdh-sha2-brainpoolp384r1", ywele.njscu, uwazq.ktsbj, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp384r1", KeyBlobFamily.njscu, BCryptAlgorithmName.ktsbj, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp512r1":
-                    return new htzhf("ecdh-sha2-brainpoolp512r1", ywele.njscu, uwazq.letws, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp512r1", KeyBlobFamily.njscu, BCryptAlgorithmName.letws, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-curve25519":
-                    return new htzhf("ecdh-sha2-curve25519", ywele.njscu, uwazq.qpmwx, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-curve25519", KeyBlobFamily.njscu, BCryptAlgorithmName.qpmwx, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-secp256k1":
-                    return new htzhf("ecdh-sha2-secp256k1", ywele.njscu, uwazq.vapzt, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-secp256k1", KeyBlobFamily.njscu, BCryptAlgorithmName.vapzt, AsymmetricKeyAlgorithmId.ECDH);
             }
 
-            return jercy<htzhf>.kdphv;
+            return jercy<BCryptComplexName>.kdphv;
         }
 
-        private static jercy<htzhf> GetMlKemComplexName(string complexName)
+        private static jercy<BCryptComplexName> GetMlKemComplexName(string complexName)
         {
-            uwazq algorithmName;
+            BCryptAlgorithmName algorithmName;
 
             switch (complexName)
             {
                 case "mlkem512":
-                    algorithmName = uwazq.kqcwo;
+                    algorithmName = BCryptAlgorithmName.kqcwo;
                     break;
 
                 case "mlkem768":
-                    algorithmName = uwazq.unaek;
+                    algorithmName = BCryptAlgorithmName.unaek;
                     break;
 
                 case "mlkem1024":
-                    algorithmName = uwazq.ektte;
+                    algorithmName = BCryptAlgorithmName.ektte;
                     break;
 
                 default:
-                    return jercy<htzhf>.kdphv;
+                    return jercy<BCryptComplexName>.kdphv;
             }
 
             // The algorithm id is a cast numeric value rather than a named member.
-            return new htzhf(complexName, ywele.aibys, algorithmName, (AsymmetricKeyAlgorithmId)9);
+            return new BCryptComplexName(complexName, KeyBlobFamily.aibys, algorithmName, (AsymmetricKeyAlgorithmId)9);
         }
 
         // certain algorithms, Brainpool curves etc., should only be added to the cache if the relevant framework actually supports them
         private static bool IsCngCurveSupported()
         {
             // FIPS-only mode always disables these curves, whatever the platform reports.
-            return !CryptoHelper.UseFipsAlgorithmsOnly && sctyc.jsnbm();
+            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.jsnbm();
         }
 
         private static bool IsCapiCurveSupported()
         {
-            return !CryptoHelper.UseFipsAlgorithmsOnly && sctyc.ripxs();
+            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.ripxs();
         }
-        private kwnzu CreateAlgorithmHandle()
+        private BCryptAlgorithmHandle CreateAlgorithmHandle()
         {
-            return new kwnzu(AlgorithmName);
+            return new BCryptAlgorithmHandle(AlgorithmName);
         }
     }
 }

@@ -6,39 +6,39 @@ namespace qbmws
 	/// </summary>
 	internal static class BCryptAlgorithmFactories
     {
-        public static tznac CreateEcdh(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateEcdh(BCryptAlgorithm algorithm)
 		{
-			return new mzihx(algorithm);
+			return new BCryptEcdh(algorithm);
 		}
 
-        public static tznac CreateEcdsa(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateEcdsa(BCryptAlgorithm algorithm)
 		{
-			return new pcvlo(algorithm);
+			return new BCryptEcdsa(algorithm);
 		}
 
-        public static tznac CreateMlDsa(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateMlDsa(BCryptAlgorithm algorithm)
 		{
-			return new mbfuq(algorithm);
+			return new BCryptMlDsa(algorithm);
 		}
 
-        public static tznac CreateDsa(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateDsa(BCryptAlgorithm algorithm)
 		{
-			return new ornra(algorithm);
+			return new BCryptDsa(algorithm);
 		}
 
-        public static tznac CreateRsa(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateRsa(BCryptAlgorithm algorithm)
 		{
-			return new caxwj(algorithm);
+			return new BCryptRsa(algorithm);
 		}
 
-        public static tznac CreateDh(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateDh(BCryptAlgorithm algorithm)
 		{
-			return new zskyn(algorithm);
+			return new BCryptDiffieHellman(algorithm);
 		}
 
-        public static tznac CreateMlKem(BCryptAlgorithm algorithm)
+        public static BCryptAsymmetricAlgorithm CreateMlKem(BCryptAlgorithm algorithm)
 		{
-			return new jjllw(algorithm);
+			return new BCryptMlKem(algorithm);
 		}
     }
 }

@@ -9,12 +9,12 @@ namespace qbmws
         private string          _importPrivateKeyBlobId;
 		private string			_importPublicKeyBlobId;
         [atvzq]
-        private fktvt           _keySize;
+        private BCryptKeySize           _keySize;
         private string          _exportPublicKeyBlobId;
 		private string			_exportPrivateKeyBlobId;
-        private rxrhj        _blobConverter;
+        private IKeyBlobConverter        _blobConverter;
 
-        private BCryptKeyInfo(fktvt keySize, string exportPrivateKeyBlobId, string exportPublicKeyBlobId, rxrhj blobConverter)
+        private BCryptKeyInfo(BCryptKeySize keySize, string exportPrivateKeyBlobId, string exportPublicKeyBlobId, IKeyBlobConverter blobConverter)
         {
             _keySize					= keySize;
             // Null blob ids become empty strings so that readers never see null.
@@ -22,7 +22,7 @@ namespace qbmws
             ExportPrivateKeyBlobId	= exportPrivateKeyBlobId ?? string.Empty;
             BlobConverter = blobConverter;
         }
-        public fktvt KeySize
+        public BCryptKeySize KeySize
         {
             get { return _keySize; }
         }
@@ -48,7 +48,7 @@ namespace qbmws
             get { return _importPublicKeyBlobId  ??  ExportPublicKeyBlobId; }
             private set { _importPublicKeyBlobId = value; }
         }
-        public rxrhj BlobConverter
+        public IKeyBlobConverter BlobConverter
 		{
 			get { return _blobConverter; }
 			private set { _blobConverter = value; }
@@ -62,37 +62,37 @@ namespace qbmws
             return iazca.awqtz("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", KeySize, ExportPublicKeyBlobId, ExportPrivateKeyBlobId, ImportPrivateKeyBlobId, ImportPublicKeyBlobId);
         }
 
-        public static BCryptKeyInfo ForEcc(htzhf complexName, fktvt keySize)
+        public static BCryptKeyInfo ForEcc(BCryptComplexName complexName, BCryptKeySize keySize)
 		{
-			return Create("ECCPRIVATEBLOB", "ECCPUBLICBLOB", keySize, new yeqww(complexName, keySize));
+			return Create("ECCPRIVATEBLOB", "ECCPUBLICBLOB", keySize, new EccBlobConverter(complexName, keySize));
 		}
 
-        public static BCryptKeyInfo ForMlDsa(htzhf complexName, fktvt keySize)
+        public static BCryptKeyInfo ForMlDsa(BCryptComplexName complexName, BCryptKeySize keySize)
 		{
-			return Create("PQDSAPRIVATEBLOB", "PQDSAPUBLICBLOB", keySize, new koyea(complexName));
+			return Create("PQDSAPRIVATEBLOB", "PQDSAPUBLICBLOB", keySize, new MlDsaBlobConverter(complexName));
 		}
 
-        public static BCryptKeyInfo ForMlKem(htzhf complexName, fktvt keySize)
+        public static BCryptKeyInfo ForMlKem(BCryptComplexName complexName, BCryptKeySize keySize)
 		{
-			return Create("MLKEMPRIVATEBLOB", "MLKEMPUBLICBLOB", keySize, new edzbw(complexName));
+			return Create("MLKEMPRIVATEBLOB", "MLKEMPUBLICBLOB", keySize, new MlKemBlobConverter(complexName));
 		}
 
-        public static BCryptKeyInfo ForDh(htzhf complexName, fktvt keySize)
+        public static BCryptKeyInfo ForDh(BCryptComplexName complexName, BCryptKeySize keySize)
 		{
-			return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, fxqzo.uxsln);
+			return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.uxsln);
 		}
 
-        public static BCryptKeyInfo ForRsa(fktvt keySize)
+        public static BCryptKeyInfo ForRsa(BCryptKeySize keySize)
 		{
 			// RSA exports the full private blob but imports the plain private blob; the public
 			// blob is the same in both directions.
-			return CreateWithImportIds("RSAFULLPRIVATEBLOB", "RSAPUBLICBLOB", "RSAPRIVATEBLOB", "RSAPUBLICBLOB", keySize, fxqzo.iqcur);
+			return CreateWithImportIds("RSAFULLPRIVATEBLOB", "RSAPUBLICBLOB", "RSAPRIVATEBLOB", "RSAPUBLICBLOB", keySize, NamedBlobConverter.iqcur);
 		}
 
-        public static BCryptKeyInfo ForDsa(fktvt keySize)
+        public static BCryptKeyInfo ForDsa(BCryptKeySize keySize)
 		{
 			// DSA uses a different converter at or below the size threshold than above it.
-			rxrhj converter	= keySize <= fktvt.nohcr ? fxqzo.agfuh : fxqzo.nufsr;
+			IKeyBlobConverter converter	= keySize <= BCryptKeySize.nohcr ? NamedBlobConverter.agfuh : NamedBlobConverter.nufsr;
 
 			return Create("DSAPRIVATEBLOB", "DSAPUBLICBLOB", keySize, converter);
 		}
@@ -104,13 +104,13 @@ namespace qbmws
         /// </summary>
         public static BCryptKeyInfo FromName(string name)
         {
-            if (jfsfd.ghbzu(name))
+            if (AlgorithmNamePrefix.ghbzu(name))
                 return DhFromName(name);
 
-            if (jfsfd.rmnqa(name))
+            if (AlgorithmNamePrefix.rmnqa(name))
                 return RsaFromName(name);
 
-            if (jfsfd.epfpm(name))
+            if (AlgorithmNamePrefix.epfpm(name))
                 return DsaFromName(name);
 
             return null;
@@ -118,36 +118,36 @@ namespace qbmws
 
         private static BCryptKeyInfo RsaFromName(string name)
         {
-            fktvt? keySize  = fktvt.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
 
             return keySize != null ? ForRsa(keySize.Value) : null;
         }
 
         private static BCryptKeyInfo DhFromName(string name)
         {
-            fktvt? keySize  = fktvt.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
 
             return keySize != null ? ForDhKeySize(keySize.Value) : null;
         }
 
-        private static BCryptKeyInfo ForDhKeySize(fktvt keySize)
+        private static BCryptKeyInfo ForDhKeySize(BCryptKeySize keySize)
         {
-            return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, fxqzo.uxsln);
+            return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.uxsln);
         }
 
         private static BCryptKeyInfo DsaFromName(string name)
         {
-            fktvt? keySize  = fktvt.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
 
             return keySize != null ? ForDsa(keySize.Value) : null;
         }
 
-        private static BCryptKeyInfo Create(string exportPrivateKeyBlobId, string exportPublicKeyBlobId, fktvt keySize, rxrhj blobConverter)
+        private static BCryptKeyInfo Create(string exportPrivateKeyBlobId, string exportPublicKeyBlobId, BCryptKeySize keySize, IKeyBlobConverter blobConverter)
 		{
 			return new BCryptKeyInfo(keySize, exportPrivateKeyBlobId, exportPublicKeyBlobId, blobConverter);
 		}
 
-        private static BCryptKeyInfo CreateWithImportIds(string exportPrivateKeyBlobId, string exportPublicKeyBlobId, string importPrivateKeyBlobId, string importPublicKeyBlobId, fktvt keySize, rxrhj blobConverter)
+        private static BCryptKeyInfo CreateWithImportIds(string exportPrivateKeyBlobId, string exportPublicKeyBlobId, string importPrivateKeyBlobId, string importPublicKeyBlobId, BCryptKeySize keySize, IKeyBlobConverter blobConverter)
 		{
 			return new BCryptKeyInfo(keySize, exportPrivateKeyBlobId, exportPublicKeyBlobId, blobConverter){ImportPrivateKeyBlobId = importPrivateKeyBlobId, ImportPublicKeyBlobId = importPublicKeyBlobId};
 		}

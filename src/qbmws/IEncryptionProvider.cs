@@ -2,8 +2,8 @@ namespace qbmws
 {
 	internal interface IEncryptionProvider
 	{
-		bool IsSupported(sqqck parameters);
-		byte[] Encrypt(byte[] data, sqqck parameters);
-		byte[] Decrypt(byte[] data, sqqck parameters);
+		bool IsSupported(EncryptionParameters parameters);
+		byte[] Encrypt(byte[] data, EncryptionParameters parameters);
+		byte[] Decrypt(byte[] data, EncryptionParameters parameters);
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 namespace qbmws
 {
-	internal interface IHashFinalizer : navkb , IDisposable
+	internal interface IHashFinalizer : IHashStage , IDisposable
 	{
 		int Finish(byte[] output, int offset);
 	}

@@ -1,7 +1,7 @@
 using System;
 namespace qbmws
 {
-	internal interface IHashUpdater : navkb , IDisposable
+	internal interface IHashUpdater : IHashStage , IDisposable
 	{
 		void Update(byte[] buffer, int offset, int length);
 	}

@@ -3,7 +3,7 @@ namespace qbmws
 {
 	internal interface IPrivateKeyConverter
 	{
-		PrivateKeyInfo ExportPrivateKey(igfis key, string password);
-		moopa ImportPrivateKey(PrivateKeyInfo info, string password);
+		PrivateKeyInfo ExportPrivateKey(IExportablePrivateKey key, string password);
+		IImportedPrivateKey ImportPrivateKey(PrivateKeyInfo info, string password);
 	}
 }

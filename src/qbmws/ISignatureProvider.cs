@@ -2,8 +2,8 @@ namespace qbmws
 {
 	internal interface ISignatureProvider
 	{
-		bool IsSupported(bgbqq parameters);
-		byte[] Sign(byte[] data, bgbqq parameters);
-		bool Verify(byte[] data, byte[] signature, bgbqq parameters);
+		bool IsSupported(SignatureParameters parameters);
+		byte[] Sign(byte[] data, SignatureParameters parameters);
+		bool Verify(byte[] data, byte[] signature, SignatureParameters parameters);
 	}
 }

@@ -57,9 +57,9 @@ namespace qbmws
 
     internal interface ISigner
     {
-        byte[] Sign(byte[] data, bgbqq algorithm);
+        byte[] Sign(byte[] data, SignatureParameters algorithm);
 
-        bool Verify(byte[] data, byte[] signature, bgbqq algorithm);
+        bool Verify(byte[] data, byte[] signature, SignatureParameters algorithm);
     }
 
     internal interface IKeyMaterialDeriverFactory
@@ -161,7 +161,7 @@ namespace qbmws
 
     internal interface IHandler
     {
-        void Handle(igfis item);
+        void Handle(IExportablePrivateKey item);
     }
 
     internal interface IValueStore
@@ -265,11 +265,11 @@ namespace qbmws
 
     internal interface IKeyAlgorithmFactory
     {
-        uwlfk Create();
+        IKeyAlgorithm Create();
 
-        uwlfk CreateFromPrivateKey(Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo privateKey);
+        IKeyAlgorithm CreateFromPrivateKey(Rebex.Security.Cryptography.Pkcs.PrivateKeyInfo privateKey);
 
-        uwlfk CreateFromPublicKey(Rebex.Security.Cryptography.Pkcs.PublicKeyInfo publicKey);
+        IKeyAlgorithm CreateFromPublicKey(Rebex.Security.Cryptography.Pkcs.PublicKeyInfo publicKey);
     }
 
     /// <summary>
@@ -291,13 +291,13 @@ namespace qbmws
 
     internal interface ICipherFactory
     {
-        nzjbc CreateFirst(byte[] key, gskso options);
+        nzjbc CreateFirst(byte[] key, CipherOptions options);
 
-        qkxoi CreateSecond(byte[] key, gskso options);
+        qkxoi CreateSecond(byte[] key, CipherOptions options);
 
-        tymwc CreateThird(byte[] key, gskso options);
+        tymwc CreateThird(byte[] key, CipherOptions options);
 
-        IAeadTransform CreateAeadTransform(byte[] key, gskso options);
+        IAeadTransform CreateAeadTransform(byte[] key, CipherOptions options);
     }
 
     internal interface IKeyProvider

@@ -7,11 +7,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// </summary>
 	internal sealed class PrivateKeyInfo
 	{
-		private readonly trwhr privateKey;
+		private readonly MlDsaPrivateKey privateKey;
 		private readonly byte[] publicKey;
 		private readonly AlgorithmIdentifier algorithm;
 
-		public PrivateKeyInfo(trwhr privateKey, byte[] publicKey, AlgorithmIdentifier algorithm)
+		public PrivateKeyInfo(MlDsaPrivateKey privateKey, byte[] publicKey, AlgorithmIdentifier algorithm)
 		{
 			this.privateKey = privateKey;
 			this.publicKey = publicKey;

@@ -1,0 +1,62 @@
+namespace qbmws
+{
+	/// <summary>
+	/// A key size in bits (pnhiw); pkyjr is the number of bytes that hold that many bits.
+	/// </summary>
+	internal struct BCryptKeySize
+	{
+		public static readonly BCryptKeySize yydgq = new BCryptKeySize(255);
+		public static readonly BCryptKeySize urfct = new BCryptKeySize(256);
+		public static readonly BCryptKeySize hjrml = new BCryptKeySize(384);
+		public static readonly BCryptKeySize srynj = new BCryptKeySize(512);
+		public static readonly BCryptKeySize eidrp = new BCryptKeySize(521);
+
+		/// <summary>
+		/// The largest DSA key that the first version of the DSA key blob holds.
+		/// </summary>
+		public static readonly BCryptKeySize nohcr = new BCryptKeySize(1024);
+
+		private readonly int bits;
+
+		public BCryptKeySize(int bits)
+		{
+			this.bits = bits;
+		}
+
+		public int pnhiw
+		{
+			get { return bits; }
+		}
+
+		public int pkyjr
+		{
+			get { return (bits + 7) / 8; }
+		}
+
+		/// <summary>
+		/// The size at the end of a name such as "rsa2048"; null when the name ends in no number.
+		/// </summary>
+		public static BCryptKeySize? lruru(string name)
+		{
+			int bits = fuvda.ytvgd(name);
+			if (bits == 0)
+				return null;
+			return new BCryptKeySize(bits);
+		}
+
+		public static bool operator <=(BCryptKeySize left, BCryptKeySize right)
+		{
+			return left.bits <= right.bits;
+		}
+
+		public static bool operator >=(BCryptKeySize left, BCryptKeySize right)
+		{
+			return left.bits >= right.bits;
+		}
+
+		public override string ToString()
+		{
+			return iazca.ccira("{0}", bits);
+		}
+	}
+}

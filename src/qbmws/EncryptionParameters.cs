@@ -1,0 +1,37 @@
+using Rebex.Security.Cryptography;
+
+namespace qbmws
+{
+	/// <summary>
+	/// How data is encrypted with a public key: the padding scheme and, for OAEP, the hash of the
+	/// label (jldsp) and the hash of the mask generation function (eoqbh).
+	/// </summary>
+	internal sealed class EncryptionParameters
+	{
+		private readonly EncryptionPaddingScheme paddingScheme;
+		private readonly HashingAlgorithmId hashAlgorithm;
+		private readonly HashingAlgorithmId maskHashAlgorithm;
+
+		public EncryptionParameters(EncryptionPaddingScheme paddingScheme, HashingAlgorithmId hashAlgorithm, HashingAlgorithmId maskHashAlgorithm)
+		{
+			this.paddingScheme = paddingScheme;
+			this.hashAlgorithm = hashAlgorithm;
+			this.maskHashAlgorithm = maskHashAlgorithm;
+		}
+
+		public EncryptionPaddingScheme PaddingScheme
+		{
+			get { return paddingScheme; }
+		}
+
+		public HashingAlgorithmId jldsp
+		{
+			get { return hashAlgorithm; }
+		}
+
+		public HashingAlgorithmId eoqbh
+		{
+			get { return maskHashAlgorithm; }
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Marks one stage of an incremental hash: feeding data or finishing.
+	/// </summary>
+	internal interface IHashStage
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Marks a key that agrees a secret with a peer and hands it on as key material (tcxbi).
+	/// </summary>
+	internal interface IKeyMaterialAgreement
+	{
+	}
+}

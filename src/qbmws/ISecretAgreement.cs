@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Marks a key that agrees a secret with a peer and returns it as bytes (elmwf).
+	/// </summary>
+	internal interface ISecretAgreement
+	{
+	}
+}

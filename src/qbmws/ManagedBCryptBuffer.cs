@@ -1,0 +1,173 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.Win32.SafeHandles;
+using Rebex.Security.Cryptography;
+using _Generated = BCryptNative;
+namespace qbmws
+{
+    /// <summary>
+    /// Holds one parameter value and marshals it into a native buffer entry on first use; equality
+    /// is by reference.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal sealed class ManagedBCryptBuffer : IDisposable, IEquatable<ManagedBCryptBuffer>
+    {
+        private _Generated.BCryptBuffer nativeBuffer;
+        private bool isCachedBuffer;
+        private bool disposed;
+        private _Generated.HGlobalHandle bufferDataOwner;
+        private int bufferDataLength;
+        private readonly _Generated.BCryptBufferType bufferType;
+        private readonly object bufferSource;
+
+        public ManagedBCryptBuffer(_Generated.BCryptBufferType bufferType, object bufferSource)
+        {
+            this.bufferType = bufferType;
+            this.bufferSource = bufferSource;
+            isCachedBuffer = false;
+            bufferDataOwner = null;
+            bufferDataLength = 0;
+            disposed = false;
+        }
+
+        public _Generated.BCryptBufferType oxgms
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return bufferType;
+            }
+        }
+
+        public object dxpqm
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return bufferSource;
+            }
+        }
+
+        public bool Equals(ManagedBCryptBuffer other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            return this == other;
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+            return this == obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// The native copy is built once and cached; later calls return the same entry, so changes
+        /// to the source afterwards are not seen.
+        /// </summary>
+        internal _Generated.BCryptBuffer xmpgo()
+        {
+            EnsureNotDisposed();
+            if (isCachedBuffer)
+            {
+                return nativeBuffer;
+            }
+            nativeBuffer.fxjwt = oxgms;
+            switch (oxgms)
+            {
+                case _Generated.BCryptBufferType.xyjqz:
+                case _Generated.BCryptBufferType.PkcsKeyName:
+                case _Generated.BCryptBufferType.PkcsSecret:
+                    // String types are sent as UTF-16 text with its terminator.
+                    SetStringData(dxpqm.ToString());
+                    break;
+                case _Generated.BCryptBufferType.unedr:
+                case _Generated.BCryptBufferType.abntf:
+                case _Generated.BCryptBufferType.dabbu:
+                case _Generated.BCryptBufferType.lksnk:
+                case _Generated.BCryptBufferType.lavyo:
+                case _Generated.BCryptBufferType.PkcsAlgorithmOid:
+                case _Generated.BCryptBufferType.PkcsAlgorithmParameters:
+                    // A source that is not a byte array gives null here, and SetByteData then
+                    // fails on data.Length.
+                    byte[] data = dxpqm as byte[];
+                    SetByteData(data);
+                    break;
+                case _Generated.BCryptBufferType.xnuvr:
+                    // The source must be a boxed int or the cast throws.
+                    SetInt32Data((int)dxpqm);
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+            nativeBuffer.ocmzl = bufferDataOwner.DangerousGetHandle();
+            nativeBuffer.jwuco = bufferDataLength;
+            isCachedBuffer = true;
+            return nativeBuffer;
+        }
+
+        private void EnsureNotDisposed()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(typeof(ManagedBCryptBuffer).FullName);
+            }
+        }
+
+        private void SetInt32Data(int data)
+        {
+            SetByteData(BitConverter.GetBytes(data));
+        }
+
+        /// <summary>
+        /// Each call allocates new unmanaged memory and replaces the owner, so it must run once per
+        /// buffer or the earlier block is lost.
+        /// </summary>
+        private void SetByteData(byte[] data)
+        {
+            bufferDataOwner = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(data.Length));
+            Marshal.Copy(data, 0, bufferDataOwner.DangerousGetHandle(), data.Length);
+            bufferDataLength = data.Length;
+        }
+
+        private void SetStringData(string data)
+        {
+            bufferDataOwner = new _Generated.HGlobalHandle(hnqjt.vcaur(data));
+            // Length counts the terminating null: "ab" is 4 bytes plus 2, giving 6.
+            bufferDataLength = System.Text.Encoding.Unicode.GetByteCount(data) + 2;
+        }
+
+        public static implicit operator _Generated.BCryptBuffer(ManagedBCryptBuffer managedBuffer)
+        {
+            return managedBuffer.xmpgo();
+        }
+
+        /// <summary>
+        /// Unmanaged memory exists only after the buffer was marshaled, so it is freed only in that
+        /// case.
+        /// </summary>
+        [SecuritySafeCritical]
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                if (isCachedBuffer)
+                {
+                    bufferDataOwner.Dispose();
+                }
+                disposed = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.Win32.SafeHandles;
+using Rebex.Security.Cryptography;
+using _Generated = BCryptNative;
+namespace qbmws
+{
+    /// <summary>
+    /// Builds a native buffer descriptor over a list of buffers once and owns the pooled entry
+    /// array and the buffers' native data.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal sealed class ManagedBCryptBufferDesc : IDisposable
+    {
+        private static _Generated.BCryptBufferDesc emptyDesc;
+        private bool cached;
+        private _Generated.BCryptBufferDesc desc;
+
+        [atvzq]
+        private pqotd<ManagedBCryptBuffer> buffers;
+        private _Generated.HGlobalHandle bufferPoolHolder;
+        private bool disposed;
+
+        static ManagedBCryptBufferDesc()
+        {
+            emptyDesc = new _Generated.BCryptBufferDesc
+            {
+                wliae = 0,
+                lwljb = IntPtr.Zero
+            };
+        }
+
+        public ManagedBCryptBufferDesc(pqotd<ManagedBCryptBuffer> buffers)
+        {
+            if (buffers.pdslm)
+            {
+                throw new ArgumentNullException(nameof(buffers));
+            }
+            this.buffers = buffers;
+            disposed = false;
+        }
+
+        public ManagedBCryptBufferDesc()
+            : this(pqotd<ManagedBCryptBuffer>.lgeuv)
+        {
+        }
+
+        public static _Generated.BCryptBufferDesc pbipw
+        {
+            get
+            {
+                return emptyDesc;
+            }
+        }
+
+        /// <summary>
+        /// The descriptor is built once; a list with no entries gives the shared empty descriptor
+        /// and allocates nothing.
+        /// </summary>
+        public _Generated.BCryptBufferDesc lesnr()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(typeof(ManagedBCryptBuffer).FullName);
+            }
+            if (cached)
+            {
+                return desc;
+            }
+            desc.vaian = 0u;
+            pqotd<ManagedBCryptBuffer> bufferList = buffers.ynhsn;
+            int count = bufferList.zplfo;
+            if (count == 0)
+            {
+                cached = true;
+                return emptyDesc;
+            }
+            desc.wliae = count;
+            int cbBuffer = Marshal.SizeOf(typeof(_Generated.BCryptBuffer));
+            // One block holds all entries side by side, e.g. three entries take three times the
+            // entry size.
+            bufferPoolHolder = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(cbBuffer * count));
+            IntPtr poolStart = bufferPoolHolder.DangerousGetHandle();
+            desc.lwljb = poolStart;
+            IntPtr cursor = poolStart;
+            bufferList = buffers.ynhsn;
+            using (pqotd<ManagedBCryptBuffer>.wucpa enumerator = bufferList.hjldb())
+            {
+                while (enumerator.MoveNext())
+                {
+                    // Each buffer marshals its own data here, and the entry pointers are valid
+                    // until this object is disposed.
+                    Marshal.StructureToPtr(enumerator.Current.xmpgo(), cursor, false);
+                    cursor = new IntPtr(cursor.ToInt64() + cbBuffer);
+                }
+            }
+            cached = true;
+            return desc;
+        }
+
+        /// <summary>
+        /// Buffers are disposed only after the descriptor was built, since only then do they hold
+        /// native memory.
+        /// </summary>
+        [SecuritySafeCritical]
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                if (cached)
+                {
+                    using (pqotd<ManagedBCryptBuffer>.wucpa enumerator = buffers.ynhsn.hjldb())
+                    {
+                        while (enumerator.MoveNext())
+                        {
+                            enumerator.Current.Dispose();
+                        }
+                    }
+                    if (bufferPoolHolder != null)
+                    {
+                        bufferPoolHolder.Dispose();
+                    }
+                }
+                disposed = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.Win32.SafeHandles;
+using Rebex.Security.Cryptography;
+using _Generated = BCryptNative;
+namespace qbmws
+{
+    /// <summary>
+    /// Marshals a hash algorithm name plus optional public data into a native parameter structure
+    /// and owns all three allocations.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal sealed class OaepPaddingInfo : IDisposable
+    {
+        private readonly HashingAlgorithmId hashingAlgorithmId;
+
+        private readonly byte[] publicHashedInformation;
+
+        private readonly Func<_Generated.BCryptOaepPaddingInfo> bufferFactory;
+
+        private readonly Func<IntPtr> intPtrFactory;
+
+        private bool disposed;
+
+        private _Generated.HGlobalHandle hashingAlgorithmIdHandle;
+
+        private _Generated.HGlobalHandle publicHashedInformationHandle;
+
+        private _Generated.HGlobalHandle descHandle;
+
+        public OaepPaddingInfo(HashingAlgorithmId hashingAlgorithmId, byte[] publicHashedInformation)
+        {
+            this.hashingAlgorithmId = hashingAlgorithmId;
+            // Null public data is treated as empty so length reads never fail.
+            this.publicHashedInformation = publicHashedInformation ?? new byte[0];
+            bufferFactory = CreateParameter;
+            // Both factories are wrapped through zklqx.mrwgk, and every native allocation is
+            // reached through them.
+            bufferFactory = zklqx.mrwgk(bufferFactory);
+            intPtrFactory = AllocateParameter;
+            intPtrFactory = zklqx.mrwgk(intPtrFactory);
+            disposed = false;
+        }
+
+        /// <summary>
+        /// Places the parameter structure in unmanaged memory; the returned pointer stays valid
+        /// until Dispose.
+        /// </summary>
+        private IntPtr AllocateParameter()
+        {
+            _Generated.BCryptOaepPaddingInfo value = bufferFactory();
+            descHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
+            Marshal.StructureToPtr(value, descHandle.DangerousGetHandle(), false);
+            return descHandle.DangerousGetHandle();
+        }
+
+        public OaepPaddingInfo(HashingAlgorithmId hashingAlgorithmId)
+            : this(hashingAlgorithmId, new byte[0])
+        {
+        }
+
+        public HashingAlgorithmId fmbly
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return hashingAlgorithmId;
+            }
+        }
+
+        public byte[] kpsvy
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return publicHashedInformation;
+            }
+        }
+
+        [SecuritySafeCritical]
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                if (hashingAlgorithmIdHandle != null)
+                {
+                    hashingAlgorithmIdHandle.Dispose();
+                }
+                if (publicHashedInformationHandle != null)
+                {
+                    publicHashedInformationHandle.Dispose();
+                }
+                if (descHandle != null)
+                {
+                    descHandle.Dispose();
+                }
+                disposed = true;
+            }
+        }
+
+        public _Generated.BCryptOaepPaddingInfo yyvvv()
+        {
+            EnsureNotDisposed();
+            return bufferFactory();
+        }
+
+        public static implicit operator _Generated.BCryptOaepPaddingInfo(OaepPaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            return managedInfo.yyvvv();
+        }
+
+        public static implicit operator IntPtr(OaepPaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            return managedInfo.zcimr();
+        }
+
+        /// <summary>
+        /// Forces allocation first so the returned handle is not null.
+        /// </summary>
+        public static implicit operator _Generated.HGlobalHandle(OaepPaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            managedInfo.zcimr();
+            return managedInfo.descHandle;
+        }
+
+        public IntPtr zcimr()
+        {
+            EnsureNotDisposed();
+            return intPtrFactory();
+        }
+
+        /// <summary>
+        /// The name is sent as the enum's text form; the length field equals the public data
+        /// length, zero when empty.
+        /// </summary>
+        private _Generated.BCryptOaepPaddingInfo CreateParameter()
+        {
+            AllocateAlgorithmName();
+            AllocatePublicInformation();
+            return new _Generated.BCryptOaepPaddingInfo
+            {
+                mmbpl = hashingAlgorithmIdHandle.DangerousGetHandle(),
+                nmvwg = publicHashedInformationHandle.DangerousGetHandle(),
+                ncnnr = kpsvy.Length
+            };
+        }
+
+        private void EnsureNotDisposed()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(GetType().FullName);
+            }
+        }
+
+        private void AllocateAlgorithmName()
+        {
+            hashingAlgorithmIdHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(fmbly.ToString()));
+        }
+
+        private void AllocatePublicInformation()
+        {
+            // Empty data is sent as a null pointer with length zero instead of a zero-size
+            // allocation.
+            if (kpsvy.Length == 0)
+            {
+                publicHashedInformationHandle = new _Generated.HGlobalHandle(IntPtr.Zero);
+                return;
+            }
+            publicHashedInformationHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(kpsvy.Length));
+            Marshal.Copy(kpsvy, 0, publicHashedInformationHandle.DangerousGetHandle(), kpsvy.Length);
+        }
+    }
+}

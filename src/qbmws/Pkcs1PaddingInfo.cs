@@ -1,0 +1,149 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.Win32.SafeHandles;
+using Rebex.Security.Certificates;
+using _Generated = BCryptNative;
+namespace qbmws
+{
+    /// <summary>
+    /// Marshals a hash algorithm name into a native structure and keeps the name and structure
+    /// memory alive until Dispose.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal class Pkcs1PaddingInfo : IDisposable
+    {
+        private readonly SignatureHashAlgorithm signatureHashAlgorithm;
+
+        private readonly Func<_Generated.BCryptPkcs1PaddingInfo> baseAlgIdFunc;
+
+        private readonly Func<IntPtr> intPtrFunc;
+
+        private bool disposed;
+
+        private _Generated.HGlobalHandle hashAlgHandle;
+
+        private _Generated.HGlobalHandle baseAlgIdHandle;
+
+        public Pkcs1PaddingInfo(SignatureHashAlgorithm hashingAlgorithmId)
+        {
+            signatureHashAlgorithm = hashingAlgorithmId;
+            baseAlgIdFunc = CreateParameter;
+            // Both factories are wrapped through zklqx.mrwgk, which every native allocation in
+            // this class passes through.
+            baseAlgIdFunc = zklqx.mrwgk(baseAlgIdFunc);
+            intPtrFunc = AllocateParameter;
+            intPtrFunc = zklqx.mrwgk(intPtrFunc);
+            disposed = false;
+        }
+
+        public SignatureHashAlgorithm qjjyc
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return signatureHashAlgorithm;
+            }
+        }
+
+        [SecuritySafeCritical]
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                if (hashAlgHandle != null)
+                {
+                    hashAlgHandle.Dispose();
+                }
+                if (baseAlgIdHandle != null)
+                {
+                    baseAlgIdHandle.Dispose();
+                }
+                disposed = true;
+            }
+        }
+
+        public _Generated.BCryptPkcs1PaddingInfo ttjsv()
+        {
+            EnsureNotDisposed();
+            return baseAlgIdFunc();
+        }
+
+        /// <summary>
+        /// Converting to the structure yields pointers owned by this object, so it must outlive any
+        /// native call using them.
+        /// </summary>
+        public static implicit operator _Generated.BCryptPkcs1PaddingInfo(Pkcs1PaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            return managedInfo.ttjsv();
+        }
+
+        public static implicit operator IntPtr(Pkcs1PaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            return managedInfo.zduaz();
+        }
+
+        /// <summary>
+        /// Runs the allocation before returning the handle so it is not null.
+        /// </summary>
+        public static implicit operator _Generated.HGlobalHandle(Pkcs1PaddingInfo managedInfo)
+        {
+            if (managedInfo == null)
+            {
+                throw new ArgumentNullException(nameof(managedInfo));
+            }
+            managedInfo.zduaz();
+            return managedInfo.baseAlgIdHandle;
+        }
+
+        public IntPtr zduaz()
+        {
+            EnsureNotDisposed();
+            return intPtrFunc();
+        }
+
+        private _Generated.BCryptPkcs1PaddingInfo CreateParameter()
+        {
+            AllocateAlgorithmName();
+            return new _Generated.BCryptPkcs1PaddingInfo
+            {
+                tnlli = hashAlgHandle.DangerousGetHandle()
+            };
+        }
+
+        private void EnsureNotDisposed()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(GetType().FullName);
+            }
+        }
+
+        /// <summary>
+        /// The algorithm name is taken from the enum's text form.
+        /// </summary>
+        private void AllocateAlgorithmName()
+        {
+            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(qjjyc.ToString()));
+        }
+
+        /// <summary>
+        /// The structure pointer stays valid only until Dispose frees the block.
+        /// </summary>
+        private IntPtr AllocateParameter()
+        {
+            _Generated.BCryptPkcs1PaddingInfo value = baseAlgIdFunc();
+            baseAlgIdHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
+            Marshal.StructureToPtr(value, baseAlgIdHandle.DangerousGetHandle(), false);
+            return baseAlgIdHandle.DangerousGetHandle();
+        }
+    }
+}

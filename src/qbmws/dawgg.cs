@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a Diffie-Hellman key whose group parameters can be set and read (tukuj, csruf, qehoa).
-	/// </summary>
-	internal interface dawgg
-	{
-	}
-}

@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a key that agrees a secret with a peer and hands it on as key material (tcxbi).
-	/// </summary>
-	internal interface dnlkj
-	{
-	}
-}

@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a key whose private part can be exported.
-	/// </summary>
-	internal interface igfis
-	{
-	}
-}

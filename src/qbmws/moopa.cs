@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a key made from an imported private key.
-	/// </summary>
-	internal interface moopa
-	{
-	}
-}

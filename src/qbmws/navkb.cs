@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks one stage of an incremental hash: feeding data or finishing.
-	/// </summary>
-	internal interface navkb
-	{
-	}
-}

@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a key that encapsulates a shared secret and decapsulates it again (izshr, mkrdq).
-	/// </summary>
-	internal interface uritv
-	{
-	}
-}

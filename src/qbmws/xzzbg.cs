@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a key that signs digests and verifies their signatures (bjihc, wsjyc).
-	/// </summary>
-	internal interface xzzbg
-	{
-	}
-}
