@@ -7,17 +7,17 @@ namespace qbmws
 	/// </summary>
 	internal static class AlgorithmNamePrefix
 	{
-		public static bool ghbzu(string name)
+		public static bool IsDh(string name)
 		{
 			return name.StartsWith("dh", StringComparison.OrdinalIgnoreCase);
 		}
 
-		public static bool rmnqa(string name)
+		public static bool IsRsa(string name)
 		{
 			return name.StartsWith("rsa", StringComparison.OrdinalIgnoreCase);
 		}
 
-		public static bool epfpm(string name)
+		public static bool IsDsa(string name)
 		{
 			return name.StartsWith("dsa", StringComparison.OrdinalIgnoreCase);
 		}

@@ -26,7 +26,7 @@ namespace qbmws
 
         /// <summary>
         /// The cache must exist before any lookup, otherwise GetCached would dereference a null
-        /// dictionary. Initialize leaves it null when CryptoHelper.qixrb is false, but every public
+        /// dictionary. Initialize leaves it null when CryptoHelper.IsCngAvailable is false, but every public
         /// lookup checks that flag first.
         /// </summary>
         static BCryptAlgorithm()
@@ -57,10 +57,10 @@ namespace qbmws
 
             // Each flag is tested independently, so one algorithm may carry several capabilities;
             // RSA, for example, gets both sign and encrypt.
-            CanSign = (capability & BCryptAlgorithmCapability.saptx) != (BCryptAlgorithmCapability)0;
-            CanAgreeKey       = (capability & BCryptAlgorithmCapability.jxruz) != (BCryptAlgorithmCapability)0;
-            CanEncrypt      = (capability & BCryptAlgorithmCapability.aoukw) != (BCryptAlgorithmCapability)0;
-            CanEncapsulate       = (capability & BCryptAlgorithmCapability.vuzlx) != (BCryptAlgorithmCapability)0;
+            CanSign = (capability & BCryptAlgorithmCapability.Sign) != (BCryptAlgorithmCapability)0;
+            CanAgreeKey       = (capability & BCryptAlgorithmCapability.AgreeKey) != (BCryptAlgorithmCapability)0;
+            CanEncrypt      = (capability & BCryptAlgorithmCapability.Encrypt) != (BCryptAlgorithmCapability)0;
+            CanEncapsulate       = (capability & BCryptAlgorithmCapability.Encapsulate) != (BCryptAlgorithmCapability)0;
 
             // The handle is opened only on first access. ExecutionAndPublication makes concurrent
             // first readers share a single handle, so no extra native handle is created and
@@ -111,11 +111,11 @@ namespace qbmws
 
         public BCryptAlgorithmName AlgorithmName
         {
-            get { return ComplexName.glqhl; }
+            get { return ComplexName.AlgorithmName; }
         }
         public AsymmetricKeyAlgorithmId AlgorithmId
         {
-            get { return ComplexName.zjibu; }
+            get { return ComplexName.AlgorithmId; }
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace qbmws
         /// </summary>
         public static void Initialize()
         {
-            if (!CryptoHelper.qixrb)
+            if (!CryptoHelper.IsCngAvailable)
                 return;
 
             ResetCache();
@@ -132,7 +132,7 @@ namespace qbmws
 
         /// <summary>
         /// Returns null for unknown names, for names whose key info cannot be parsed, for
-        /// unsupported curves, and whenever CryptoHelper.qixrb is false. A cache hit is returned
+        /// unsupported curves, and whenever CryptoHelper.IsCngAvailable is false. A cache hit is returned
         /// before any support check runs.
         /// </summary>
         public static BCryptAlgorithm FromComplexName(string complexName, bool skipSupportCheck = false)
@@ -140,7 +140,7 @@ namespace qbmws
             if (complexName == null)
                 throw new System.ArgumentNullException("complexName");
 
-            if (!CryptoHelper.qixrb)
+            if (!CryptoHelper.IsCngAvailable)
                 return null;
 
             BCryptAlgorithm   result = GetCached(complexName);
@@ -180,15 +180,15 @@ namespace qbmws
             if (traits == null)
                 throw new System.ArgumentNullException("bCryptAlgorithmTraits");
 
-            if (traits.jxibv())
+            if (traits.IsEmpty())
                 throw new System.ArgumentException("bCryptAlgorithmTraits");
 
-            if (!CryptoHelper.qixrb)
+            if (!CryptoHelper.IsCngAvailable)
                 return null;
 
             // The traits are reduced to a name, so the result is the same cached instance that a
             // lookup by that name would give.
-            return FromComplexName(traits.npmom());
+            return FromComplexName(traits.GetAlgorithmName());
         }
         /// <summary>
         /// Every call builds a new object through the factory; only the descriptor and handle are
@@ -228,20 +228,20 @@ namespace qbmws
         private static BCryptAlgorithm RsaFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new BCryptComplexName("rsa", KeyBlobFamily.aibys, BCryptAlgorithmName.qudiw, AsymmetricKeyAlgorithmId.RSA),
+                new BCryptComplexName("rsa", KeyBlobFamily.None, BCryptAlgorithmName.Rsa, AsymmetricKeyAlgorithmId.RSA),
                 keyInfo,
 				BCryptAlgorithmFactories.CreateRsa,
-				BCryptAlgorithmCapability.saptx | BCryptAlgorithmCapability.aoukw
+				BCryptAlgorithmCapability.Sign | BCryptAlgorithmCapability.Encrypt
             );
         }
 
         private static BCryptAlgorithm DhFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new BCryptComplexName("dh", KeyBlobFamily.eovah, BCryptAlgorithmName.zqznu, AsymmetricKeyAlgorithmId.DiffieHellman),
+                new BCryptComplexName("dh", KeyBlobFamily.KeyAgreement, BCryptAlgorithmName.Dh, AsymmetricKeyAlgorithmId.DiffieHellman),
                 keyInfo,
                 BCryptAlgorithmFactories.CreateDh,
-                BCryptAlgorithmCapability.jxruz
+                BCryptAlgorithmCapability.AgreeKey
             );
         }
 
@@ -249,10 +249,10 @@ namespace qbmws
         private static BCryptAlgorithm DsaFromKeyInfo(BCryptKeyInfo keyInfo)
         {
             return new BCryptAlgorithm(
-                new BCryptComplexName("dsa", KeyBlobFamily.aibys, BCryptAlgorithmName.nuyyn, AsymmetricKeyAlgorithmId.DSA),
+                new BCryptComplexName("dsa", KeyBlobFamily.None, BCryptAlgorithmName.Dsa, AsymmetricKeyAlgorithmId.DSA),
                 keyInfo,
                 BCryptAlgorithmFactories.CreateDsa,
-                BCryptAlgorithmCapability.saptx
+                BCryptAlgorithmCapability.Sign
             );
         }
 
@@ -311,11 +311,11 @@ namespace qbmws
             // was recognised.
             BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
 
-            if (keySize.pnhiw == 0)
+            if (keySize.Bits == 0)
                 return null;
 
             BCryptComplexName       complex     = name.mmrqp();
-            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, BCryptAlgorithmCapability.vuzlx);
+            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, BCryptAlgorithmCapability.Encapsulate);
 
             return s_cache.GetOrAdd(complexName, result);
         }
@@ -329,27 +329,27 @@ namespace qbmws
 
             BCryptComplexName           complex = name.mmrqp();
             BCryptAlgorithm           result = null;
-            BCryptAlgorithmCapability         capability = BCryptAlgorithmCapability.saptx;
+            BCryptAlgorithmCapability         capability = BCryptAlgorithmCapability.Sign;
 
             // NIST curves are registered without a support check. The other curves are gated on
             // what the platform supports.
             switch (complexName)
             {
                 case "ecdsa-sha2-nistp256":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-nistp384":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits384), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-nistp521":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.eidrp), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits521), BCryptAlgorithmFactories.CreateEcdsa, capability);
                     break;
 
                 case "ecdsa-sha2-brainpoolp256r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         // With skipSupportCheck the instance is returned without being cached, so
                         // later calls that do check support are not affected.
                         if (skipSupportCheck)
@@ -360,7 +360,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-brainpoolp384r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits384), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -369,7 +369,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-brainpoolp512r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.srynj), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits512), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -378,7 +378,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-secp256k1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -387,7 +387,7 @@ namespace qbmws
 
                 case "ecdsa-sha2-curve25519":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.yydgq), BCryptAlgorithmFactories.CreateEcdsa, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits255), BCryptAlgorithmFactories.CreateEcdsa, capability);
                         if (skipSupportCheck)
                             return i;
                         // Curve25519 is gated on a different platform check from the Brainpool and
@@ -412,11 +412,11 @@ namespace qbmws
 
             BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
 
-            if (keySize.pnhiw == 0)
+            if (keySize.Bits == 0)
                 return null;
 
             BCryptComplexName       complex     = name.mmrqp();
-            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, BCryptAlgorithmCapability.saptx);
+            BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, BCryptAlgorithmCapability.Sign);
 
             return s_cache.GetOrAdd(complexName, result);
         }
@@ -430,25 +430,25 @@ namespace qbmws
 
             BCryptComplexName       complex     = name.mmrqp();
             BCryptAlgorithm       result    = null;
-            BCryptAlgorithmCapability     capability = BCryptAlgorithmCapability.jxruz;
+            BCryptAlgorithmCapability     capability = BCryptAlgorithmCapability.AgreeKey;
 
             switch (complexName)
             {
                 case "ecdh-sha2-nistp256":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-nistp384":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits384), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-nistp521":
-                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.eidrp), BCryptAlgorithmFactories.CreateEcdh, capability);
+                    result = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits521), BCryptAlgorithmFactories.CreateEcdh, capability);
                     break;
 
                 case "ecdh-sha2-brainpoolp256r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -457,7 +457,7 @@ namespace qbmws
 
                 case "ecdh-sha2-brainpoolp384r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.hjrml), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits384), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -466,7 +466,7 @@ namespace qbmws
 
                 case "ecdh-sha2-brainpoolp512r1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.srynj), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits512), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -475,7 +475,7 @@ namespace qbmws
 
                 case "ecdh-sha2-secp256k1":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.urfct), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits256), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCngCurveSupported() ? i : null;
@@ -484,7 +484,7 @@ namespace qbmws
 
                 case "ecdh-sha2-curve25519":
                     {
-                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.yydgq), BCryptAlgorithmFactories.CreateEcdh, capability);
+                        BCryptAlgorithm   i = new BCryptAlgorithm(complex, BCryptKeyInfo.ForEcc(complex, BCryptKeySize.Bits255), BCryptAlgorithmFactories.CreateEcdh, capability);
                         if (skipSupportCheck)
                             return i;
                         result = IsCapiCurveSupported() ? i : null;
@@ -512,28 +512,28 @@ namespace qbmws
             switch (complexName)
             {
                 case "ecdsa-sha2-nistp256":
-                    return new BCryptComplexName("ecdsa-sha2-nistp256", KeyBlobFamily.pyeom, BCryptAlgorithmName.dbjze, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp256", KeyBlobFamily.Signature, BCryptAlgorithmName.EcdsaP256, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-nistp384":
-                    return new BCryptComplexName("ecdsa-sha2-nistp384", KeyBlobFamily.pyeom, BCryptAlgorithmName.nfbre, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp384", KeyBlobFamily.Signature, BCryptAlgorithmName.EcdsaP384, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-nistp521":
-                    return new BCryptComplexName("ecdsa-sha2-nistp521", KeyBlobFamily.pyeom, BCryptAlgorithmName.meezd, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-nistp521", KeyBlobFamily.Signature, BCryptAlgorithmName.EcdsaP521, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp256r1":
-                    return new BCryptComplexName("ecdsa-sha2-brainpoolp256r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.vretj, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp256r1", KeyBlobFamily.NamedCurveSignature, BCryptAlgorithmName.EcdsaBrainpoolP256R1, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp384r1":
-                    return new BCryptComplexName("ecdsa-sha2-brainpoolp384r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.cbrgw, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp384r1", KeyBlobFamily.NamedCurveSignature, BCryptAlgorithmName.EcdsaBrainpoolP384R1, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-brainpoolp512r1":
-                    return new BCryptComplexName("ecdsa-sha2-brainpoolp512r1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.muozm, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-brainpoolp512r1", KeyBlobFamily.NamedCurveSignature, BCryptAlgorithmName.EcdsaBrainpoolP512R1, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-secp256k1":
-                    return new BCryptComplexName("ecdsa-sha2-secp256k1", KeyBlobFamily.gjxbn, BCryptAlgorithmName.bmglj, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-secp256k1", KeyBlobFamily.NamedCurveSignature, BCryptAlgorithmName.EcdsaSecP256K1, AsymmetricKeyAlgorithmId.ECDsa);
 
                 case "ecdsa-sha2-curve25519":
-                    return new BCryptComplexName("ecdsa-sha2-curve25519", KeyBlobFamily.gjxbn, BCryptAlgorithmName.cerie, AsymmetricKeyAlgorithmId.ECDsa);
+                    return new BCryptComplexName("ecdsa-sha2-curve25519", KeyBlobFamily.NamedCurveSignature, BCryptAlgorithmName.EcdsaCurve25519, AsymmetricKeyAlgorithmId.ECDsa);
             }
 
             // Returns the empty result for any name not listed; matching is exact and
@@ -548,22 +548,22 @@ namespace qbmws
             switch (complexName)
             {
                 case "mldsa44":
-                    algorithmName = BCryptAlgorithmName.ujefd;
+                    algorithmName = BCryptAlgorithmName.MlDsa44;
                     break;
 
                 case "mldsa65":
-                    algorithmName = BCryptAlgorithmName.cdgwk;
+                    algorithmName = BCryptAlgorithmName.MlDsa65;
                     break;
 
                 case "mldsa87":
-                    algorithmName = BCryptAlgorithmName.bjrcm;
+                    algorithmName = BCryptAlgorithmName.MlDsa87;
                     break;
 
                 default:
                     return jercy<BCryptComplexName>.kdphv;
             }
 
-            return new BCryptComplexName(complexName, KeyBlobFamily.aibys, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
+            return new BCryptComplexName(complexName, KeyBlobFamily.None, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
         }
 
         // SSH-based names and further ECDH variants
@@ -572,28 +572,28 @@ namespace qbmws
             switch (complexName)
             {
                 case "ecdh-sha2-nistp256":
-                    return new BCryptComplexName("ecdh-sha2-nistp256", KeyBlobFamily.eovah, BCryptAlgorithmName.sonqu, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp256", KeyBlobFamily.KeyAgreement, BCryptAlgorithmName.EcdhP256, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-nistp384":
-                    return new BCryptComplexName("ecdh-sha2-nistp384", KeyBlobFamily.eovah, BCryptAlgorithmName.czndh, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp384", KeyBlobFamily.KeyAgreement, BCryptAlgorithmName.EcdhP384, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-nistp521":
-                    return new BCryptComplexName("ecdh-sha2-nistp521", KeyBlobFamily.eovah, BCryptAlgorithmName.buulc, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-nistp521", KeyBlobFamily.KeyAgreement, BCryptAlgorithmName.EcdhP521, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp256r1":
-                    return new BCryptComplexName("ecdh-sha2-brainpoolp256r1", KeyBlobFamily.njscu, BCryptAlgorithmName.dwpod, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp256r1", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhBrainpoolP256R1, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp384r1":
-                    return new BCryptComplexName("ecdh-sha2-brainpoolp384r1", KeyBlobFamily.njscu, BCryptAlgorithmName.ktsbj, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp384r1", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhBrainpoolP384R1, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-brainpoolp512r1":
-                    return new BCryptComplexName("ecdh-sha2-brainpoolp512r1", KeyBlobFamily.njscu, BCryptAlgorithmName.letws, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-brainpoolp512r1", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhBrainpoolP512R1, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-curve25519":
-                    return new BCryptComplexName("ecdh-sha2-curve25519", KeyBlobFamily.njscu, BCryptAlgorithmName.qpmwx, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-curve25519", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhCurve25519, AsymmetricKeyAlgorithmId.ECDH);
 
                 case "ecdh-sha2-secp256k1":
-                    return new BCryptComplexName("ecdh-sha2-secp256k1", KeyBlobFamily.njscu, BCryptAlgorithmName.vapzt, AsymmetricKeyAlgorithmId.ECDH);
+                    return new BCryptComplexName("ecdh-sha2-secp256k1", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhSecP256K1, AsymmetricKeyAlgorithmId.ECDH);
             }
 
             return jercy<BCryptComplexName>.kdphv;
@@ -606,15 +606,15 @@ namespace qbmws
             switch (complexName)
             {
                 case "mlkem512":
-                    algorithmName = BCryptAlgorithmName.kqcwo;
+                    algorithmName = BCryptAlgorithmName.MlKem512;
                     break;
 
                 case "mlkem768":
-                    algorithmName = BCryptAlgorithmName.unaek;
+                    algorithmName = BCryptAlgorithmName.MlKem768;
                     break;
 
                 case "mlkem1024":
-                    algorithmName = BCryptAlgorithmName.ektte;
+                    algorithmName = BCryptAlgorithmName.MlKem1024;
                     break;
 
                 default:
@@ -622,19 +622,19 @@ namespace qbmws
             }
 
             // The algorithm id is a cast numeric value rather than a named member.
-            return new BCryptComplexName(complexName, KeyBlobFamily.aibys, algorithmName, (AsymmetricKeyAlgorithmId)9);
+            return new BCryptComplexName(complexName, KeyBlobFamily.None, algorithmName, (AsymmetricKeyAlgorithmId)9);
         }
 
         // certain algorithms, Brainpool curves etc., should only be added to the cache if the relevant framework actually supports them
         private static bool IsCngCurveSupported()
         {
             // FIPS-only mode always disables these curves, whatever the platform reports.
-            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.jsnbm();
+            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.HasNamedCurves();
         }
 
         private static bool IsCapiCurveSupported()
         {
-            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.ripxs();
+            return !CryptoHelper.UseFipsAlgorithmsOnly && CngCurveSupport.HasCurve25519();
         }
         private BCryptAlgorithmHandle CreateAlgorithmHandle()
         {

@@ -8,9 +8,9 @@ namespace qbmws
 	[Flags]
 	internal enum BCryptAlgorithmCapability
 	{
-		saptx = 1,
-		jxruz = 2,
-		aoukw = 4,
-		vuzlx = 8,
+		Sign = 1,
+		AgreeKey = 2,
+		Encrypt = 4,
+		Encapsulate = 8,
 	}
 }

@@ -14,12 +14,12 @@ namespace qbmws
 			: base(true)
 		{
 			IntPtr algorithm;
-			BCryptNative.dsgku(BCryptNative.BCryptOpenAlgorithmProvider(out algorithm, algorithmName.Id, null, 0u));
+			BCryptNative.CheckStatus(BCryptNative.BCryptOpenAlgorithmProvider(out algorithm, algorithmName.Id, null, 0u));
 			SetHandle(algorithm);
 			if (algorithmName.CurveName != null)
 			{
 				byte[] curve = Encoding.Unicode.GetBytes(algorithmName.CurveName + "\0");
-				BCryptNative.dsgku(BCryptNative.BCryptSetProperty(this, "ECCCurveName", curve, curve.Length, 0u));
+				BCryptNative.CheckStatus(BCryptNative.BCryptSetProperty(this, "ECCCurveName", curve, curve.Length, 0u));
 			}
 		}
 

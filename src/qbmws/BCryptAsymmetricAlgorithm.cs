@@ -8,7 +8,7 @@ namespace qbmws
 {
 	/// <summary>
 	/// Base of the public-key algorithms served by Windows CNG: one key of the algorithm that
-	/// sccnb describes, held in a native key handle. Until a key is generated or imported, the
+	/// Algorithm describes, held in a native key handle. Until a key is generated or imported, the
 	/// operations that need one throw.
 	/// </summary>
 	[SecuritySafeCritical]
@@ -31,7 +31,7 @@ namespace qbmws
 			this.algorithm = algorithm;
 		}
 
-		protected BCryptAlgorithm sccnb
+		protected BCryptAlgorithm Algorithm
 		{
 			get { return algorithm; }
 		}
@@ -41,18 +41,18 @@ namespace qbmws
 		/// </summary>
 		public int KeySize
 		{
-			get { return algorithm.KeyInfo.KeySize.pnhiw; }
+			get { return algorithm.KeyInfo.KeySize.Bits; }
 		}
 
 		/// <summary>
 		/// The object identifier of the keys of an ML parameter set.
 		/// </summary>
-		protected string teagg
+		protected string Oid
 		{
 			get { return algorithm.AlgorithmName.Oid; }
 		}
 
-		protected BCryptNative.KeyHandle imidf
+		protected BCryptNative.KeyHandle Key
 		{
 			get
 			{
@@ -65,7 +65,7 @@ namespace qbmws
 		/// <summary>
 		/// Whether the key has its private part, so that private values can be exported.
 		/// </summary>
-		protected bool gtmiu
+		protected bool HasPrivateKey
 		{
 			get { return hasPrivateKey; }
 		}
@@ -73,12 +73,12 @@ namespace qbmws
 		/// <summary>
 		/// Whether signatures with these parameters can be made and verified.
 		/// </summary>
-		public abstract bool hzdbd(SignatureParameters parameters);
+		public abstract bool IsSignatureSupported(SignatureParameters parameters);
 
 		/// <summary>
 		/// Whether data can be encrypted with these parameters; only keys that encrypt say so.
 		/// </summary>
-		public virtual bool vxosh(EncryptionParameters parameters)
+		public virtual bool IsEncryptionSupported(EncryptionParameters parameters)
 		{
 			return false;
 		}
@@ -86,7 +86,7 @@ namespace qbmws
 		/// <summary>
 		/// Imports a private key structure; the key types that read one override this.
 		/// </summary>
-		public virtual void afhrg(PrivateKeyInfo privateKeyInfo)
+		public virtual void ImportPrivateKey(PrivateKeyInfo privateKeyInfo)
 		{
 			throw new NotSupportedException();
 		}
@@ -94,7 +94,7 @@ namespace qbmws
 		/// <summary>
 		/// Exports the key as a private key structure; the key types that write one override this.
 		/// </summary>
-		public virtual PrivateKeyInfo pfram(bool includePublicKey)
+		public virtual PrivateKeyInfo ExportPrivateKey(bool includePublicKey)
 		{
 			throw new NotSupportedException();
 		}
@@ -102,7 +102,7 @@ namespace qbmws
 		/// <summary>
 		/// Imports a public key structure; the key types that read one override this.
 		/// </summary>
-		public virtual void tfpsu(PublicKeyInfo publicKey)
+		public virtual void ImportPublicKey(PublicKeyInfo publicKey)
 		{
 			throw new NotSupportedException();
 		}
@@ -110,7 +110,7 @@ namespace qbmws
 		/// <summary>
 		/// Throws once the instance is disposed.
 		/// </summary>
-		protected void mqvvl()
+		protected void EnsureNotDisposed()
 		{
 			if (disposed)
 				throw new ObjectDisposedException(GetType().FullName);
@@ -119,7 +119,7 @@ namespace qbmws
 		/// <summary>
 		/// Whether there is a key.
 		/// </summary>
-		protected bool pcmow()
+		protected bool HasKey()
 		{
 			return key != null;
 		}
@@ -128,15 +128,15 @@ namespace qbmws
 		/// Generates a new key pair in place of the current key. The ML algorithms take their size
 		/// from the parameter set, the others from the key size.
 		/// </summary>
-		protected virtual void mjjqb(object source = null)
+		protected virtual void GenerateKey(object source = null)
 		{
 			BCryptNative.KeyHandle newKey;
-			int length = algorithm.AlgorithmName.xaisc != null ? 0 : KeySize;
-			BCryptNative.dsgku(BCryptNative.BCryptGenerateKeyPair(algorithm.AlgorithmHandle, out newKey, length, 0u));
+			int length = algorithm.AlgorithmName.ParameterSetName != null ? 0 : KeySize;
+			BCryptNative.CheckStatus(BCryptNative.BCryptGenerateKeyPair(algorithm.AlgorithmHandle, out newKey, length, 0u));
 			try
 			{
-				tdwzq(newKey, source);
-				BCryptNative.dsgku(BCryptNative.BCryptFinalizeKeyPair(newKey, 0u));
+				SetKeyProperties(newKey, source);
+				BCryptNative.CheckStatus(BCryptNative.BCryptFinalizeKeyPair(newKey, 0u));
 			}
 			catch
 			{
@@ -149,7 +149,7 @@ namespace qbmws
 		/// <summary>
 		/// Sets properties on a generated key before it is finalized; by default none.
 		/// </summary>
-		protected virtual void tdwzq(BCryptNative.KeyHandle hHandle, object source)
+		protected virtual void SetKeyProperties(BCryptNative.KeyHandle hHandle, object source)
 		{
 		}
 
@@ -157,16 +157,16 @@ namespace qbmws
 		/// The key blob of a key agreement peer's public key; by default the value is that blob
 		/// already.
 		/// </summary>
-		protected virtual byte[] rgnmh(byte[] hashedValue)
+		protected virtual byte[] GetPeerPublicKeyBlob(byte[] peerPublicKey)
 		{
-			return hashedValue;
+			return peerPublicKey;
 		}
 
 		/// <summary>
 		/// Imports a key pair from a blob of the given name, or of the algorithm's private blob
 		/// name when that is null.
 		/// </summary>
-		protected void ogygk(byte[] blob, string blobType)
+		protected void ImportPrivateBlob(byte[] blob, string blobType)
 		{
 			SetKey(Import(blob, blobType ?? algorithm.KeyInfo.ImportPrivateKeyBlobId), true);
 		}
@@ -174,7 +174,7 @@ namespace qbmws
 		/// <summary>
 		/// Imports a public key from a blob.
 		/// </summary>
-		protected void ryghe(byte[] blob)
+		protected void ImportPublicBlob(byte[] blob)
 		{
 			SetKey(Import(blob, algorithm.KeyInfo.ImportPublicKeyBlobId), false);
 		}
@@ -182,66 +182,66 @@ namespace qbmws
 		/// <summary>
 		/// Exports the key as a blob of the given name.
 		/// </summary>
-		protected byte[] drhgs(string blobType)
+		protected byte[] ExportBlob(string blobType)
 		{
 			int length;
-			BCryptNative.dsgku(BCryptNative.BCryptExportKey(imidf, IntPtr.Zero, blobType, null, 0, out length, 0u));
+			BCryptNative.CheckStatus(BCryptNative.BCryptExportKey(Key, IntPtr.Zero, blobType, null, 0, out length, 0u));
 			byte[] blob = new byte[length];
-			BCryptNative.dsgku(BCryptNative.BCryptExportKey(imidf, IntPtr.Zero, blobType, blob, blob.Length, out length, 0u));
+			BCryptNative.CheckStatus(BCryptNative.BCryptExportKey(Key, IntPtr.Zero, blobType, blob, blob.Length, out length, 0u));
 			return Truncate(blob, length);
 		}
 
-		protected byte[] xxldp()
+		protected byte[] ExportPublicBlob()
 		{
-			return drhgs(algorithm.KeyInfo.ExportPublicKeyBlobId);
+			return ExportBlob(algorithm.KeyInfo.ExportPublicKeyBlobId);
 		}
 
-		protected byte[] eccav()
+		protected byte[] ExportPrivateBlob()
 		{
-			return drhgs(algorithm.KeyInfo.ExportPrivateKeyBlobId);
+			return ExportBlob(algorithm.KeyInfo.ExportPrivateKeyBlobId);
 		}
 
 		/// <summary>
 		/// Signs a digest. PKCS#1 and PSS padding name the hash; PSS uses a salt as long as the
 		/// digest. Other keys sign without padding.
 		/// </summary>
-		protected byte[] ncgka(byte[] digest, SignatureParameters parameters)
+		protected byte[] SignDigest(byte[] digest, SignatureParameters parameters)
 		{
 			IntPtr paddingInfo;
 			uint flags;
 			using (CreatePadding(parameters, digest.Length, out paddingInfo, out flags))
 			{
 				int length;
-				BCryptNative.dsgku(BCryptNative.BCryptSignHash(imidf, paddingInfo, digest, digest.Length, null, 0, out length, flags));
+				BCryptNative.CheckStatus(BCryptNative.BCryptSignHash(Key, paddingInfo, digest, digest.Length, null, 0, out length, flags));
 				byte[] signature = new byte[length];
-				BCryptNative.dsgku(BCryptNative.BCryptSignHash(imidf, paddingInfo, digest, digest.Length, signature, signature.Length, out length, flags));
+				BCryptNative.CheckStatus(BCryptNative.BCryptSignHash(Key, paddingInfo, digest, digest.Length, signature, signature.Length, out length, flags));
 				return Truncate(signature, length);
 			}
 		}
 
 		/// <summary>
-		/// Verifies the signature of a digest, with the padding that ncgka uses.
+		/// Verifies the signature of a digest, with the padding that SignDigest uses.
 		/// </summary>
-		protected bool gwlph(byte[] digest, byte[] signature, SignatureParameters parameters)
+		protected bool VerifyDigest(byte[] digest, byte[] signature, SignatureParameters parameters)
 		{
 			IntPtr paddingInfo;
 			uint flags;
 			using (CreatePadding(parameters, digest.Length, out paddingInfo, out flags))
 			{
-				int status = BCryptNative.BCryptVerifySignature(imidf, paddingInfo, digest, digest.Length, signature, signature.Length, flags);
+				int status = BCryptNative.BCryptVerifySignature(Key, paddingInfo, digest, digest.Length, signature, signature.Length, flags);
 				if (status == BCryptNative.StatusInvalidSignature)
 					return false;
-				BCryptNative.dsgku(status);
+				BCryptNative.CheckStatus(status);
 				return true;
 			}
 		}
 
-		protected byte[] zrafq(byte[] value, EncryptionParameters parameters)
+		protected byte[] EncryptValue(byte[] value, EncryptionParameters parameters)
 		{
 			return Crypt(value, parameters, true);
 		}
 
-		protected byte[] tynwt(byte[] encryptedValue, EncryptionParameters parameters)
+		protected byte[] DecryptValue(byte[] encryptedValue, EncryptionParameters parameters)
 		{
 			return Crypt(encryptedValue, parameters, false);
 		}
@@ -250,21 +250,21 @@ namespace qbmws
 		/// The secret agreed with a peer, big-endian (Curve25519 keeps the little-endian order of
 		/// its own encoding); null when the platform cannot give the secret as it is.
 		/// </summary>
-		protected byte[] difho(byte[] peerPublicKeyBlob)
+		protected byte[] GetAgreedSecret(byte[] peerPublicKeyBlob)
 		{
-			using (BCryptNative.KeyHandle peer = Import(rgnmh(peerPublicKeyBlob), algorithm.KeyInfo.ImportPublicKeyBlobId))
+			using (BCryptNative.KeyHandle peer = Import(GetPeerPublicKeyBlob(peerPublicKeyBlob), algorithm.KeyInfo.ImportPublicKeyBlobId))
 			{
 				BCryptNative.SecretHandle secret;
-				BCryptNative.dsgku(BCryptNative.BCryptSecretAgreement(imidf, peer, out secret, 0u));
+				BCryptNative.CheckStatus(BCryptNative.BCryptSecretAgreement(Key, peer, out secret, 0u));
 				using (secret)
 				{
 					int length;
 					int status = BCryptNative.BCryptDeriveKey(secret, RawSecret, IntPtr.Zero, null, 0, out length, 0u);
 					if (status == BCryptNative.StatusNotSupported)
 						return null;
-					BCryptNative.dsgku(status);
+					BCryptNative.CheckStatus(status);
 					byte[] agreed = new byte[length];
-					BCryptNative.dsgku(BCryptNative.BCryptDeriveKey(secret, RawSecret, IntPtr.Zero, agreed, agreed.Length, out length, 0u));
+					BCryptNative.CheckStatus(BCryptNative.BCryptDeriveKey(secret, RawSecret, IntPtr.Zero, agreed, agreed.Length, out length, 0u));
 					agreed = Truncate(agreed, length);
 					if (algorithm.AlgorithmName.CurveName != "curve25519")
 						Array.Reverse(agreed);
@@ -274,11 +274,11 @@ namespace qbmws
 		}
 
 		/// <summary>
-		/// The secret agreed with a peer as key material; null where difho gives null.
+		/// The secret agreed with a peer as key material; null where GetAgreedSecret gives null.
 		/// </summary>
-		protected KeyMaterialDeriver bdvit(byte[] peerPublicKeyBlob)
+		protected KeyMaterialDeriver GetAgreedKeyMaterial(byte[] peerPublicKeyBlob)
 		{
-			byte[] secret = difho(peerPublicKeyBlob);
+			byte[] secret = GetAgreedSecret(peerPublicKeyBlob);
 			return secret == null ? null : new KeyMaterialDeriver(secret);
 		}
 
@@ -296,7 +296,7 @@ namespace qbmws
 		private BCryptNative.KeyHandle Import(byte[] blob, string blobType)
 		{
 			BCryptNative.KeyHandle imported;
-			BCryptNative.dsgku(BCryptNative.BCryptImportKeyPair(algorithm.AlgorithmHandle, IntPtr.Zero, blobType, out imported, blob, blob.Length, 0u));
+			BCryptNative.CheckStatus(BCryptNative.BCryptImportKeyPair(algorithm.AlgorithmHandle, IntPtr.Zero, blobType, out imported, blob, blob.Length, 0u));
 			return imported;
 		}
 
@@ -313,15 +313,15 @@ namespace qbmws
 		/// </summary>
 		private static IDisposable CreatePadding(SignatureParameters parameters, int saltLength, out IntPtr paddingInfo, out uint flags)
 		{
-			switch (parameters.ypoyr)
+			switch (parameters.PaddingScheme)
 			{
 				case SignaturePaddingScheme.Pkcs1:
-					Pkcs1PaddingInfo pkcs1 = new Pkcs1PaddingInfo(parameters.fxuml);
+					Pkcs1PaddingInfo pkcs1 = new Pkcs1PaddingInfo(parameters.HashAlgorithm);
 					paddingInfo = pkcs1;
 					flags = BCryptNative.PadPkcs1;
 					return pkcs1;
 				case SignaturePaddingScheme.Pss:
-					PssPaddingInfo pss = new PssPaddingInfo(parameters.fxuml, saltLength);
+					PssPaddingInfo pss = new PssPaddingInfo(parameters.HashAlgorithm, saltLength);
 					paddingInfo = pss;
 					flags = BCryptNative.PadPss;
 					return pss;
@@ -337,18 +337,18 @@ namespace qbmws
 		/// </summary>
 		private byte[] Crypt(byte[] input, EncryptionParameters parameters, bool encrypt)
 		{
-			using (OaepPaddingInfo oaep = parameters.PaddingScheme == EncryptionPaddingScheme.Oaep ? new OaepPaddingInfo(parameters.jldsp) : null)
+			using (OaepPaddingInfo oaep = parameters.PaddingScheme == EncryptionPaddingScheme.Oaep ? new OaepPaddingInfo(parameters.HashAlgorithm) : null)
 			{
 				IntPtr paddingInfo = oaep == null ? IntPtr.Zero : (IntPtr)oaep;
 				uint flags = oaep == null ? BCryptNative.PadPkcs1 : BCryptNative.PadOaep;
 				int length;
-				BCryptNative.dsgku(encrypt
-					? BCryptNative.BCryptEncrypt(imidf, input, input.Length, paddingInfo, null, 0, null, 0, out length, flags)
-					: BCryptNative.BCryptDecrypt(imidf, input, input.Length, paddingInfo, null, 0, null, 0, out length, flags));
+				BCryptNative.CheckStatus(encrypt
+					? BCryptNative.BCryptEncrypt(Key, input, input.Length, paddingInfo, null, 0, null, 0, out length, flags)
+					: BCryptNative.BCryptDecrypt(Key, input, input.Length, paddingInfo, null, 0, null, 0, out length, flags));
 				byte[] output = new byte[length];
-				BCryptNative.dsgku(encrypt
-					? BCryptNative.BCryptEncrypt(imidf, input, input.Length, paddingInfo, null, 0, output, output.Length, out length, flags)
-					: BCryptNative.BCryptDecrypt(imidf, input, input.Length, paddingInfo, null, 0, output, output.Length, out length, flags));
+				BCryptNative.CheckStatus(encrypt
+					? BCryptNative.BCryptEncrypt(Key, input, input.Length, paddingInfo, null, 0, output, output.Length, out length, flags)
+					: BCryptNative.BCryptDecrypt(Key, input, input.Length, paddingInfo, null, 0, output, output.Length, out length, flags));
 				return Truncate(output, length);
 			}
 		}

@@ -3,8 +3,8 @@ using Rebex.Security.Cryptography;
 namespace qbmws
 {
 	/// <summary>
-	/// The names of one public-key algorithm: the name callers ask for (nzjnh), the key blob family
-	/// (hbfvs), the CNG algorithm (glqhl) and the algorithm id (zjibu).
+	/// The names of one public-key algorithm: the name callers ask for (Name), the key blob family
+	/// (Family), the CNG algorithm (AlgorithmName) and the algorithm id (AlgorithmId).
 	/// </summary>
 	internal sealed class BCryptComplexName
 	{
@@ -21,22 +21,22 @@ namespace qbmws
 			this.algorithmId = algorithmId;
 		}
 
-		public string nzjnh
+		public string Name
 		{
 			get { return name; }
 		}
 
-		public KeyBlobFamily hbfvs
+		public KeyBlobFamily Family
 		{
 			get { return family; }
 		}
 
-		public BCryptAlgorithmName glqhl
+		public BCryptAlgorithmName AlgorithmName
 		{
 			get { return algorithmName; }
 		}
 
-		public AsymmetricKeyAlgorithmId zjibu
+		public AsymmetricKeyAlgorithmId AlgorithmId
 		{
 			get { return algorithmId; }
 		}

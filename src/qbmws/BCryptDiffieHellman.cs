@@ -22,7 +22,7 @@ namespace qbmws
         /// </summary>
         private void CachePrime()
         {
-            DiffieHellmanParameters diffieHellmanParameters = DiffieHellmanBlob.fqvun(xxldp());
+            DiffieHellmanParameters diffieHellmanParameters = DiffieHellmanBlob.ReadParameters(ExportPublicBlob());
             primeModulus = new BigInteger(diffieHellmanParameters.P, true, true);
         }
 
@@ -30,76 +30,76 @@ namespace qbmws
         /// Any freshly generated key has a new group, so the prime cache is refreshed right after
         /// the base generation step.
         /// </summary>
-        protected override void mjjqb(object source = null)
+        protected override void GenerateKey(object source = null)
         {
-            base.mjjqb(source);
+            base.GenerateKey(source);
             CachePrime();
         }
 
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
             return false;
         }
 
-        public byte[] qehoa()
+        public byte[] GetPublicValue()
         {
-            return DiffieHellmanBlob.wkezu(xxldp());
+            return DiffieHellmanBlob.ReadPublicValue(ExportPublicBlob());
         }
 
         /// <summary>
         /// The peer value is checked against the cached prime before the native agreement runs, so
         /// a key without a cached prime cannot be used here.
         /// </summary>
-        public virtual KeyMaterialDeriver tcxbi(byte[] peerPublicKeyBlob)
+        public virtual KeyMaterialDeriver AgreeKeyMaterial(byte[] peerPublicKeyBlob)
         {
-            mqvvl();
-            DiffieHellmanValidation.ttmxn(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
-            return bdvit(peerPublicKeyBlob);
+            EnsureNotDisposed();
+            DiffieHellmanValidation.CheckPublicValue(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
+            return GetAgreedKeyMaterial(peerPublicKeyBlob);
         }
 
         /// <summary>
         /// Same prime check as the deriver path; a null agreement result is passed back as null
         /// rather than post-processed.
         /// </summary>
-        public byte[] elmwf(byte[] peerPublicKeyBlob)
+        public byte[] AgreeSecret(byte[] peerPublicKeyBlob)
         {
-            mqvvl();
-            DiffieHellmanValidation.ttmxn(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
-            byte[] agreement = difho(peerPublicKeyBlob);
+            EnsureNotDisposed();
+            DiffieHellmanValidation.CheckPublicValue(new BigInteger(peerPublicKeyBlob, true, true), primeModulus);
+            byte[] agreement = GetAgreedSecret(peerPublicKeyBlob);
             if (agreement == null)
             {
                 return null;
             }
-            return BigEndianNumber.ygnos(agreement);
+            return BigEndianNumber.TrimLeadingZeros(agreement);
         }
 
         /// <summary>
         /// A non-empty X imports a full private key, a non-empty Y only a public key, and with
         /// neither value the parameters seed a new key generation.
         /// </summary>
-        public void tukuj(DiffieHellmanParameters privateKey)
+        public void ImportParameters(DiffieHellmanParameters privateKey)
         {
             if (privateKey.X != null && privateKey.X.Length != 0)
             {
-                byte[] blob = DiffieHellmanBlob.epxdr(privateKey, includePrivateValue: true, isPublic: true);
-                ogygk(blob, null);
+                byte[] blob = DiffieHellmanBlob.ToBlob(privateKey, includePrivateValue: true, isPublic: true);
+                ImportPrivateBlob(blob, null);
                 CachePrime();
             }
             else if (privateKey.Y != null && privateKey.Y.Length != 0)
             {
-                byte[] blob2 = DiffieHellmanBlob.epxdr(privateKey, includePrivateValue: false, isPublic: true);
-                ryghe(blob2);
+                byte[] blob2 = DiffieHellmanBlob.ToBlob(privateKey, includePrivateValue: false, isPublic: true);
+                ImportPublicBlob(blob2);
                 CachePrime();
             }
             else
             {
-                mjjqb(privateKey);
+                GenerateKey(privateKey);
             }
         }
 
-        public override void tfpsu(PublicKeyInfo publicKey)
+        public override void ImportPublicKey(PublicKeyInfo publicKey)
         {
-            mqvvl();
+            EnsureNotDisposed();
             throw new NotSupportedException();
         }
 
@@ -107,20 +107,20 @@ namespace qbmws
         /// Generates a key first if none exists yet, so reading parameters never fails on an empty
         /// instance.
         /// </summary>
-        public DiffieHellmanParameters csruf(bool includePrivateValue)
+        public DiffieHellmanParameters ExportParameters(bool includePrivateValue)
         {
-            mqvvl();
-            if (!pcmow())
+            EnsureNotDisposed();
+            if (!HasKey())
             {
-                mjjqb();
+                GenerateKey();
             }
             // Private values are returned only when asked for and when the key is allowed to
             // export them; otherwise only public parameters come back.
-            if (!includePrivateValue || !gtmiu)
+            if (!includePrivateValue || !HasPrivateKey)
             {
-                return DiffieHellmanBlob.fqvun(xxldp());
+                return DiffieHellmanBlob.ReadParameters(ExportPublicBlob());
             }
-            return DiffieHellmanBlob.pnmts(eccav());
+            return DiffieHellmanBlob.ReadPrivateParameters(ExportPrivateBlob());
         }
 
         /// <summary>
@@ -128,23 +128,23 @@ namespace qbmws
         /// creation; other sources leave the provider defaults.
         /// </summary>
         [SecuritySafeCritical]
-        protected override void tdwzq(BCryptNative.KeyHandle hHandle, object source)
+        protected override void SetKeyProperties(BCryptNative.KeyHandle hHandle, object source)
         {
             if (source is DiffieHellmanParameters)
             {
-                byte[] array = DiffieHellmanBlob.epxdr((DiffieHellmanParameters)source, includePrivateValue: false, isPublic: false);
-                BCryptNative.dsgku(BCryptNative.BCryptSetProperty(hHandle, "DHParameters", array, array.Length, 0u));
+                byte[] parameters = DiffieHellmanBlob.ToBlob((DiffieHellmanParameters)source, includePrivateValue: false, isPublic: false);
+                BCryptNative.CheckStatus(BCryptNative.BCryptSetProperty(hHandle, "DHParameters", parameters, parameters.Length, 0u));
             }
         }
 
         /// <summary>
         /// Rebuilds a public blob in the key's own group with the given value as Y.
         /// </summary>
-        protected override byte[] rgnmh(byte[] hashedValue)
+        protected override byte[] GetPeerPublicKeyBlob(byte[] peerPublicKey)
         {
-            DiffieHellmanParameters diffieHellmanParameters = DiffieHellmanBlob.fqvun(xxldp());
-            diffieHellmanParameters.Y = hashedValue;
-            return DiffieHellmanBlob.epxdr(diffieHellmanParameters, includePrivateValue: false, isPublic: true);
+            DiffieHellmanParameters diffieHellmanParameters = DiffieHellmanBlob.ReadParameters(ExportPublicBlob());
+            diffieHellmanParameters.Y = peerPublicKey;
+            return DiffieHellmanBlob.ToBlob(diffieHellmanParameters, includePrivateValue: false, isPublic: true);
         }
     }
 }

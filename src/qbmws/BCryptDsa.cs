@@ -11,13 +11,13 @@ namespace qbmws
         /// Only one padding mode is accepted; legacy hashes are allowed only for keys of at most
         /// 2048 bits, SHA-2 hashes for any size.
         /// </summary>
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
-            if (parameters.ypoyr != SignaturePaddingScheme.Default)
+            if (parameters.PaddingScheme != SignaturePaddingScheme.Default)
             {
                 return false;
             }
-            switch (parameters.fxuml)
+            switch (parameters.HashAlgorithm)
             {
                 case SignatureHashAlgorithm.MD5:
                 case SignatureHashAlgorithm.SHA1:

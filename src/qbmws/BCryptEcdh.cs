@@ -10,33 +10,33 @@ namespace qbmws
             : base(factory)
         { }
 
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
             return false;
         }
 
-        public virtual KeyMaterialDeriver tcxbi(byte[] peerPublicKeyBlob)
+        public virtual KeyMaterialDeriver AgreeKeyMaterial(byte[] peerPublicKeyBlob)
         {
-            mqvvl();
-            return bdvit(peerPublicKeyBlob);
+            EnsureNotDisposed();
+            return GetAgreedKeyMaterial(peerPublicKeyBlob);
         }
 
-        public byte[] elmwf(byte[] peerPublicKeyBlob)
+        public byte[] AgreeSecret(byte[] peerPublicKeyBlob)
         {
-            mqvvl();
-            return difho(peerPublicKeyBlob);
+            EnsureNotDisposed();
+            return GetAgreedSecret(peerPublicKeyBlob);
         }
 
         /// <summary>
         /// The hash algorithm comes from the negotiated key exchange, and the byte order is
         /// reversed only for the "ecdh-sha2-curve25519" name.
         /// </summary>
-        protected override byte[] rgnmh(byte[] hashedValue)
+        protected override byte[] GetPeerPublicKeyBlob(byte[] peerPublicKey)
         {
-            KeyBlobFamily hashingAlgorithmId = EccPeerBlob.greed(sccnb.ComplexName.hbfvs);
-            bool swapEndian = sccnb.ComplexName.nzjnh == "ecdh-sha2-curve25519";
-            BCryptKeySize keyExchange = sccnb.KeyInfo.KeySize;
-            return EccPeerBlob.xbngf(hashedValue, hashingAlgorithmId, keyExchange.pkyjr, swapEndian);
+            KeyBlobFamily family = EccPeerBlob.GetPeerFamily(Algorithm.ComplexName.Family);
+            bool swapEndian = Algorithm.ComplexName.Name == "ecdh-sha2-curve25519";
+            BCryptKeySize keySize = Algorithm.KeyInfo.KeySize;
+            return EccPeerBlob.Build(peerPublicKey, family, keySize.ByteLength, swapEndian);
         }
     }
 }

@@ -14,22 +14,22 @@ namespace qbmws
         /// <summary>
         /// Accepts one padding mode with any hash except the combined MD5SHA1 form.
         /// </summary>
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
-            mqvvl();
-            return parameters.ypoyr == SignaturePaddingScheme.Default && parameters.fxuml != SignatureHashAlgorithm.MD5SHA1;
+            EnsureNotDisposed();
+            return parameters.PaddingScheme == SignaturePaddingScheme.Default && parameters.HashAlgorithm != SignatureHashAlgorithm.MD5SHA1;
         }
 
-        public virtual byte[] bjihc(byte[] digest, SignatureParameters parameters)
+        public virtual byte[] SignHash(byte[] digest, SignatureParameters parameters)
         {
-            mqvvl();
-            return ncgka(digest, parameters);
+            EnsureNotDisposed();
+            return SignDigest(digest, parameters);
         }
 
-        public virtual bool wsjyc(byte[] digest, byte[] signature, SignatureParameters parameters)
+        public virtual bool VerifyHash(byte[] digest, byte[] signature, SignatureParameters parameters)
         {
-            mqvvl();
-            return gwlph(digest, signature, parameters);
+            EnsureNotDisposed();
+            return VerifyDigest(digest, signature, parameters);
         }
     }
 }

@@ -79,20 +79,20 @@ namespace qbmws
 
         public static BCryptKeyInfo ForDh(BCryptComplexName complexName, BCryptKeySize keySize)
 		{
-			return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.uxsln);
+			return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.Dh);
 		}
 
         public static BCryptKeyInfo ForRsa(BCryptKeySize keySize)
 		{
 			// RSA exports the full private blob but imports the plain private blob; the public
 			// blob is the same in both directions.
-			return CreateWithImportIds("RSAFULLPRIVATEBLOB", "RSAPUBLICBLOB", "RSAPRIVATEBLOB", "RSAPUBLICBLOB", keySize, NamedBlobConverter.iqcur);
+			return CreateWithImportIds("RSAFULLPRIVATEBLOB", "RSAPUBLICBLOB", "RSAPRIVATEBLOB", "RSAPUBLICBLOB", keySize, NamedBlobConverter.Rsa);
 		}
 
         public static BCryptKeyInfo ForDsa(BCryptKeySize keySize)
 		{
 			// DSA uses a different converter at or below the size threshold than above it.
-			IKeyBlobConverter converter	= keySize <= BCryptKeySize.nohcr ? NamedBlobConverter.agfuh : NamedBlobConverter.nufsr;
+			IKeyBlobConverter converter	= keySize <= BCryptKeySize.MaxDsaV1 ? NamedBlobConverter.DsaV1 : NamedBlobConverter.DsaV2;
 
 			return Create("DSAPRIVATEBLOB", "DSAPUBLICBLOB", keySize, converter);
 		}
@@ -104,13 +104,13 @@ namespace qbmws
         /// </summary>
         public static BCryptKeyInfo FromName(string name)
         {
-            if (AlgorithmNamePrefix.ghbzu(name))
+            if (AlgorithmNamePrefix.IsDh(name))
                 return DhFromName(name);
 
-            if (AlgorithmNamePrefix.rmnqa(name))
+            if (AlgorithmNamePrefix.IsRsa(name))
                 return RsaFromName(name);
 
-            if (AlgorithmNamePrefix.epfpm(name))
+            if (AlgorithmNamePrefix.IsDsa(name))
                 return DsaFromName(name);
 
             return null;
@@ -118,26 +118,26 @@ namespace qbmws
 
         private static BCryptKeyInfo RsaFromName(string name)
         {
-            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.FromName(name);
 
             return keySize != null ? ForRsa(keySize.Value) : null;
         }
 
         private static BCryptKeyInfo DhFromName(string name)
         {
-            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.FromName(name);
 
             return keySize != null ? ForDhKeySize(keySize.Value) : null;
         }
 
         private static BCryptKeyInfo ForDhKeySize(BCryptKeySize keySize)
         {
-            return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.uxsln);
+            return Create("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, NamedBlobConverter.Dh);
         }
 
         private static BCryptKeyInfo DsaFromName(string name)
         {
-            BCryptKeySize? keySize  = BCryptKeySize.lruru(name);
+            BCryptKeySize? keySize  = BCryptKeySize.FromName(name);
 
             return keySize != null ? ForDsa(keySize.Value) : null;
         }

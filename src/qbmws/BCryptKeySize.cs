@@ -1,20 +1,20 @@
 namespace qbmws
 {
 	/// <summary>
-	/// A key size in bits (pnhiw); pkyjr is the number of bytes that hold that many bits.
+	/// A key size in bits (Bits); ByteLength is the number of bytes that hold that many bits.
 	/// </summary>
 	internal struct BCryptKeySize
 	{
-		public static readonly BCryptKeySize yydgq = new BCryptKeySize(255);
-		public static readonly BCryptKeySize urfct = new BCryptKeySize(256);
-		public static readonly BCryptKeySize hjrml = new BCryptKeySize(384);
-		public static readonly BCryptKeySize srynj = new BCryptKeySize(512);
-		public static readonly BCryptKeySize eidrp = new BCryptKeySize(521);
+		public static readonly BCryptKeySize Bits255 = new BCryptKeySize(255);
+		public static readonly BCryptKeySize Bits256 = new BCryptKeySize(256);
+		public static readonly BCryptKeySize Bits384 = new BCryptKeySize(384);
+		public static readonly BCryptKeySize Bits512 = new BCryptKeySize(512);
+		public static readonly BCryptKeySize Bits521 = new BCryptKeySize(521);
 
 		/// <summary>
 		/// The largest DSA key that the first version of the DSA key blob holds.
 		/// </summary>
-		public static readonly BCryptKeySize nohcr = new BCryptKeySize(1024);
+		public static readonly BCryptKeySize MaxDsaV1 = new BCryptKeySize(1024);
 
 		private readonly int bits;
 
@@ -23,12 +23,12 @@ namespace qbmws
 			this.bits = bits;
 		}
 
-		public int pnhiw
+		public int Bits
 		{
 			get { return bits; }
 		}
 
-		public int pkyjr
+		public int ByteLength
 		{
 			get { return (bits + 7) / 8; }
 		}
@@ -36,7 +36,7 @@ namespace qbmws
 		/// <summary>
 		/// The size at the end of a name such as "rsa2048"; null when the name ends in no number.
 		/// </summary>
-		public static BCryptKeySize? lruru(string name)
+		public static BCryptKeySize? FromName(string name)
 		{
 			int bits = fuvda.ytvgd(name);
 			if (bits == 0)

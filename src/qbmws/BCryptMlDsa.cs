@@ -13,45 +13,45 @@ namespace qbmws
         public BCryptMlDsa(BCryptAlgorithm factory)
             : base(factory)
         {
-            parameterSetName = factory.AlgorithmName.xaisc;
+            parameterSetName = factory.AlgorithmName.ParameterSetName;
         }
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
-            mqvvl();
-            return parameters.ypoyr == SignaturePaddingScheme.Default && parameters.fxuml != SignatureHashAlgorithm.Unsupported;
-        }
-
-        public virtual byte[] huknr(byte[] digest, SignatureParameters parameters)
-        {
-            mqvvl();
-            return ncgka(digest, parameters);
+            EnsureNotDisposed();
+            return parameters.PaddingScheme == SignaturePaddingScheme.Default && parameters.HashAlgorithm != SignatureHashAlgorithm.Unsupported;
         }
 
-        public virtual bool agmft(byte[] digest, byte[] signature, SignatureParameters parameters)
+        public virtual byte[] SignHash(byte[] digest, SignatureParameters parameters)
         {
-            mqvvl();
-            return gwlph(digest, signature, parameters);
+            EnsureNotDisposed();
+            return SignDigest(digest, parameters);
+        }
+
+        public virtual bool VerifyHash(byte[] digest, byte[] signature, SignatureParameters parameters)
+        {
+            EnsureNotDisposed();
+            return VerifyDigest(digest, signature, parameters);
         }
 
         /// <summary>
         /// A seed, when present, is imported in preference and marked as preferred; otherwise the
         /// expanded private key is imported.
         /// </summary>
-        public override void afhrg(PrivateKeyInfo privateKeyInfo)
+        public override void ImportPrivateKey(PrivateKeyInfo privateKeyInfo)
         {
-            mqvvl();
-            byte[] array = privateKeyInfo.iswgv();
-            if (array != null)
+            EnsureNotDisposed();
+            byte[] seed = privateKeyInfo.GetSeed();
+            if (seed != null)
             {
-                byte[] blob = MlKeyBlob.jyyln(1397969732, parameterSetName, array);
-                ogygk(blob, "PQDSAPRIVATESEEDBLOB");
+                byte[] blob = MlKeyBlob.Build(1397969732, parameterSetName, seed);
+                ImportPrivateBlob(blob, "PQDSAPRIVATESEEDBLOB");
                 isSeedPreferred = true;
             }
             else
             {
-                byte[] array2 = privateKeyInfo.pymjy();
-                byte[] blob2 = MlKeyBlob.jyyln(1263752004, parameterSetName, array2);
-                ogygk(blob2, "PQDSAPRIVATEBLOB");
+                byte[] expandedKey = privateKeyInfo.GetExpandedKey();
+                byte[] blob2 = MlKeyBlob.Build(1263752004, parameterSetName, expandedKey);
+                ImportPrivateBlob(blob2, "PQDSAPRIVATEBLOB");
             }
         }
 
@@ -59,22 +59,22 @@ namespace qbmws
         /// The expanded key is always exported; the seed is added only when the key came from a
         /// seed or was generated here.
         /// </summary>
-        public override PrivateKeyInfo pfram(bool includePublicKey)
+        public override PrivateKeyInfo ExportPrivateKey(bool includePublicKey)
         {
-            mqvvl();
-            byte[] blob = drhgs("PQDSAPRIVATEBLOB");
-            byte[] privateKey = MlKeyBlob.ogrvi(1263752004, parameterSetName, blob);
-            AlgorithmIdentifier algorithm = AlgorithmIdentifier.gqhhc(teagg);
+            EnsureNotDisposed();
+            byte[] blob = ExportBlob("PQDSAPRIVATEBLOB");
+            byte[] privateKey = MlKeyBlob.ReadKey(1263752004, parameterSetName, blob);
+            AlgorithmIdentifier algorithm = AlgorithmIdentifier.FromOid(Oid);
             MlDsaPrivateKey privateKeyOneAsymmetricKey;
             if (isSeedPreferred)
             {
-                byte[] privateSeed = drhgs("PQDSAPRIVATESEEDBLOB");
-                byte[] privateSeed2 = MlKeyBlob.ogrvi(1397969732, parameterSetName, privateSeed);
-                privateKeyOneAsymmetricKey = new MlDsaPrivateKey(teagg, privateSeed2, privateKey);
+                byte[] seedBlob = ExportBlob("PQDSAPRIVATESEEDBLOB");
+                byte[] seed = MlKeyBlob.ReadKey(1397969732, parameterSetName, seedBlob);
+                privateKeyOneAsymmetricKey = new MlDsaPrivateKey(Oid, seed, privateKey);
             }
             else
             {
-                privateKeyOneAsymmetricKey = new MlDsaPrivateKey(teagg, null, privateKey);
+                privateKeyOneAsymmetricKey = new MlDsaPrivateKey(Oid, null, privateKey);
             }
             return new PrivateKeyInfo(privateKeyOneAsymmetricKey, null, algorithm);
         }
@@ -82,9 +82,9 @@ namespace qbmws
         /// <summary>
         /// Keys generated here have a seed, so export includes it.
         /// </summary>
-        protected override void mjjqb(object source = null)
+        protected override void GenerateKey(object source = null)
         {
-            base.mjjqb(source);
+            base.GenerateKey(source);
             isSeedPreferred = true;
         }
 
@@ -93,12 +93,12 @@ namespace qbmws
         /// before byte conversion.
         /// </summary>
         [SecuritySafeCritical]
-        protected override void tdwzq(BCryptNative.KeyHandle hHandle, object source)
+        protected override void SetKeyProperties(BCryptNative.KeyHandle hHandle, object source)
         {
             Encoding unicode = Encoding.Unicode;
-            BCryptAlgorithmName uwazq2 = sccnb.AlgorithmName;
-            byte[] bytes = unicode.GetBytes(uwazq2.xaisc + "\0");
-            BCryptNative.dsgku(BCryptNative.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
+            BCryptAlgorithmName algorithmName = Algorithm.AlgorithmName;
+            byte[] bytes = unicode.GetBytes(algorithmName.ParameterSetName + "\0");
+            BCryptNative.CheckStatus(BCryptNative.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
         }
     }
 }

@@ -14,17 +14,17 @@ namespace qbmws
         {
         }
 
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
             return false;
         }
 
-        public override void afhrg(PrivateKeyInfo privateKeyInfo)
+        public override void ImportPrivateKey(PrivateKeyInfo privateKeyInfo)
         {
             throw new NotSupportedException();
         }
 
-        public override PrivateKeyInfo pfram(bool includePublicKey)
+        public override PrivateKeyInfo ExportPrivateKey(bool includePublicKey)
         {
             throw new NotSupportedException();
         }
@@ -34,12 +34,12 @@ namespace qbmws
         /// finalized.
         /// </summary>
         [SecuritySafeCritical]
-        protected override void tdwzq(BCryptNative.KeyHandle hHandle, object source)
+        protected override void SetKeyProperties(BCryptNative.KeyHandle hHandle, object source)
         {
             Encoding unicode = Encoding.Unicode;
-            BCryptAlgorithmName uwazq2 = sccnb.AlgorithmName;
-            byte[] bytes = unicode.GetBytes(uwazq2.xaisc + "\0");
-            BCryptNative.dsgku(BCryptNative.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
+            BCryptAlgorithmName algorithmName = Algorithm.AlgorithmName;
+            byte[] bytes = unicode.GetBytes(algorithmName.ParameterSetName + "\0");
+            BCryptNative.CheckStatus(BCryptNative.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
         }
 
         /// <summary>
@@ -47,28 +47,28 @@ namespace qbmws
         /// those sizes.
         /// </summary>
         [SecuritySafeCritical]
-        public void izshr(out byte[] ciphertext, out byte[] sharedSecret)
+        public void Encapsulate(out byte[] ciphertext, out byte[] sharedSecret)
         {
             int pcbResult = 0;
             int pcbCipherText = 0;
-            BCryptNative.dsgku(BCryptNative.BCryptEncapsulate(imidf, null, 0, out pcbResult, null, 0, out pcbCipherText, 0u));
+            BCryptNative.CheckStatus(BCryptNative.BCryptEncapsulate(Key, null, 0, out pcbResult, null, 0, out pcbCipherText, 0u));
             sharedSecret = new byte[pcbResult];
             ciphertext = new byte[pcbCipherText];
-            BCryptNative.dsgku(BCryptNative.BCryptEncapsulate(imidf, sharedSecret, pcbResult, out pcbResult, ciphertext, pcbCipherText, out pcbCipherText, 0u));
+            BCryptNative.CheckStatus(BCryptNative.BCryptEncapsulate(Key, sharedSecret, pcbResult, out pcbResult, ciphertext, pcbCipherText, out pcbCipherText, 0u));
         }
 
         /// <summary>
-        /// Same two-call pattern: query the secret length, then decapsulate into an array of that
+        /// Same two-call pattern: query the secret length, then decapsulate into an sharedSecret of that
         /// size. A null ciphertext throws on Length.
         /// </summary>
         [SecuritySafeCritical]
-        public byte[] mkrdq(byte[] ciphertext)
+        public byte[] Decapsulate(byte[] ciphertext)
         {
             int pcbResult = 0;
-            BCryptNative.dsgku(BCryptNative.BCryptDecapsulate(imidf, ciphertext, ciphertext.Length, null, 0, out pcbResult, 0u));
-            byte[] array = new byte[pcbResult];
-            BCryptNative.dsgku(BCryptNative.BCryptDecapsulate(imidf, ciphertext, ciphertext.Length, array, pcbResult, out pcbResult, 0u));
-            return array;
+            BCryptNative.CheckStatus(BCryptNative.BCryptDecapsulate(Key, ciphertext, ciphertext.Length, null, 0, out pcbResult, 0u));
+            byte[] sharedSecret = new byte[pcbResult];
+            BCryptNative.CheckStatus(BCryptNative.BCryptDecapsulate(Key, ciphertext, ciphertext.Length, sharedSecret, pcbResult, out pcbResult, 0u));
+            return sharedSecret;
         }
     }
 }

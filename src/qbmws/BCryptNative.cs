@@ -6,7 +6,7 @@ using qbmws;
 
 /// <summary>
 /// The Windows CNG (bcrypt.dll) imports with their structures and handles, in the global namespace
-/// where the files that alias it look for it. All calls return an NTSTATUS that dsgku turns into an
+/// where the files that alias it look for it. All calls return an NTSTATUS that CheckStatus turns into an
 /// exception.
 /// </summary>
 internal static class BCryptNative
@@ -30,7 +30,7 @@ internal static class BCryptNative
 	/// <summary>
 	/// Throws for any status other than success.
 	/// </summary>
-	public static void dsgku(int status)
+	public static void CheckStatus(int status)
 	{
 		if (status != 0)
 			throw new CryptographicException(status);
@@ -42,13 +42,13 @@ internal static class BCryptNative
 	/// </summary>
 	internal enum BCryptBufferType
 	{
-		xyjqz = 0,
-		unedr = 1,
-		abntf = 2,
-		dabbu = 3,
-		lksnk = 4,
-		lavyo = 5,
-		xnuvr = 7,
+		KdfHashAlgorithm = 0,
+		KdfSecretPrepend = 1,
+		KdfSecretAppend = 2,
+		KdfHmacKey = 3,
+		KdfTlsPrfLabel = 4,
+		KdfTlsPrfSeed = 5,
+		KdfTlsPrfProtocol = 7,
 		PkcsAlgorithmOid = 41,
 		PkcsAlgorithmParameters = 42,
 		PkcsKeyName = 45,
@@ -61,9 +61,9 @@ internal static class BCryptNative
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct BCryptBuffer
 	{
-		public int jwuco;
-		public BCryptBufferType fxjwt;
-		public IntPtr ocmzl;
+		public int BufferLength;
+		public BCryptBufferType BufferType;
+		public IntPtr Buffer;
 	}
 
 	/// <summary>
@@ -72,9 +72,9 @@ internal static class BCryptNative
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct BCryptBufferDesc
 	{
-		public uint vaian;
-		public int wliae;
-		public IntPtr lwljb;
+		public uint Version;
+		public int BufferCount;
+		public IntPtr Buffers;
 	}
 
 	/// <summary>
@@ -83,7 +83,7 @@ internal static class BCryptNative
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct BCryptPkcs1PaddingInfo
 	{
-		public IntPtr tnlli;
+		public IntPtr AlgorithmId;
 	}
 
 	/// <summary>
@@ -92,8 +92,8 @@ internal static class BCryptNative
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct BCryptPssPaddingInfo
 	{
-		public IntPtr umttu;
-		public int lijev;
+		public IntPtr AlgorithmId;
+		public int SaltLength;
 	}
 
 	/// <summary>
@@ -102,9 +102,9 @@ internal static class BCryptNative
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct BCryptOaepPaddingInfo
 	{
-		public IntPtr mmbpl;
-		public IntPtr nmvwg;
-		public int ncnnr;
+		public IntPtr AlgorithmId;
+		public IntPtr Label;
+		public int LabelLength;
 	}
 
 	/// <summary>

@@ -14,14 +14,14 @@ namespace qbmws
         /// PKCS#1-style padding takes any hash; the other accepted mode needs matching hashes for
         /// message and mask. MD5SHA1 is always rejected.
         /// </summary>
-        public override bool hzdbd(SignatureParameters parameters)
+        public override bool IsSignatureSupported(SignatureParameters parameters)
         {
-            switch (parameters.ypoyr)
+            switch (parameters.PaddingScheme)
             {
                 case SignaturePaddingScheme.Pkcs1:
                     break;
                 case SignaturePaddingScheme.Pss:
-                    if (parameters.fxuml != parameters.vhkfh)
+                    if (parameters.HashAlgorithm != parameters.MaskHashAlgorithm)
                     {
                         return false;
                     }
@@ -29,27 +29,27 @@ namespace qbmws
                 default:
                     return false;
             }
-            return parameters.fxuml != Rebex.Security.Certificates.SignatureHashAlgorithm.MD5SHA1;
+            return parameters.HashAlgorithm != Rebex.Security.Certificates.SignatureHashAlgorithm.MD5SHA1;
         }
 
         /// <summary>
         /// Only parameter pairs whose two hash choices are equal are accepted.
         /// </summary>
-        public override bool vxosh(EncryptionParameters parameters)
+        public override bool IsEncryptionSupported(EncryptionParameters parameters)
         {
-            return parameters.jldsp == parameters.eoqbh;
+            return parameters.HashAlgorithm == parameters.MaskHashAlgorithm;
         }
 
-        public virtual byte[] lohcm(byte[] encryptedValue, EncryptionParameters parameters)
+        public virtual byte[] Decrypt(byte[] encryptedValue, EncryptionParameters parameters)
         {
-            mqvvl();
-            return tynwt(encryptedValue, parameters);
+            EnsureNotDisposed();
+            return DecryptValue(encryptedValue, parameters);
         }
 
-        public virtual byte[] vdrek(byte[] value, EncryptionParameters parameters)
+        public virtual byte[] Encrypt(byte[] value, EncryptionParameters parameters)
         {
-            mqvvl();
-            return zrafq(value, parameters);
+            EnsureNotDisposed();
+            return EncryptValue(value, parameters);
         }
     }
 }

@@ -13,16 +13,16 @@ namespace qbmws
             : base(factory)
         { }
 
-        public virtual byte[] bjihc(byte[] digest, SignatureParameters parameters)
+        public virtual byte[] SignHash(byte[] digest, SignatureParameters parameters)
         {
-            mqvvl();
-            return ncgka(digest, parameters);
+            EnsureNotDisposed();
+            return SignDigest(digest, parameters);
         }
 
-        public virtual bool wsjyc(byte[] digest, byte[] signature, SignatureParameters parameters)
+        public virtual bool VerifyHash(byte[] digest, byte[] signature, SignatureParameters parameters)
         {
-            mqvvl();
-            return gwlph(digest, signature, parameters);
+            EnsureNotDisposed();
+            return VerifyDigest(digest, signature, parameters);
         }
     }
 }

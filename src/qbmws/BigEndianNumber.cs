@@ -5,7 +5,7 @@ namespace qbmws
 		/// <summary>
 		/// An unsigned big-endian number without its leading zero bytes; zero keeps one byte.
 		/// </summary>
-		public static byte[] ygnos(byte[] value)
+		public static byte[] TrimLeadingZeros(byte[] value)
 		{
 			int start = 0;
 			while (start < value.Length - 1 && value[start] == 0)

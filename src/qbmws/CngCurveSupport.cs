@@ -10,7 +10,7 @@ namespace qbmws
 		/// <summary>
 		/// Curves chosen by name (Brainpool, secp256k1) came with Windows 10.
 		/// </summary>
-		public static bool jsnbm()
+		public static bool HasNamedCurves()
 		{
 			return OperatingSystem.IsWindowsVersionAtLeast(10);
 		}
@@ -18,7 +18,7 @@ namespace qbmws
 		/// <summary>
 		/// Curve25519 came with Windows 10 version 1607 (build 14393).
 		/// </summary>
-		public static bool ripxs()
+		public static bool HasCurve25519()
 		{
 			return OperatingSystem.IsWindowsVersionAtLeast(10, 0, 14393);
 		}

@@ -8,7 +8,7 @@ namespace qbmws
 		/// <summary>
 		/// Whether the Windows CNG library is there to serve the native algorithms.
 		/// </summary>
-		public static bool qixrb
+		public static bool IsCngAvailable
 		{
 			get { return OperatingSystem.IsWindows(); }
 		}

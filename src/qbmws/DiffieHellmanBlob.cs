@@ -23,9 +23,9 @@ namespace qbmws
 		/// is set, else a parameters blob with P and G alone. A private key given without Y gets
 		/// Y computed from X.
 		/// </summary>
-		public static byte[] epxdr(DiffieHellmanParameters parameters, bool includePrivateValue, bool isPublic)
+		public static byte[] ToBlob(DiffieHellmanParameters parameters, bool includePrivateValue, bool isPublic)
 		{
-			byte[] p = BigEndianNumber.ygnos(parameters.P);
+			byte[] p = BigEndianNumber.TrimLeadingZeros(parameters.P);
 			int length = p.Length;
 			if (!isPublic)
 			{
@@ -49,7 +49,7 @@ namespace qbmws
 		/// <summary>
 		/// P, G and Y of a public or private key blob.
 		/// </summary>
-		public static DiffieHellmanParameters fqvun(byte[] blob)
+		public static DiffieHellmanParameters ReadParameters(byte[] blob)
 		{
 			DiffieHellmanParameters parameters = new DiffieHellmanParameters();
 			parameters.P = Value(blob, 0);
@@ -61,9 +61,9 @@ namespace qbmws
 		/// <summary>
 		/// P, G, Y and X of a private key blob.
 		/// </summary>
-		public static DiffieHellmanParameters pnmts(byte[] blob)
+		public static DiffieHellmanParameters ReadPrivateParameters(byte[] blob)
 		{
-			DiffieHellmanParameters parameters = fqvun(blob);
+			DiffieHellmanParameters parameters = ReadParameters(blob);
 			parameters.X = Value(blob, 3);
 			return parameters;
 		}
@@ -71,7 +71,7 @@ namespace qbmws
 		/// <summary>
 		/// The public value Y of a key blob.
 		/// </summary>
-		public static byte[] wkezu(byte[] blob)
+		public static byte[] ReadPublicValue(byte[] blob)
 		{
 			return Value(blob, 2);
 		}
@@ -99,7 +99,7 @@ namespace qbmws
 			header.CopyTo(blob, 0);
 			for (int i = 0; i < values.Length; i++)
 			{
-				byte[] value = BigEndianNumber.ygnos(values[i] ?? new byte[0]);
+				byte[] value = BigEndianNumber.TrimLeadingZeros(values[i] ?? new byte[0]);
 				if (value.Length > length)
 					throw new CryptographicException("A Diffie-Hellman value is longer than the prime.");
 				value.CopyTo(blob, header.Length + (i + 1) * length - value.Length);

@@ -10,7 +10,7 @@ namespace qbmws
 		/// strictly between 1 and prime - 1, which rules out the values that would give a trivial
 		/// shared secret.
 		/// </summary>
-		public static void ttmxn(BigInteger value, BigInteger? prime)
+		public static void CheckPublicValue(BigInteger value, BigInteger? prime)
 		{
 			if (prime == null)
 				throw new CryptographicException("The key has no group.");

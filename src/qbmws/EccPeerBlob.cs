@@ -19,9 +19,9 @@ namespace qbmws
 		/// The blob family a peer's public key is written in, for the family of an agreement key;
 		/// only the elliptic-curve key agreement families have one.
 		/// </summary>
-		public static KeyBlobFamily greed(KeyBlobFamily family)
+		public static KeyBlobFamily GetPeerFamily(KeyBlobFamily family)
 		{
-			if (family != KeyBlobFamily.eovah && family != KeyBlobFamily.njscu)
+			if (family != KeyBlobFamily.KeyAgreement && family != KeyBlobFamily.NamedCurveKeyAgreement)
 				throw new NotSupportedException("Not an elliptic-curve key agreement algorithm.");
 			return family;
 		}
@@ -30,11 +30,11 @@ namespace qbmws
 		/// The blob of a peer's public key: an uncompressed point (0x04, X, Y), or with swapEndian
 		/// a little-endian X alone as on Curve25519, whose blob carries X big-endian and Y zero.
 		/// </summary>
-		public static byte[] xbngf(byte[] publicKey, KeyBlobFamily family, int coordinateLength, bool swapEndian)
+		public static byte[] Build(byte[] publicKey, KeyBlobFamily family, int coordinateLength, bool swapEndian)
 		{
 			byte[] blob = new byte[8 + 2 * coordinateLength];
 			int magic;
-			if (family == KeyBlobFamily.njscu)
+			if (family == KeyBlobFamily.NamedCurveKeyAgreement)
 				magic = PublicGenericMagic;
 			else if (coordinateLength == 32)
 				magic = PublicP256Magic;

@@ -4,7 +4,7 @@ namespace qbmws
 {
 	/// <summary>
 	/// How data is encrypted with a public key: the padding scheme and, for OAEP, the hash of the
-	/// label (jldsp) and the hash of the mask generation function (eoqbh).
+	/// label (HashAlgorithm) and the hash of the mask generation function (MaskHashAlgorithm).
 	/// </summary>
 	internal sealed class EncryptionParameters
 	{
@@ -24,12 +24,12 @@ namespace qbmws
 			get { return paddingScheme; }
 		}
 
-		public HashingAlgorithmId jldsp
+		public HashingAlgorithmId HashAlgorithm
 		{
 			get { return hashAlgorithm; }
 		}
 
-		public HashingAlgorithmId eoqbh
+		public HashingAlgorithmId MaskHashAlgorithm
 		{
 			get { return maskHashAlgorithm; }
 		}

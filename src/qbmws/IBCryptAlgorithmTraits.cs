@@ -9,11 +9,11 @@ namespace qbmws
 		/// <summary>
 		/// True when the traits name no algorithm.
 		/// </summary>
-		bool jxibv();
+		bool IsEmpty();
 
 		/// <summary>
 		/// The name of the algorithm with these traits.
 		/// </summary>
-		string npmom();
+		string GetAlgorithmName();
 	}
 }

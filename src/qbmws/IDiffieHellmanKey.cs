@@ -1,7 +1,7 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Marks a Diffie-Hellman key whose group parameters can be set and read (tukuj, csruf, qehoa).
+	/// Marks a Diffie-Hellman key whose group parameters can be set and read (ImportParameters, ExportParameters, GetPublicValue).
 	/// </summary>
 	internal interface IDiffieHellmanKey
 	{

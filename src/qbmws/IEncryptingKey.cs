@@ -1,7 +1,7 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Marks a key that encrypts with its public part and decrypts with its private part (vdrek, lohcm).
+	/// Marks a key that encrypts with its public part and decrypts with its private part (Encrypt, Decrypt).
 	/// </summary>
 	internal interface IEncryptingKey
 	{

@@ -1,7 +1,7 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Marks a key that encapsulates a shared secret and decapsulates it again (izshr, mkrdq).
+	/// Marks a key that encapsulates a shared secret and decapsulates it again (Encapsulate, Decapsulate).
 	/// </summary>
 	internal interface IKeyEncapsulation
 	{

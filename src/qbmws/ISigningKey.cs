@@ -1,7 +1,7 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Marks a key that signs digests and verifies their signatures (bjihc, wsjyc).
+	/// Marks a key that signs digests and verifies their signatures (SignHash, VerifyHash).
 	/// </summary>
 	internal interface ISigningKey
 	{

@@ -2,17 +2,17 @@ namespace qbmws
 {
 	/// <summary>
 	/// The family of an algorithm's key blobs, which decides the magic number of an elliptic-curve
-	/// blob: eovah and pyeom are key agreement and signature keys whose algorithm id fixes the
-	/// curve (with size-specific magic numbers; DH shares eovah), njscu and gjxbn key agreement and
-	/// signature keys on a curve chosen by name (with the generic magic numbers), aibys keys with
+	/// blob: KeyAgreement and Signature are key agreement and signature keys whose algorithm id fixes the
+	/// curve (with size-specific magic numbers; DH shares KeyAgreement), NamedCurveKeyAgreement and NamedCurveSignature key agreement and
+	/// signature keys on a curve chosen by name (with the generic magic numbers), None keys with
 	/// no curve.
 	/// </summary>
 	internal enum KeyBlobFamily
 	{
-		aibys = 0,
-		eovah = 1,
-		njscu = 2,
-		pyeom = 3,
-		gjxbn = 4,
+		None = 0,
+		KeyAgreement = 1,
+		NamedCurveKeyAgreement = 2,
+		Signature = 3,
+		NamedCurveSignature = 4,
 	}
 }

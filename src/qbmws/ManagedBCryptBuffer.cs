@@ -31,7 +31,7 @@ namespace qbmws
             disposed = false;
         }
 
-        public _Generated.BCryptBufferType oxgms
+        public _Generated.BCryptBufferType BufferType
         {
             get
             {
@@ -40,7 +40,7 @@ namespace qbmws
             }
         }
 
-        public object dxpqm
+        public object BufferSource
         {
             get
             {
@@ -76,43 +76,43 @@ namespace qbmws
         /// The native copy is built once and cached; later calls return the same entry, so changes
         /// to the source afterwards are not seen.
         /// </summary>
-        internal _Generated.BCryptBuffer xmpgo()
+        internal _Generated.BCryptBuffer ToNative()
         {
             EnsureNotDisposed();
             if (isCachedBuffer)
             {
                 return nativeBuffer;
             }
-            nativeBuffer.fxjwt = oxgms;
-            switch (oxgms)
+            nativeBuffer.BufferType = BufferType;
+            switch (BufferType)
             {
-                case _Generated.BCryptBufferType.xyjqz:
+                case _Generated.BCryptBufferType.KdfHashAlgorithm:
                 case _Generated.BCryptBufferType.PkcsKeyName:
                 case _Generated.BCryptBufferType.PkcsSecret:
                     // String types are sent as UTF-16 text with its terminator.
-                    SetStringData(dxpqm.ToString());
+                    SetStringData(BufferSource.ToString());
                     break;
-                case _Generated.BCryptBufferType.unedr:
-                case _Generated.BCryptBufferType.abntf:
-                case _Generated.BCryptBufferType.dabbu:
-                case _Generated.BCryptBufferType.lksnk:
-                case _Generated.BCryptBufferType.lavyo:
+                case _Generated.BCryptBufferType.KdfSecretPrepend:
+                case _Generated.BCryptBufferType.KdfSecretAppend:
+                case _Generated.BCryptBufferType.KdfHmacKey:
+                case _Generated.BCryptBufferType.KdfTlsPrfLabel:
+                case _Generated.BCryptBufferType.KdfTlsPrfSeed:
                 case _Generated.BCryptBufferType.PkcsAlgorithmOid:
                 case _Generated.BCryptBufferType.PkcsAlgorithmParameters:
                     // A source that is not a byte array gives null here, and SetByteData then
                     // fails on data.Length.
-                    byte[] data = dxpqm as byte[];
+                    byte[] data = BufferSource as byte[];
                     SetByteData(data);
                     break;
-                case _Generated.BCryptBufferType.xnuvr:
+                case _Generated.BCryptBufferType.KdfTlsPrfProtocol:
                     // The source must be a boxed int or the cast throws.
-                    SetInt32Data((int)dxpqm);
+                    SetInt32Data((int)BufferSource);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
-            nativeBuffer.ocmzl = bufferDataOwner.DangerousGetHandle();
-            nativeBuffer.jwuco = bufferDataLength;
+            nativeBuffer.Buffer = bufferDataOwner.DangerousGetHandle();
+            nativeBuffer.BufferLength = bufferDataLength;
             isCachedBuffer = true;
             return nativeBuffer;
         }
@@ -150,7 +150,7 @@ namespace qbmws
 
         public static implicit operator _Generated.BCryptBuffer(ManagedBCryptBuffer managedBuffer)
         {
-            return managedBuffer.xmpgo();
+            return managedBuffer.ToNative();
         }
 
         /// <summary>

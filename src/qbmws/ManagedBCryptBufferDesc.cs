@@ -26,8 +26,8 @@ namespace qbmws
         {
             emptyDesc = new _Generated.BCryptBufferDesc
             {
-                wliae = 0,
-                lwljb = IntPtr.Zero
+                BufferCount = 0,
+                Buffers = IntPtr.Zero
             };
         }
 
@@ -46,7 +46,7 @@ namespace qbmws
         {
         }
 
-        public static _Generated.BCryptBufferDesc pbipw
+        public static _Generated.BCryptBufferDesc Empty
         {
             get
             {
@@ -58,7 +58,7 @@ namespace qbmws
         /// The descriptor is built once; a list with no entries gives the shared empty descriptor
         /// and allocates nothing.
         /// </summary>
-        public _Generated.BCryptBufferDesc lesnr()
+        public _Generated.BCryptBufferDesc ToNative()
         {
             if (disposed)
             {
@@ -68,7 +68,7 @@ namespace qbmws
             {
                 return desc;
             }
-            desc.vaian = 0u;
+            desc.Version = 0u;
             pqotd<ManagedBCryptBuffer> bufferList = buffers.ynhsn;
             int count = bufferList.zplfo;
             if (count == 0)
@@ -76,13 +76,13 @@ namespace qbmws
                 cached = true;
                 return emptyDesc;
             }
-            desc.wliae = count;
+            desc.BufferCount = count;
             int cbBuffer = Marshal.SizeOf(typeof(_Generated.BCryptBuffer));
             // One block holds all entries side by side, e.g. three entries take three times the
             // entry size.
             bufferPoolHolder = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(cbBuffer * count));
             IntPtr poolStart = bufferPoolHolder.DangerousGetHandle();
-            desc.lwljb = poolStart;
+            desc.Buffers = poolStart;
             IntPtr cursor = poolStart;
             bufferList = buffers.ynhsn;
             using (pqotd<ManagedBCryptBuffer>.wucpa enumerator = bufferList.hjldb())
@@ -91,7 +91,7 @@ namespace qbmws
                 {
                     // Each buffer marshals its own data here, and the entry pointers are valid
                     // until this object is disposed.
-                    Marshal.StructureToPtr(enumerator.Current.xmpgo(), cursor, false);
+                    Marshal.StructureToPtr(enumerator.Current.ToNative(), cursor, false);
                     cursor = new IntPtr(cursor.ToInt64() + cbBuffer);
                 }
             }

@@ -14,7 +14,7 @@ namespace qbmws
 	{
 		private const int HeaderLength = 12;
 
-		public static byte[] jyyln(int magic, string parameterSet, byte[] key)
+		public static byte[] Build(int magic, string parameterSet, byte[] key)
 		{
 			byte[] name = Encoding.Unicode.GetBytes(parameterSet + "\0");
 			byte[] blob = new byte[HeaderLength + name.Length + key.Length];
@@ -30,7 +30,7 @@ namespace qbmws
 		/// The key of a blob; throws when the blob has another magic number or parameter set, or
 		/// is shorter than its header says.
 		/// </summary>
-		public static byte[] ogrvi(int magic, string parameterSet, byte[] blob)
+		public static byte[] ReadKey(int magic, string parameterSet, byte[] blob)
 		{
 			byte[] name = Encoding.Unicode.GetBytes(parameterSet + "\0");
 			if (blob.Length < HeaderLength

@@ -5,18 +5,18 @@ namespace qbmws
 	/// </summary>
 	internal sealed class NamedBlobConverter : IKeyBlobConverter
 	{
-		public static readonly NamedBlobConverter uxsln = new NamedBlobConverter("DH");
-		public static readonly NamedBlobConverter iqcur = new NamedBlobConverter("RSA");
+		public static readonly NamedBlobConverter Dh = new NamedBlobConverter("DH");
+		public static readonly NamedBlobConverter Rsa = new NamedBlobConverter("RSA");
 
 		/// <summary>
 		/// The first DSA blob version, for keys up to 1024 bits.
 		/// </summary>
-		public static readonly NamedBlobConverter agfuh = new NamedBlobConverter("DSA");
+		public static readonly NamedBlobConverter DsaV1 = new NamedBlobConverter("DSA");
 
 		/// <summary>
 		/// The second DSA blob version, for larger keys.
 		/// </summary>
-		public static readonly NamedBlobConverter nufsr = new NamedBlobConverter("DSA_V2");
+		public static readonly NamedBlobConverter DsaV2 = new NamedBlobConverter("DSA_V2");
 
 		private readonly string layout;
 

@@ -60,7 +60,7 @@ namespace qbmws
         {
         }
 
-        public HashingAlgorithmId fmbly
+        public HashingAlgorithmId HashAlgorithm
         {
             get
             {
@@ -69,7 +69,7 @@ namespace qbmws
             }
         }
 
-        public byte[] kpsvy
+        public byte[] PublicHashedInformation
         {
             get
             {
@@ -99,7 +99,7 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptOaepPaddingInfo yyvvv()
+        public _Generated.BCryptOaepPaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return bufferFactory();
@@ -111,7 +111,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.yyvvv();
+            return managedInfo.ToNative();
         }
 
         public static implicit operator IntPtr(OaepPaddingInfo managedInfo)
@@ -120,7 +120,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.zcimr();
+            return managedInfo.GetPointer();
         }
 
         /// <summary>
@@ -132,11 +132,11 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            managedInfo.zcimr();
+            managedInfo.GetPointer();
             return managedInfo.descHandle;
         }
 
-        public IntPtr zcimr()
+        public IntPtr GetPointer()
         {
             EnsureNotDisposed();
             return intPtrFactory();
@@ -152,9 +152,9 @@ namespace qbmws
             AllocatePublicInformation();
             return new _Generated.BCryptOaepPaddingInfo
             {
-                mmbpl = hashingAlgorithmIdHandle.DangerousGetHandle(),
-                nmvwg = publicHashedInformationHandle.DangerousGetHandle(),
-                ncnnr = kpsvy.Length
+                AlgorithmId = hashingAlgorithmIdHandle.DangerousGetHandle(),
+                Label = publicHashedInformationHandle.DangerousGetHandle(),
+                LabelLength = PublicHashedInformation.Length
             };
         }
 
@@ -168,20 +168,20 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashingAlgorithmIdHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(fmbly.ToString()));
+            hashingAlgorithmIdHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         private void AllocatePublicInformation()
         {
             // Empty data is sent as a null pointer with length zero instead of a zero-size
             // allocation.
-            if (kpsvy.Length == 0)
+            if (PublicHashedInformation.Length == 0)
             {
                 publicHashedInformationHandle = new _Generated.HGlobalHandle(IntPtr.Zero);
                 return;
             }
-            publicHashedInformationHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(kpsvy.Length));
-            Marshal.Copy(kpsvy, 0, publicHashedInformationHandle.DangerousGetHandle(), kpsvy.Length);
+            publicHashedInformationHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(PublicHashedInformation.Length));
+            Marshal.Copy(PublicHashedInformation, 0, publicHashedInformationHandle.DangerousGetHandle(), PublicHashedInformation.Length);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace qbmws
             disposed = false;
         }
 
-        public SignatureHashAlgorithm qjjyc
+        public SignatureHashAlgorithm HashAlgorithm
         {
             get
             {
@@ -63,7 +63,7 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptPkcs1PaddingInfo ttjsv()
+        public _Generated.BCryptPkcs1PaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return baseAlgIdFunc();
@@ -79,7 +79,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.ttjsv();
+            return managedInfo.ToNative();
         }
 
         public static implicit operator IntPtr(Pkcs1PaddingInfo managedInfo)
@@ -88,7 +88,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.zduaz();
+            return managedInfo.GetPointer();
         }
 
         /// <summary>
@@ -100,11 +100,11 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            managedInfo.zduaz();
+            managedInfo.GetPointer();
             return managedInfo.baseAlgIdHandle;
         }
 
-        public IntPtr zduaz()
+        public IntPtr GetPointer()
         {
             EnsureNotDisposed();
             return intPtrFunc();
@@ -115,7 +115,7 @@ namespace qbmws
             AllocateAlgorithmName();
             return new _Generated.BCryptPkcs1PaddingInfo
             {
-                tnlli = hashAlgHandle.DangerousGetHandle()
+                AlgorithmId = hashAlgHandle.DangerousGetHandle()
             };
         }
 
@@ -132,7 +132,7 @@ namespace qbmws
         /// </summary>
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(qjjyc.ToString()));
+            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         /// <summary>

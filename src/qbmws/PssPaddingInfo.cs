@@ -34,7 +34,7 @@ namespace qbmws
             disposed = false;
         }
 
-        public SignatureHashAlgorithm gjowr
+        public SignatureHashAlgorithm HashAlgorithm
         {
             get
             {
@@ -46,7 +46,7 @@ namespace qbmws
         /// <summary>
         /// Unlike the other properties this one stays readable after Dispose.
         /// </summary>
-        public int dxqaf
+        public int SaltLength
         {
             get
             {
@@ -71,7 +71,7 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptPssPaddingInfo hjopn()
+        public _Generated.BCryptPssPaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return baseAlgIdFunc();
@@ -87,7 +87,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.hjopn();
+            return managedInfo.ToNative();
         }
 
         public static implicit operator IntPtr(PssPaddingInfo managedInfo)
@@ -96,7 +96,7 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            return managedInfo.etoem();
+            return managedInfo.GetPointer();
         }
 
         /// <summary>
@@ -108,11 +108,11 @@ namespace qbmws
             {
                 throw new ArgumentNullException(nameof(managedInfo));
             }
-            managedInfo.etoem();
+            managedInfo.GetPointer();
             return managedInfo.baseAlgIdHandle;
         }
 
-        public IntPtr etoem()
+        public IntPtr GetPointer()
         {
             EnsureNotDisposed();
             return intPtrFunc();
@@ -127,8 +127,8 @@ namespace qbmws
             AllocateAlgorithmName();
             return new _Generated.BCryptPssPaddingInfo
             {
-                umttu = hashAlgHandle.DangerousGetHandle(),
-                lijev = dxqaf
+                AlgorithmId = hashAlgHandle.DangerousGetHandle(),
+                SaltLength = SaltLength
             };
         }
 
@@ -142,7 +142,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(gjowr.ToString()));
+            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         /// <summary>

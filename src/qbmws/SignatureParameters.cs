@@ -4,8 +4,8 @@ using Rebex.Security.Cryptography;
 namespace qbmws
 {
 	/// <summary>
-	/// How a signature is made: the padding scheme (ypoyr), the hash of the message (fxuml) and,
-	/// for PSS, the hash of the mask generation function (vhkfh).
+	/// How a signature is made: the padding scheme (PaddingScheme), the hash of the message (HashAlgorithm) and,
+	/// for PSS, the hash of the mask generation function (MaskHashAlgorithm).
 	/// </summary>
 	internal sealed class SignatureParameters
 	{
@@ -20,17 +20,17 @@ namespace qbmws
 			this.maskHashAlgorithm = maskHashAlgorithm;
 		}
 
-		public SignaturePaddingScheme ypoyr
+		public SignaturePaddingScheme PaddingScheme
 		{
 			get { return paddingScheme; }
 		}
 
-		public SignatureHashAlgorithm fxuml
+		public SignatureHashAlgorithm HashAlgorithm
 		{
 			get { return hashAlgorithm; }
 		}
 
-		public SignatureHashAlgorithm vhkfh
+		public SignatureHashAlgorithm MaskHashAlgorithm
 		{
 			get { return maskHashAlgorithm; }
 		}

@@ -15,7 +15,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
 		/// The identifier of an algorithm that takes no parameters.
 		/// </summary>
-		public static AlgorithmIdentifier gqhhc(string oid)
+		public static AlgorithmIdentifier FromOid(string oid)
 		{
 			return new AlgorithmIdentifier(oid);
 		}

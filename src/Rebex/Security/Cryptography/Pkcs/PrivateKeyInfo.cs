@@ -21,7 +21,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
 		/// The seed the private key was generated from; null when the key came without it.
 		/// </summary>
-		public byte[] iswgv()
+		public byte[] GetSeed()
 		{
 			return privateKey.Seed;
 		}
@@ -29,7 +29,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
 		/// The expanded private key.
 		/// </summary>
-		public byte[] pymjy()
+		public byte[] GetExpandedKey()
 		{
 			return privateKey.ExpandedKey;
 		}
