@@ -57,10 +57,10 @@ namespace qbmws
 
             // Each flag is tested independently, so one algorithm may carry several capabilities;
             // RSA, for example, gets both sign and encrypt.
-            CanSign = (capability & BCryptAlgorithmCapability.Sign) != (BCryptAlgorithmCapability)0;
-            CanAgreeKey       = (capability & BCryptAlgorithmCapability.AgreeKey) != (BCryptAlgorithmCapability)0;
-            CanEncrypt      = (capability & BCryptAlgorithmCapability.Encrypt) != (BCryptAlgorithmCapability)0;
-            CanEncapsulate       = (capability & BCryptAlgorithmCapability.Encapsulate) != (BCryptAlgorithmCapability)0;
+            CanSign = (capability & BCryptAlgorithmCapability.Sign) != 0;
+            CanAgreeKey       = (capability & BCryptAlgorithmCapability.AgreeKey) != 0;
+            CanEncrypt      = (capability & BCryptAlgorithmCapability.Encrypt) != 0;
+            CanEncapsulate       = (capability & BCryptAlgorithmCapability.Encapsulate) != 0;
 
             // The handle is opened only on first access. ExecutionAndPublication makes concurrent
             // first readers share a single handle, so no extra native handle is created and
@@ -304,7 +304,7 @@ namespace qbmws
         {
             jercy<BCryptComplexName> name   = GetMlKemComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.gyxjt)
                 return null;
 
             // The key size is derived from the name; a zero size rejects the name even though it
@@ -324,7 +324,7 @@ namespace qbmws
         {
             jercy<BCryptComplexName> name = GetEcdsaComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.gyxjt)
                 return null;
 
             BCryptComplexName           complex = name.mmrqp();
@@ -407,7 +407,7 @@ namespace qbmws
         {
             jercy<BCryptComplexName> name   = GetMlDsaComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.gyxjt)
                 return null;
 
             BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
@@ -425,7 +425,7 @@ namespace qbmws
         {
             jercy<BCryptComplexName> name = GetEcdhComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.gyxjt)
                 return null;
 
             BCryptComplexName       complex     = name.mmrqp();

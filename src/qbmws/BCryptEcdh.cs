@@ -28,8 +28,8 @@ namespace qbmws
         }
 
         /// <summary>
-        /// The hash algorithm comes from the negotiated key exchange, and the byte order is
-        /// reversed only for the "ecdh-sha2-curve25519" name.
+        /// The blob family and coordinate length come from this key's algorithm, and the byte
+        /// order is reversed only for the "ecdh-sha2-curve25519" name.
         /// </summary>
         protected override byte[] GetPeerPublicKeyBlob(byte[] peerPublicKey)
         {

@@ -36,9 +36,7 @@ namespace qbmws
         [SecuritySafeCritical]
         protected override void SetKeyProperties(BCryptNative.KeyHandle hHandle, object source)
         {
-            Encoding unicode = Encoding.Unicode;
-            BCryptAlgorithmName algorithmName = Algorithm.AlgorithmName;
-            byte[] bytes = unicode.GetBytes(algorithmName.ParameterSetName + "\0");
+            byte[] bytes = Encoding.Unicode.GetBytes(Algorithm.AlgorithmName.ParameterSetName + "\0");
             BCryptNative.CheckStatus(BCryptNative.BCryptSetProperty(hHandle, "ParameterSetName", bytes, bytes.Length, 0u));
         }
 

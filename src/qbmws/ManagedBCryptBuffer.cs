@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32.SafeHandles;
 using Rebex.Security.Cryptography;
-using _Generated = BCryptNative;
+using Native = BCryptNative;
 namespace qbmws
 {
     /// <summary>
@@ -13,15 +13,15 @@ namespace qbmws
     [SecuritySafeCritical]
     internal sealed class ManagedBCryptBuffer : IDisposable, IEquatable<ManagedBCryptBuffer>
     {
-        private _Generated.BCryptBuffer nativeBuffer;
+        private Native.BCryptBuffer nativeBuffer;
         private bool isCachedBuffer;
         private bool disposed;
-        private _Generated.HGlobalHandle bufferDataOwner;
+        private Native.HGlobalHandle bufferDataOwner;
         private int bufferDataLength;
-        private readonly _Generated.BCryptBufferType bufferType;
+        private readonly Native.BCryptBufferType bufferType;
         private readonly object bufferSource;
 
-        public ManagedBCryptBuffer(_Generated.BCryptBufferType bufferType, object bufferSource)
+        public ManagedBCryptBuffer(Native.BCryptBufferType bufferType, object bufferSource)
         {
             this.bufferType = bufferType;
             this.bufferSource = bufferSource;
@@ -31,7 +31,7 @@ namespace qbmws
             disposed = false;
         }
 
-        public _Generated.BCryptBufferType BufferType
+        public Native.BCryptBufferType BufferType
         {
             get
             {
@@ -76,7 +76,7 @@ namespace qbmws
         /// The native copy is built once and cached; later calls return the same entry, so changes
         /// to the source afterwards are not seen.
         /// </summary>
-        internal _Generated.BCryptBuffer ToNative()
+        internal Native.BCryptBuffer ToNative()
         {
             EnsureNotDisposed();
             if (isCachedBuffer)
@@ -86,25 +86,24 @@ namespace qbmws
             nativeBuffer.BufferType = BufferType;
             switch (BufferType)
             {
-                case _Generated.BCryptBufferType.KdfHashAlgorithm:
-                case _Generated.BCryptBufferType.PkcsKeyName:
-                case _Generated.BCryptBufferType.PkcsSecret:
+                case Native.BCryptBufferType.KdfHashAlgorithm:
+                case Native.BCryptBufferType.PkcsKeyName:
+                case Native.BCryptBufferType.PkcsSecret:
                     // String types are sent as UTF-16 text with its terminator.
                     SetStringData(BufferSource.ToString());
                     break;
-                case _Generated.BCryptBufferType.KdfSecretPrepend:
-                case _Generated.BCryptBufferType.KdfSecretAppend:
-                case _Generated.BCryptBufferType.KdfHmacKey:
-                case _Generated.BCryptBufferType.KdfTlsPrfLabel:
-                case _Generated.BCryptBufferType.KdfTlsPrfSeed:
-                case _Generated.BCryptBufferType.PkcsAlgorithmOid:
-                case _Generated.BCryptBufferType.PkcsAlgorithmParameters:
+                case Native.BCryptBufferType.KdfSecretPrepend:
+                case Native.BCryptBufferType.KdfSecretAppend:
+                case Native.BCryptBufferType.KdfHmacKey:
+                case Native.BCryptBufferType.KdfTlsPrfLabel:
+                case Native.BCryptBufferType.KdfTlsPrfSeed:
+                case Native.BCryptBufferType.PkcsAlgorithmOid:
+                case Native.BCryptBufferType.PkcsAlgorithmParameters:
                     // A source that is not a byte array gives null here, and SetByteData then
                     // fails on data.Length.
-                    byte[] data = BufferSource as byte[];
-                    SetByteData(data);
+                    SetByteData(BufferSource as byte[]);
                     break;
-                case _Generated.BCryptBufferType.KdfTlsPrfProtocol:
+                case Native.BCryptBufferType.KdfTlsPrfProtocol:
                     // The source must be a boxed int or the cast throws.
                     SetInt32Data((int)BufferSource);
                     break;
@@ -136,19 +135,19 @@ namespace qbmws
         /// </summary>
         private void SetByteData(byte[] data)
         {
-            bufferDataOwner = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(data.Length));
+            bufferDataOwner = new Native.HGlobalHandle(Marshal.AllocHGlobal(data.Length));
             Marshal.Copy(data, 0, bufferDataOwner.DangerousGetHandle(), data.Length);
             bufferDataLength = data.Length;
         }
 
         private void SetStringData(string data)
         {
-            bufferDataOwner = new _Generated.HGlobalHandle(hnqjt.vcaur(data));
+            bufferDataOwner = new Native.HGlobalHandle(hnqjt.vcaur(data));
             // Length counts the terminating null: "ab" is 4 bytes plus 2, giving 6.
             bufferDataLength = System.Text.Encoding.Unicode.GetByteCount(data) + 2;
         }
 
-        public static implicit operator _Generated.BCryptBuffer(ManagedBCryptBuffer managedBuffer)
+        public static implicit operator Native.BCryptBuffer(ManagedBCryptBuffer managedBuffer)
         {
             return managedBuffer.ToNative();
         }

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32.SafeHandles;
 using Rebex.Security.Cryptography;
-using _Generated = BCryptNative;
+using Native = BCryptNative;
 namespace qbmws
 {
     /// <summary>
@@ -13,18 +13,18 @@ namespace qbmws
     [SecuritySafeCritical]
     internal sealed class ManagedBCryptBufferDesc : IDisposable
     {
-        private static _Generated.BCryptBufferDesc emptyDesc;
+        private static Native.BCryptBufferDesc emptyDesc;
         private bool cached;
-        private _Generated.BCryptBufferDesc desc;
+        private Native.BCryptBufferDesc desc;
 
         [atvzq]
         private pqotd<ManagedBCryptBuffer> buffers;
-        private _Generated.HGlobalHandle bufferPoolHolder;
+        private Native.HGlobalHandle bufferPoolHolder;
         private bool disposed;
 
         static ManagedBCryptBufferDesc()
         {
-            emptyDesc = new _Generated.BCryptBufferDesc
+            emptyDesc = new Native.BCryptBufferDesc
             {
                 BufferCount = 0,
                 Buffers = IntPtr.Zero
@@ -46,7 +46,7 @@ namespace qbmws
         {
         }
 
-        public static _Generated.BCryptBufferDesc Empty
+        public static Native.BCryptBufferDesc Empty
         {
             get
             {
@@ -58,7 +58,7 @@ namespace qbmws
         /// The descriptor is built once; a list with no entries gives the shared empty descriptor
         /// and allocates nothing.
         /// </summary>
-        public _Generated.BCryptBufferDesc ToNative()
+        public Native.BCryptBufferDesc ToNative()
         {
             if (disposed)
             {
@@ -77,10 +77,10 @@ namespace qbmws
                 return emptyDesc;
             }
             desc.BufferCount = count;
-            int cbBuffer = Marshal.SizeOf(typeof(_Generated.BCryptBuffer));
+            int cbBuffer = Marshal.SizeOf(typeof(Native.BCryptBuffer));
             // One block holds all entries side by side, e.g. three entries take three times the
             // entry size.
-            bufferPoolHolder = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(cbBuffer * count));
+            bufferPoolHolder = new Native.HGlobalHandle(Marshal.AllocHGlobal(cbBuffer * count));
             IntPtr poolStart = bufferPoolHolder.DangerousGetHandle();
             desc.Buffers = poolStart;
             IntPtr cursor = poolStart;

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32.SafeHandles;
 using Rebex.Security.Cryptography;
-using _Generated = BCryptNative;
+using Native = BCryptNative;
 namespace qbmws
 {
     /// <summary>
@@ -17,17 +17,17 @@ namespace qbmws
 
         private readonly byte[] publicHashedInformation;
 
-        private readonly Func<_Generated.BCryptOaepPaddingInfo> bufferFactory;
+        private readonly Func<Native.BCryptOaepPaddingInfo> bufferFactory;
 
         private readonly Func<IntPtr> intPtrFactory;
 
         private bool disposed;
 
-        private _Generated.HGlobalHandle hashingAlgorithmIdHandle;
+        private Native.HGlobalHandle hashingAlgorithmIdHandle;
 
-        private _Generated.HGlobalHandle publicHashedInformationHandle;
+        private Native.HGlobalHandle publicHashedInformationHandle;
 
-        private _Generated.HGlobalHandle descHandle;
+        private Native.HGlobalHandle descHandle;
 
         public OaepPaddingInfo(HashingAlgorithmId hashingAlgorithmId, byte[] publicHashedInformation)
         {
@@ -49,8 +49,8 @@ namespace qbmws
         /// </summary>
         private IntPtr AllocateParameter()
         {
-            _Generated.BCryptOaepPaddingInfo value = bufferFactory();
-            descHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
+            Native.BCryptOaepPaddingInfo value = bufferFactory();
+            descHandle = new Native.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
             Marshal.StructureToPtr(value, descHandle.DangerousGetHandle(), false);
             return descHandle.DangerousGetHandle();
         }
@@ -99,13 +99,13 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptOaepPaddingInfo ToNative()
+        public Native.BCryptOaepPaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return bufferFactory();
         }
 
-        public static implicit operator _Generated.BCryptOaepPaddingInfo(OaepPaddingInfo managedInfo)
+        public static implicit operator Native.BCryptOaepPaddingInfo(OaepPaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -126,7 +126,7 @@ namespace qbmws
         /// <summary>
         /// Forces allocation first so the returned handle is not null.
         /// </summary>
-        public static implicit operator _Generated.HGlobalHandle(OaepPaddingInfo managedInfo)
+        public static implicit operator Native.HGlobalHandle(OaepPaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -146,11 +146,11 @@ namespace qbmws
         /// The name is sent as the enum's text form; the length field equals the public data
         /// length, zero when empty.
         /// </summary>
-        private _Generated.BCryptOaepPaddingInfo CreateParameter()
+        private Native.BCryptOaepPaddingInfo CreateParameter()
         {
             AllocateAlgorithmName();
             AllocatePublicInformation();
-            return new _Generated.BCryptOaepPaddingInfo
+            return new Native.BCryptOaepPaddingInfo
             {
                 AlgorithmId = hashingAlgorithmIdHandle.DangerousGetHandle(),
                 Label = publicHashedInformationHandle.DangerousGetHandle(),
@@ -168,7 +168,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashingAlgorithmIdHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
+            hashingAlgorithmIdHandle = new Native.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         private void AllocatePublicInformation()
@@ -177,10 +177,10 @@ namespace qbmws
             // allocation.
             if (PublicHashedInformation.Length == 0)
             {
-                publicHashedInformationHandle = new _Generated.HGlobalHandle(IntPtr.Zero);
+                publicHashedInformationHandle = new Native.HGlobalHandle(IntPtr.Zero);
                 return;
             }
-            publicHashedInformationHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(PublicHashedInformation.Length));
+            publicHashedInformationHandle = new Native.HGlobalHandle(Marshal.AllocHGlobal(PublicHashedInformation.Length));
             Marshal.Copy(PublicHashedInformation, 0, publicHashedInformationHandle.DangerousGetHandle(), PublicHashedInformation.Length);
         }
     }

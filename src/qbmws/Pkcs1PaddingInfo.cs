@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32.SafeHandles;
 using Rebex.Security.Certificates;
-using _Generated = BCryptNative;
+using Native = BCryptNative;
 namespace qbmws
 {
     /// <summary>
@@ -15,15 +15,15 @@ namespace qbmws
     {
         private readonly SignatureHashAlgorithm signatureHashAlgorithm;
 
-        private readonly Func<_Generated.BCryptPkcs1PaddingInfo> baseAlgIdFunc;
+        private readonly Func<Native.BCryptPkcs1PaddingInfo> baseAlgIdFunc;
 
         private readonly Func<IntPtr> intPtrFunc;
 
         private bool disposed;
 
-        private _Generated.HGlobalHandle hashAlgHandle;
+        private Native.HGlobalHandle hashAlgHandle;
 
-        private _Generated.HGlobalHandle baseAlgIdHandle;
+        private Native.HGlobalHandle baseAlgIdHandle;
 
         public Pkcs1PaddingInfo(SignatureHashAlgorithm hashingAlgorithmId)
         {
@@ -63,7 +63,7 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptPkcs1PaddingInfo ToNative()
+        public Native.BCryptPkcs1PaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return baseAlgIdFunc();
@@ -73,7 +73,7 @@ namespace qbmws
         /// Converting to the structure yields pointers owned by this object, so it must outlive any
         /// native call using them.
         /// </summary>
-        public static implicit operator _Generated.BCryptPkcs1PaddingInfo(Pkcs1PaddingInfo managedInfo)
+        public static implicit operator Native.BCryptPkcs1PaddingInfo(Pkcs1PaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -94,7 +94,7 @@ namespace qbmws
         /// <summary>
         /// Runs the allocation before returning the handle so it is not null.
         /// </summary>
-        public static implicit operator _Generated.HGlobalHandle(Pkcs1PaddingInfo managedInfo)
+        public static implicit operator Native.HGlobalHandle(Pkcs1PaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -110,10 +110,10 @@ namespace qbmws
             return intPtrFunc();
         }
 
-        private _Generated.BCryptPkcs1PaddingInfo CreateParameter()
+        private Native.BCryptPkcs1PaddingInfo CreateParameter()
         {
             AllocateAlgorithmName();
-            return new _Generated.BCryptPkcs1PaddingInfo
+            return new Native.BCryptPkcs1PaddingInfo
             {
                 AlgorithmId = hashAlgHandle.DangerousGetHandle()
             };
@@ -132,7 +132,7 @@ namespace qbmws
         /// </summary>
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
+            hashAlgHandle = new Native.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         /// <summary>
@@ -140,8 +140,8 @@ namespace qbmws
         /// </summary>
         private IntPtr AllocateParameter()
         {
-            _Generated.BCryptPkcs1PaddingInfo value = baseAlgIdFunc();
-            baseAlgIdHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
+            Native.BCryptPkcs1PaddingInfo value = baseAlgIdFunc();
+            baseAlgIdHandle = new Native.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
             Marshal.StructureToPtr(value, baseAlgIdHandle.DangerousGetHandle(), false);
             return baseAlgIdHandle.DangerousGetHandle();
         }

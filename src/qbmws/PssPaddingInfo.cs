@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32.SafeHandles;
 using Rebex.Security.Certificates;
-using _Generated = BCryptNative;
+using Native = BCryptNative;
 namespace qbmws
 {
     /// <summary>
@@ -15,11 +15,11 @@ namespace qbmws
     {
         private readonly SignatureHashAlgorithm signatureHashAlgorithm;
         private readonly int usedBytes;
-        private readonly Func<_Generated.BCryptPssPaddingInfo> baseAlgIdFunc;
+        private readonly Func<Native.BCryptPssPaddingInfo> baseAlgIdFunc;
         private readonly Func<IntPtr> intPtrFunc;
         private bool disposed;
-        private _Generated.HGlobalHandle hashAlgHandle;
-        private _Generated.HGlobalHandle baseAlgIdHandle;
+        private Native.HGlobalHandle hashAlgHandle;
+        private Native.HGlobalHandle baseAlgIdHandle;
 
         public PssPaddingInfo(SignatureHashAlgorithm hashingAlgorithmId, int usedBytes)
         {
@@ -71,7 +71,7 @@ namespace qbmws
             }
         }
 
-        public _Generated.BCryptPssPaddingInfo ToNative()
+        public Native.BCryptPssPaddingInfo ToNative()
         {
             EnsureNotDisposed();
             return baseAlgIdFunc();
@@ -81,7 +81,7 @@ namespace qbmws
         /// The returned structure points into memory this object frees on Dispose, so keep it alive
         /// during the native call.
         /// </summary>
-        public static implicit operator _Generated.BCryptPssPaddingInfo(PssPaddingInfo managedInfo)
+        public static implicit operator Native.BCryptPssPaddingInfo(PssPaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -102,7 +102,7 @@ namespace qbmws
         /// <summary>
         /// Triggers allocation first so the handle returned is set.
         /// </summary>
-        public static implicit operator _Generated.HGlobalHandle(PssPaddingInfo managedInfo)
+        public static implicit operator Native.HGlobalHandle(PssPaddingInfo managedInfo)
         {
             if (managedInfo == null)
             {
@@ -122,10 +122,10 @@ namespace qbmws
         /// The name is the enum's text form; the count field carries the value given to the
         /// constructor unchanged.
         /// </summary>
-        private _Generated.BCryptPssPaddingInfo CreateParameter()
+        private Native.BCryptPssPaddingInfo CreateParameter()
         {
             AllocateAlgorithmName();
-            return new _Generated.BCryptPssPaddingInfo
+            return new Native.BCryptPssPaddingInfo
             {
                 AlgorithmId = hashAlgHandle.DangerousGetHandle(),
                 SaltLength = SaltLength
@@ -142,7 +142,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
+            hashAlgHandle = new Native.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
         }
 
         /// <summary>
@@ -150,8 +150,8 @@ namespace qbmws
         /// </summary>
         private IntPtr AllocateParameter()
         {
-            _Generated.BCryptPssPaddingInfo value = baseAlgIdFunc();
-            baseAlgIdHandle = new _Generated.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
+            Native.BCryptPssPaddingInfo value = baseAlgIdFunc();
+            baseAlgIdHandle = new Native.HGlobalHandle(Marshal.AllocHGlobal(Marshal.SizeOf(value)));
             Marshal.StructureToPtr(value, baseAlgIdHandle.DangerousGetHandle(), false);
             return baseAlgIdHandle.DangerousGetHandle();
         }
