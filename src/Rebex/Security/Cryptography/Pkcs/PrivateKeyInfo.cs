@@ -7,11 +7,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// </summary>
 	internal sealed class PrivateKeyInfo
 	{
-		private readonly trwhr privateKey;
+		private readonly MlDsaPrivateKey privateKey;
 		private readonly byte[] publicKey;
 		private readonly AlgorithmIdentifier algorithm;
 
-		public PrivateKeyInfo(trwhr privateKey, byte[] publicKey, AlgorithmIdentifier algorithm)
+		public PrivateKeyInfo(MlDsaPrivateKey privateKey, byte[] publicKey, AlgorithmIdentifier algorithm)
 		{
 			this.privateKey = privateKey;
 			this.publicKey = publicKey;
@@ -21,7 +21,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
 		/// The seed the private key was generated from; null when the key came without it.
 		/// </summary>
-		public byte[] iswgv()
+		public byte[] GetSeed()
 		{
 			return privateKey.Seed;
 		}
@@ -29,7 +29,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// <summary>
 		/// The expanded private key.
 		/// </summary>
-		public byte[] pymjy()
+		public byte[] GetExpandedKey()
 		{
 			return privateKey.ExpandedKey;
 		}
