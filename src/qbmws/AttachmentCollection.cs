@@ -73,9 +73,9 @@ namespace qbmws
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
         public scpfh Add(Stream stream)
         {
-            // The name comes from ewxpb.gsweq applied to the stream, and the media type stays
+            // The name comes from StreamHelper.gsweq applied to the stream, and the media type stays
             // null.
-            string text = ewxpb.gsweq(stream);
+            string text = StreamHelper.gsweq(stream);
             return this.Add(stream, text, null);
         }
 

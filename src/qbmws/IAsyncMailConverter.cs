@@ -3,7 +3,7 @@ namespace qbmws
 {
 	internal interface IAsyncMailConverter
 	{
-		void Load(hreka inputFile);
+		void Load(ItemInfo inputFile);
 		Task ConvertAsync(bool overwrite);
 	}
 }

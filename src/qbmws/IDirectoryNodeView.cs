@@ -6,7 +6,7 @@ namespace qbmws
 	{
 		IFileSystemNode Original { get; }
 		IFileSystemNode Resolve();
-		dvtjs GetReader();
-		dvtjs GetWriter();
+		IDirectoryViewAccessor GetReader();
+		IDirectoryViewAccessor GetWriter();
 	}
 }

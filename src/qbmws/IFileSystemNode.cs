@@ -13,7 +13,7 @@ namespace qbmws
 		string Name { get; }
 		string DisplayName { get; }
 		string FullPath { get; }
-		jizhw Path { get; }
+		FileSystemPath Path { get; }
 		NodeType Kind { get; }
 		IFileSystemNode Parent { get; }
 		bool IsFile { get; }
@@ -25,7 +25,7 @@ namespace qbmws
 		NodeTimeInfo TimeInfo { get; }
 		bool IsReadOnly { get; }
 		object Tag { get; set; }
-		baifn Settings { get; }
+		NodeSettings Settings { get; }
 		IEnumerable<IFileSystemNode> GetChildren();
 		IEnumerable<IFileSystemNode> GetChildren(NodeType type);
 		NodeContent GetContent(NodeContentParameters contentParameters);
@@ -42,7 +42,7 @@ namespace qbmws
 		IFileSystemNode SetAttributes(NodeAttributes attributes);
 		IFileSystemNode SetTimeInfo(NodeTimeInfo time);
 		bool Exists();
-		IFileSystemNode CopyWith(hqbox settings);
+		IFileSystemNode CopyWith(NodeCopySettings settings);
 		bool Matches(Func<IFileSystemNode, bool> predicate);
 	}
 }

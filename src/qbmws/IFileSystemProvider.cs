@@ -5,45 +5,45 @@ namespace qbmws
 {
 	/// <summary>
 	/// Most operations come in two overloads, one taking a node and one taking a path of type
-	/// jizhw.
+	/// FileSystemPath.
 	/// </summary>
-	internal interface IFileSystemProvider : jnukr, almxa, IDisposable, afqnv
+	internal interface IFileSystemProvider : IFileSystemService, almxa, IDisposable, afqnv
 	{
 		string Name { get; }
-		pshhq Capabilities { get; }
+		FileSystemCapabilities Capabilities { get; }
 		object Tag { get; set; }
 		IFileSystemNode CreateDirectory(IFileSystemNode parent, IFileSystemNode child);
-		IFileSystemNode CreateDirectory(jizhw parentPath, IFileSystemNode child);
+		IFileSystemNode CreateDirectory(FileSystemPath parentPath, IFileSystemNode child);
 		IFileSystemNode Rename(IFileSystemNode node, string newName);
-		IFileSystemNode Rename(jizhw path, string newName);
+		IFileSystemNode Rename(FileSystemPath path, string newName);
 		IFileSystemNode CreateFile(IFileSystemNode parent, IFileSystemNode child);
-		IFileSystemNode CreateFile(IFileSystemNode parent, jizhw childPath);
-		IFileSystemNode CreateFile(jizhw parentPath, IFileSystemNode child);
+		IFileSystemNode CreateFile(IFileSystemNode parent, FileSystemPath childPath);
+		IFileSystemNode CreateFile(FileSystemPath parentPath, IFileSystemNode child);
 		IFileSystemNode Move(IFileSystemNode source, IFileSystemNode target);
-		IFileSystemNode Move(jizhw sourcePath, jizhw targetPath);
-		IFileSystemNode Move(jizhw sourcePath, IFileSystemNode target);
-		IFileSystemNode Move(IFileSystemNode source, jizhw targetPath);
+		IFileSystemNode Move(FileSystemPath sourcePath, FileSystemPath targetPath);
+		IFileSystemNode Move(FileSystemPath sourcePath, IFileSystemNode target);
+		IFileSystemNode Move(IFileSystemNode source, FileSystemPath targetPath);
 		IFileSystemNode Delete(IFileSystemNode node);
-		IFileSystemNode Delete(jizhw path);
-		NodeContent GetContent(jizhw path, NodeContentParameters contentParameters);
+		IFileSystemNode Delete(FileSystemPath path);
+		NodeContent GetContent(FileSystemPath path, NodeContentParameters contentParameters);
 		NodeContent GetContent(IFileSystemNode node, NodeContentParameters contentParameters);
-		IFileSystemNode SaveContent(jizhw path, NodeContent content);
+		IFileSystemNode SaveContent(FileSystemPath path, NodeContent content);
 		IFileSystemNode SaveContent(IFileSystemNode node, NodeContent content);
 		IFileSystemNode SetAttributes(IFileSystemNode node, NodeAttributes attributes);
-		IFileSystemNode SetAttributes(jizhw path, NodeAttributes attributes);
+		IFileSystemNode SetAttributes(FileSystemPath path, NodeAttributes attributes);
 		long GetLength(IFileSystemNode node);
-		long GetLength(jizhw path);
+		long GetLength(FileSystemPath path);
 		NodeAttributes GetAttributes(IFileSystemNode node);
-		NodeAttributes GetAttributes(jizhw path);
+		NodeAttributes GetAttributes(FileSystemPath path);
 		NodeTimeInfo GetTimeInfo(IFileSystemNode node);
-		NodeTimeInfo GetTimeInfo(jizhw path);
+		NodeTimeInfo GetTimeInfo(FileSystemPath path);
 		IFileSystemNode SetTimeInfo(IFileSystemNode node, NodeTimeInfo time);
-		IFileSystemNode SetTimeInfo(jizhw path, NodeTimeInfo time);
+		IFileSystemNode SetTimeInfo(FileSystemPath path, NodeTimeInfo time);
 		/// <summary>
 		/// With the default NodeType.All, both files and directories are returned.
 		/// </summary>
 		IEnumerable<TNode> GetChildren<TNode>(IFileSystemNode node, NodeType type = NodeType.All) where TNode : class, IFileSystemNode;
-		IEnumerable<TNode> GetChildren<TNode>(jizhw path, NodeType type = NodeType.All) where TNode : class, IFileSystemNode;
-		jizhw GetPath(IFileSystemNode node);
+		IEnumerable<TNode> GetChildren<TNode>(FileSystemPath path, NodeType type = NodeType.All) where TNode : class, IFileSystemNode;
+		FileSystemPath GetPath(IFileSystemNode node);
 	}
 }

@@ -3,6 +3,6 @@ namespace qbmws
 	internal interface IMailConverter
 	{
 		void Convert(bool overwrite);
-		void Load(hreka inputFilePath);
+		void Load(ItemInfo inputFilePath);
 	}
 }

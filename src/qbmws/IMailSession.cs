@@ -6,14 +6,14 @@ namespace qbmws
 		/// Each call sends commands on this session, so it only works after a connection is open.
 		/// </summary>
 		IExtensionHolder Login(string uid, string pwd);
-		ISyncStream AuthenticateDigest(string mnonce, byaeb algo, QualityOfProtection saslLevel);
+		ISyncStream AuthenticateDigest(string mnonce, FileOpenMode algo, QualityOfProtection saslLevel);
 		void SendCommand(string data);
 		void SelectFolder(string folder);
 		void CreateFolder(string folder);
-		hreka GetMessage(string s);
-		void StoreMessage(string folder, hreka message);
+		ItemInfo GetMessage(string s);
+		void StoreMessage(string folder, ItemInfo message);
 		void CopyMessage(string t, string s);
 		void MoveMessage(string t, string s);
-		cteer GetCapabilities();
+		PathSyntax GetCapabilities();
 	}
 }

@@ -1,6 +1,6 @@
 namespace qbmws
 {
-	internal partial interface INodeFactory : jnukr
+	internal partial interface INodeFactory : IFileSystemService
 	{
 		IFileSystemNode CreateNode<T>(IFileSystemNode parent, string name, T state);
 	}

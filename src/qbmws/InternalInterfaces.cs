@@ -2,28 +2,28 @@ namespace qbmws
 {
     internal interface INodeResolver
     {
-        System.Collections.Generic.IEnumerable<vbaor> GetNodes(System.Collections.Generic.IEnumerable<jizhw> keys);
+        System.Collections.Generic.IEnumerable<ITreeNode> GetNodes(System.Collections.Generic.IEnumerable<FileSystemPath> keys);
 
-        System.Collections.Generic.IEnumerable<TNode> GetNodes<TNode>(System.Collections.Generic.IEnumerable<jizhw> keys) where TNode : class, vbaor;
+        System.Collections.Generic.IEnumerable<TNode> GetNodes<TNode>(System.Collections.Generic.IEnumerable<FileSystemPath> keys) where TNode : class, ITreeNode;
 
-        vbaor GetNode(jizhw key);
+        ITreeNode GetNode(FileSystemPath key);
 
-        TNode GetNode<TNode>(jizhw key) where TNode : class, vbaor;
+        TNode GetNode<TNode>(FileSystemPath key) where TNode : class, ITreeNode;
 
-        bool Contains(jizhw key);
+        bool Contains(FileSystemPath key);
 
-        bool ContainsNode(vbaor node);
+        bool ContainsNode(ITreeNode node);
 
         IStorageNode GetRoot();
     }
 
     internal partial interface INodeFactory
     {
-        ydgtc CreateEntry(string name, IStorageNode parent, baifn options);
+        IEntryNode CreateEntry(string name, IStorageNode parent, NodeSettings options);
 
-        ktpaa CreateStream(string name, IStorageNode parent, baifn options);
+        IStreamNode CreateStream(string name, IStorageNode parent, NodeSettings options);
 
-        IStorageNode CreateStorage(string name, IStorageNode parent, baifn options);
+        IStorageNode CreateStorage(string name, IStorageNode parent, NodeSettings options);
     }
 
     internal interface ILinkedItem
@@ -171,15 +171,15 @@ namespace qbmws
         void SetValue(string name, object value);
     }
 
-    internal interface IStorageNode : vbaor, System.Collections.Generic.IEnumerable<vbaor>, System.Collections.IEnumerable
+    internal interface IStorageNode : ITreeNode, System.Collections.Generic.IEnumerable<ITreeNode>, System.Collections.IEnumerable
     {
         System.Collections.Generic.IEnumerable<IStorageNode> GetStorages();
 
-        System.Collections.Generic.IEnumerable<ktpaa> GetStreams();
+        System.Collections.Generic.IEnumerable<IStreamNode> GetStreams();
 
-        vbaor Add(vbaor node);
+        ITreeNode Add(ITreeNode node);
 
-        pobyd GetInfo();
+        IStorageNodeInfo GetInfo();
     }
 
     internal interface ILogSink

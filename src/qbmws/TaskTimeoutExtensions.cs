@@ -115,8 +115,8 @@ namespace qbmws
 
 		private static async Task WithCancellationCore(Task task, CancellationToken cancellationToken)
 		{
-			var cancelSource = new TaskCompletionSource<qnsgn>();
-			using (cancellationToken.Register(state => ((TaskCompletionSource<qnsgn>)state).TrySetCanceled(), cancelSource))
+			var cancelSource = new TaskCompletionSource<VoidResult>();
+			using (cancellationToken.Register(state => ((TaskCompletionSource<VoidResult>)state).TrySetCanceled(), cancelSource))
 			{
 				Task completed = await jjcdn.czhzp(sbelp.uadma(task, cancelSource.Task), false);
 				await jjcdn.woaym(completed, false);

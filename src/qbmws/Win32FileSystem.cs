@@ -12,7 +12,7 @@ namespace qbmws
 	/// Windows file system back end. Every public path goes through ToLongPath, so the Win32 calls
 	/// always get the long-path form.
 	/// </summary>
-	internal class Win32FileSystem : jukte
+	internal class Win32FileSystem : FileSystemBase
 	{
 		/// <summary>
 		/// Lazy listing over one find handle. The first item comes from FindFirstFile, so the first
@@ -27,12 +27,12 @@ namespace qbmws
 				search = handle;
 			}
 
-			public void Load(hreka info)
+			public void Load(ItemInfo info)
 			{
 			}
 
 			[SecuritySafeCritical]
-			public hreka GetExtension()
+			public ItemInfo GetExtension()
 			{
 				// A zero handle means the directory or mask matched nothing, and the listing is
 				// simply empty.
@@ -44,7 +44,7 @@ namespace qbmws
 				{
 					if (search.Started)
 					{
-						if (!jfxfk.FindNextFile(search.Handle, ref search.Data))
+						if (!Kernel32.FindNextFile(search.Handle, ref search.Data))
 						{
 							// Error 18 means no more files. It ends the listing and releases the
 							// handle. Any other error is thrown.
@@ -79,7 +79,7 @@ namespace qbmws
 		{
 			public IntPtr Handle;
 
-			public jfxfk.itvar Data;
+			public Kernel32.Win32FindData Data;
 
 			public bool Started;
 
@@ -93,7 +93,7 @@ namespace qbmws
 			{
 				if (!Win32FileSystem.IsInvalidHandle(Handle))
 				{
-					jfxfk.FindClose(Handle);
+					Kernel32.FindClose(Handle);
 				}
 				if (disposing)
 				{
@@ -112,7 +112,7 @@ namespace qbmws
 
 		private static readonly DateTime FileTimeEpoch = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		private static readonly cteer PathFormat = new cteer('\\', '/', ':', false, true, qmyoz.jqhec(), false);
+		private static readonly PathSyntax PathFormat = new PathSyntax('\\', '/', ':', false, true, qmyoz.jqhec(), false);
 
 		private readonly uint share;
 
@@ -149,26 +149,26 @@ namespace qbmws
 		/// overwrite the write time just set.
 		/// </summary>
 		[SecuritySafeCritical]
-		internal static void SetItemInfo(SafeFileHandle handle, hreka info)
+		internal static void SetItemInfo(SafeFileHandle handle, ItemInfo info)
 		{
 			if (info == null)
 			{
 				throw new ArgumentNullException("info");
 			}
-			if ((info.velmc & wdncu.nnnup) != 0)
+			if ((info.velmc & ItemInfoFields.nnnup) != 0)
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
-				if (!jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, psyla.txphh))
+				if (!Kernel32.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, psyla.txphh))
 				{
 					throw LastErrorException();
 				}
 				long num = info.mpdoy;
-				if (lpNewFilePointer != num && !jfxfk.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
+				if (lpNewFilePointer != num && !Kernel32.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
 				{
 					throw LastErrorException();
 				}
-				if (!jfxfk.SetEndOfFile(handle))
+				if (!Kernel32.SetEndOfFile(handle))
 				{
 					throw LastErrorException();
 				}
@@ -176,21 +176,21 @@ namespace qbmws
 				// pointer is left at the new end, because it was cut off.
 				if (lpNewFilePointer != num)
 				{
-					if ((lpNewFilePointer >= num) ? !jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, psyla.jvuyo) : !jfxfk.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, psyla.cocyx))
+					if ((lpNewFilePointer >= num) ? !Kernel32.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, psyla.jvuyo) : !Kernel32.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, psyla.cocyx))
 					{
 						throw LastErrorException();
 					}
 				}
 			}
-			jfxfk.cnwxs[] lpLastAccessTime = (((info.velmc & wdncu.uuyze) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] lpLastAccessTime = (((info.velmc & ItemInfoFields.uuyze) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.kzmjw)
 			} : null);
-			jfxfk.cnwxs[] lpLastWriteTime = (((info.velmc & wdncu.bqyyt) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] lpLastWriteTime = (((info.velmc & ItemInfoFields.bqyyt) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.yapmo)
 			} : null);
-			jfxfk.cnwxs[] lpCreationTime = (((info.velmc & wdncu.zhqef) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] lpCreationTime = (((info.velmc & ItemInfoFields.zhqef) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.dubvz)
 			} : null);
@@ -198,7 +198,7 @@ namespace qbmws
 			// unchanged.
 			if (lpLastAccessTime != null || lpLastWriteTime != null || lpCreationTime != null)
 			{
-				if (!jfxfk.SetFileTime(handle, lpLastAccessTime, lpLastWriteTime, lpCreationTime))
+				if (!Kernel32.SetFileTime(handle, lpLastAccessTime, lpLastWriteTime, lpCreationTime))
 				{
 					throw LastErrorException();
 				}
@@ -208,7 +208,7 @@ namespace qbmws
 		[SecuritySafeCritical]
 		internal static void Flush(SafeFileHandle handle)
 		{
-			if (!jfxfk.FlushFileBuffers(handle))
+			if (!Kernel32.FlushFileBuffers(handle))
 			{
 				throw LastErrorException();
 			}
@@ -218,7 +218,7 @@ namespace qbmws
 		/// Converts to FILETIME, which counts 100 ns ticks since 1601-01-01 UTC. Earlier times are
 		/// clamped to 0. The 64-bit count is split into its high and low 32 bits.
 		/// </summary>
-		private static jfxfk.cnwxs ToFileTime(DateTime time)
+		private static Kernel32.FileTime ToFileTime(DateTime time)
 		{
 			DateTime dateTime = time.ToUniversalTime();
 			long num = dateTime.Ticks;
@@ -228,21 +228,21 @@ namespace qbmws
 			{
 				num2 = 0L;
 			}
-			return new jfxfk.cnwxs
+			return new Kernel32.FileTime
 			{
 				rflao = (uint)(num2 >> 32),
 				dsbie = (uint)(num2 & 0xFFFFFFFFu)
 			};
 		}
 
-		private static DateTime FromFileTime(jfxfk.cnwxs fileTime)
+		private static DateTime FromFileTime(Kernel32.FileTime fileTime)
 		{
 			long num = fileTime.rflao;
 			num = (num << 32) + fileTime.dsbie;
 			return FileTimeEpoch.AddTicks(num);
 		}
 
-		private static hreka FromAttributeData(ref jfxfk.pvopa data, string name)
+		private static ItemInfo FromAttributeData(ref Kernel32.Win32FileAttributeData data, string name)
 		{
 			DateTime value = FromFileTime(data.ljuqb);
 			DateTime value2 = FromFileTime(data.xpheq);
@@ -253,11 +253,11 @@ namespace qbmws
 			// file.
 			ItemType value4 = ((((data.baneu & 0x40) != 0) ? ItemType.Device : (((data.baneu & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			// Only attribute bits in mask 0x627 are carried over; all other bits are dropped.
-			denez value5 = (denez)(data.baneu & 0x627);
-			return new hreka(value4, value5, name, num, value, value2, value3);
+			ItemAttributes value5 = (ItemAttributes)(data.baneu & 0x627);
+			return new ItemInfo(value4, value5, name, num, value, value2, value3);
 		}
 
-		private static hreka FromFindData(ref jfxfk.itvar data, string name)
+		private static ItemInfo FromFindData(ref Kernel32.Win32FindData data, string name)
 		{
 			DateTime value = FromFileTime(data.ndocq);
 			DateTime value2 = FromFileTime(data.vdiqn);
@@ -269,8 +269,8 @@ namespace qbmws
 			{
 				name = data.hvnyg;
 			}
-			denez value5 = (denez)(data.pmlal & 0x627);
-			return new hreka(value4, value5, name, num, value, value2, value3);
+			ItemAttributes value5 = (ItemAttributes)(data.pmlal & 0x627);
+			return new ItemInfo(value4, value5, name, num, value, value2, value3);
 		}
 
 		private string ToLongPath(string path)
@@ -316,8 +316,8 @@ namespace qbmws
 			}
 			path += mask;
 			FindHandle search = new FindHandle();
-			search.Handle = jfxfk.FindFirstFile(path, ref search.Data);
-			if (search.Handle == jfxfk.izgkl)
+			search.Handle = Kernel32.FindFirstFile(path, ref search.Data);
+			if (search.Handle == Kernel32.izgkl)
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
@@ -336,14 +336,14 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override hreka GetMessage(string path)
+		public override ItemInfo GetMessage(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.GetFileAttributesEx(path, jfxfk.encks.sdtts, out var pFileInformation))
+			if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.sdtts, out var pFileInformation))
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
@@ -364,19 +364,19 @@ namespace qbmws
 			return FromAttributeData(ref pFileInformation, name);
 		}
 
-		public override ISyncStream AuthenticateDigest(string path, byaeb mode, QualityOfProtection access)
+		public override ISyncStream AuthenticateDigest(string path, FileOpenMode mode, QualityOfProtection access)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
-			jukte.nxcmx(mode, access);
+			FileSystemBase.nxcmx(mode, access);
 			path = ToLongPath(path);
 			return OpenFile(path, mode, access);
 		}
 
 		[SecuritySafeCritical]
-		private ISyncStream OpenFile(string path, byaeb mode, QualityOfProtection access)
+		private ISyncStream OpenFile(string path, FileOpenMode mode, QualityOfProtection access)
 		{
 			uint num = 0u;
 			uint num2 = share;
@@ -395,13 +395,13 @@ namespace qbmws
 				num2 |= readOnlyShare;
 			}
 			// 0x40000080 is the normal attribute plus overlapped I/O, which the asynchronous
-			// FileStream that jzxfd wraps around the handle needs.
-			SafeFileHandle safeFileHandle = jfxfk.CreateFile(path, num, num2, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
+			// FileStream that DotNetFile wraps around the handle needs.
+			SafeFileHandle safeFileHandle = Kernel32.CreateFile(path, num, num2, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
 			if (safeFileHandle.IsInvalid)
 			{
 				throw LastErrorException();
 			}
-			return new jzxfd(safeFileHandle, access);
+			return new DotNetFile(safeFileHandle, access);
 		}
 
 		[SecuritySafeCritical]
@@ -412,7 +412,7 @@ namespace qbmws
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.CreateDirectory(path, IntPtr.Zero))
+			if (!Kernel32.CreateDirectory(path, IntPtr.Zero))
 			{
 				throw LastErrorException();
 			}
@@ -426,7 +426,7 @@ namespace qbmws
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.RemoveDirectory(path))
+			if (!Kernel32.RemoveDirectory(path))
 			{
 				throw CreateException((ErrorCode)Marshal.GetLastWin32Error());
 			}
@@ -440,14 +440,14 @@ namespace qbmws
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.DeleteFile(path))
+			if (!Kernel32.DeleteFile(path))
 			{
 				throw LastErrorException();
 			}
 		}
 
 		[SecuritySafeCritical]
-		public override void StoreMessage(string path, hreka info)
+		public override void StoreMessage(string path, ItemInfo info)
 		{
 			if (path == null)
 			{
@@ -458,9 +458,9 @@ namespace qbmws
 				throw new ArgumentNullException("info");
 			}
 			path = ToLongPath(path);
-			if ((info.velmc & (wdncu.nnnup | wdncu.uuyze | wdncu.zhqef | wdncu.bqyyt)) != 0)
+			if ((info.velmc & (ItemInfoFields.nnnup | ItemInfoFields.uuyze | ItemInfoFields.zhqef | ItemInfoFields.bqyyt)) != 0)
 			{
-				if (!jfxfk.GetFileAttributesEx(path, jfxfk.encks.sdtts, out var pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.sdtts, out var pFileInformation))
 				{
 					throw LastErrorException();
 				}
@@ -468,7 +468,7 @@ namespace qbmws
 				// does nothing.
 				if ((pFileInformation.baneu & 0x10) == 0)
 				{
-					ISyncStream stream = OpenFile(path, byaeb.ljfjz, QualityOfProtection.Confidentiality);
+					ISyncStream stream = OpenFile(path, FileOpenMode.ljfjz, QualityOfProtection.Confidentiality);
 					try
 					{
 						stream.Load(info);
@@ -504,10 +504,10 @@ namespace qbmws
 			}
 			sourcePath = ToLongPath(sourcePath);
 			targetPath = ToLongPath(targetPath);
-			jfxfk.pvopa pFileInformation;
+			Kernel32.Win32FileAttributeData pFileInformation;
 			if (!move)
 			{
-				if (!jfxfk.GetFileAttributesEx(sourcePath, jfxfk.encks.sdtts, out pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(sourcePath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
 				{
 					throw LastErrorException();
 				}
@@ -518,7 +518,7 @@ namespace qbmws
 				}
 			}
 			// The target must not exist. Only not-found errors (2 and 3) let the operation go on.
-			if (jfxfk.GetFileAttributesEx(targetPath, jfxfk.encks.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(targetPath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
 			{
 				throw CreateException(ErrorCode.Code80);
 			}
@@ -532,7 +532,7 @@ namespace qbmws
 			// A parent like "C:" must become a root such as "C:\", or the attribute call would not
 			// refer to the volume root.
 			parentPath = EnsureVolumeRoot(parentPath);
-			if (jfxfk.GetFileAttributesEx(parentPath, jfxfk.encks.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(parentPath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
 			{
 				// A parent that exists but is a file is reported as path not found.
 				if ((pFileInformation.baneu & 0x10) == 0)
@@ -546,12 +546,12 @@ namespace qbmws
 			}
 			if (move)
 			{
-				if (!jfxfk.MoveFileWithProgress(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, 0u))
+				if (!Kernel32.MoveFileWithProgress(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, 0u))
 				{
 					throw LastErrorException();
 				}
 			}
-			else if (!jfxfk.CopyFileEx(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u))
+			else if (!Kernel32.CopyFileEx(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u))
 			{
 				throw LastErrorException();
 			}
@@ -650,7 +650,7 @@ namespace qbmws
 			return lsilq(status);
 		}
 
-		public override cteer GetCapabilities()
+		public override PathSyntax GetCapabilities()
 		{
 			return PathFormat;
 		}

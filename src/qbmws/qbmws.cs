@@ -7,9 +7,9 @@ using Rebex.IO;
 using Rebex.IO.FileSystem;
 using System.Threading.Tasks;
 namespace qbmws{
-internal class yibxi:ymbfb{
-private readonly yibxi.adoag streamMapping;
-public yibxi(yibxi.adoag mapping){
+internal class DelegatingStream:ymbfb{
+private readonly DelegatingStream.Operations streamMapping;
+public DelegatingStream(DelegatingStream.Operations mapping){
 streamMapping=mapping;
 // The field is set before the null check, but the exception stops construction anyway.
 if(mapping==null){
@@ -57,11 +57,11 @@ streamMapping.rasmy(buffer,offset,count);
 /// Builds a delegate table over the stream. The optional mapping may replace any entry before the
 /// wrapper is built, and with no mapping it behaves as the stream itself.
 /// </summary>
-public static yibxi lqrfe(Stream stream,Func<yibxi.adoag,yibxi.adoag>mapping=null){
+public static DelegatingStream lqrfe(Stream stream,Func<DelegatingStream.Operations,DelegatingStream.Operations>mapping=null){
 if(stream==null){
 throw new ArgumentNullException("stream");}
 mapping=mapping??(p=>p);
-var defaultMapping=new yibxi.adoag();
+var defaultMapping=new DelegatingStream.Operations();
 defaultMapping.eyrnr=()=>stream.CanRead;
 defaultMapping.pydry=stream.Close;
 defaultMapping.nkina=()=>stream.CanSeek;
@@ -75,14 +75,14 @@ defaultMapping.aolqu=stream.SetLength;
 defaultMapping.boyeq=p=>stream.Position=p;
 defaultMapping.rasmy=stream.Write;
 var mappedStream=mapping(defaultMapping);
-return new yibxi(mappedStream);}
+return new DelegatingStream(mappedStream);}
 protected override void thmzl(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
 if(streamMapping.pydry==null){
 return;}
 streamMapping.pydry();
 }
-public class adoag{
+public class Operations{
 public Func<bool>eyrnr{get;set;}
 public Func<bool>nwrar{get;set;}
 public Func<bool>nkina{get;set;}
@@ -97,17 +97,17 @@ public Action<long>boyeq{get;set;}
 public Action<byte[],int,int>rasmy{get;set;}
 }
 }
-internal class jzxfd:fvylz,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
+internal class DotNetFile:OpenFileBase,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
 private readonly global::System.IO.FileStream stream;
 private readonly SafeFileHandle handle;
 private bool disposed;
 [System.Security.SecuritySafeCritical]
-public jzxfd(global::System.IO.FileStream fs,QualityOfProtection access):base(access){
+public DotNetFile(global::System.IO.FileStream fs,QualityOfProtection access):base(access){
 stream=fs;
 handle=fs.SafeFileHandle;
 }
 [System.Security.SecuritySafeCritical]
-public jzxfd(SafeFileHandle sfh,QualityOfProtection access):base(access){
+public DotNetFile(SafeFileHandle sfh,QualityOfProtection access):base(access){
 // Casting QualityOfProtection to FileAccess requires the two enums to share values. The handle must have been
 // opened for async I/O to match the true flag.
 stream=new global::System.IO.FileStream(sfh,(System.IO.FileAccess)access,4096,true);
@@ -141,7 +141,7 @@ ibcii();
 try{
 return stream.Read(buffer,offset,count);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.hqjaq(FilesystemExceptionStatus.ReadFault,e);
 }}
 public void Write(byte[]buffer,int offset,int count){
 CheckDisposed();
@@ -149,17 +149,17 @@ cquwn();
 try{
 stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
 public long Seek(psyla origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.SeekFault,e);
+throw FileSystemBase.hqjaq(FilesystemExceptionStatus.SeekFault,e);
 }}
 [System.Security.SecuritySafeCritical]
-public void Load(hreka info){
+public void Load(ItemInfo info){
 CheckDisposed();
 // On Windows NT, times and size are set through the native handle. Elsewhere, only the size flag
 // is honored.
@@ -168,10 +168,10 @@ Win32FileSystem.SetItemInfo(handle,info);
 return;
 }
 try{
-if((info.velmc&wdncu.nnnup)!=0){
+if((info.velmc&ItemInfoFields.nnnup)!=0){
 stream.SetLength(info.mpdoy);
 }}catch(global::System.Exception e){
-throw blmvk.uwpmk(e);
+throw DotNetFileSystem.uwpmk(e);
 }}
 async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
@@ -180,7 +180,7 @@ try{
 var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 return result;
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.hqjaq(FilesystemExceptionStatus.ReadFault,e);
 }}
 public global::System.IO.FileStream ranxp(){
 return stream;
@@ -191,7 +191,7 @@ cquwn();
 try{
 await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
 Task IAsyncStream.FlushAsync(){
 CheckDisposed();
@@ -216,12 +216,12 @@ public void Flush(){
 CheckDisposed();
 stream.Flush(true);
 }}
-internal class blmvk:jukte{
+internal class DotNetFileSystem:FileSystemBase{
 private readonly FileShare readShare;
 private readonly FileShare additionalWriteShare;
-public blmvk():this(FileShare.Read,FileShare.None){
+public DotNetFileSystem():this(FileShare.Read,FileShare.None){
 }
-public blmvk(FileShare readShare,FileShare writeShare){
+public DotNetFileSystem(FileShare readShare,FileShare writeShare){
 // Only the Read, Write and Delete bits are kept; any other FileShare flags passed in are dropped.
 this.readShare=readShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 additionalWriteShare=writeShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
@@ -235,28 +235,28 @@ if(pattern==null||pattern.Length==0){
 pattern="*";}
 var di=GetDirectoryInfo(path);
 if(!di.Exists){
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
 // The "." and ".." entries are built from the listed directory itself and are handed out before
 // any real entry.
 var currentItem=CreateItem(di,".");
 var parentItem=CreateItem(di,"..");
-blmvk.DirectoryEnumerator result=null;
+DotNetFileSystem.DirectoryEnumerator result=null;
 try{
 // Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
 // listing errors raised here are converted through uwpmk.
 if(!qmyoz.zzywm){
-result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
+result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
 }else{
-result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
+result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
 }}catch(global::System.Exception e){
 throw uwpmk(e);
 }
 return result;
 }
-public override ISyncStream AuthenticateDigest(string path,byaeb mode,QualityOfProtection access){
+public override ISyncStream AuthenticateDigest(string path,FileOpenMode mode,QualityOfProtection access){
 if(path==null){
 throw new ArgumentNullException("path");}
-jukte.nxcmx(mode,access);
+FileSystemBase.nxcmx(mode,access);
 try{
 var fileAccess=access;
 var share=readShare;
@@ -266,15 +266,15 @@ var share=readShare;
 if((access&QualityOfProtection.IntegrityAndConfidentiality)==QualityOfProtection.Integrity){
 share|=additionalWriteShare;
 switch(mode){
-case byaeb.zutyc:
-case byaeb.csiaa:
-case byaeb.qarsn:
+case FileOpenMode.zutyc:
+case FileOpenMode.csiaa:
+case FileOpenMode.qarsn:
 fileAccess=QualityOfProtection.IntegrityAndConfidentiality;
 break;
 }}
-// Cast straight to FileMode and FileAccess, so byaeb and QualityOfProtection values must match those enums
+// Cast straight to FileMode and FileAccess, so FileOpenMode and QualityOfProtection values must match those enums
 // numerically. 4096 is the buffer size and true asks for asynchronous I/O.
-return new jzxfd(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
+return new DotNetFile(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
@@ -282,11 +282,11 @@ public override void CreateFolder(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 if(Directory.Exists(path)){
-throw jukte.mgszq(FilesystemExceptionStatus.AlreadyExists);}
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.AlreadyExists);}
 // Fails with PathNotFound rather than creating missing parent folders, even though CreateDirectory
 // would create them.
 if(!Directory.Exists(Path.GetDirectoryName(path))){
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
 try{
 Directory.CreateDirectory(path);
 }catch(global::System.Exception e){
@@ -305,16 +305,16 @@ if(path==null){
 throw new ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
 if(!fileInfo.Exists){
-throw jukte.mgszq(FilesystemExceptionStatus.FileNotFound);}
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.FileNotFound);}
 try{
 File.Delete(path);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override hreka GetMessage(string path){
+public override ItemInfo GetMessage(string path){
 return nhnzm(path);
 }
-internal static hreka nhnzm(string path){
+internal static ItemInfo nhnzm(string path){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 global::System.IO.FileSystemInfo info=GetFileInfo(path);
@@ -326,19 +326,19 @@ return null;}
 }
 return CreateItem(info,null);
 }
-private static hreka CreateItem(FileSystemInfo fsi,string name){
+private static ItemInfo CreateItem(FileSystemInfo fsi,string name){
 // Only a FileInfo gets a size. Directories report null size. Only the listed attribute bits are
 // passed on.
 ItemType?type=(fsi is System.IO.FileInfo)?ItemType.File:ItemType.Directory;
-denez?attrs=(denez)(fsi.Attributes&(FileAttributes.ReadOnly|FileAttributes.Hidden|FileAttributes.System|FileAttributes.Archive|FileAttributes.SparseFile|FileAttributes.ReparsePoint));
+ItemAttributes?attrs=(ItemAttributes)(fsi.Attributes&(FileAttributes.ReadOnly|FileAttributes.Hidden|FileAttributes.System|FileAttributes.Archive|FileAttributes.SparseFile|FileAttributes.ReparsePoint));
 var fileName=name??fsi.Name;
 long?fileSize=(fsi is System.IO.FileInfo)?((System.IO.FileInfo)fsi).Length:(long?)null;
 var creationTime=fsi.CreationTimeUtc;
 var lastModifiedTime=fsi.LastWriteTimeUtc;
 var lastAccessTime=fsi.LastAccessTimeUtc;
-return new hreka(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
+return new ItemInfo(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
 }
-public override void StoreMessage(string path,hreka info){
+public override void StoreMessage(string path,ItemInfo info){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
@@ -347,8 +347,8 @@ var di=GetDirectoryInfo(path);
 // A directory path is accepted, but neither its times nor its size are changed.
 if(di.Exists){
 return;}
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
-if((info.velmc&wdncu.nnnup)!=0){
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
+if((info.velmc&ItemInfoFields.nnnup)!=0){
 try{
 using(var fs=File.Open(path,FileMode.Open)){
 fs.SetLength(info.mpdoy);
@@ -358,14 +358,14 @@ throw uwpmk(e);
 // Only the times whose flag bits are set in velmc are written. The size is changed first, by
 // opening the file, because that would otherwise overwrite the write time just set; the creation
 // time goes before the write time too, since where it cannot be stored it sets the write time.
-if((info.velmc&(wdncu.uuyze|wdncu.zhqef|wdncu.bqyyt))!=0){
-if((info.velmc&wdncu.uuyze)!=0){
+if((info.velmc&(ItemInfoFields.uuyze|ItemInfoFields.zhqef|ItemInfoFields.bqyyt))!=0){
+if((info.velmc&ItemInfoFields.uuyze)!=0){
 fileInfo.CreationTimeUtc=info.kzmjw;
 }
-if((info.velmc&wdncu.bqyyt)!=0){
+if((info.velmc&ItemInfoFields.bqyyt)!=0){
 fileInfo.LastAccessTimeUtc=info.yapmo;
 }
-if((info.velmc&wdncu.zhqef)!=0){
+if((info.velmc&ItemInfoFields.zhqef)!=0){
 fileInfo.LastWriteTimeUtc=info.dubvz;
 }}
 }
@@ -394,9 +394,9 @@ Directory.Move(sourcePath,targetPath);
 }catch(global::System.Exception e){
 throw uwpmk(e);
 }}
-public override cteer GetCapabilities(){
+public override PathSyntax GetCapabilities(){
 var flag=true;
-return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
+return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
 }
 private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
@@ -424,21 +424,21 @@ if(argumentException!=null){
 // Argument errors about "path" are thrown here rather than returned, so callers doing "throw
 // uwpmk(e)" still end up with an InvalidPath failure.
 if(argumentException.ParamName=="path"){
-throw jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+throw FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
 }
 throw new FileSystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
 }
 if(e is global::System.IO.FileNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.FileNotFound);
+return FileSystemBase.mgszq(FilesystemExceptionStatus.FileNotFound);
 }
 if(e is global::System.IO.DirectoryNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.PathNotFound);
+return FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);
 }
 if(e is global::System.IO.DriveNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
 }
 if(e is global::System.IO.PathTooLongException){
-return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
 }
 int errorCode=dyqqo.erowl(e);
 FilesystemExceptionStatus status;
@@ -483,8 +483,8 @@ return new FileSystemException(FilesystemExceptionStatus.Unspecified,errorCode,m
 }
 private class DirectoryEnumerator:IExtensionHolder,IMailConverter{
 private IEnumerator<string>entries;
-private hreka currentItem;
-private hreka parentItem;
+private ItemInfo currentItem;
+private ItemInfo parentItem;
 private bool hasNext;
 /// <summary>
 /// Reads one entry ahead: hasNext records whether Current is valid, so null is returned once the
@@ -500,7 +500,7 @@ return name;
 }
 return null;
 }
-public hreka GetExtension(){
+public ItemInfo GetExtension(){
 // Each of the two leading items is returned once, then cleared.
 var item=currentItem;if(item!=null){
 currentItem=null;
@@ -514,32 +514,32 @@ string name=null;
 try{
 name=NextName();
 }catch(global::System.Exception e){
-throw blmvk.uwpmk(e);
+throw DotNetFileSystem.uwpmk(e);
 }
 if(name==null){
 return null;}
 // The entry string from Directory is a full path, so nhnzm looks it up again and may return null
 // if it vanished after listing; the next entry is taken then.
-item=blmvk.nhnzm(name);
+item=DotNetFileSystem.nhnzm(name);
 return item??GetExtension();
 }
-public void Load(hreka info){
+public void Load(ItemInfo info){
 }
 public void Convert(bool ed){
 if(entries!=null){
 entries.Dispose();
 entries=null;
 }}
-public DirectoryEnumerator(hreka parent,hreka parentParent,IEnumerable<string>directoryEntries){
+public DirectoryEnumerator(ItemInfo parent,ItemInfo parentParent,IEnumerable<string>directoryEntries){
 currentItem=parent;
 parentItem=parentParent;
 entries=directoryEntries.GetEnumerator();
 hasNext=entries.MoveNext();
 }}
 }
-internal class cndti:MemoryStream{
+internal class TextMemoryStream:MemoryStream{
 private Encoding textEncoding;
-public cndti(Encoding encoding):base(){
+public TextMemoryStream(Encoding encoding):base(){
 textEncoding=encoding;
 }
 public Encoding exmmx{
@@ -555,13 +555,13 @@ textEncoding=value;
 /// many bytes follow it, wrapping at capacity. All reads and writes lock syncRoot so the two
 /// counters change together.
 /// </summary>
-internal class vonqk{
+internal class CircularBuffer{
 private readonly byte[]data;
 private readonly int capacity;
 private int readPosition;
 private int available;
 private readonly object syncRoot;
-public vonqk(int size){
+public CircularBuffer(int size){
 data=new byte[size];
 capacity=size;
 syncRoot=new object();

@@ -56,17 +56,17 @@ namespace Rebex.IO.FileSystem
 			return new IInterfaceProvider[0];
 		}
 
-		internal qnsgn DisposeCore()
+		internal VoidResult DisposeCore()
 		{
 			// Dispose is idempotent. Later calls return at once.
 			if (disposed)
 			{
-				return qnsgn.zgtdv;
+				return VoidResult.zgtdv;
 			}
 			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 			disposed = true;
-			return qnsgn.zgtdv;
+			return VoidResult.zgtdv;
 		}
 
 		protected virtual void Dispose(bool disposing)

@@ -7,7 +7,7 @@ using Rebex;
 
 namespace qbmws
 {
-	internal static class ifmpu
+	internal static class SymbolicLink
 	{
 		[DllImport("libc", SetLastError = true)]
 		private static extern IntPtr readlink(IntPtr path, IntPtr buf, IntPtr bufsize);

@@ -4,7 +4,7 @@ namespace qbmws
 	/// How paths are written on a file system: its separators, the characters a path may not hold
 	/// and whether names are case-sensitive.
 	/// </summary>
-	internal class cteer
+	internal class PathSyntax
 	{
 		/// <summary>Directory separator.</summary>
 		public readonly char uyfpj;
@@ -18,7 +18,7 @@ namespace qbmws
 		/// Of the settings, the separators and the invalid characters are what paths are checked
 		/// and built with here.
 		/// </summary>
-		public cteer(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
+		public PathSyntax(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
 		{
 			uyfpj = directorySeparator;
 			yhzdr = volumeSeparator;

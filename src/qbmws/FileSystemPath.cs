@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// The path of a node in a file system.
 	/// </summary>
-	internal class jizhw
+	internal class FileSystemPath
 	{
 	}
 }

@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// Reads or writes what a directory view holds.
 	/// </summary>
-	internal interface dvtjs
+	internal interface IDirectoryViewAccessor
 	{
 	}
 }

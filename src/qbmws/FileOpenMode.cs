@@ -4,7 +4,7 @@ namespace qbmws
 	/// How a file is opened. The values are those of System.IO.FileMode, which are also the Win32
 	/// creation dispositions.
 	/// </summary>
-	internal enum byaeb
+	internal enum FileOpenMode
 	{
 		/// <summary>Creates a new file; fails when it exists.</summary>
 		zutyc = 1,

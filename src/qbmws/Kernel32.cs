@@ -7,13 +7,13 @@ namespace qbmws
 	/// <summary>
 	/// Win32 file API (kernel32).
 	/// </summary>
-	internal static class jfxfk
+	internal static class Kernel32
 	{
 		/// <summary>INVALID_HANDLE_VALUE.</summary>
 		public static readonly IntPtr izgkl = new IntPtr(-1);
 
 		/// <summary>GET_FILEEX_INFO_LEVELS.</summary>
-		public enum encks
+		public enum GetFileExInfoLevels
 		{
 			/// <summary>GetFileExInfoStandard.</summary>
 			sdtts = 0,
@@ -21,7 +21,7 @@ namespace qbmws
 
 		/// <summary>FILETIME.</summary>
 		[StructLayout(LayoutKind.Sequential)]
-		public struct cnwxs
+		public struct FileTime
 		{
 			/// <summary>Low 32 bits.</summary>
 			public uint dsbie;
@@ -32,18 +32,18 @@ namespace qbmws
 
 		/// <summary>WIN32_FILE_ATTRIBUTE_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential)]
-		public struct pvopa
+		public struct Win32FileAttributeData
 		{
 			public uint baneu;
 
 			/// <summary>Creation time.</summary>
-			public cnwxs ljuqb;
+			public FileTime ljuqb;
 
 			/// <summary>Last access time.</summary>
-			public cnwxs jqqvu;
+			public FileTime jqqvu;
 
 			/// <summary>Last write time.</summary>
-			public cnwxs xpheq;
+			public FileTime xpheq;
 
 			/// <summary>Length, high 32 bits.</summary>
 			public uint jlwny;
@@ -54,18 +54,18 @@ namespace qbmws
 
 		/// <summary>WIN32_FIND_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-		public struct itvar
+		public struct Win32FindData
 		{
 			public uint pmlal;
 
 			/// <summary>Creation time.</summary>
-			public cnwxs ndocq;
+			public FileTime ndocq;
 
 			/// <summary>Last access time.</summary>
-			public cnwxs lziyi;
+			public FileTime lziyi;
 
 			/// <summary>Last write time.</summary>
-			public cnwxs vdiqn;
+			public FileTime vdiqn;
 
 			/// <summary>Length, high 32 bits.</summary>
 			public uint flaea;
@@ -86,11 +86,11 @@ namespace qbmws
 		}
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-		public static extern IntPtr FindFirstFile(string lpFileName, ref itvar lpFindFileData);
+		public static extern IntPtr FindFirstFile(string lpFileName, ref Win32FindData lpFindFileData);
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool FindNextFile(IntPtr hFindFile, ref itvar lpFindFileData);
+		public static extern bool FindNextFile(IntPtr hFindFile, ref Win32FindData lpFindFileData);
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
@@ -98,7 +98,7 @@ namespace qbmws
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool GetFileAttributesEx(string lpFileName, encks fInfoLevelId, out pvopa lpFileInformation);
+		public static extern bool GetFileAttributesEx(string lpFileName, GetFileExInfoLevels fInfoLevelId, out Win32FileAttributeData lpFileInformation);
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern SafeFileHandle CreateFile(string lpFileName, uint dwDesiredAccess, uint dwShareMode, IntPtr lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
@@ -113,7 +113,7 @@ namespace qbmws
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool SetFileTime(SafeFileHandle hFile, cnwxs[] lpCreationTime, cnwxs[] lpLastAccessTime, cnwxs[] lpLastWriteTime);
+		public static extern bool SetFileTime(SafeFileHandle hFile, FileTime[] lpCreationTime, FileTime[] lpLastAccessTime, FileTime[] lpLastWriteTime);
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]

@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// Settings a node is made with.
 	/// </summary>
-	internal class baifn
+	internal class NodeSettings
 	{
 	}
 }

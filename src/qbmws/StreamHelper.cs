@@ -2,7 +2,7 @@ using System.IO;
 
 namespace qbmws
 {
-    internal static class ewxpb
+    internal static class StreamHelper
     {
         /// <summary>
         /// The file name of a stream opened on a file, or null for any other stream.

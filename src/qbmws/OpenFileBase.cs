@@ -6,11 +6,11 @@ namespace qbmws
 	/// Base of open files: remembers the access the file was opened with and checks it before a
 	/// read or a write.
 	/// </summary>
-	internal abstract class fvylz
+	internal abstract class OpenFileBase
 	{
 		private readonly QualityOfProtection access;
 
-		protected fvylz(QualityOfProtection access)
+		protected OpenFileBase(QualityOfProtection access)
 		{
 			this.access = access;
 		}
@@ -22,7 +22,7 @@ namespace qbmws
 		{
 			if ((access & QualityOfProtection.Integrity) == 0)
 			{
-				throw jukte.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.mgszq(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 
@@ -33,7 +33,7 @@ namespace qbmws
 		{
 			if ((access & QualityOfProtection.Confidentiality) == 0)
 			{
-				throw jukte.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.mgszq(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 	}

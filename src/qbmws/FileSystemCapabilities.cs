@@ -6,7 +6,7 @@ namespace qbmws
 	/// What a file system provider can do.
 	/// </summary>
 	[Flags]
-	internal enum pshhq
+	internal enum FileSystemCapabilities
 	{
 	}
 }

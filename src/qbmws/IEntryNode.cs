@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// An entry node made by INodeFactory.CreateEntry. Nothing calls a member of it.
 	/// </summary>
-	internal interface ydgtc
+	internal interface IEntryNode
 	{
 	}
 }

@@ -3,10 +3,10 @@ using System;
 namespace qbmws
 {
 	/// <summary>
-	/// The values an hreka carries.
+	/// The values an ItemInfo carries.
 	/// </summary>
 	[Flags]
-	internal enum wdncu
+	internal enum ItemInfoFields
 	{
 		/// <summary>Creation time.</summary>
 		uuyze = 1,

@@ -3,8 +3,8 @@ namespace qbmws
 	/// <summary>
 	/// A value that carries nothing, for results that have none.
 	/// </summary>
-	internal struct qnsgn
+	internal struct VoidResult
 	{
-		public static readonly qnsgn zgtdv = default(qnsgn);
+		public static readonly VoidResult zgtdv = default(VoidResult);
 	}
 }

@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// A node of a storage tree (INodeResolver, IStorageNode). Nothing calls a member of it.
 	/// </summary>
-	internal interface vbaor
+	internal interface ITreeNode
 	{
 	}
 }

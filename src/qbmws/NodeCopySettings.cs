@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// Settings a node is copied with.
 	/// </summary>
-	internal class hqbox
+	internal class NodeCopySettings
 	{
 	}
 }

@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// A file system service.
 	/// </summary>
-	internal interface jnukr
+	internal interface IFileSystemService
 	{
 	}
 }

@@ -7,15 +7,15 @@ namespace qbmws
 	/// What is known of a file system item: kind, attributes, name, length and times. velmc tells
 	/// which of the length and times are given; a time left at default(DateTime) is not.
 	/// </summary>
-	internal class hreka
+	internal class ItemInfo
 	{
 		public readonly ItemType? Type;
 
-		public readonly denez? Attributes;
+		public readonly ItemAttributes? Attributes;
 
 		public readonly string Name;
 
-		public readonly wdncu velmc;
+		public readonly ItemInfoFields velmc;
 
 		public readonly long mpdoy;
 
@@ -28,7 +28,7 @@ namespace qbmws
 		/// <summary>Last access time.</summary>
 		public readonly DateTime yapmo;
 
-		public hreka(ItemType? type, denez? attributes, string name, long? length, DateTime creationTime, DateTime lastWriteTime, DateTime lastAccessTime)
+		public ItemInfo(ItemType? type, ItemAttributes? attributes, string name, long? length, DateTime creationTime, DateTime lastWriteTime, DateTime lastAccessTime)
 		{
 			Type = type;
 			Attributes = attributes;
@@ -36,22 +36,22 @@ namespace qbmws
 			if (length.HasValue)
 			{
 				mpdoy = length.Value;
-				velmc |= wdncu.nnnup;
+				velmc |= ItemInfoFields.nnnup;
 			}
 			kzmjw = creationTime;
 			dubvz = lastWriteTime;
 			yapmo = lastAccessTime;
 			if (creationTime != default(DateTime))
 			{
-				velmc |= wdncu.uuyze;
+				velmc |= ItemInfoFields.uuyze;
 			}
 			if (lastWriteTime != default(DateTime))
 			{
-				velmc |= wdncu.zhqef;
+				velmc |= ItemInfoFields.zhqef;
 			}
 			if (lastAccessTime != default(DateTime))
 			{
-				velmc |= wdncu.bqyyt;
+				velmc |= ItemInfoFields.bqyyt;
 			}
 		}
 	}

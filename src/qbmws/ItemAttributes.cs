@@ -6,7 +6,7 @@ namespace qbmws
 	/// Attributes of a file system item; the bits are those of System.IO.FileAttributes.
 	/// </summary>
 	[Flags]
-	internal enum denez
+	internal enum ItemAttributes
 	{
 	}
 }

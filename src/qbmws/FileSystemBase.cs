@@ -8,7 +8,7 @@ namespace qbmws
 	/// A file system that items are listed, opened, created, deleted, copied and moved on, by path.
 	/// Its failures are FileSystemExceptions carrying a FilesystemExceptionStatus.
 	/// </summary>
-	internal abstract class jukte : IMailSession
+	internal abstract class FileSystemBase : IMailSession
 	{
 		/// <summary>
 		/// Lists the items of a directory whose names match the pattern.
@@ -18,7 +18,7 @@ namespace qbmws
 		/// <summary>
 		/// Opens a file.
 		/// </summary>
-		public abstract ISyncStream AuthenticateDigest(string path, byaeb mode, QualityOfProtection access);
+		public abstract ISyncStream AuthenticateDigest(string path, FileOpenMode mode, QualityOfProtection access);
 
 		/// <summary>
 		/// Deletes a file.
@@ -38,12 +38,12 @@ namespace qbmws
 		/// <summary>
 		/// The item at the path, or null when there is none.
 		/// </summary>
-		public abstract hreka GetMessage(string path);
+		public abstract ItemInfo GetMessage(string path);
 
 		/// <summary>
 		/// Sets the length and times that the info carries.
 		/// </summary>
-		public abstract void StoreMessage(string path, hreka info);
+		public abstract void StoreMessage(string path, ItemInfo info);
 
 		/// <summary>
 		/// Copies a file.
@@ -58,7 +58,7 @@ namespace qbmws
 		/// <summary>
 		/// How paths are written on this file system.
 		/// </summary>
-		public abstract cteer GetCapabilities();
+		public abstract PathSyntax GetCapabilities();
 
 		public static Exception mgszq(FilesystemExceptionStatus status)
 		{
@@ -76,11 +76,11 @@ namespace qbmws
 		/// <summary>
 		/// Checks that the mode and access are values a file can be opened with.
 		/// </summary>
-		public static void nxcmx(byaeb mode, QualityOfProtection access)
+		public static void nxcmx(FileOpenMode mode, QualityOfProtection access)
 		{
 			// 1 to 5 are the modes that both System.IO.FileMode and the Win32 creation
 			// dispositions know.
-			if (mode < byaeb.zutyc || mode > byaeb.qarsn)
+			if (mode < FileOpenMode.zutyc || mode > FileOpenMode.qarsn)
 			{
 				throw new ArgumentOutOfRangeException("mode");
 			}

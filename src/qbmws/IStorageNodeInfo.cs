@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// What IStorageNode.GetInfo reports about a storage node. Nothing calls a member of it.
 	/// </summary>
-	internal interface pobyd
+	internal interface IStorageNodeInfo
 	{
 	}
 }
