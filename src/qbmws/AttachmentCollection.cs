@@ -73,9 +73,9 @@ namespace qbmws
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
         public scpfh Add(Stream stream)
         {
-            // The name comes from StreamHelper.gsweq applied to the stream, and the media type stays
+            // The name comes from StreamHelper.GetFileName applied to the stream, and the media type stays
             // null.
-            string text = StreamHelper.gsweq(stream);
+            string text = StreamHelper.GetFileName(stream);
             return this.Add(stream, text, null);
         }
 

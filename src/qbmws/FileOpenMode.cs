@@ -7,12 +7,12 @@ namespace qbmws
 	internal enum FileOpenMode
 	{
 		/// <summary>Creates a new file; fails when it exists.</summary>
-		zutyc = 1,
+		CreateNew = 1,
 		/// <summary>Creates a file, replacing one that exists.</summary>
-		csiaa = 2,
+		Create = 2,
 		/// <summary>Opens a file that exists.</summary>
-		ljfjz = 3,
+		Open = 3,
 		/// <summary>Opens a file that exists and cuts it to zero length.</summary>
-		qarsn = 5,
+		Truncate = 5,
 	}
 }

@@ -13,54 +13,54 @@ namespace qbmws
 		/// <summary>
 		/// Lists the items of a directory whose names match the pattern.
 		/// </summary>
-		public abstract IExtensionHolder Login(string path, string pattern);
+		public abstract IExtensionHolder List(string path, string pattern);
 
 		/// <summary>
 		/// Opens a file.
 		/// </summary>
-		public abstract ISyncStream AuthenticateDigest(string path, FileOpenMode mode, QualityOfProtection access);
+		public abstract ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access);
 
 		/// <summary>
 		/// Deletes a file.
 		/// </summary>
-		public abstract void SendCommand(string path);
+		public abstract void DeleteFile(string path);
 
 		/// <summary>
 		/// Deletes a directory.
 		/// </summary>
-		public abstract void SelectFolder(string path);
+		public abstract void DeleteDirectory(string path);
 
 		/// <summary>
 		/// Creates a directory.
 		/// </summary>
-		public abstract void CreateFolder(string path);
+		public abstract void CreateDirectory(string path);
 
 		/// <summary>
 		/// The item at the path, or null when there is none.
 		/// </summary>
-		public abstract ItemInfo GetMessage(string path);
+		public abstract ItemInfo GetInfo(string path);
 
 		/// <summary>
 		/// Sets the length and times that the info carries.
 		/// </summary>
-		public abstract void StoreMessage(string path, ItemInfo info);
+		public abstract void SetInfo(string path, ItemInfo info);
 
 		/// <summary>
 		/// Copies a file.
 		/// </summary>
-		public abstract void CopyMessage(string sourcePath, string targetPath);
+		public abstract void CopyFile(string sourcePath, string targetPath);
 
 		/// <summary>
 		/// Moves a file or directory.
 		/// </summary>
-		public abstract void MoveMessage(string sourcePath, string targetPath);
+		public abstract void Move(string sourcePath, string targetPath);
 
 		/// <summary>
 		/// How paths are written on this file system.
 		/// </summary>
-		public abstract PathSyntax GetCapabilities();
+		public abstract PathSyntax GetPathSyntax();
 
-		public static Exception mgszq(FilesystemExceptionStatus status)
+		public static Exception CreateError(FilesystemExceptionStatus status)
 		{
 			return new FileSystemException(status);
 		}
@@ -68,23 +68,23 @@ namespace qbmws
 		/// <summary>
 		/// A failure of the given kind caused by the exception.
 		/// </summary>
-		public static Exception hqjaq(FilesystemExceptionStatus status, Exception innerException)
+		public static Exception CreateError(FilesystemExceptionStatus status, Exception innerException)
 		{
-			return new FileSystemException(status, 0, lsilq(status), innerException);
+			return new FileSystemException(status, 0, GetStatusMessage(status), innerException);
 		}
 
 		/// <summary>
 		/// Checks that the mode and access are values a file can be opened with.
 		/// </summary>
-		public static void nxcmx(FileOpenMode mode, QualityOfProtection access)
+		public static void CheckOpenArguments(FileOpenMode mode, QualityOfProtection access)
 		{
 			// 1 to 5 are the modes that both System.IO.FileMode and the Win32 creation
 			// dispositions know.
-			if (mode < FileOpenMode.zutyc || mode > FileOpenMode.qarsn)
+			if (mode < FileOpenMode.CreateNew || mode > FileOpenMode.Truncate)
 			{
 				throw new ArgumentOutOfRangeException("mode");
 			}
-			if (access == 0 || (access & ~QualityOfProtection.IntegrityAndConfidentiality) != 0)
+			if (access == 0 || (access & ~QualityOfProtection.ReadWrite) != 0)
 			{
 				throw new ArgumentOutOfRangeException("access");
 			}
@@ -93,7 +93,7 @@ namespace qbmws
 		/// <summary>
 		/// The message that goes with a status.
 		/// </summary>
-		internal static string lsilq(FilesystemExceptionStatus status)
+		internal static string GetStatusMessage(FilesystemExceptionStatus status)
 		{
 			switch (status)
 			{

@@ -3,7 +3,7 @@ namespace qbmws
 {
 	internal interface IAsyncMailConverter
 	{
-		void Load(ItemInfo inputFile);
-		Task ConvertAsync(bool overwrite);
+		void SetInfo(ItemInfo info);
+		Task CloseAsync(bool overwrite);
 	}
 }

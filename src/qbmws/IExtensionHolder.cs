@@ -2,6 +2,6 @@ namespace qbmws
 {
 	internal interface IExtensionHolder : IMailConverter
 	{
-		ItemInfo GetExtension();
+		ItemInfo GetNext();
 	}
 }

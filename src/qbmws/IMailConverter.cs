@@ -2,7 +2,7 @@ namespace qbmws
 {
 	internal interface IMailConverter
 	{
-		void Convert(bool overwrite);
-		void Load(ItemInfo inputFilePath);
+		void Close(bool overwrite);
+		void SetInfo(ItemInfo info);
 	}
 }

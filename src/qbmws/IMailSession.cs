@@ -5,15 +5,15 @@ namespace qbmws
 		/// <summary>
 		/// Each call sends commands on this session, so it only works after a connection is open.
 		/// </summary>
-		IExtensionHolder Login(string uid, string pwd);
-		ISyncStream AuthenticateDigest(string mnonce, FileOpenMode algo, QualityOfProtection saslLevel);
-		void SendCommand(string data);
-		void SelectFolder(string folder);
-		void CreateFolder(string folder);
-		ItemInfo GetMessage(string s);
-		void StoreMessage(string folder, ItemInfo message);
-		void CopyMessage(string t, string s);
-		void MoveMessage(string t, string s);
-		PathSyntax GetCapabilities();
+		IExtensionHolder List(string path, string pattern);
+		ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access);
+		void DeleteFile(string path);
+		void DeleteDirectory(string path);
+		void CreateDirectory(string path);
+		ItemInfo GetInfo(string path);
+		void SetInfo(string path, ItemInfo info);
+		void CopyFile(string sourcePath, string targetPath);
+		void Move(string sourcePath, string targetPath);
+		PathSyntax GetPathSyntax();
 	}
 }

@@ -4,7 +4,7 @@ using Rebex.IO;
 namespace qbmws
 {
 	/// <summary>
-	/// What is known of a file system item: kind, attributes, name, length and times. velmc tells
+	/// What is known of a file system item: kind, attributes, name, length and times. Fields tells
 	/// which of the length and times are given; a time left at default(DateTime) is not.
 	/// </summary>
 	internal class ItemInfo
@@ -15,18 +15,18 @@ namespace qbmws
 
 		public readonly string Name;
 
-		public readonly ItemInfoFields velmc;
+		public readonly ItemInfoFields Fields;
 
-		public readonly long mpdoy;
+		public readonly long Length;
 
 		/// <summary>Creation time.</summary>
-		public readonly DateTime kzmjw;
+		public readonly DateTime CreationTime;
 
 		/// <summary>Last write time.</summary>
-		public readonly DateTime dubvz;
+		public readonly DateTime LastWriteTime;
 
 		/// <summary>Last access time.</summary>
-		public readonly DateTime yapmo;
+		public readonly DateTime LastAccessTime;
 
 		public ItemInfo(ItemType? type, ItemAttributes? attributes, string name, long? length, DateTime creationTime, DateTime lastWriteTime, DateTime lastAccessTime)
 		{
@@ -35,23 +35,23 @@ namespace qbmws
 			Name = name;
 			if (length.HasValue)
 			{
-				mpdoy = length.Value;
-				velmc |= ItemInfoFields.nnnup;
+				Length = length.Value;
+				Fields |= ItemInfoFields.Length;
 			}
-			kzmjw = creationTime;
-			dubvz = lastWriteTime;
-			yapmo = lastAccessTime;
+			CreationTime = creationTime;
+			LastWriteTime = lastWriteTime;
+			LastAccessTime = lastAccessTime;
 			if (creationTime != default(DateTime))
 			{
-				velmc |= ItemInfoFields.uuyze;
+				Fields |= ItemInfoFields.CreationTime;
 			}
 			if (lastWriteTime != default(DateTime))
 			{
-				velmc |= ItemInfoFields.zhqef;
+				Fields |= ItemInfoFields.LastWriteTime;
 			}
 			if (lastAccessTime != default(DateTime))
 			{
-				velmc |= ItemInfoFields.bqyyt;
+				Fields |= ItemInfoFields.LastAccessTime;
 			}
 		}
 	}

@@ -9,12 +9,12 @@ namespace qbmws
 	internal enum ItemInfoFields
 	{
 		/// <summary>Creation time.</summary>
-		uuyze = 1,
+		CreationTime = 1,
 		/// <summary>Last write time.</summary>
-		zhqef = 2,
+		LastWriteTime = 2,
 		/// <summary>Last access time.</summary>
-		bqyyt = 4,
+		LastAccessTime = 4,
 		/// <summary>Length.</summary>
-		nnnup = 8,
+		Length = 8,
 	}
 }

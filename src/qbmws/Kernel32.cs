@@ -10,13 +10,13 @@ namespace qbmws
 	internal static class Kernel32
 	{
 		/// <summary>INVALID_HANDLE_VALUE.</summary>
-		public static readonly IntPtr izgkl = new IntPtr(-1);
+		public static readonly IntPtr InvalidHandleValue = new IntPtr(-1);
 
 		/// <summary>GET_FILEEX_INFO_LEVELS.</summary>
 		public enum GetFileExInfoLevels
 		{
 			/// <summary>GetFileExInfoStandard.</summary>
-			sdtts = 0,
+			GetFileExInfoStandard = 0,
 		}
 
 		/// <summary>FILETIME.</summary>
@@ -24,54 +24,54 @@ namespace qbmws
 		public struct FileTime
 		{
 			/// <summary>Low 32 bits.</summary>
-			public uint dsbie;
+			public uint dwLowDateTime;
 
 			/// <summary>High 32 bits.</summary>
-			public uint rflao;
+			public uint dwHighDateTime;
 		}
 
 		/// <summary>WIN32_FILE_ATTRIBUTE_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential)]
 		public struct Win32FileAttributeData
 		{
-			public uint baneu;
+			public uint dwFileAttributes;
 
 			/// <summary>Creation time.</summary>
-			public FileTime ljuqb;
+			public FileTime ftCreationTime;
 
 			/// <summary>Last access time.</summary>
-			public FileTime jqqvu;
+			public FileTime ftLastAccessTime;
 
 			/// <summary>Last write time.</summary>
-			public FileTime xpheq;
+			public FileTime ftLastWriteTime;
 
 			/// <summary>Length, high 32 bits.</summary>
-			public uint jlwny;
+			public uint nFileSizeHigh;
 
 			/// <summary>Length, low 32 bits.</summary>
-			public uint bnydx;
+			public uint nFileSizeLow;
 		}
 
 		/// <summary>WIN32_FIND_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 		public struct Win32FindData
 		{
-			public uint pmlal;
+			public uint dwFileAttributes;
 
 			/// <summary>Creation time.</summary>
-			public FileTime ndocq;
+			public FileTime ftCreationTime;
 
 			/// <summary>Last access time.</summary>
-			public FileTime lziyi;
+			public FileTime ftLastAccessTime;
 
 			/// <summary>Last write time.</summary>
-			public FileTime vdiqn;
+			public FileTime ftLastWriteTime;
 
 			/// <summary>Length, high 32 bits.</summary>
-			public uint flaea;
+			public uint nFileSizeHigh;
 
 			/// <summary>Length, low 32 bits.</summary>
-			public uint ujpaj;
+			public uint nFileSizeLow;
 
 			public uint dwReserved0;
 
@@ -79,7 +79,7 @@ namespace qbmws
 
 			/// <summary>File name.</summary>
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
-			public string hvnyg;
+			public string cFileName;
 
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 14)]
 			public string cAlternateFileName;

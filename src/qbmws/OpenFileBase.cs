@@ -18,22 +18,22 @@ namespace qbmws
 		/// <summary>
 		/// Fails unless the file was opened for reading.
 		/// </summary>
-		protected void ibcii()
+		protected void CheckCanRead()
 		{
-			if ((access & QualityOfProtection.Integrity) == 0)
+			if ((access & QualityOfProtection.Read) == 0)
 			{
-				throw FileSystemBase.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.CreateError(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 
 		/// <summary>
 		/// Fails unless the file was opened for writing.
 		/// </summary>
-		protected void cquwn()
+		protected void CheckCanWrite()
 		{
-			if ((access & QualityOfProtection.Confidentiality) == 0)
+			if ((access & QualityOfProtection.Write) == 0)
 			{
-				throw FileSystemBase.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.CreateError(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 	}

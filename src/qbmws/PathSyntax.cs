@@ -7,10 +7,10 @@ namespace qbmws
 	internal class PathSyntax
 	{
 		/// <summary>Directory separator.</summary>
-		public readonly char uyfpj;
+		public readonly char DirectorySeparator;
 
 		/// <summary>Volume separator.</summary>
-		public readonly char yhzdr;
+		public readonly char VolumeSeparator;
 
 		private readonly char[] invalidPathChars;
 
@@ -20,15 +20,15 @@ namespace qbmws
 		/// </summary>
 		public PathSyntax(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
 		{
-			uyfpj = directorySeparator;
-			yhzdr = volumeSeparator;
+			DirectorySeparator = directorySeparator;
+			VolumeSeparator = volumeSeparator;
 			this.invalidPathChars = invalidPathChars;
 		}
 
 		/// <summary>
 		/// True when the path holds a character paths may not hold.
 		/// </summary>
-		public bool mlfwu(string path)
+		public bool HasInvalidChars(string path)
 		{
 			return path.IndexOfAny(invalidPathChars) >= 0;
 		}

@@ -15,7 +15,7 @@ namespace qbmws
 		/// <summary>
 		/// Gets target of a specified symbolic link.
 		/// </summary>
-		public static string llyfu(string path)
+		public static string GetTarget(string path)
 		{
 			// A result equal to bufferSize is accepted, but readlink then may have truncated the
 			// target.

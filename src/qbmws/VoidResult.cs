@@ -5,6 +5,6 @@ namespace qbmws
 	/// </summary>
 	internal struct VoidResult
 	{
-		public static readonly VoidResult zgtdv = default(VoidResult);
+		public static readonly VoidResult Value = default(VoidResult);
 	}
 }

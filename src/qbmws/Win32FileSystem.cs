@@ -27,12 +27,12 @@ namespace qbmws
 				search = handle;
 			}
 
-			public void Load(ItemInfo info)
+			public void SetInfo(ItemInfo info)
 			{
 			}
 
 			[SecuritySafeCritical]
-			public ItemInfo GetExtension()
+			public ItemInfo GetNext()
 			{
 				// A zero handle means the directory or mask matched nothing, and the listing is
 				// simply empty.
@@ -61,11 +61,11 @@ namespace qbmws
 						search.Started = true;
 					}
 				}
-				while ((search.Data.pmlal & 0x1000) != 0);
+				while ((search.Data.dwFileAttributes & 0x1000) != 0);
 				return Win32FileSystem.FromFindData(ref search.Data, null);
 			}
 
-			public void Convert(bool disposing)
+			public void Close(bool disposing)
 			{
 				search.Close();
 			}
@@ -155,7 +155,7 @@ namespace qbmws
 			{
 				throw new ArgumentNullException("info");
 			}
-			if ((info.velmc & ItemInfoFields.nnnup) != 0)
+			if ((info.Fields & ItemInfoFields.Length) != 0)
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
@@ -163,7 +163,7 @@ namespace qbmws
 				{
 					throw LastErrorException();
 				}
-				long num = info.mpdoy;
+				long num = info.Length;
 				if (lpNewFilePointer != num && !Kernel32.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
 				{
 					throw LastErrorException();
@@ -182,17 +182,17 @@ namespace qbmws
 					}
 				}
 			}
-			Kernel32.FileTime[] lpLastAccessTime = (((info.velmc & ItemInfoFields.uuyze) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] lpLastAccessTime = (((info.Fields & ItemInfoFields.CreationTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.kzmjw)
+				ToFileTime(info.CreationTime)
 			} : null);
-			Kernel32.FileTime[] lpLastWriteTime = (((info.velmc & ItemInfoFields.bqyyt) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] lpLastWriteTime = (((info.Fields & ItemInfoFields.LastAccessTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.yapmo)
+				ToFileTime(info.LastAccessTime)
 			} : null);
-			Kernel32.FileTime[] lpCreationTime = (((info.velmc & ItemInfoFields.zhqef) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] lpCreationTime = (((info.Fields & ItemInfoFields.LastWriteTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.dubvz)
+				ToFileTime(info.LastWriteTime)
 			} : null);
 			// SetFileTime is skipped when no time flag is set. Null arrays leave those times
 			// unchanged.
@@ -230,46 +230,46 @@ namespace qbmws
 			}
 			return new Kernel32.FileTime
 			{
-				rflao = (uint)(num2 >> 32),
-				dsbie = (uint)(num2 & 0xFFFFFFFFu)
+				dwHighDateTime = (uint)(num2 >> 32),
+				dwLowDateTime = (uint)(num2 & 0xFFFFFFFFu)
 			};
 		}
 
 		private static DateTime FromFileTime(Kernel32.FileTime fileTime)
 		{
-			long num = fileTime.rflao;
-			num = (num << 32) + fileTime.dsbie;
+			long num = fileTime.dwHighDateTime;
+			num = (num << 32) + fileTime.dwLowDateTime;
 			return FileTimeEpoch.AddTicks(num);
 		}
 
 		private static ItemInfo FromAttributeData(ref Kernel32.Win32FileAttributeData data, string name)
 		{
-			DateTime value = FromFileTime(data.ljuqb);
-			DateTime value2 = FromFileTime(data.xpheq);
-			DateTime value3 = FromFileTime(data.jqqvu);
-			long num = data.jlwny;
-			num = (num << 32) + data.bnydx;
+			DateTime value = FromFileTime(data.ftCreationTime);
+			DateTime value2 = FromFileTime(data.ftLastWriteTime);
+			DateTime value3 = FromFileTime(data.ftLastAccessTime);
+			long num = data.nFileSizeHigh;
+			num = (num << 32) + data.nFileSizeLow;
 			// The device bit (0x40) wins over the directory bit (0x10). Anything else is a plain
 			// file.
-			ItemType value4 = ((((data.baneu & 0x40) != 0) ? ItemType.Device : (((data.baneu & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			ItemType value4 = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			// Only attribute bits in mask 0x627 are carried over; all other bits are dropped.
-			ItemAttributes value5 = (ItemAttributes)(data.baneu & 0x627);
+			ItemAttributes value5 = (ItemAttributes)(data.dwFileAttributes & 0x627);
 			return new ItemInfo(value4, value5, name, num, value, value2, value3);
 		}
 
 		private static ItemInfo FromFindData(ref Kernel32.Win32FindData data, string name)
 		{
-			DateTime value = FromFileTime(data.ndocq);
-			DateTime value2 = FromFileTime(data.vdiqn);
-			DateTime value3 = FromFileTime(data.lziyi);
-			long num = data.flaea;
-			num = (num << 32) + data.ujpaj;
-			ItemType value4 = ((((data.pmlal & 0x40) != 0) ? ItemType.Device : (((data.pmlal & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			DateTime value = FromFileTime(data.ftCreationTime);
+			DateTime value2 = FromFileTime(data.ftLastWriteTime);
+			DateTime value3 = FromFileTime(data.ftLastAccessTime);
+			long num = data.nFileSizeHigh;
+			num = (num << 32) + data.nFileSizeLow;
+			ItemType value4 = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			if (name == null)
 			{
-				name = data.hvnyg;
+				name = data.cFileName;
 			}
-			ItemAttributes value5 = (ItemAttributes)(data.pmlal & 0x627);
+			ItemAttributes value5 = (ItemAttributes)(data.dwFileAttributes & 0x627);
 			return new ItemInfo(value4, value5, name, num, value, value2, value3);
 		}
 
@@ -279,7 +279,7 @@ namespace qbmws
 			{
 				throw new ArgumentNullException("path");
 			}
-			if (PathFormat.mlfwu(path))
+			if (PathFormat.HasInvalidChars(path))
 			{
 				throw new FileSystemException(FilesystemExceptionStatus.InvalidPath, "Path contains invalid characters.");
 			}
@@ -298,7 +298,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override IExtensionHolder Login(string path, string mask)
+		public override IExtensionHolder List(string path, string mask)
 		{
 			if (path == null)
 			{
@@ -317,7 +317,7 @@ namespace qbmws
 			path += mask;
 			FindHandle search = new FindHandle();
 			search.Handle = Kernel32.FindFirstFile(path, ref search.Data);
-			if (search.Handle == Kernel32.izgkl)
+			if (search.Handle == Kernel32.InvalidHandleValue)
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
@@ -336,14 +336,14 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override ItemInfo GetMessage(string path)
+		public override ItemInfo GetInfo(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.sdtts, out var pFileInformation))
+			if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out var pFileInformation))
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
@@ -364,13 +364,13 @@ namespace qbmws
 			return FromAttributeData(ref pFileInformation, name);
 		}
 
-		public override ISyncStream AuthenticateDigest(string path, FileOpenMode mode, QualityOfProtection access)
+		public override ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
-			FileSystemBase.nxcmx(mode, access);
+			FileSystemBase.CheckOpenArguments(mode, access);
 			path = ToLongPath(path);
 			return OpenFile(path, mode, access);
 		}
@@ -380,13 +380,13 @@ namespace qbmws
 		{
 			uint num = 0u;
 			uint num2 = share;
-			if ((access & QualityOfProtection.Integrity) != 0)
+			if ((access & QualityOfProtection.Read) != 0)
 			{
 				// The high bit asks for read access and the next bit for write access. Read-only
 				// opens also add readOnlyShare, so other writers can be allowed.
 				num |= 0x80000000u;
 			}
-			if ((access & QualityOfProtection.Confidentiality) != 0)
+			if ((access & QualityOfProtection.Write) != 0)
 			{
 				num |= 0x40000000u;
 			}
@@ -405,7 +405,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void CreateFolder(string path)
+		public override void CreateDirectory(string path)
 		{
 			if (path == null)
 			{
@@ -419,7 +419,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void SelectFolder(string path)
+		public override void DeleteDirectory(string path)
 		{
 			if (path == null)
 			{
@@ -433,7 +433,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void SendCommand(string path)
+		public override void DeleteFile(string path)
 		{
 			if (path == null)
 			{
@@ -447,7 +447,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override void StoreMessage(string path, ItemInfo info)
+		public override void SetInfo(string path, ItemInfo info)
 		{
 			if (path == null)
 			{
@@ -458,35 +458,35 @@ namespace qbmws
 				throw new ArgumentNullException("info");
 			}
 			path = ToLongPath(path);
-			if ((info.velmc & (ItemInfoFields.nnnup | ItemInfoFields.uuyze | ItemInfoFields.zhqef | ItemInfoFields.bqyyt)) != 0)
+			if ((info.Fields & (ItemInfoFields.Length | ItemInfoFields.CreationTime | ItemInfoFields.LastWriteTime | ItemInfoFields.LastAccessTime)) != 0)
 			{
-				if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.sdtts, out var pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out var pFileInformation))
 				{
 					throw LastErrorException();
 				}
 				// Size and times are only applied to non-directories. For a directory the call
 				// does nothing.
-				if ((pFileInformation.baneu & 0x10) == 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) == 0)
 				{
-					ISyncStream stream = OpenFile(path, FileOpenMode.ljfjz, QualityOfProtection.Confidentiality);
+					ISyncStream stream = OpenFile(path, FileOpenMode.Open, QualityOfProtection.Write);
 					try
 					{
-						stream.Load(info);
+						stream.SetInfo(info);
 					}
 					finally
 					{
-						stream.Convert(true);
+						stream.Close(true);
 					}
 				}
 			}
 		}
 
-		public override void CopyMessage(string sourcePath, string targetPath)
+		public override void CopyFile(string sourcePath, string targetPath)
 		{
 			CopyOrMove(false, sourcePath, targetPath);
 		}
 
-		public override void MoveMessage(string sourcePath, string targetPath)
+		public override void Move(string sourcePath, string targetPath)
 		{
 			CopyOrMove(true, sourcePath, targetPath);
 		}
@@ -507,20 +507,20 @@ namespace qbmws
 			Kernel32.Win32FileAttributeData pFileInformation;
 			if (!move)
 			{
-				if (!Kernel32.GetFileAttributesEx(sourcePath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(sourcePath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 				{
 					throw LastErrorException();
 				}
-				if ((pFileInformation.baneu & 0x10) != 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) != 0)
 				{
 					// Copy works on files only. Move has no such check.
 					throw new NotSupportedException("COPY is not supported for directories.");
 				}
 			}
 			// The target must not exist. Only not-found errors (2 and 3) let the operation go on.
-			if (Kernel32.GetFileAttributesEx(targetPath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(targetPath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 			{
-				throw CreateException(ErrorCode.Code80);
+				throw CreateException(ErrorCode.FileExists);
 			}
 			int lastWin32Error = Marshal.GetLastWin32Error();
 			if (lastWin32Error != 2 && lastWin32Error != 3)
@@ -532,12 +532,12 @@ namespace qbmws
 			// A parent like "C:" must become a root such as "C:\", or the attribute call would not
 			// refer to the volume root.
 			parentPath = EnsureVolumeRoot(parentPath);
-			if (Kernel32.GetFileAttributesEx(parentPath, Kernel32.GetFileExInfoLevels.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(parentPath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 			{
 				// A parent that exists but is a file is reported as path not found.
-				if ((pFileInformation.baneu & 0x10) == 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) == 0)
 				{
-					throw CreateException(ErrorCode.Code3);
+					throw CreateException(ErrorCode.PathNotFound);
 				}
 			}
 			else
@@ -559,11 +559,11 @@ namespace qbmws
 
 		private string EnsureVolumeRoot(string path)
 		{
-			if (path[path.Length - 1] != PathFormat.yhzdr)
+			if (path[path.Length - 1] != PathFormat.VolumeSeparator)
 			{
 				return path;
 			}
-			return path + PathFormat.uyfpj;
+			return path + PathFormat.DirectorySeparator;
 		}
 
 		[SecuritySafeCritical]
@@ -595,62 +595,62 @@ namespace qbmws
 			default:
 				status = FilesystemExceptionStatus.Unspecified;
 				break;
-			case ErrorCode.Code80:
-			case ErrorCode.Code183:
+			case ErrorCode.FileExists:
+			case ErrorCode.AlreadyExists:
 				status = FilesystemExceptionStatus.AlreadyExists;
 				break;
 			// Error code 0 means no Win32 error was recorded.
 			case default(ErrorCode):
 				status = FilesystemExceptionStatus.Unspecified;
 				return "Unable to determine error.";
-			case ErrorCode.Code29:
+			case ErrorCode.WriteFault:
 				status = FilesystemExceptionStatus.WriteFault;
 				break;
-			case ErrorCode.Code145:
+			case ErrorCode.DirectoryNotEmpty:
 				status = FilesystemExceptionStatus.DirectoryNotEmpty;
 				break;
-			case ErrorCode.Code25:
+			case ErrorCode.SeekError:
 				status = FilesystemExceptionStatus.SeekFault;
 				break;
-			case ErrorCode.Code5:
+			case ErrorCode.AccessDenied:
 				status = FilesystemExceptionStatus.AccessDenied;
 				break;
-			case ErrorCode.Code6:
+			case ErrorCode.InvalidHandle:
 				status = FilesystemExceptionStatus.InvalidHandle;
 				break;
-			case ErrorCode.Code112:
+			case ErrorCode.DiskFull:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case ErrorCode.Code39:
+			case ErrorCode.HandleDiskFull:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case ErrorCode.Code123:
-			case ErrorCode.Code267:
+			case ErrorCode.InvalidName:
+			case ErrorCode.InvalidDirectoryName:
 				status = FilesystemExceptionStatus.InvalidPath;
 				break;
-			case ErrorCode.Code110:
+			case ErrorCode.OpenFailed:
 				status = FilesystemExceptionStatus.OpenFailed;
 				break;
-			case ErrorCode.Code3:
+			case ErrorCode.PathNotFound:
 				status = FilesystemExceptionStatus.PathNotFound;
 				break;
-			case ErrorCode.Code32:
+			case ErrorCode.SharingViolation:
 				status = FilesystemExceptionStatus.SharingViolation;
 				break;
-			case ErrorCode.Code2:
+			case ErrorCode.FileNotFound:
 				status = FilesystemExceptionStatus.FileNotFound;
 				break;
-			case ErrorCode.Code30:
+			case ErrorCode.ReadFault:
 				status = FilesystemExceptionStatus.ReadFault;
 				break;
-			case ErrorCode.Code206:
+			case ErrorCode.FilenameExceedsRange:
 				status = FilesystemExceptionStatus.InvalidPath;
 				return "Path is too long.";
 			}
-			return lsilq(status);
+			return GetStatusMessage(status);
 		}
 
-		public override PathSyntax GetCapabilities()
+		public override PathSyntax GetPathSyntax()
 		{
 			return PathFormat;
 		}

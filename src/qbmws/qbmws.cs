@@ -17,84 +17,84 @@ throw new ArgumentNullException("mapping");}
 }
 public override bool CanRead{
 get{
-return streamMapping.eyrnr();
+return streamMapping.CanRead();
 }}
 public override bool CanSeek{
 get{
-return streamMapping.nkina();
+return streamMapping.CanSeek();
 }}
 public override bool CanWrite{
 get{
-return streamMapping.nwrar();
+return streamMapping.CanWrite();
 }}
 public override long Length{
 get{
-return streamMapping.qrock();
+return streamMapping.Length();
 }}
 public override long Position{
 get{
-return streamMapping.rqppn();
+return streamMapping.GetPosition();
 }
 set{
-streamMapping.boyeq(value);
+streamMapping.SetPosition(value);
 }}
 public override void Flush(){
-streamMapping.hefoe();
+streamMapping.Flush();
 }
 public override long Seek(long offset,SeekOrigin origin){
-return streamMapping.dqvvt(offset,origin);
+return streamMapping.Seek(offset,origin);
 }
 public override void SetLength(long value){
-streamMapping.aolqu(value);
+streamMapping.SetLength(value);
 }
 public override int Read(byte[]buffer,int offset,int count){
-return streamMapping.bsszw(buffer,offset,count);
+return streamMapping.Read(buffer,offset,count);
 }
 public override void Write(byte[]buffer,int offset,int count){
-streamMapping.rasmy(buffer,offset,count);
+streamMapping.Write(buffer,offset,count);
 }
 /// <summary>
 /// Builds a delegate table over the stream. The optional mapping may replace any entry before the
 /// wrapper is built, and with no mapping it behaves as the stream itself.
 /// </summary>
-public static DelegatingStream lqrfe(Stream stream,Func<DelegatingStream.Operations,DelegatingStream.Operations>mapping=null){
+public static DelegatingStream Create(Stream stream,Func<DelegatingStream.Operations,DelegatingStream.Operations>mapping=null){
 if(stream==null){
 throw new ArgumentNullException("stream");}
 mapping=mapping??(p=>p);
 var defaultMapping=new DelegatingStream.Operations();
-defaultMapping.eyrnr=()=>stream.CanRead;
-defaultMapping.pydry=stream.Close;
-defaultMapping.nkina=()=>stream.CanSeek;
-defaultMapping.hefoe=stream.Flush;
-defaultMapping.nwrar=()=>stream.CanWrite;
-defaultMapping.qrock=()=>stream.Length;
-defaultMapping.rqppn=()=>stream.Position;
-defaultMapping.bsszw=stream.Read;
-defaultMapping.dqvvt=stream.Seek;
-defaultMapping.aolqu=stream.SetLength;
-defaultMapping.boyeq=p=>stream.Position=p;
-defaultMapping.rasmy=stream.Write;
+defaultMapping.CanRead=()=>stream.CanRead;
+defaultMapping.Close=stream.Close;
+defaultMapping.CanSeek=()=>stream.CanSeek;
+defaultMapping.Flush=stream.Flush;
+defaultMapping.CanWrite=()=>stream.CanWrite;
+defaultMapping.Length=()=>stream.Length;
+defaultMapping.GetPosition=()=>stream.Position;
+defaultMapping.Read=stream.Read;
+defaultMapping.Seek=stream.Seek;
+defaultMapping.SetLength=stream.SetLength;
+defaultMapping.SetPosition=p=>stream.Position=p;
+defaultMapping.Write=stream.Write;
 var mappedStream=mapping(defaultMapping);
 return new DelegatingStream(mappedStream);}
 protected override void thmzl(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
-if(streamMapping.pydry==null){
+if(streamMapping.Close==null){
 return;}
-streamMapping.pydry();
+streamMapping.Close();
 }
 public class Operations{
-public Func<bool>eyrnr{get;set;}
-public Func<bool>nwrar{get;set;}
-public Func<bool>nkina{get;set;}
-public Func<long>qrock{get;set;}
-public Func<long>rqppn{get;set;}
-public Action pydry{get;set;}
-public Action hefoe{get;set;}
-public Func<byte[],int,int,int>bsszw{get;set;}
-public Func<long,SeekOrigin,long>dqvvt{get;set;}
-public Action<long>aolqu{get;set;}
-public Action<long>boyeq{get;set;}
-public Action<byte[],int,int>rasmy{get;set;}
+public Func<bool>CanRead{get;set;}
+public Func<bool>CanWrite{get;set;}
+public Func<bool>CanSeek{get;set;}
+public Func<long>Length{get;set;}
+public Func<long>GetPosition{get;set;}
+public Action Close{get;set;}
+public Action Flush{get;set;}
+public Func<byte[],int,int,int>Read{get;set;}
+public Func<long,SeekOrigin,long>Seek{get;set;}
+public Action<long>SetLength{get;set;}
+public Action<long>SetPosition{get;set;}
+public Action<byte[],int,int>Write{get;set;}
 }
 }
 internal class DotNetFile:OpenFileBase,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
@@ -114,9 +114,9 @@ stream=new global::System.IO.FileStream(sfh,(System.IO.FileAccess)access,4096,tr
 handle=sfh;
 }
 /// <summary>
-/// Idempotent close. Unlike Convert, it closes without flushing to disk.
+/// Idempotent close. Unlike Close, it closes without flushing to disk.
 /// </summary>
-Task IAsyncMailConverter.ConvertAsync(bool abrupt){
+Task IAsyncMailConverter.CloseAsync(bool abrupt){
 if(disposed){
 return sbelp.dyrna;}
 disposed=true;
@@ -128,7 +128,7 @@ get{
 CheckDisposed();
 return stream.Length;
 }}
-public void Convert(bool ed){
+public void Close(bool ed){
 if(!disposed){
 disposed=true;
 // Flush(true) also flushes OS buffers to disk before the close.
@@ -137,29 +137,29 @@ stream.Close();
 }}
 public int Read(byte[]buffer,int offset,int count){
 CheckDisposed();
-ibcii();
+CheckCanRead();
 try{
 return stream.Read(buffer,offset,count);
 }catch(global::System.Exception e){
-throw FileSystemBase.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
 public void Write(byte[]buffer,int offset,int count){
 CheckDisposed();
-cquwn();
+CheckCanWrite();
 try{
 stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
-throw FileSystemBase.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
 public long Seek(psyla origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
 }catch(global::System.Exception e){
-throw FileSystemBase.hqjaq(FilesystemExceptionStatus.SeekFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.SeekFault,e);
 }}
 [System.Security.SecuritySafeCritical]
-public void Load(ItemInfo info){
+public void SetInfo(ItemInfo info){
 CheckDisposed();
 // On Windows NT, times and size are set through the native handle. Elsewhere, only the size flag
 // is honored.
@@ -168,30 +168,30 @@ Win32FileSystem.SetItemInfo(handle,info);
 return;
 }
 try{
-if((info.velmc&ItemInfoFields.nnnup)!=0){
-stream.SetLength(info.mpdoy);
+if((info.Fields&ItemInfoFields.Length)!=0){
+stream.SetLength(info.Length);
 }}catch(global::System.Exception e){
-throw DotNetFileSystem.uwpmk(e);
+throw DotNetFileSystem.ConvertException(e);
 }}
 async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
-ibcii();
+CheckCanRead();
 try{
 var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 return result;
 }catch(global::System.Exception e){
-throw FileSystemBase.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
-public global::System.IO.FileStream ranxp(){
+public global::System.IO.FileStream GetFileStream(){
 return stream;
 }
 async Task IAsyncStream.WriteAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
-cquwn();
+CheckCanWrite();
 try{
 await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
-throw FileSystemBase.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
 Task IAsyncStream.FlushAsync(){
 CheckDisposed();
@@ -227,7 +227,7 @@ this.readShare=readShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 additionalWriteShare=writeShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 }
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability","CA2000:Dispose objects before losing scope",Justification="Reason = \"CallDispose() is used.\"")]
-public override IExtensionHolder Login(string path,string pattern){
+public override IExtensionHolder List(string path,string pattern){
 if(path==null){
 throw new ArgumentNullException("path");}
 // A null or empty pattern lists everything.
@@ -235,7 +235,7 @@ if(pattern==null||pattern.Length==0){
 pattern="*";}
 var di=GetDirectoryInfo(path);
 if(!di.Exists){
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
 // The "." and ".." entries are built from the listed directory itself and are handed out before
 // any real entry.
 var currentItem=CreateItem(di,".");
@@ -243,78 +243,78 @@ var parentItem=CreateItem(di,"..");
 DotNetFileSystem.DirectoryEnumerator result=null;
 try{
 // Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
-// listing errors raised here are converted through uwpmk.
+// listing errors raised here are converted through ConvertException.
 if(!qmyoz.zzywm){
 result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
 }else{
 result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
 }}catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }
 return result;
 }
-public override ISyncStream AuthenticateDigest(string path,FileOpenMode mode,QualityOfProtection access){
+public override ISyncStream Open(string path,FileOpenMode mode,QualityOfProtection access){
 if(path==null){
 throw new ArgumentNullException("path");}
-FileSystemBase.nxcmx(mode,access);
+FileSystemBase.CheckOpenArguments(mode,access);
 try{
 var fileAccess=access;
 var share=readShare;
-// When access equals jvfxk under the wtbca mask, the extra write share is added. For modes zutyc,
-// csiaa and qarsn the OS handle is opened with wtbca access instead, while the wrapper still
+// When access equals Read under the ReadWrite mask, the extra write share is added. For modes CreateNew,
+// Create and Truncate the OS handle is opened with ReadWrite access instead, while the wrapper still
 // records the caller's access.
-if((access&QualityOfProtection.IntegrityAndConfidentiality)==QualityOfProtection.Integrity){
+if((access&QualityOfProtection.ReadWrite)==QualityOfProtection.Read){
 share|=additionalWriteShare;
 switch(mode){
-case FileOpenMode.zutyc:
-case FileOpenMode.csiaa:
-case FileOpenMode.qarsn:
-fileAccess=QualityOfProtection.IntegrityAndConfidentiality;
+case FileOpenMode.CreateNew:
+case FileOpenMode.Create:
+case FileOpenMode.Truncate:
+fileAccess=QualityOfProtection.ReadWrite;
 break;
 }}
 // Cast straight to FileMode and FileAccess, so FileOpenMode and QualityOfProtection values must match those enums
 // numerically. 4096 is the buffer size and true asks for asynchronous I/O.
 return new DotNetFile(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void CreateFolder(string path){
+public override void CreateDirectory(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 if(Directory.Exists(path)){
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.AlreadyExists);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.AlreadyExists);}
 // Fails with PathNotFound rather than creating missing parent folders, even though CreateDirectory
 // would create them.
 if(!Directory.Exists(Path.GetDirectoryName(path))){
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
 try{
 Directory.CreateDirectory(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void SelectFolder(string path){
+public override void DeleteDirectory(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 try{
 Directory.Delete(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void SendCommand(string path){
+public override void DeleteFile(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
 if(!fileInfo.Exists){
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.FileNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.FileNotFound);}
 try{
 File.Delete(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override ItemInfo GetMessage(string path){
-return nhnzm(path);
+public override ItemInfo GetInfo(string path){
+return ReadInfo(path);
 }
-internal static ItemInfo nhnzm(string path){
+internal static ItemInfo ReadInfo(string path){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 global::System.IO.FileSystemInfo info=GetFileInfo(path);
@@ -338,7 +338,7 @@ var lastModifiedTime=fsi.LastWriteTimeUtc;
 var lastAccessTime=fsi.LastAccessTimeUtc;
 return new ItemInfo(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
 }
-public override void StoreMessage(string path,ItemInfo info){
+public override void SetInfo(string path,ItemInfo info){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
@@ -347,43 +347,43 @@ var di=GetDirectoryInfo(path);
 // A directory path is accepted, but neither its times nor its size are changed.
 if(di.Exists){
 return;}
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);}
-if((info.velmc&ItemInfoFields.nnnup)!=0){
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
+if((info.Fields&ItemInfoFields.Length)!=0){
 try{
 using(var fs=File.Open(path,FileMode.Open)){
-fs.SetLength(info.mpdoy);
+fs.SetLength(info.Length);
 }}catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-// Only the times whose flag bits are set in velmc are written. The size is changed first, by
+// Only the times whose flag bits are set in Fields are written. The size is changed first, by
 // opening the file, because that would otherwise overwrite the write time just set; the creation
 // time goes before the write time too, since where it cannot be stored it sets the write time.
-if((info.velmc&(ItemInfoFields.uuyze|ItemInfoFields.zhqef|ItemInfoFields.bqyyt))!=0){
-if((info.velmc&ItemInfoFields.uuyze)!=0){
-fileInfo.CreationTimeUtc=info.kzmjw;
+if((info.Fields&(ItemInfoFields.CreationTime|ItemInfoFields.LastWriteTime|ItemInfoFields.LastAccessTime))!=0){
+if((info.Fields&ItemInfoFields.CreationTime)!=0){
+fileInfo.CreationTimeUtc=info.CreationTime;
 }
-if((info.velmc&ItemInfoFields.bqyyt)!=0){
-fileInfo.LastAccessTimeUtc=info.yapmo;
+if((info.Fields&ItemInfoFields.LastAccessTime)!=0){
+fileInfo.LastAccessTimeUtc=info.LastAccessTime;
 }
-if((info.velmc&ItemInfoFields.zhqef)!=0){
-fileInfo.LastWriteTimeUtc=info.dubvz;
+if((info.Fields&ItemInfoFields.LastWriteTime)!=0){
+fileInfo.LastWriteTimeUtc=info.LastWriteTime;
 }}
 }
-public override void CopyMessage(string sourcePath,string targetPath){
+public override void CopyFile(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
 throw new global::System.ArgumentNullException("targetPath");}
 try{
 if(Directory.Exists(sourcePath)){
-// Thrown inside the try, so the caller receives it after conversion by uwpmk.
+// Thrown inside the try, so the caller receives it after conversion by ConvertException.
 throw new NotSupportedException("COPY is not supported for directories.");
 }
 File.Copy(sourcePath,targetPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void MoveMessage(string sourcePath,string targetPath){
+public override void Move(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
@@ -392,9 +392,9 @@ try{
 // Directory.Move also moves single files, so this one call covers both kinds of item.
 Directory.Move(sourcePath,targetPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override PathSyntax GetCapabilities(){
+public override PathSyntax GetPathSyntax(){
 var flag=true;
 return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
 }
@@ -406,7 +406,7 @@ throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
 throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
 private static global::System.IO.DirectoryInfo GetDirectoryInfo(string path){
 try{
@@ -416,29 +416,29 @@ throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
 throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-internal static global::System.Exception uwpmk(global::System.Exception e){
+internal static global::System.Exception ConvertException(global::System.Exception e){
 var argumentException=e as global::System.ArgumentException;
 if(argumentException!=null){
 // Argument errors about "path" are thrown here rather than returned, so callers doing "throw
-// uwpmk(e)" still end up with an InvalidPath failure.
+// ConvertException(e)" still end up with an InvalidPath failure.
 if(argumentException.ParamName=="path"){
-throw FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 throw new FileSystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
 }
 if(e is global::System.IO.FileNotFoundException){
-return FileSystemBase.mgszq(FilesystemExceptionStatus.FileNotFound);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.FileNotFound);
 }
 if(e is global::System.IO.DirectoryNotFoundException){
-return FileSystemBase.mgszq(FilesystemExceptionStatus.PathNotFound);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);
 }
 if(e is global::System.IO.DriveNotFoundException){
-return FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 if(e is global::System.IO.PathTooLongException){
-return FileSystemBase.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 int errorCode=dyqqo.erowl(e);
 FilesystemExceptionStatus status;
@@ -500,7 +500,7 @@ return name;
 }
 return null;
 }
-public ItemInfo GetExtension(){
+public ItemInfo GetNext(){
 // Each of the two leading items is returned once, then cleared.
 var item=currentItem;if(item!=null){
 currentItem=null;
@@ -514,18 +514,18 @@ string name=null;
 try{
 name=NextName();
 }catch(global::System.Exception e){
-throw DotNetFileSystem.uwpmk(e);
+throw DotNetFileSystem.ConvertException(e);
 }
 if(name==null){
 return null;}
-// The entry string from Directory is a full path, so nhnzm looks it up again and may return null
+// The entry string from Directory is a full path, so ReadInfo looks it up again and may return null
 // if it vanished after listing; the next entry is taken then.
-item=DotNetFileSystem.nhnzm(name);
-return item??GetExtension();
+item=DotNetFileSystem.ReadInfo(name);
+return item??GetNext();
 }
-public void Load(ItemInfo info){
+public void SetInfo(ItemInfo info){
 }
-public void Convert(bool ed){
+public void Close(bool ed){
 if(entries!=null){
 entries.Dispose();
 entries=null;
@@ -542,7 +542,7 @@ private Encoding textEncoding;
 public TextMemoryStream(Encoding encoding):base(){
 textEncoding=encoding;
 }
-public Encoding exmmx{
+public Encoding TextEncoding{
 get{
 return textEncoding;
 }
@@ -569,23 +569,23 @@ syncRoot=new object();
 /// <summary>
 /// Drops all buffered bytes without clearing the array contents.
 /// </summary>
-public void qudli(){
+public void Clear(){
 lock(syncRoot){
 readPosition=available=0;
 }}
-public int xzgwz{
+public int Capacity{
 get{
 return capacity;
 }}
-public int mhasr{
+public int FreeSpace{
 get{
 return capacity-available;
 }}
-public int yennn{
+public int Available{
 get{
 return available;
 }}
-public int titxe(byte[]buffer,int offset,int count){
+public int Read(byte[]buffer,int offset,int count){
 qmyoz.anaxq(buffer,offset,count);
 if(count==0){
 return 0;
@@ -607,7 +607,7 @@ available-=write;
 }
 return result;
 }}
-public void xyukc(byte[]buffer,int offset,int count){
+public void Write(byte[]buffer,int offset,int count){
 qmyoz.anaxq(buffer,offset,count);
 if(count==0){
 return;
@@ -615,7 +615,7 @@ return;
 lock(syncRoot){
 // The write is all-or-nothing: if the free space is too small, nothing is copied and the buffer is
 // unchanged.
-if(count>mhasr){
+if(count>FreeSpace){
 throw new InvalidOperationException("Not enough space in the buffer.");
 }
 // The write slot sits right after the buffered data. Example: capacity 8, readPosition 6,
@@ -630,7 +630,7 @@ from=(from+write)%capacity;
 available+=write;
 }}
 }
-public int muqkl(){
+public int ReadByte(){
 lock(syncRoot){
 // -1 marks an empty buffer, so byte values 0..255 never clash with it.
 if(available==0)return-1;

@@ -30,7 +30,7 @@ public class HelperTests
 		File.WriteAllText(path, "abc");
 		var write = new DateTime(2010, 5, 5, 0, 0, 0, DateTimeKind.Utc);
 		var access = new DateTime(2020, 2, 2, 0, 0, 0, DateTimeKind.Utc);
-		new DotNetFileSystem().StoreMessage(path, new ItemInfo(null, null, null, 3, new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc), write, access));
+		new DotNetFileSystem().SetInfo(path, new ItemInfo(null, null, null, 3, new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc), write, access));
 		Assert.Equal(write, File.GetLastWriteTimeUtc(path));
 		Assert.Equal(access, File.GetLastAccessTimeUtc(path));
 	}

@@ -21,7 +21,7 @@ namespace Rebex.IO.FileSystem
 		}
 
 		public FileSystemException(FilesystemExceptionStatus status)
-			: this(status, 0, qbmws.FileSystemBase.lsilq(status), null)
+			: this(status, 0, qbmws.FileSystemBase.GetStatusMessage(status), null)
 		{
 		}
 

@@ -61,12 +61,12 @@ namespace Rebex.IO.FileSystem
 			// Dispose is idempotent. Later calls return at once.
 			if (disposed)
 			{
-				return VoidResult.zgtdv;
+				return VoidResult.Value;
 			}
 			Dispose(disposing: true);
 			GC.SuppressFinalize(this);
 			disposed = true;
-			return VoidResult.zgtdv;
+			return VoidResult.Value;
 		}
 
 		protected virtual void Dispose(bool disposing)
