@@ -48,7 +48,7 @@ namespace qbmws
 						{
 							// Error 18 means no more files. It ends the listing and releases the
 							// handle. Any other error is thrown.
-							if (Marshal.GetLastWin32Error() != 18)
+							if (Marshal.GetLastWin32Error() != (int)ErrorCode.NoMoreFiles)
 							{
 								throw Win32FileSystem.LastErrorException();
 							}
@@ -136,10 +136,10 @@ namespace qbmws
 		/// </summary>
 		private static bool IsInvalidHandle(IntPtr handle)
 		{
-			long num = handle.ToInt64();
-			if (num != 0L)
+			long value = handle.ToInt64();
+			if (value != 0L)
 			{
-				return num == -1;
+				return value == -1;
 			}
 			return true;
 		}
@@ -159,12 +159,12 @@ namespace qbmws
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
-				if (!Kernel32.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, psyla.txphh))
+				if (!Kernel32.SetFilePointerEx(handle, 0L, out long position, psyla.txphh))
 				{
 					throw LastErrorException();
 				}
-				long num = info.Length;
-				if (lpNewFilePointer != num && !Kernel32.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
+				long length = info.Length;
+				if (position != length && !Kernel32.SetFilePointerEx(handle, length, out _, psyla.cocyx))
 				{
 					throw LastErrorException();
 				}
@@ -174,31 +174,31 @@ namespace qbmws
 				}
 				// If the old position is still inside the file it is restored. Otherwise the
 				// pointer is left at the new end, because it was cut off.
-				if (lpNewFilePointer != num)
+				if (position != length)
 				{
-					if ((lpNewFilePointer >= num) ? !Kernel32.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, psyla.jvuyo) : !Kernel32.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, psyla.cocyx))
+					if ((position >= length) ? !Kernel32.SetFilePointerEx(handle, 0L, out _, psyla.jvuyo) : !Kernel32.SetFilePointerEx(handle, position, out _, psyla.cocyx))
 					{
 						throw LastErrorException();
 					}
 				}
 			}
-			Kernel32.FileTime[] lpLastAccessTime = (((info.Fields & ItemInfoFields.CreationTime) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] creationTime = (((info.Fields & ItemInfoFields.CreationTime) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.CreationTime)
 			} : null);
-			Kernel32.FileTime[] lpLastWriteTime = (((info.Fields & ItemInfoFields.LastAccessTime) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] lastAccessTime = (((info.Fields & ItemInfoFields.LastAccessTime) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.LastAccessTime)
 			} : null);
-			Kernel32.FileTime[] lpCreationTime = (((info.Fields & ItemInfoFields.LastWriteTime) != 0) ? new Kernel32.FileTime[1]
+			Kernel32.FileTime[] lastWriteTime = (((info.Fields & ItemInfoFields.LastWriteTime) != 0) ? new Kernel32.FileTime[1]
 			{
 				ToFileTime(info.LastWriteTime)
 			} : null);
 			// SetFileTime is skipped when no time flag is set. Null arrays leave those times
 			// unchanged.
-			if (lpLastAccessTime != null || lpLastWriteTime != null || lpCreationTime != null)
+			if (creationTime != null || lastAccessTime != null || lastWriteTime != null)
 			{
-				if (!Kernel32.SetFileTime(handle, lpLastAccessTime, lpLastWriteTime, lpCreationTime))
+				if (!Kernel32.SetFileTime(handle, creationTime, lastAccessTime, lastWriteTime))
 				{
 					throw LastErrorException();
 				}
@@ -220,57 +220,54 @@ namespace qbmws
 		/// </summary>
 		private static Kernel32.FileTime ToFileTime(DateTime time)
 		{
-			DateTime dateTime = time.ToUniversalTime();
-			long num = dateTime.Ticks;
-			dateTime = FileTimeEpoch;
-			long num2 = num - dateTime.Ticks;
-			if (num2 < 0)
+			long ticks = time.ToUniversalTime().Ticks - FileTimeEpoch.Ticks;
+			if (ticks < 0)
 			{
-				num2 = 0L;
+				ticks = 0L;
 			}
 			return new Kernel32.FileTime
 			{
-				dwHighDateTime = (uint)(num2 >> 32),
-				dwLowDateTime = (uint)(num2 & 0xFFFFFFFFu)
+				dwHighDateTime = (uint)(ticks >> 32),
+				dwLowDateTime = (uint)(ticks & 0xFFFFFFFFu)
 			};
 		}
 
 		private static DateTime FromFileTime(Kernel32.FileTime fileTime)
 		{
-			long num = fileTime.dwHighDateTime;
-			num = (num << 32) + fileTime.dwLowDateTime;
-			return FileTimeEpoch.AddTicks(num);
+			long ticks = fileTime.dwHighDateTime;
+			ticks = (ticks << 32) + fileTime.dwLowDateTime;
+			return FileTimeEpoch.AddTicks(ticks);
 		}
 
 		private static ItemInfo FromAttributeData(ref Kernel32.Win32FileAttributeData data, string name)
 		{
-			DateTime value = FromFileTime(data.ftCreationTime);
-			DateTime value2 = FromFileTime(data.ftLastWriteTime);
-			DateTime value3 = FromFileTime(data.ftLastAccessTime);
-			long num = data.nFileSizeHigh;
-			num = (num << 32) + data.nFileSizeLow;
+			DateTime creationTime = FromFileTime(data.ftCreationTime);
+			DateTime lastWriteTime = FromFileTime(data.ftLastWriteTime);
+			DateTime lastAccessTime = FromFileTime(data.ftLastAccessTime);
+			long length = data.nFileSizeHigh;
+			length = (length << 32) + data.nFileSizeLow;
 			// The device bit (0x40) wins over the directory bit (0x10). Anything else is a plain
 			// file.
-			ItemType value4 = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			ItemType type = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			// Only attribute bits in mask 0x627 are carried over; all other bits are dropped.
-			ItemAttributes value5 = (ItemAttributes)(data.dwFileAttributes & 0x627);
-			return new ItemInfo(value4, value5, name, num, value, value2, value3);
+			ItemAttributes attributes = (ItemAttributes)(data.dwFileAttributes & 0x627);
+			return new ItemInfo(type, attributes, name, length, creationTime, lastWriteTime, lastAccessTime);
 		}
 
 		private static ItemInfo FromFindData(ref Kernel32.Win32FindData data, string name)
 		{
-			DateTime value = FromFileTime(data.ftCreationTime);
-			DateTime value2 = FromFileTime(data.ftLastWriteTime);
-			DateTime value3 = FromFileTime(data.ftLastAccessTime);
-			long num = data.nFileSizeHigh;
-			num = (num << 32) + data.nFileSizeLow;
-			ItemType value4 = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			DateTime creationTime = FromFileTime(data.ftCreationTime);
+			DateTime lastWriteTime = FromFileTime(data.ftLastWriteTime);
+			DateTime lastAccessTime = FromFileTime(data.ftLastAccessTime);
+			long length = data.nFileSizeHigh;
+			length = (length << 32) + data.nFileSizeLow;
+			ItemType type = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			if (name == null)
 			{
 				name = data.cFileName;
 			}
-			ItemAttributes value5 = (ItemAttributes)(data.dwFileAttributes & 0x627);
-			return new ItemInfo(value4, value5, name, num, value, value2, value3);
+			ItemAttributes attributes = (ItemAttributes)(data.dwFileAttributes & 0x627);
+			return new ItemInfo(type, attributes, name, length, creationTime, lastWriteTime, lastAccessTime);
 		}
 
 		private string ToLongPath(string path)
@@ -326,8 +323,8 @@ namespace qbmws
 					throw CreateException((ErrorCode)lastWin32Error);
 				// File-not-found (2) and no-more-files (18) give an empty listing instead of an
 				// error.
-				case 2:
-				case 18:
+				case (int)ErrorCode.FileNotFound:
+				case (int)ErrorCode.NoMoreFiles:
 					break;
 				}
 				search.Handle = IntPtr.Zero;
@@ -350,17 +347,17 @@ namespace qbmws
 				{
 				// Not-found, path-not-found and sharing violation (32) are all reported as "no
 				// item", returning null.
-				case 2:
-				case 3:
-				case 32:
+				case (int)ErrorCode.FileNotFound:
+				case (int)ErrorCode.PathNotFound:
+				case (int)ErrorCode.SharingViolation:
 					return null;
 				default:
 					throw LastErrorException();
 				}
 			}
 			// The name is the text after the last backslash of the long path.
-			int num = path.LastIndexOf('\\');
-			string name = path.Substring(num + 1);
+			int separatorIndex = path.LastIndexOf('\\');
+			string name = path.Substring(separatorIndex + 1);
 			return FromAttributeData(ref pFileInformation, name);
 		}
 
@@ -378,25 +375,25 @@ namespace qbmws
 		[SecuritySafeCritical]
 		private ISyncStream OpenFile(string path, FileOpenMode mode, QualityOfProtection access)
 		{
-			uint num = 0u;
-			uint num2 = share;
+			uint desiredAccess = 0u;
+			uint shareMode = share;
 			if ((access & QualityOfProtection.Read) != 0)
 			{
 				// The high bit asks for read access and the next bit for write access. Read-only
 				// opens also add readOnlyShare, so other writers can be allowed.
-				num |= 0x80000000u;
+				desiredAccess |= 0x80000000u;
 			}
 			if ((access & QualityOfProtection.Write) != 0)
 			{
-				num |= 0x40000000u;
+				desiredAccess |= 0x40000000u;
 			}
 			else
 			{
-				num2 |= readOnlyShare;
+				shareMode |= readOnlyShare;
 			}
 			// 0x40000080 is the normal attribute plus overlapped I/O, which the asynchronous
 			// FileStream that DotNetFile wraps around the handle needs.
-			SafeFileHandle safeFileHandle = Kernel32.CreateFile(path, num, num2, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
+			SafeFileHandle safeFileHandle = Kernel32.CreateFile(path, desiredAccess, shareMode, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
 			if (safeFileHandle.IsInvalid)
 			{
 				throw LastErrorException();
@@ -523,12 +520,12 @@ namespace qbmws
 				throw CreateException(ErrorCode.FileExists);
 			}
 			int lastWin32Error = Marshal.GetLastWin32Error();
-			if (lastWin32Error != 2 && lastWin32Error != 3)
+			if (lastWin32Error != (int)ErrorCode.FileNotFound && lastWin32Error != (int)ErrorCode.PathNotFound)
 			{
 				throw LastErrorException();
 			}
-			int num = targetPath.LastIndexOf('\\');
-			string parentPath = targetPath.Substring(0, num);
+			int separatorIndex = targetPath.LastIndexOf('\\');
+			string parentPath = targetPath.Substring(0, separatorIndex);
 			// A parent like "C:" must become a root such as "C:\", or the attribute call would not
 			// refer to the volume root.
 			parentPath = EnsureVolumeRoot(parentPath);

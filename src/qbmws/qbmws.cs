@@ -74,8 +74,7 @@ defaultMapping.Seek=stream.Seek;
 defaultMapping.SetLength=stream.SetLength;
 defaultMapping.SetPosition=p=>stream.Position=p;
 defaultMapping.Write=stream.Write;
-var mappedStream=mapping(defaultMapping);
-return new DelegatingStream(mappedStream);}
+return new DelegatingStream(mapping(defaultMapping));}
 protected override void thmzl(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
 if(streamMapping.Close==null){
@@ -177,8 +176,7 @@ async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 CheckCanRead();
 try{
-var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
-return result;
+return await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 }catch(global::System.Exception e){
 throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
@@ -395,8 +393,7 @@ Directory.Move(sourcePath,targetPath);
 throw ConvertException(e);
 }}
 public override PathSyntax GetPathSyntax(){
-var flag=true;
-return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
+return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,true,qmyoz.jqhec(),qmyoz.wjusq);
 }
 private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
