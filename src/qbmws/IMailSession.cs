@@ -3,7 +3,7 @@ namespace qbmws
 	internal interface IMailSession
 	{
 		/// <summary>
-		/// Each call sends commands on this session, so it only works after a connection is open.
+		/// Lists the items of a directory whose names match the pattern.
 		/// </summary>
 		IExtensionHolder List(string path, string pattern);
 		ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access);
