@@ -2,7 +2,7 @@ namespace qbmws
 {
 	internal interface IMailConverter
 	{
-		void Convert(bool overwrite);
-		void Load(hreka inputFilePath);
+		void Close(bool overwrite);
+		void SetInfo(ItemInfo info);
 	}
 }

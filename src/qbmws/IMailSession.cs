@@ -3,17 +3,17 @@ namespace qbmws
 	internal interface IMailSession
 	{
 		/// <summary>
-		/// Each call sends commands on this session, so it only works after a connection is open.
+		/// Lists the items of a directory whose names match the pattern.
 		/// </summary>
-		IExtensionHolder Login(string uid, string pwd);
-		ISyncStream AuthenticateDigest(string mnonce, byaeb algo, QualityOfProtection saslLevel);
-		void SendCommand(string data);
-		void SelectFolder(string folder);
-		void CreateFolder(string folder);
-		hreka GetMessage(string s);
-		void StoreMessage(string folder, hreka message);
-		void CopyMessage(string t, string s);
-		void MoveMessage(string t, string s);
-		cteer GetCapabilities();
+		IExtensionHolder List(string path, string pattern);
+		ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access);
+		void DeleteFile(string path);
+		void DeleteDirectory(string path);
+		void CreateDirectory(string path);
+		ItemInfo GetInfo(string path);
+		void SetInfo(string path, ItemInfo info);
+		void CopyFile(string sourcePath, string targetPath);
+		void Move(string sourcePath, string targetPath);
+		PathSyntax GetPathSyntax();
 	}
 }

@@ -12,7 +12,7 @@ namespace qbmws
 	/// Windows file system back end. Every public path goes through ToLongPath, so the Win32 calls
 	/// always get the long-path form.
 	/// </summary>
-	internal class Win32FileSystem : jukte
+	internal class Win32FileSystem : FileSystemBase
 	{
 		/// <summary>
 		/// Lazy listing over one find handle. The first item comes from FindFirstFile, so the first
@@ -27,12 +27,12 @@ namespace qbmws
 				search = handle;
 			}
 
-			public void Load(hreka info)
+			public void SetInfo(ItemInfo info)
 			{
 			}
 
 			[SecuritySafeCritical]
-			public hreka GetExtension()
+			public ItemInfo GetNext()
 			{
 				// A zero handle means the directory or mask matched nothing, and the listing is
 				// simply empty.
@@ -44,11 +44,11 @@ namespace qbmws
 				{
 					if (search.Started)
 					{
-						if (!jfxfk.FindNextFile(search.Handle, ref search.Data))
+						if (!Kernel32.FindNextFile(search.Handle, ref search.Data))
 						{
 							// Error 18 means no more files. It ends the listing and releases the
 							// handle. Any other error is thrown.
-							if (Marshal.GetLastWin32Error() != 18)
+							if (Marshal.GetLastWin32Error() != (int)ErrorCode.NoMoreFiles)
 							{
 								throw Win32FileSystem.LastErrorException();
 							}
@@ -61,11 +61,11 @@ namespace qbmws
 						search.Started = true;
 					}
 				}
-				while ((search.Data.pmlal & 0x1000) != 0);
+				while ((search.Data.dwFileAttributes & 0x1000) != 0);
 				return Win32FileSystem.FromFindData(ref search.Data, null);
 			}
 
-			public void Convert(bool disposing)
+			public void Close(bool disposing)
 			{
 				search.Close();
 			}
@@ -79,7 +79,7 @@ namespace qbmws
 		{
 			public IntPtr Handle;
 
-			public jfxfk.itvar Data;
+			public Kernel32.Win32FindData Data;
 
 			public bool Started;
 
@@ -93,7 +93,7 @@ namespace qbmws
 			{
 				if (!Win32FileSystem.IsInvalidHandle(Handle))
 				{
-					jfxfk.FindClose(Handle);
+					Kernel32.FindClose(Handle);
 				}
 				if (disposing)
 				{
@@ -112,7 +112,7 @@ namespace qbmws
 
 		private static readonly DateTime FileTimeEpoch = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		private static readonly cteer PathFormat = new cteer('\\', '/', ':', false, true, qmyoz.jqhec(), false);
+		private static readonly PathSyntax PathFormat = new PathSyntax('\\', '/', ':', false, true, qmyoz.jqhec(), false);
 
 		private readonly uint share;
 
@@ -136,10 +136,10 @@ namespace qbmws
 		/// </summary>
 		private static bool IsInvalidHandle(IntPtr handle)
 		{
-			long num = handle.ToInt64();
-			if (num != 0L)
+			long value = handle.ToInt64();
+			if (value != 0L)
 			{
-				return num == -1;
+				return value == -1;
 			}
 			return true;
 		}
@@ -149,56 +149,56 @@ namespace qbmws
 		/// overwrite the write time just set.
 		/// </summary>
 		[SecuritySafeCritical]
-		internal static void SetItemInfo(SafeFileHandle handle, hreka info)
+		internal static void SetItemInfo(SafeFileHandle handle, ItemInfo info)
 		{
 			if (info == null)
 			{
 				throw new ArgumentNullException("info");
 			}
-			if ((info.velmc & wdncu.nnnup) != 0)
+			if ((info.Fields & ItemInfoFields.Length) != 0)
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
-				if (!jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, psyla.txphh))
+				if (!Kernel32.SetFilePointerEx(handle, 0L, out long position, psyla.txphh))
 				{
 					throw LastErrorException();
 				}
-				long num = info.mpdoy;
-				if (lpNewFilePointer != num && !jfxfk.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
+				long length = info.Length;
+				if (position != length && !Kernel32.SetFilePointerEx(handle, length, out _, psyla.cocyx))
 				{
 					throw LastErrorException();
 				}
-				if (!jfxfk.SetEndOfFile(handle))
+				if (!Kernel32.SetEndOfFile(handle))
 				{
 					throw LastErrorException();
 				}
 				// If the old position is still inside the file it is restored. Otherwise the
 				// pointer is left at the new end, because it was cut off.
-				if (lpNewFilePointer != num)
+				if (position != length)
 				{
-					if ((lpNewFilePointer >= num) ? !jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, psyla.jvuyo) : !jfxfk.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, psyla.cocyx))
+					if ((position >= length) ? !Kernel32.SetFilePointerEx(handle, 0L, out _, psyla.jvuyo) : !Kernel32.SetFilePointerEx(handle, position, out _, psyla.cocyx))
 					{
 						throw LastErrorException();
 					}
 				}
 			}
-			jfxfk.cnwxs[] lpLastAccessTime = (((info.velmc & wdncu.uuyze) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] creationTime = (((info.Fields & ItemInfoFields.CreationTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.kzmjw)
+				ToFileTime(info.CreationTime)
 			} : null);
-			jfxfk.cnwxs[] lpLastWriteTime = (((info.velmc & wdncu.bqyyt) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] lastAccessTime = (((info.Fields & ItemInfoFields.LastAccessTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.yapmo)
+				ToFileTime(info.LastAccessTime)
 			} : null);
-			jfxfk.cnwxs[] lpCreationTime = (((info.velmc & wdncu.zhqef) != 0) ? new jfxfk.cnwxs[1]
+			Kernel32.FileTime[] lastWriteTime = (((info.Fields & ItemInfoFields.LastWriteTime) != 0) ? new Kernel32.FileTime[1]
 			{
-				ToFileTime(info.dubvz)
+				ToFileTime(info.LastWriteTime)
 			} : null);
 			// SetFileTime is skipped when no time flag is set. Null arrays leave those times
 			// unchanged.
-			if (lpLastAccessTime != null || lpLastWriteTime != null || lpCreationTime != null)
+			if (creationTime != null || lastAccessTime != null || lastWriteTime != null)
 			{
-				if (!jfxfk.SetFileTime(handle, lpLastAccessTime, lpLastWriteTime, lpCreationTime))
+				if (!Kernel32.SetFileTime(handle, creationTime, lastAccessTime, lastWriteTime))
 				{
 					throw LastErrorException();
 				}
@@ -208,7 +208,7 @@ namespace qbmws
 		[SecuritySafeCritical]
 		internal static void Flush(SafeFileHandle handle)
 		{
-			if (!jfxfk.FlushFileBuffers(handle))
+			if (!Kernel32.FlushFileBuffers(handle))
 			{
 				throw LastErrorException();
 			}
@@ -218,59 +218,56 @@ namespace qbmws
 		/// Converts to FILETIME, which counts 100 ns ticks since 1601-01-01 UTC. Earlier times are
 		/// clamped to 0. The 64-bit count is split into its high and low 32 bits.
 		/// </summary>
-		private static jfxfk.cnwxs ToFileTime(DateTime time)
+		private static Kernel32.FileTime ToFileTime(DateTime time)
 		{
-			DateTime dateTime = time.ToUniversalTime();
-			long num = dateTime.Ticks;
-			dateTime = FileTimeEpoch;
-			long num2 = num - dateTime.Ticks;
-			if (num2 < 0)
+			long ticks = time.ToUniversalTime().Ticks - FileTimeEpoch.Ticks;
+			if (ticks < 0)
 			{
-				num2 = 0L;
+				ticks = 0L;
 			}
-			return new jfxfk.cnwxs
+			return new Kernel32.FileTime
 			{
-				rflao = (uint)(num2 >> 32),
-				dsbie = (uint)(num2 & 0xFFFFFFFFu)
+				dwHighDateTime = (uint)(ticks >> 32),
+				dwLowDateTime = (uint)(ticks & 0xFFFFFFFFu)
 			};
 		}
 
-		private static DateTime FromFileTime(jfxfk.cnwxs fileTime)
+		private static DateTime FromFileTime(Kernel32.FileTime fileTime)
 		{
-			long num = fileTime.rflao;
-			num = (num << 32) + fileTime.dsbie;
-			return FileTimeEpoch.AddTicks(num);
+			long ticks = fileTime.dwHighDateTime;
+			ticks = (ticks << 32) + fileTime.dwLowDateTime;
+			return FileTimeEpoch.AddTicks(ticks);
 		}
 
-		private static hreka FromAttributeData(ref jfxfk.pvopa data, string name)
+		private static ItemInfo FromAttributeData(ref Kernel32.Win32FileAttributeData data, string name)
 		{
-			DateTime value = FromFileTime(data.ljuqb);
-			DateTime value2 = FromFileTime(data.xpheq);
-			DateTime value3 = FromFileTime(data.jqqvu);
-			long num = data.jlwny;
-			num = (num << 32) + data.bnydx;
+			DateTime creationTime = FromFileTime(data.ftCreationTime);
+			DateTime lastWriteTime = FromFileTime(data.ftLastWriteTime);
+			DateTime lastAccessTime = FromFileTime(data.ftLastAccessTime);
+			long length = data.nFileSizeHigh;
+			length = (length << 32) + data.nFileSizeLow;
 			// The device bit (0x40) wins over the directory bit (0x10). Anything else is a plain
 			// file.
-			ItemType value4 = ((((data.baneu & 0x40) != 0) ? ItemType.Device : (((data.baneu & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			ItemType type = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			// Only attribute bits in mask 0x627 are carried over; all other bits are dropped.
-			denez value5 = (denez)(data.baneu & 0x627);
-			return new hreka(value4, value5, name, num, value, value2, value3);
+			ItemAttributes attributes = (ItemAttributes)(data.dwFileAttributes & 0x627);
+			return new ItemInfo(type, attributes, name, length, creationTime, lastWriteTime, lastAccessTime);
 		}
 
-		private static hreka FromFindData(ref jfxfk.itvar data, string name)
+		private static ItemInfo FromFindData(ref Kernel32.Win32FindData data, string name)
 		{
-			DateTime value = FromFileTime(data.ndocq);
-			DateTime value2 = FromFileTime(data.vdiqn);
-			DateTime value3 = FromFileTime(data.lziyi);
-			long num = data.flaea;
-			num = (num << 32) + data.ujpaj;
-			ItemType value4 = ((((data.pmlal & 0x40) != 0) ? ItemType.Device : (((data.pmlal & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
+			DateTime creationTime = FromFileTime(data.ftCreationTime);
+			DateTime lastWriteTime = FromFileTime(data.ftLastWriteTime);
+			DateTime lastAccessTime = FromFileTime(data.ftLastAccessTime);
+			long length = data.nFileSizeHigh;
+			length = (length << 32) + data.nFileSizeLow;
+			ItemType type = ((((data.dwFileAttributes & 0x40) != 0) ? ItemType.Device : (((data.dwFileAttributes & 0x10) == 0) ? ItemType.File : ItemType.Directory)));
 			if (name == null)
 			{
-				name = data.hvnyg;
+				name = data.cFileName;
 			}
-			denez value5 = (denez)(data.pmlal & 0x627);
-			return new hreka(value4, value5, name, num, value, value2, value3);
+			ItemAttributes attributes = (ItemAttributes)(data.dwFileAttributes & 0x627);
+			return new ItemInfo(type, attributes, name, length, creationTime, lastWriteTime, lastAccessTime);
 		}
 
 		private string ToLongPath(string path)
@@ -279,7 +276,7 @@ namespace qbmws
 			{
 				throw new ArgumentNullException("path");
 			}
-			if (PathFormat.mlfwu(path))
+			if (PathFormat.HasInvalidChars(path))
 			{
 				throw new FileSystemException(FilesystemExceptionStatus.InvalidPath, "Path contains invalid characters.");
 			}
@@ -298,7 +295,7 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override IExtensionHolder Login(string path, string mask)
+		public override IExtensionHolder List(string path, string mask)
 		{
 			if (path == null)
 			{
@@ -316,8 +313,8 @@ namespace qbmws
 			}
 			path += mask;
 			FindHandle search = new FindHandle();
-			search.Handle = jfxfk.FindFirstFile(path, ref search.Data);
-			if (search.Handle == jfxfk.izgkl)
+			search.Handle = Kernel32.FindFirstFile(path, ref search.Data);
+			if (search.Handle == Kernel32.InvalidHandleValue)
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
@@ -326,8 +323,8 @@ namespace qbmws
 					throw CreateException((ErrorCode)lastWin32Error);
 				// File-not-found (2) and no-more-files (18) give an empty listing instead of an
 				// error.
-				case 2:
-				case 18:
+				case (int)ErrorCode.FileNotFound:
+				case (int)ErrorCode.NoMoreFiles:
 					break;
 				}
 				search.Handle = IntPtr.Zero;
@@ -336,118 +333,118 @@ namespace qbmws
 		}
 
 		[SecuritySafeCritical]
-		public override hreka GetMessage(string path)
+		public override ItemInfo GetInfo(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.GetFileAttributesEx(path, jfxfk.encks.sdtts, out var pFileInformation))
+			if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out var pFileInformation))
 			{
 				int lastWin32Error = Marshal.GetLastWin32Error();
 				switch (lastWin32Error)
 				{
 				// Not-found, path-not-found and sharing violation (32) are all reported as "no
 				// item", returning null.
-				case 2:
-				case 3:
-				case 32:
+				case (int)ErrorCode.FileNotFound:
+				case (int)ErrorCode.PathNotFound:
+				case (int)ErrorCode.SharingViolation:
 					return null;
 				default:
 					throw LastErrorException();
 				}
 			}
 			// The name is the text after the last backslash of the long path.
-			int num = path.LastIndexOf('\\');
-			string name = path.Substring(num + 1);
+			int separatorIndex = path.LastIndexOf('\\');
+			string name = path.Substring(separatorIndex + 1);
 			return FromAttributeData(ref pFileInformation, name);
 		}
 
-		public override ISyncStream AuthenticateDigest(string path, byaeb mode, QualityOfProtection access)
+		public override ISyncStream Open(string path, FileOpenMode mode, QualityOfProtection access)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
-			jukte.nxcmx(mode, access);
+			FileSystemBase.CheckOpenArguments(mode, access);
 			path = ToLongPath(path);
 			return OpenFile(path, mode, access);
 		}
 
 		[SecuritySafeCritical]
-		private ISyncStream OpenFile(string path, byaeb mode, QualityOfProtection access)
+		private ISyncStream OpenFile(string path, FileOpenMode mode, QualityOfProtection access)
 		{
-			uint num = 0u;
-			uint num2 = share;
-			if ((access & QualityOfProtection.Integrity) != 0)
+			uint desiredAccess = 0u;
+			uint shareMode = share;
+			if ((access & QualityOfProtection.Read) != 0)
 			{
 				// The high bit asks for read access and the next bit for write access. Read-only
 				// opens also add readOnlyShare, so other writers can be allowed.
-				num |= 0x80000000u;
+				desiredAccess |= 0x80000000u;
 			}
-			if ((access & QualityOfProtection.Confidentiality) != 0)
+			if ((access & QualityOfProtection.Write) != 0)
 			{
-				num |= 0x40000000u;
+				desiredAccess |= 0x40000000u;
 			}
 			else
 			{
-				num2 |= readOnlyShare;
+				shareMode |= readOnlyShare;
 			}
 			// 0x40000080 is the normal attribute plus overlapped I/O, which the asynchronous
-			// FileStream that jzxfd wraps around the handle needs.
-			SafeFileHandle safeFileHandle = jfxfk.CreateFile(path, num, num2, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
+			// FileStream that DotNetFile wraps around the handle needs.
+			SafeFileHandle safeFileHandle = Kernel32.CreateFile(path, desiredAccess, shareMode, IntPtr.Zero, (uint)mode, 0x40000080u, IntPtr.Zero);
 			if (safeFileHandle.IsInvalid)
 			{
 				throw LastErrorException();
 			}
-			return new jzxfd(safeFileHandle, access);
+			return new DotNetFile(safeFileHandle, access);
 		}
 
 		[SecuritySafeCritical]
-		public override void CreateFolder(string path)
+		public override void CreateDirectory(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.CreateDirectory(path, IntPtr.Zero))
+			if (!Kernel32.CreateDirectory(path, IntPtr.Zero))
 			{
 				throw LastErrorException();
 			}
 		}
 
 		[SecuritySafeCritical]
-		public override void SelectFolder(string path)
+		public override void DeleteDirectory(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.RemoveDirectory(path))
+			if (!Kernel32.RemoveDirectory(path))
 			{
 				throw CreateException((ErrorCode)Marshal.GetLastWin32Error());
 			}
 		}
 
 		[SecuritySafeCritical]
-		public override void SendCommand(string path)
+		public override void DeleteFile(string path)
 		{
 			if (path == null)
 			{
 				throw new ArgumentNullException("path");
 			}
 			path = ToLongPath(path);
-			if (!jfxfk.DeleteFile(path))
+			if (!Kernel32.DeleteFile(path))
 			{
 				throw LastErrorException();
 			}
 		}
 
 		[SecuritySafeCritical]
-		public override void StoreMessage(string path, hreka info)
+		public override void SetInfo(string path, ItemInfo info)
 		{
 			if (path == null)
 			{
@@ -458,35 +455,35 @@ namespace qbmws
 				throw new ArgumentNullException("info");
 			}
 			path = ToLongPath(path);
-			if ((info.velmc & (wdncu.nnnup | wdncu.uuyze | wdncu.zhqef | wdncu.bqyyt)) != 0)
+			if ((info.Fields & (ItemInfoFields.Length | ItemInfoFields.CreationTime | ItemInfoFields.LastWriteTime | ItemInfoFields.LastAccessTime)) != 0)
 			{
-				if (!jfxfk.GetFileAttributesEx(path, jfxfk.encks.sdtts, out var pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(path, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out var pFileInformation))
 				{
 					throw LastErrorException();
 				}
 				// Size and times are only applied to non-directories. For a directory the call
 				// does nothing.
-				if ((pFileInformation.baneu & 0x10) == 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) == 0)
 				{
-					ISyncStream stream = OpenFile(path, byaeb.ljfjz, QualityOfProtection.Confidentiality);
+					ISyncStream stream = OpenFile(path, FileOpenMode.Open, QualityOfProtection.Write);
 					try
 					{
-						stream.Load(info);
+						stream.SetInfo(info);
 					}
 					finally
 					{
-						stream.Convert(true);
+						stream.Close(true);
 					}
 				}
 			}
 		}
 
-		public override void CopyMessage(string sourcePath, string targetPath)
+		public override void CopyFile(string sourcePath, string targetPath)
 		{
 			CopyOrMove(false, sourcePath, targetPath);
 		}
 
-		public override void MoveMessage(string sourcePath, string targetPath)
+		public override void Move(string sourcePath, string targetPath)
 		{
 			CopyOrMove(true, sourcePath, targetPath);
 		}
@@ -504,40 +501,40 @@ namespace qbmws
 			}
 			sourcePath = ToLongPath(sourcePath);
 			targetPath = ToLongPath(targetPath);
-			jfxfk.pvopa pFileInformation;
+			Kernel32.Win32FileAttributeData pFileInformation;
 			if (!move)
 			{
-				if (!jfxfk.GetFileAttributesEx(sourcePath, jfxfk.encks.sdtts, out pFileInformation))
+				if (!Kernel32.GetFileAttributesEx(sourcePath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 				{
 					throw LastErrorException();
 				}
-				if ((pFileInformation.baneu & 0x10) != 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) != 0)
 				{
 					// Copy works on files only. Move has no such check.
 					throw new NotSupportedException("COPY is not supported for directories.");
 				}
 			}
 			// The target must not exist. Only not-found errors (2 and 3) let the operation go on.
-			if (jfxfk.GetFileAttributesEx(targetPath, jfxfk.encks.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(targetPath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 			{
-				throw CreateException(ErrorCode.Code80);
+				throw CreateException(ErrorCode.FileExists);
 			}
 			int lastWin32Error = Marshal.GetLastWin32Error();
-			if (lastWin32Error != 2 && lastWin32Error != 3)
+			if (lastWin32Error != (int)ErrorCode.FileNotFound && lastWin32Error != (int)ErrorCode.PathNotFound)
 			{
 				throw LastErrorException();
 			}
-			int num = targetPath.LastIndexOf('\\');
-			string parentPath = targetPath.Substring(0, num);
+			int separatorIndex = targetPath.LastIndexOf('\\');
+			string parentPath = targetPath.Substring(0, separatorIndex);
 			// A parent like "C:" must become a root such as "C:\", or the attribute call would not
 			// refer to the volume root.
 			parentPath = EnsureVolumeRoot(parentPath);
-			if (jfxfk.GetFileAttributesEx(parentPath, jfxfk.encks.sdtts, out pFileInformation))
+			if (Kernel32.GetFileAttributesEx(parentPath, Kernel32.GetFileExInfoLevels.GetFileExInfoStandard, out pFileInformation))
 			{
 				// A parent that exists but is a file is reported as path not found.
-				if ((pFileInformation.baneu & 0x10) == 0)
+				if ((pFileInformation.dwFileAttributes & 0x10) == 0)
 				{
-					throw CreateException(ErrorCode.Code3);
+					throw CreateException(ErrorCode.PathNotFound);
 				}
 			}
 			else
@@ -546,12 +543,12 @@ namespace qbmws
 			}
 			if (move)
 			{
-				if (!jfxfk.MoveFileWithProgress(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, 0u))
+				if (!Kernel32.MoveFileWithProgress(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, 0u))
 				{
 					throw LastErrorException();
 				}
 			}
-			else if (!jfxfk.CopyFileEx(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u))
+			else if (!Kernel32.CopyFileEx(sourcePath, targetPath, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u))
 			{
 				throw LastErrorException();
 			}
@@ -559,11 +556,11 @@ namespace qbmws
 
 		private string EnsureVolumeRoot(string path)
 		{
-			if (path[path.Length - 1] != PathFormat.yhzdr)
+			if (path[path.Length - 1] != PathFormat.VolumeSeparator)
 			{
 				return path;
 			}
-			return path + PathFormat.uyfpj;
+			return path + PathFormat.DirectorySeparator;
 		}
 
 		[SecuritySafeCritical]
@@ -595,62 +592,62 @@ namespace qbmws
 			default:
 				status = FilesystemExceptionStatus.Unspecified;
 				break;
-			case ErrorCode.Code80:
-			case ErrorCode.Code183:
+			case ErrorCode.FileExists:
+			case ErrorCode.AlreadyExists:
 				status = FilesystemExceptionStatus.AlreadyExists;
 				break;
 			// Error code 0 means no Win32 error was recorded.
 			case default(ErrorCode):
 				status = FilesystemExceptionStatus.Unspecified;
 				return "Unable to determine error.";
-			case ErrorCode.Code29:
+			case ErrorCode.WriteFault:
 				status = FilesystemExceptionStatus.WriteFault;
 				break;
-			case ErrorCode.Code145:
+			case ErrorCode.DirectoryNotEmpty:
 				status = FilesystemExceptionStatus.DirectoryNotEmpty;
 				break;
-			case ErrorCode.Code25:
+			case ErrorCode.SeekError:
 				status = FilesystemExceptionStatus.SeekFault;
 				break;
-			case ErrorCode.Code5:
+			case ErrorCode.AccessDenied:
 				status = FilesystemExceptionStatus.AccessDenied;
 				break;
-			case ErrorCode.Code6:
+			case ErrorCode.InvalidHandle:
 				status = FilesystemExceptionStatus.InvalidHandle;
 				break;
-			case ErrorCode.Code112:
+			case ErrorCode.DiskFull:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case ErrorCode.Code39:
+			case ErrorCode.HandleDiskFull:
 				status = FilesystemExceptionStatus.DiskFull;
 				break;
-			case ErrorCode.Code123:
-			case ErrorCode.Code267:
+			case ErrorCode.InvalidName:
+			case ErrorCode.InvalidDirectoryName:
 				status = FilesystemExceptionStatus.InvalidPath;
 				break;
-			case ErrorCode.Code110:
+			case ErrorCode.OpenFailed:
 				status = FilesystemExceptionStatus.OpenFailed;
 				break;
-			case ErrorCode.Code3:
+			case ErrorCode.PathNotFound:
 				status = FilesystemExceptionStatus.PathNotFound;
 				break;
-			case ErrorCode.Code32:
+			case ErrorCode.SharingViolation:
 				status = FilesystemExceptionStatus.SharingViolation;
 				break;
-			case ErrorCode.Code2:
+			case ErrorCode.FileNotFound:
 				status = FilesystemExceptionStatus.FileNotFound;
 				break;
-			case ErrorCode.Code30:
+			case ErrorCode.ReadFault:
 				status = FilesystemExceptionStatus.ReadFault;
 				break;
-			case ErrorCode.Code206:
+			case ErrorCode.FilenameExceedsRange:
 				status = FilesystemExceptionStatus.InvalidPath;
 				return "Path is too long.";
 			}
-			return lsilq(status);
+			return GetStatusMessage(status);
 		}
 
-		public override cteer GetCapabilities()
+		public override PathSyntax GetPathSyntax()
 		{
 			return PathFormat;
 		}

@@ -7,9 +7,9 @@ using Rebex.IO;
 using Rebex.IO.FileSystem;
 using System.Threading.Tasks;
 namespace qbmws{
-internal class yibxi:ymbfb{
-private readonly yibxi.adoag streamMapping;
-public yibxi(yibxi.adoag mapping){
+internal class DelegatingStream:ymbfb{
+private readonly DelegatingStream.Operations streamMapping;
+public DelegatingStream(DelegatingStream.Operations mapping){
 streamMapping=mapping;
 // The field is set before the null check, but the exception stops construction anyway.
 if(mapping==null){
@@ -17,106 +17,105 @@ throw new ArgumentNullException("mapping");}
 }
 public override bool CanRead{
 get{
-return streamMapping.eyrnr();
+return streamMapping.CanRead();
 }}
 public override bool CanSeek{
 get{
-return streamMapping.nkina();
+return streamMapping.CanSeek();
 }}
 public override bool CanWrite{
 get{
-return streamMapping.nwrar();
+return streamMapping.CanWrite();
 }}
 public override long Length{
 get{
-return streamMapping.qrock();
+return streamMapping.Length();
 }}
 public override long Position{
 get{
-return streamMapping.rqppn();
+return streamMapping.GetPosition();
 }
 set{
-streamMapping.boyeq(value);
+streamMapping.SetPosition(value);
 }}
 public override void Flush(){
-streamMapping.hefoe();
+streamMapping.Flush();
 }
 public override long Seek(long offset,SeekOrigin origin){
-return streamMapping.dqvvt(offset,origin);
+return streamMapping.Seek(offset,origin);
 }
 public override void SetLength(long value){
-streamMapping.aolqu(value);
+streamMapping.SetLength(value);
 }
 public override int Read(byte[]buffer,int offset,int count){
-return streamMapping.bsszw(buffer,offset,count);
+return streamMapping.Read(buffer,offset,count);
 }
 public override void Write(byte[]buffer,int offset,int count){
-streamMapping.rasmy(buffer,offset,count);
+streamMapping.Write(buffer,offset,count);
 }
 /// <summary>
 /// Builds a delegate table over the stream. The optional mapping may replace any entry before the
 /// wrapper is built, and with no mapping it behaves as the stream itself.
 /// </summary>
-public static yibxi lqrfe(Stream stream,Func<yibxi.adoag,yibxi.adoag>mapping=null){
+public static DelegatingStream Create(Stream stream,Func<DelegatingStream.Operations,DelegatingStream.Operations>mapping=null){
 if(stream==null){
 throw new ArgumentNullException("stream");}
 mapping=mapping??(p=>p);
-var defaultMapping=new yibxi.adoag();
-defaultMapping.eyrnr=()=>stream.CanRead;
-defaultMapping.pydry=stream.Close;
-defaultMapping.nkina=()=>stream.CanSeek;
-defaultMapping.hefoe=stream.Flush;
-defaultMapping.nwrar=()=>stream.CanWrite;
-defaultMapping.qrock=()=>stream.Length;
-defaultMapping.rqppn=()=>stream.Position;
-defaultMapping.bsszw=stream.Read;
-defaultMapping.dqvvt=stream.Seek;
-defaultMapping.aolqu=stream.SetLength;
-defaultMapping.boyeq=p=>stream.Position=p;
-defaultMapping.rasmy=stream.Write;
-var mappedStream=mapping(defaultMapping);
-return new yibxi(mappedStream);}
+var defaultMapping=new DelegatingStream.Operations();
+defaultMapping.CanRead=()=>stream.CanRead;
+defaultMapping.Close=stream.Close;
+defaultMapping.CanSeek=()=>stream.CanSeek;
+defaultMapping.Flush=stream.Flush;
+defaultMapping.CanWrite=()=>stream.CanWrite;
+defaultMapping.Length=()=>stream.Length;
+defaultMapping.GetPosition=()=>stream.Position;
+defaultMapping.Read=stream.Read;
+defaultMapping.Seek=stream.Seek;
+defaultMapping.SetLength=stream.SetLength;
+defaultMapping.SetPosition=p=>stream.Position=p;
+defaultMapping.Write=stream.Write;
+return new DelegatingStream(mapping(defaultMapping));}
 protected override void thmzl(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
-if(streamMapping.pydry==null){
+if(streamMapping.Close==null){
 return;}
-streamMapping.pydry();
+streamMapping.Close();
 }
-public class adoag{
-public Func<bool>eyrnr{get;set;}
-public Func<bool>nwrar{get;set;}
-public Func<bool>nkina{get;set;}
-public Func<long>qrock{get;set;}
-public Func<long>rqppn{get;set;}
-public Action pydry{get;set;}
-public Action hefoe{get;set;}
-public Func<byte[],int,int,int>bsszw{get;set;}
-public Func<long,SeekOrigin,long>dqvvt{get;set;}
-public Action<long>aolqu{get;set;}
-public Action<long>boyeq{get;set;}
-public Action<byte[],int,int>rasmy{get;set;}
+public class Operations{
+public Func<bool>CanRead{get;set;}
+public Func<bool>CanWrite{get;set;}
+public Func<bool>CanSeek{get;set;}
+public Func<long>Length{get;set;}
+public Func<long>GetPosition{get;set;}
+public Action Close{get;set;}
+public Action Flush{get;set;}
+public Func<byte[],int,int,int>Read{get;set;}
+public Func<long,SeekOrigin,long>Seek{get;set;}
+public Action<long>SetLength{get;set;}
+public Action<long>SetPosition{get;set;}
+public Action<byte[],int,int>Write{get;set;}
 }
 }
-internal class jzxfd:fvylz,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
+internal class DotNetFile:OpenFileBase,IAsyncStream,IAsyncMailConverter,ISyncStream,IMailConverter{
 private readonly global::System.IO.FileStream stream;
 private readonly SafeFileHandle handle;
 private bool disposed;
 [System.Security.SecuritySafeCritical]
-public jzxfd(global::System.IO.FileStream fs,QualityOfProtection access):base(access){
+public DotNetFile(global::System.IO.FileStream fs,QualityOfProtection access):base(access){
 stream=fs;
 handle=fs.SafeFileHandle;
 }
 [System.Security.SecuritySafeCritical]
-public jzxfd(SafeFileHandle sfh,QualityOfProtection access):base(access){
+public DotNetFile(SafeFileHandle sfh,QualityOfProtection access):base(access){
 // Casting QualityOfProtection to FileAccess requires the two enums to share values. The handle must have been
 // opened for async I/O to match the true flag.
 stream=new global::System.IO.FileStream(sfh,(System.IO.FileAccess)access,4096,true);
 handle=sfh;
 }
 /// <summary>
-/// Idempotent close. Unlike Convert, it closes without flushing to disk.
+/// Idempotent close. Unlike Close, it closes without flushing to disk.
 /// </summary>
-Task IAsyncMailConverter.ConvertAsync(bool abrupt){
+Task IAsyncMailConverter.CloseAsync(bool abrupt){
 if(disposed){
 return sbelp.dyrna;}
 disposed=true;
@@ -128,7 +127,7 @@ get{
 CheckDisposed();
 return stream.Length;
 }}
-public void Convert(bool ed){
+public void Close(bool ed){
 if(!disposed){
 disposed=true;
 // Flush(true) also flushes OS buffers to disk before the close.
@@ -137,29 +136,29 @@ stream.Close();
 }}
 public int Read(byte[]buffer,int offset,int count){
 CheckDisposed();
-ibcii();
+CheckCanRead();
 try{
 return stream.Read(buffer,offset,count);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
 public void Write(byte[]buffer,int offset,int count){
 CheckDisposed();
-cquwn();
+CheckCanWrite();
 try{
 stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
 public long Seek(psyla origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.SeekFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.SeekFault,e);
 }}
 [System.Security.SecuritySafeCritical]
-public void Load(hreka info){
+public void SetInfo(ItemInfo info){
 CheckDisposed();
 // On Windows NT, times and size are set through the native handle. Elsewhere, only the size flag
 // is honored.
@@ -168,30 +167,29 @@ Win32FileSystem.SetItemInfo(handle,info);
 return;
 }
 try{
-if((info.velmc&wdncu.nnnup)!=0){
-stream.SetLength(info.mpdoy);
+if((info.Fields&ItemInfoFields.Length)!=0){
+stream.SetLength(info.Length);
 }}catch(global::System.Exception e){
-throw blmvk.uwpmk(e);
+throw DotNetFileSystem.ConvertException(e);
 }}
 async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
-ibcii();
+CheckCanRead();
 try{
-var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
-return result;
+return await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
-public global::System.IO.FileStream ranxp(){
+public global::System.IO.FileStream GetFileStream(){
 return stream;
 }
 async Task IAsyncStream.WriteAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
-cquwn();
+CheckCanWrite();
 try{
 await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
-throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
 Task IAsyncStream.FlushAsync(){
 CheckDisposed();
@@ -216,18 +214,18 @@ public void Flush(){
 CheckDisposed();
 stream.Flush(true);
 }}
-internal class blmvk:jukte{
+internal class DotNetFileSystem:FileSystemBase{
 private readonly FileShare readShare;
 private readonly FileShare additionalWriteShare;
-public blmvk():this(FileShare.Read,FileShare.None){
+public DotNetFileSystem():this(FileShare.Read,FileShare.None){
 }
-public blmvk(FileShare readShare,FileShare writeShare){
+public DotNetFileSystem(FileShare readShare,FileShare writeShare){
 // Only the Read, Write and Delete bits are kept; any other FileShare flags passed in are dropped.
 this.readShare=readShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 additionalWriteShare=writeShare&(FileShare.Read|FileShare.Write|FileShare.Delete);
 }
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability","CA2000:Dispose objects before losing scope",Justification="Reason = \"CallDispose() is used.\"")]
-public override IExtensionHolder Login(string path,string pattern){
+public override IExtensionHolder List(string path,string pattern){
 if(path==null){
 throw new ArgumentNullException("path");}
 // A null or empty pattern lists everything.
@@ -235,86 +233,86 @@ if(pattern==null||pattern.Length==0){
 pattern="*";}
 var di=GetDirectoryInfo(path);
 if(!di.Exists){
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
 // The "." and ".." entries are built from the listed directory itself and are handed out before
 // any real entry.
 var currentItem=CreateItem(di,".");
 var parentItem=CreateItem(di,"..");
-blmvk.DirectoryEnumerator result=null;
+DotNetFileSystem.DirectoryEnumerator result=null;
 try{
 // Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
-// listing errors raised here are converted through uwpmk.
+// listing errors raised here are converted through ConvertException.
 if(!qmyoz.zzywm){
-result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
+result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
 }else{
-result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
+result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
 }}catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }
 return result;
 }
-public override ISyncStream AuthenticateDigest(string path,byaeb mode,QualityOfProtection access){
+public override ISyncStream Open(string path,FileOpenMode mode,QualityOfProtection access){
 if(path==null){
 throw new ArgumentNullException("path");}
-jukte.nxcmx(mode,access);
+FileSystemBase.CheckOpenArguments(mode,access);
 try{
 var fileAccess=access;
 var share=readShare;
-// When access equals jvfxk under the wtbca mask, the extra write share is added. For modes zutyc,
-// csiaa and qarsn the OS handle is opened with wtbca access instead, while the wrapper still
+// When access equals Read under the ReadWrite mask, the extra write share is added. For modes CreateNew,
+// Create and Truncate the OS handle is opened with ReadWrite access instead, while the wrapper still
 // records the caller's access.
-if((access&QualityOfProtection.IntegrityAndConfidentiality)==QualityOfProtection.Integrity){
+if((access&QualityOfProtection.ReadWrite)==QualityOfProtection.Read){
 share|=additionalWriteShare;
 switch(mode){
-case byaeb.zutyc:
-case byaeb.csiaa:
-case byaeb.qarsn:
-fileAccess=QualityOfProtection.IntegrityAndConfidentiality;
+case FileOpenMode.CreateNew:
+case FileOpenMode.Create:
+case FileOpenMode.Truncate:
+fileAccess=QualityOfProtection.ReadWrite;
 break;
 }}
-// Cast straight to FileMode and FileAccess, so byaeb and QualityOfProtection values must match those enums
+// Cast straight to FileMode and FileAccess, so FileOpenMode and QualityOfProtection values must match those enums
 // numerically. 4096 is the buffer size and true asks for asynchronous I/O.
-return new jzxfd(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
+return new DotNetFile(new FileStream(path,(FileMode)mode,(FileAccess)fileAccess,share,4096,true),access);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void CreateFolder(string path){
+public override void CreateDirectory(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 if(Directory.Exists(path)){
-throw jukte.mgszq(FilesystemExceptionStatus.AlreadyExists);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.AlreadyExists);}
 // Fails with PathNotFound rather than creating missing parent folders, even though CreateDirectory
 // would create them.
 if(!Directory.Exists(Path.GetDirectoryName(path))){
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
 try{
 Directory.CreateDirectory(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void SelectFolder(string path){
+public override void DeleteDirectory(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 try{
 Directory.Delete(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void SendCommand(string path){
+public override void DeleteFile(string path){
 if(path==null){
 throw new ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
 if(!fileInfo.Exists){
-throw jukte.mgszq(FilesystemExceptionStatus.FileNotFound);}
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.FileNotFound);}
 try{
 File.Delete(path);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override hreka GetMessage(string path){
-return nhnzm(path);
+public override ItemInfo GetInfo(string path){
+return ReadInfo(path);
 }
-internal static hreka nhnzm(string path){
+internal static ItemInfo ReadInfo(string path){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 global::System.IO.FileSystemInfo info=GetFileInfo(path);
@@ -326,19 +324,19 @@ return null;}
 }
 return CreateItem(info,null);
 }
-private static hreka CreateItem(FileSystemInfo fsi,string name){
+private static ItemInfo CreateItem(FileSystemInfo fsi,string name){
 // Only a FileInfo gets a size. Directories report null size. Only the listed attribute bits are
 // passed on.
 ItemType?type=(fsi is System.IO.FileInfo)?ItemType.File:ItemType.Directory;
-denez?attrs=(denez)(fsi.Attributes&(FileAttributes.ReadOnly|FileAttributes.Hidden|FileAttributes.System|FileAttributes.Archive|FileAttributes.SparseFile|FileAttributes.ReparsePoint));
+ItemAttributes?attrs=(ItemAttributes)(fsi.Attributes&(FileAttributes.ReadOnly|FileAttributes.Hidden|FileAttributes.System|FileAttributes.Archive|FileAttributes.SparseFile|FileAttributes.ReparsePoint));
 var fileName=name??fsi.Name;
 long?fileSize=(fsi is System.IO.FileInfo)?((System.IO.FileInfo)fsi).Length:(long?)null;
 var creationTime=fsi.CreationTimeUtc;
 var lastModifiedTime=fsi.LastWriteTimeUtc;
 var lastAccessTime=fsi.LastAccessTimeUtc;
-return new hreka(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
+return new ItemInfo(type,attrs,fileName,fileSize,creationTime,lastModifiedTime,lastAccessTime);
 }
-public override void StoreMessage(string path,hreka info){
+public override void SetInfo(string path,ItemInfo info){
 if(path==null){
 throw new global::System.ArgumentNullException("path");}
 var fileInfo=GetFileInfo(path);
@@ -347,43 +345,43 @@ var di=GetDirectoryInfo(path);
 // A directory path is accepted, but neither its times nor its size are changed.
 if(di.Exists){
 return;}
-throw jukte.mgszq(FilesystemExceptionStatus.PathNotFound);}
-if((info.velmc&wdncu.nnnup)!=0){
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);}
+if((info.Fields&ItemInfoFields.Length)!=0){
 try{
 using(var fs=File.Open(path,FileMode.Open)){
-fs.SetLength(info.mpdoy);
+fs.SetLength(info.Length);
 }}catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-// Only the times whose flag bits are set in velmc are written. The size is changed first, by
+// Only the times whose flag bits are set in Fields are written. The size is changed first, by
 // opening the file, because that would otherwise overwrite the write time just set; the creation
 // time goes before the write time too, since where it cannot be stored it sets the write time.
-if((info.velmc&(wdncu.uuyze|wdncu.zhqef|wdncu.bqyyt))!=0){
-if((info.velmc&wdncu.uuyze)!=0){
-fileInfo.CreationTimeUtc=info.kzmjw;
+if((info.Fields&(ItemInfoFields.CreationTime|ItemInfoFields.LastWriteTime|ItemInfoFields.LastAccessTime))!=0){
+if((info.Fields&ItemInfoFields.CreationTime)!=0){
+fileInfo.CreationTimeUtc=info.CreationTime;
 }
-if((info.velmc&wdncu.bqyyt)!=0){
-fileInfo.LastAccessTimeUtc=info.yapmo;
+if((info.Fields&ItemInfoFields.LastAccessTime)!=0){
+fileInfo.LastAccessTimeUtc=info.LastAccessTime;
 }
-if((info.velmc&wdncu.zhqef)!=0){
-fileInfo.LastWriteTimeUtc=info.dubvz;
+if((info.Fields&ItemInfoFields.LastWriteTime)!=0){
+fileInfo.LastWriteTimeUtc=info.LastWriteTime;
 }}
 }
-public override void CopyMessage(string sourcePath,string targetPath){
+public override void CopyFile(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
 throw new global::System.ArgumentNullException("targetPath");}
 try{
 if(Directory.Exists(sourcePath)){
-// Thrown inside the try, so the caller receives it after conversion by uwpmk.
+// Thrown inside the try, so the caller receives it after conversion by ConvertException.
 throw new NotSupportedException("COPY is not supported for directories.");
 }
 File.Copy(sourcePath,targetPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override void MoveMessage(string sourcePath,string targetPath){
+public override void Move(string sourcePath,string targetPath){
 if(sourcePath==null){
 throw new global::System.ArgumentNullException("sourcePath");}
 if(targetPath==null){
@@ -392,11 +390,10 @@ try{
 // Directory.Move also moves single files, so this one call covers both kinds of item.
 Directory.Move(sourcePath,targetPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-public override cteer GetCapabilities(){
-var flag=true;
-return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
+public override PathSyntax GetPathSyntax(){
+return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,true,qmyoz.jqhec(),qmyoz.wjusq);
 }
 private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
@@ -406,7 +403,7 @@ throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
 throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
 private static global::System.IO.DirectoryInfo GetDirectoryInfo(string path){
 try{
@@ -416,29 +413,29 @@ throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.ArgumentException){
 throw new FileSystemException(FilesystemExceptionStatus.InvalidPath);
 }catch(global::System.Exception e){
-throw uwpmk(e);
+throw ConvertException(e);
 }}
-internal static global::System.Exception uwpmk(global::System.Exception e){
+internal static global::System.Exception ConvertException(global::System.Exception e){
 var argumentException=e as global::System.ArgumentException;
 if(argumentException!=null){
 // Argument errors about "path" are thrown here rather than returned, so callers doing "throw
-// uwpmk(e)" still end up with an InvalidPath failure.
+// ConvertException(e)" still end up with an InvalidPath failure.
 if(argumentException.ParamName=="path"){
-throw jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+throw FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 throw new FileSystemException(FilesystemExceptionStatus.Unspecified,0,"Invalid argument.",e);
 }
 if(e is global::System.IO.FileNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.FileNotFound);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.FileNotFound);
 }
 if(e is global::System.IO.DirectoryNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.PathNotFound);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.PathNotFound);
 }
 if(e is global::System.IO.DriveNotFoundException){
-return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 if(e is global::System.IO.PathTooLongException){
-return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
+return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
 int errorCode=dyqqo.erowl(e);
 FilesystemExceptionStatus status;
@@ -483,8 +480,8 @@ return new FileSystemException(FilesystemExceptionStatus.Unspecified,errorCode,m
 }
 private class DirectoryEnumerator:IExtensionHolder,IMailConverter{
 private IEnumerator<string>entries;
-private hreka currentItem;
-private hreka parentItem;
+private ItemInfo currentItem;
+private ItemInfo parentItem;
 private bool hasNext;
 /// <summary>
 /// Reads one entry ahead: hasNext records whether Current is valid, so null is returned once the
@@ -500,7 +497,7 @@ return name;
 }
 return null;
 }
-public hreka GetExtension(){
+public ItemInfo GetNext(){
 // Each of the two leading items is returned once, then cleared.
 var item=currentItem;if(item!=null){
 currentItem=null;
@@ -514,35 +511,35 @@ string name=null;
 try{
 name=NextName();
 }catch(global::System.Exception e){
-throw blmvk.uwpmk(e);
+throw DotNetFileSystem.ConvertException(e);
 }
 if(name==null){
 return null;}
-// The entry string from Directory is a full path, so nhnzm looks it up again and may return null
+// The entry string from Directory is a full path, so ReadInfo looks it up again and may return null
 // if it vanished after listing; the next entry is taken then.
-item=blmvk.nhnzm(name);
-return item??GetExtension();
+item=DotNetFileSystem.ReadInfo(name);
+return item??GetNext();
 }
-public void Load(hreka info){
+public void SetInfo(ItemInfo info){
 }
-public void Convert(bool ed){
+public void Close(bool ed){
 if(entries!=null){
 entries.Dispose();
 entries=null;
 }}
-public DirectoryEnumerator(hreka parent,hreka parentParent,IEnumerable<string>directoryEntries){
+public DirectoryEnumerator(ItemInfo parent,ItemInfo parentParent,IEnumerable<string>directoryEntries){
 currentItem=parent;
 parentItem=parentParent;
 entries=directoryEntries.GetEnumerator();
 hasNext=entries.MoveNext();
 }}
 }
-internal class cndti:MemoryStream{
+internal class TextMemoryStream:MemoryStream{
 private Encoding textEncoding;
-public cndti(Encoding encoding):base(){
+public TextMemoryStream(Encoding encoding):base(){
 textEncoding=encoding;
 }
-public Encoding exmmx{
+public Encoding TextEncoding{
 get{
 return textEncoding;
 }
@@ -555,13 +552,13 @@ textEncoding=value;
 /// many bytes follow it, wrapping at capacity. All reads and writes lock syncRoot so the two
 /// counters change together.
 /// </summary>
-internal class vonqk{
+internal class CircularBuffer{
 private readonly byte[]data;
 private readonly int capacity;
 private int readPosition;
 private int available;
 private readonly object syncRoot;
-public vonqk(int size){
+public CircularBuffer(int size){
 data=new byte[size];
 capacity=size;
 syncRoot=new object();
@@ -569,23 +566,23 @@ syncRoot=new object();
 /// <summary>
 /// Drops all buffered bytes without clearing the array contents.
 /// </summary>
-public void qudli(){
+public void Clear(){
 lock(syncRoot){
 readPosition=available=0;
 }}
-public int xzgwz{
+public int Capacity{
 get{
 return capacity;
 }}
-public int mhasr{
+public int FreeSpace{
 get{
 return capacity-available;
 }}
-public int yennn{
+public int Available{
 get{
 return available;
 }}
-public int titxe(byte[]buffer,int offset,int count){
+public int Read(byte[]buffer,int offset,int count){
 qmyoz.anaxq(buffer,offset,count);
 if(count==0){
 return 0;
@@ -607,7 +604,7 @@ available-=write;
 }
 return result;
 }}
-public void xyukc(byte[]buffer,int offset,int count){
+public void Write(byte[]buffer,int offset,int count){
 qmyoz.anaxq(buffer,offset,count);
 if(count==0){
 return;
@@ -615,7 +612,7 @@ return;
 lock(syncRoot){
 // The write is all-or-nothing: if the free space is too small, nothing is copied and the buffer is
 // unchanged.
-if(count>mhasr){
+if(count>FreeSpace){
 throw new InvalidOperationException("Not enough space in the buffer.");
 }
 // The write slot sits right after the buffered data. Example: capacity 8, readPosition 6,
@@ -630,7 +627,7 @@ from=(from+write)%capacity;
 available+=write;
 }}
 }
-public int muqkl(){
+public int ReadByte(){
 lock(syncRoot){
 // -1 marks an empty buffer, so byte values 0..255 never clash with it.
 if(available==0)return-1;

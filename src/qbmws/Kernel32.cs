@@ -7,71 +7,71 @@ namespace qbmws
 	/// <summary>
 	/// Win32 file API (kernel32).
 	/// </summary>
-	internal static class jfxfk
+	internal static class Kernel32
 	{
 		/// <summary>INVALID_HANDLE_VALUE.</summary>
-		public static readonly IntPtr izgkl = new IntPtr(-1);
+		public static readonly IntPtr InvalidHandleValue = new IntPtr(-1);
 
 		/// <summary>GET_FILEEX_INFO_LEVELS.</summary>
-		public enum encks
+		public enum GetFileExInfoLevels
 		{
 			/// <summary>GetFileExInfoStandard.</summary>
-			sdtts = 0,
+			GetFileExInfoStandard = 0,
 		}
 
 		/// <summary>FILETIME.</summary>
 		[StructLayout(LayoutKind.Sequential)]
-		public struct cnwxs
+		public struct FileTime
 		{
 			/// <summary>Low 32 bits.</summary>
-			public uint dsbie;
+			public uint dwLowDateTime;
 
 			/// <summary>High 32 bits.</summary>
-			public uint rflao;
+			public uint dwHighDateTime;
 		}
 
 		/// <summary>WIN32_FILE_ATTRIBUTE_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential)]
-		public struct pvopa
+		public struct Win32FileAttributeData
 		{
-			public uint baneu;
+			public uint dwFileAttributes;
 
 			/// <summary>Creation time.</summary>
-			public cnwxs ljuqb;
+			public FileTime ftCreationTime;
 
 			/// <summary>Last access time.</summary>
-			public cnwxs jqqvu;
+			public FileTime ftLastAccessTime;
 
 			/// <summary>Last write time.</summary>
-			public cnwxs xpheq;
+			public FileTime ftLastWriteTime;
 
 			/// <summary>Length, high 32 bits.</summary>
-			public uint jlwny;
+			public uint nFileSizeHigh;
 
 			/// <summary>Length, low 32 bits.</summary>
-			public uint bnydx;
+			public uint nFileSizeLow;
 		}
 
 		/// <summary>WIN32_FIND_DATA.</summary>
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-		public struct itvar
+		public struct Win32FindData
 		{
-			public uint pmlal;
+			public uint dwFileAttributes;
 
 			/// <summary>Creation time.</summary>
-			public cnwxs ndocq;
+			public FileTime ftCreationTime;
 
 			/// <summary>Last access time.</summary>
-			public cnwxs lziyi;
+			public FileTime ftLastAccessTime;
 
 			/// <summary>Last write time.</summary>
-			public cnwxs vdiqn;
+			public FileTime ftLastWriteTime;
 
 			/// <summary>Length, high 32 bits.</summary>
-			public uint flaea;
+			public uint nFileSizeHigh;
 
 			/// <summary>Length, low 32 bits.</summary>
-			public uint ujpaj;
+			public uint nFileSizeLow;
 
 			public uint dwReserved0;
 
@@ -79,18 +79,18 @@ namespace qbmws
 
 			/// <summary>File name.</summary>
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
-			public string hvnyg;
+			public string cFileName;
 
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 14)]
 			public string cAlternateFileName;
 		}
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-		public static extern IntPtr FindFirstFile(string lpFileName, ref itvar lpFindFileData);
+		public static extern IntPtr FindFirstFile(string lpFileName, ref Win32FindData lpFindFileData);
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool FindNextFile(IntPtr hFindFile, ref itvar lpFindFileData);
+		public static extern bool FindNextFile(IntPtr hFindFile, ref Win32FindData lpFindFileData);
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
@@ -98,7 +98,7 @@ namespace qbmws
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool GetFileAttributesEx(string lpFileName, encks fInfoLevelId, out pvopa lpFileInformation);
+		public static extern bool GetFileAttributesEx(string lpFileName, GetFileExInfoLevels fInfoLevelId, out Win32FileAttributeData lpFileInformation);
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern SafeFileHandle CreateFile(string lpFileName, uint dwDesiredAccess, uint dwShareMode, IntPtr lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
@@ -113,7 +113,7 @@ namespace qbmws
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool SetFileTime(SafeFileHandle hFile, cnwxs[] lpCreationTime, cnwxs[] lpLastAccessTime, cnwxs[] lpLastWriteTime);
+		public static extern bool SetFileTime(SafeFileHandle hFile, FileTime[] lpCreationTime, FileTime[] lpLastAccessTime, FileTime[] lpLastWriteTime);
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]

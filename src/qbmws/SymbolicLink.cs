@@ -7,7 +7,7 @@ using Rebex;
 
 namespace qbmws
 {
-	internal static class ifmpu
+	internal static class SymbolicLink
 	{
 		[DllImport("libc", SetLastError = true)]
 		private static extern IntPtr readlink(IntPtr path, IntPtr buf, IntPtr bufsize);
@@ -15,7 +15,7 @@ namespace qbmws
 		/// <summary>
 		/// Gets target of a specified symbolic link.
 		/// </summary>
-		public static string llyfu(string path)
+		public static string GetTarget(string path)
 		{
 			// A result equal to bufferSize is accepted, but readlink then may have truncated the
 			// target.

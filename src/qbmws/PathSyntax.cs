@@ -4,13 +4,13 @@ namespace qbmws
 	/// How paths are written on a file system: its separators, the characters a path may not hold
 	/// and whether names are case-sensitive.
 	/// </summary>
-	internal class cteer
+	internal class PathSyntax
 	{
 		/// <summary>Directory separator.</summary>
-		public readonly char uyfpj;
+		public readonly char DirectorySeparator;
 
 		/// <summary>Volume separator.</summary>
-		public readonly char yhzdr;
+		public readonly char VolumeSeparator;
 
 		private readonly char[] invalidPathChars;
 
@@ -18,17 +18,17 @@ namespace qbmws
 		/// Of the settings, the separators and the invalid characters are what paths are checked
 		/// and built with here.
 		/// </summary>
-		public cteer(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
+		public PathSyntax(char directorySeparator, char altDirectorySeparator, char volumeSeparator, bool option1, bool option2, char[] invalidPathChars, bool caseSensitive)
 		{
-			uyfpj = directorySeparator;
-			yhzdr = volumeSeparator;
+			DirectorySeparator = directorySeparator;
+			VolumeSeparator = volumeSeparator;
 			this.invalidPathChars = invalidPathChars;
 		}
 
 		/// <summary>
 		/// True when the path holds a character paths may not hold.
 		/// </summary>
-		public bool mlfwu(string path)
+		public bool HasInvalidChars(string path)
 		{
 			return path.IndexOfAny(invalidPathChars) >= 0;
 		}

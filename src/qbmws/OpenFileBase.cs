@@ -6,11 +6,11 @@ namespace qbmws
 	/// Base of open files: remembers the access the file was opened with and checks it before a
 	/// read or a write.
 	/// </summary>
-	internal abstract class fvylz
+	internal abstract class OpenFileBase
 	{
 		private readonly QualityOfProtection access;
 
-		protected fvylz(QualityOfProtection access)
+		protected OpenFileBase(QualityOfProtection access)
 		{
 			this.access = access;
 		}
@@ -18,22 +18,22 @@ namespace qbmws
 		/// <summary>
 		/// Fails unless the file was opened for reading.
 		/// </summary>
-		protected void ibcii()
+		protected void CheckCanRead()
 		{
-			if ((access & QualityOfProtection.Integrity) == 0)
+			if ((access & QualityOfProtection.Read) == 0)
 			{
-				throw jukte.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.CreateError(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 
 		/// <summary>
 		/// Fails unless the file was opened for writing.
 		/// </summary>
-		protected void cquwn()
+		protected void CheckCanWrite()
 		{
-			if ((access & QualityOfProtection.Confidentiality) == 0)
+			if ((access & QualityOfProtection.Write) == 0)
 			{
-				throw jukte.mgszq(FilesystemExceptionStatus.AccessDenied);
+				throw FileSystemBase.CreateError(FilesystemExceptionStatus.AccessDenied);
 			}
 		}
 	}
