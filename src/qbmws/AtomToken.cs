@@ -12,9 +12,9 @@ namespace qbmws
 	internal class AtomToken : PhraseToken
 	{
 		/// <summary>
-		/// Unlike TextToken, the value passes through ovoae.rnrph before it is stored.
+		/// Unlike TextToken, the value passes through MimeSyntax.DecodeEncodedWords before it is stored.
 		/// </summary>
-		public AtomToken(string value) : base(ovoae.rnrph(value))
+		public AtomToken(string value) : base(MimeSyntax.DecodeEncodedWords(value))
 		{
 		}
 	}

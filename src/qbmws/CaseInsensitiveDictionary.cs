@@ -28,7 +28,7 @@ namespace qbmws
 		// non-serialized object
 
 		[NonSerialized]
-		private fddag<string, string> items;
+		private InsertionOrderedDictionary<string, string> items;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CaseInsensitiveDictionary"/> class that is empty.
@@ -37,7 +37,7 @@ namespace qbmws
 		{
 			// case-insensitive keys
 
-			items = new fddag<string, string>(System.StringComparer.OrdinalIgnoreCase);
+			items = new InsertionOrderedDictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
 
 			serializationData = new kvdsx(this);
 		}
@@ -67,7 +67,7 @@ namespace qbmws
 			// two entries give k0, v0, k1, v1 and count 2. tdcrr reads the same names back, so
 			// both methods must change together.
 			int count = 0;
-			using (var e = items.pcamr())
+			using (var e = items.GetEnumerator())
 			{
 				while (e.MoveNext())
 				{
@@ -86,7 +86,7 @@ namespace qbmws
 			int count = info.ikrdt<int>("count");
 			// Recreated with the same OrdinalIgnoreCase comparer as the constructor, so restored
 			// keys still match case-insensitively.
-			items = new fddag<string, string>(System.StringComparer.OrdinalIgnoreCase);
+			items = new InsertionOrderedDictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
 			for (int i = 0; i < count; i++)
 			{
 				string key = info.ikrdt<string>("k" + i);
@@ -111,14 +111,14 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.Keys"]/*' />
 		public ICollection<string> Keys
 		{
-			get { return items.wdlrv; }
+			get { return items.Keys; }
 		}
 
 
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.Values"]/*' />
 		public ICollection<string> Values
 		{
-			get { return items.wfrul; }
+			get { return items.Values; }
 		}
 
 
@@ -182,7 +182,7 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IEnumerable`1.GetEnumerator"]/*' />
 		public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
 		{
-			return items.pcamr();
+			return items.GetEnumerator();
 		}
 
 
@@ -209,7 +209,7 @@ namespace qbmws
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return items.pcamr();
+			return items.GetEnumerator();
 		}
 	}
 }

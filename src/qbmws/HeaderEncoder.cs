@@ -65,7 +65,7 @@ namespace qbmws
 							quoting = true;
 							quotedCharsCount++;
 						}
-						else if (!quoting && !ovoae.comsp(c))
+						else if (!quoting && !MimeSyntax.IsAtext(c))
 						{
 							quoting = true;
 						}
@@ -123,7 +123,7 @@ namespace qbmws
 			}
 			else if (quoting)
 			{
-				writer.Write(ovoae.bfjkn(text, '"', '"'));
+				writer.Write(MimeSyntax.Quote(text, '"', '"'));
 			}
 			else
 			{
@@ -139,13 +139,13 @@ namespace qbmws
 			JoinableStringWriter eWriter = writer as JoinableStringWriter;
 
 			byte[] bytes;
-			Encoding charset = ovoae.jahra(eWriter != null ? eWriter.StringEncoding : null, null, text, out bytes);
+			Encoding charset = MimeSyntax.ChooseCharset(eWriter != null ? eWriter.StringEncoding : null, null, text, out bytes);
 			// The invariant culture keeps the lowercased charset name the same on every system.
 			string charsetName = charset.WebName.ToLower(CultureInfo.InvariantCulture);
 
 			// choose shorter encoding (Wikipedia: Comparison of 'B' to 'Q' encodings in UTF-8)
 			string base64String = Convert.ToBase64String(bytes, 0, bytes.Length);
-			string quotedPrintableString = ovoae.scezg(bytes, 0, bytes.Length);
+			string quotedPrintableString = MimeSyntax.QEncode(bytes, 0, bytes.Length);
 			string encoding;
 			string encodedString;
 			bool useQuotedPrintable;
@@ -185,7 +185,7 @@ namespace qbmws
 				bool encodedBlock = false;
 				string currentChunk = encoder.NextChunk();
 				// An empty first chunk means the first character's Base64 alone exceeded the chunk
-				// limit; nyuyx('\t') is then called before anything is written.
+				// limit; WriteLineBreak('\t') is then called before anything is written.
 				if (currentChunk.Length == 0)
 				{
 					eWriter.WriteLineBreak('\t');
@@ -373,7 +373,7 @@ namespace qbmws
 					{
 						if (hexEncoding)
 						{
-							return ovoae.scezg(buffer, 0, bytesUsed);
+							return MimeSyntax.QEncode(buffer, 0, bytesUsed);
 						}
 						// A chunk longer than the limit is kept for the next call, and "" is
 						// returned so the caller closes the open word first.

@@ -107,7 +107,7 @@ namespace qbmws
 		{
 			while (!IsEnd)
 			{
-				if (ovoae.lnifk(this.CurrentChar))
+				if (MimeSyntax.IsWhiteSpace(this.CurrentChar))
 				{
 					// skips whitespaces
 					this.ReadChar();
@@ -184,7 +184,7 @@ namespace qbmws
 			while (!this.IsEnd)
 			{
 				char ch = this.CurrentChar;
-				if (ovoae.lnifk(ch))
+				if (MimeSyntax.IsWhiteSpace(ch))
 				{
 					this.ReadChar();
 					continue;
@@ -269,7 +269,7 @@ namespace qbmws
 		{
 			SkipSymbols();
 			string quotedText;
-			int endPosition = ovoae.wsrne(unwrappedText, position, out quotedText);
+			int endPosition = MimeSyntax.ReadQuotedString(unwrappedText, position, out quotedText);
 			// On failure the position is left after the skipped whitespace and comments.
 			if (endPosition < 0)
 			{
@@ -319,7 +319,7 @@ namespace qbmws
 			}
 
 			int end = position;
-			while (end < unwrappedText.Length && (ovoae.comsp(unwrappedText[end]) || unwrappedText[end] == '.' || unwrappedText[end] >= 128))
+			while (end < unwrappedText.Length && (MimeSyntax.IsAtext(unwrappedText[end]) || unwrappedText[end] == '.' || unwrappedText[end] >= 128))
 			{
 				end++;
 			}
@@ -372,7 +372,7 @@ namespace qbmws
 			{
 				char c = text[i];
 
-				if (c != ' ' && c != '\t' && c != '"' && !ovoae.comsp(c))
+				if (c != ' ' && c != '\t' && c != '"' && !MimeSyntax.IsAtext(c))
 					return null;
 			}
 
@@ -447,7 +447,7 @@ namespace qbmws
 			int end = position;
 			// Whitespace is not skipped first, and the method returns null rather than "" when
 			// nothing matches.
-			while (end < unwrappedText.Length && (unwrappedText[end] > 126 || ovoae.lbnsa(unwrappedText[end]) || unwrappedText[end] == 64)) // 126 = '~' 64 = '@'
+			while (end < unwrappedText.Length && (unwrappedText[end] > 126 || MimeSyntax.IsSpecial(unwrappedText[end]) || unwrappedText[end] == 64)) // 126 = '~' 64 = '@'
 			{
 				end++;
 			}

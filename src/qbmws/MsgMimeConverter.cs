@@ -330,7 +330,7 @@ namespace qbmws
         {
             MemoryStream data = new MemoryStream();
             entity.GetContentStream().CopyTo(data);
-            Encoding charset = ovoae.dtlwa(entity.ContentType.CharSet) ?? entity.DefaultCharset ?? EncodingTools.Default;
+            Encoding charset = MimeSyntax.FindEncoding(entity.ContentType.CharSet) ?? entity.DefaultCharset ?? EncodingTools.Default;
             return charset.GetString(data.ToArray());
         }
 
@@ -484,7 +484,7 @@ namespace qbmws
                 {
                     offset = StringHelper.GetTimeZoneOffset(zone);
                 }
-                catch (gigyc)
+                catch (HeaderFormatException)
                 {
                     // an unknown zone name counts as UTC (RFC 5322 4.3)
                 }

@@ -16,7 +16,7 @@ namespace qbmws
 		public static PhraseToken Normalize(PhraseToken from)
 		{
 			string v1 = from.ToString();
-			string v2 = ovoae.rnrph(v1);
+			string v2 = MimeSyntax.DecodeEncodedWords(v1);
 
 			// An unchanged value returns the original token, so only a changed value produces a
 			// NormalizedToken.

@@ -172,7 +172,7 @@ namespace qbmws
 					reader.ReadChar();
 					reader.SkipSymbols();
 				}
-				else if (ovoae.kuoud(reader.CurrentChar))
+				else if (MimeSyntax.IsWordStart(reader.CurrentChar))
 				{
 					PhraseToken filler = reader.ReadToken();
 					words.Append(filler, true);

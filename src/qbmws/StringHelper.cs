@@ -253,7 +253,7 @@ namespace qbmws
 		}
 		/// <summary>
 		/// Offsets for mail-header zone abbreviations. Matching ignores case because the name is
-		/// upper-cased first. Unknown names throw gigyc rather than falling back to zero.
+		/// upper-cased first. Unknown names throw HeaderFormatException rather than falling back to zero.
 		/// </summary>
 		public static TimeSpan GetTimeZoneOffset(string zone)
 		{
@@ -286,7 +286,7 @@ namespace qbmws
 			case "PDT":
 				return new TimeSpan(-7, 0, 0);
 			default:
-				throw new gigyc(StringHelper.Format("Unknown time zone ({0}).", zone));
+				throw new HeaderFormatException(StringHelper.Format("Unknown time zone ({0}).", zone));
 			}
 		}
 		/// <summary>

@@ -6,7 +6,7 @@ namespace qbmws
 	internal class TextToken : PhraseToken
 	{
 		/// <summary>
-		/// Keeps the text exactly as given, unlike AtomToken, which passes it through ovoae.rnrph.
+		/// Keeps the text exactly as given, unlike AtomToken, which passes it through MimeSyntax.DecodeEncodedWords.
 		/// </summary>
 		public TextToken(string value)
 			: base(value)

@@ -6,7 +6,7 @@ namespace qbmws
 	/// </summary>
 	internal class yxdbq
 	{
-		private readonly kpxwl data;
+		private readonly StringSegment data;
 
 		private int position;
 
@@ -37,29 +37,29 @@ namespace qbmws
 		}
 
 		public yxdbq(string text)
-			: this(new kpxwl(text))
+			: this(new StringSegment(text))
 		{
 		}
 
-		public yxdbq(kpxwl segment)
+		public yxdbq(StringSegment segment)
 		{
 			data = segment;
-			length = segment.utpgj;
+			length = segment.Count;
 		}
 
-		public kpxwl bxzqf()
+		public StringSegment bxzqf()
 		{
 			// The returned index is relative to the segment, and the search starts at position.
-			int lineEnd = zmwxw.uiuza(data, '\n', position);
+			int lineEnd = StringSegmentExtensions.IndexOf(data, '\n', position);
 
-			kpxwl source, line;
+			StringSegment source, line;
 
 			// If no newline remains, the rest of the text is the last line and the reader moves to
 			// the end.
 			if (lineEnd < 0)
 			{
 				source = data;
-				line = source.lisbx(position);
+				line = source.Slice(position);
 				position = length;
 			}
 			else
@@ -76,7 +76,7 @@ namespace qbmws
 				}
 
 				source = data;
-				line = source.uqokv(position, end - position);
+				line = source.Slice(position, end - position);
 
 				// The reader skips past the LF itself. Example: in "ab\r\ncd" the first line is
 				// "ab" and the next read starts at index 4.

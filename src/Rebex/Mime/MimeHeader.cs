@@ -15,7 +15,7 @@ namespace Rebex.Mime
 
 		public MimeHeader(string name, IHeader value)
 		{
-			this.name = ovoae.syumq(name, "name");
+			this.name = MimeSyntax.TrimNonEmpty(name, "name");
 			this.value = value;
 		}
 

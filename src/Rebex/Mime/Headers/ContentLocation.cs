@@ -24,10 +24,10 @@ namespace Rebex.Mime.Headers
 		/// Creates a new instance of the <see cref="ContentLocation" /> class with the specified location.
 		/// </summary>
 		/// <param name="location">The target of this reference, either the physical location where the original version of the body part was obtained from or a URL that will provide a location for the content. Mandatory.</param>
-		public ContentLocation(string location) : this(ovoae.syumq(location, "location"), true) { }
+		public ContentLocation(string location) : this(MimeSyntax.TrimNonEmpty(location, "location"), true) { }
 		/// <summary>
 		/// Parse and Clone pass false so that a value read from a message, which may not pass
-		/// ovoae.cqhhj, still yields a header, and a clone never throws where the original was
+		/// MimeSyntax.CheckControlChars, still yields a header, and a clone never throws where the original was
 		/// accepted.
 		/// </summary>
 		private ContentLocation(string location, bool validityCheck)
@@ -36,7 +36,7 @@ namespace Rebex.Mime.Headers
 				throw new ArgumentNullException(nameof(location));
 
 			if (validityCheck)
-				ovoae.cqhhj(location, "location", false);
+				MimeSyntax.CheckControlChars(location, "location", false);
 
 			this.location = location;
 		}
@@ -112,7 +112,7 @@ namespace Rebex.Mime.Headers
 				}
 			}
 			string s = address.ToString();
-			s = ovoae.rnrph(s);
+			s = MimeSyntax.DecodeEncodedWords(s);
 			// trimming possible '"' or '<' '>' 
 			if (s.Length > 2)
 			{

@@ -17,7 +17,7 @@ namespace Rebex.Mime.Headers
 
 		public ContentType(string mediaType)
 		{
-			mediaType = ovoae.syumq(mediaType, "mediaType").ToLowerInvariant();
+			mediaType = MimeSyntax.TrimNonEmpty(mediaType, "mediaType").ToLowerInvariant();
 			if (mediaType.IndexOf('/') <= 0)
 				throw new ArgumentException(MimeErrorMessages.InvalidMediaType, "mediaType");
 			this.mediaType = mediaType;
@@ -55,7 +55,7 @@ namespace Rebex.Mime.Headers
 		{
 			StringBuilder sb = new StringBuilder(mediaType);
 			foreach (var p in parameters)
-				sb.Append("; ").Append(p.Key).Append('=').Append(ovoae.bfjkn(p.Value, '"', '"'));
+				sb.Append("; ").Append(p.Key).Append('=').Append(MimeSyntax.Quote(p.Value, '"', '"'));
 			return sb.ToString();
 		}
 
@@ -93,7 +93,7 @@ namespace Rebex.Mime.Headers
 				if (c <= ' ' || "()<>@,;:\\\"/[]?=".IndexOf(c) >= 0)
 					token = false;
 			}
-			writer.Write(token ? value : ovoae.bfjkn(value, '"', '"'));
+			writer.Write(token ? value : MimeSyntax.Quote(value, '"', '"'));
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace Rebex.Mime.Headers
 				throw MimeException.fioig(reader.Position, MimeErrorMessages.InvalidMediaType);
 			ContentType result = new ContentType(type);
 
-			fddag<string, string> sections = new fddag<string, string>(StringComparer.OrdinalIgnoreCase);
+			InsertionOrderedDictionary<string, string> sections = new InsertionOrderedDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			while (true)
 			{
 				reader.SkipSymbols(';');
@@ -134,7 +134,7 @@ namespace Rebex.Mime.Headers
 					continue;
 				if (star < 0)
 				{
-					result.parameters.Add(baseName, ovoae.rnrph(p.Value));
+					result.parameters.Add(baseName, MimeSyntax.DecodeEncodedWords(p.Value));
 					continue;
 				}
 				result.parameters.Add(baseName, JoinSections(sections, baseName));
@@ -142,7 +142,7 @@ namespace Rebex.Mime.Headers
 			return result;
 		}
 
-		private static string JoinSections(fddag<string, string> sections, string baseName)
+		private static string JoinSections(InsertionOrderedDictionary<string, string> sections, string baseName)
 		{
 			string single = sections[baseName + "*"];
 			if (single != null)
@@ -166,7 +166,7 @@ namespace Rebex.Mime.Headers
 					int q2 = q1 < 0 ? -1 : encoded.IndexOf('\'', q1 + 1);
 					if (q2 > 0)
 					{
-						charset = ovoae.dtlwa(encoded.Substring(0, q1));
+						charset = MimeSyntax.FindEncoding(encoded.Substring(0, q1));
 						encoded = encoded.Substring(q2 + 1);
 					}
 				}
@@ -182,7 +182,7 @@ namespace Rebex.Mime.Headers
 			int q2 = q1 < 0 ? -1 : value.IndexOf('\'', q1 + 1);
 			if (withCharset && q2 > 0)
 			{
-				charset = ovoae.dtlwa(value.Substring(0, q1)) ?? Encoding.UTF8;
+				charset = MimeSyntax.FindEncoding(value.Substring(0, q1)) ?? Encoding.UTF8;
 				value = value.Substring(q2 + 1);
 			}
 			return PercentDecode(value, charset);

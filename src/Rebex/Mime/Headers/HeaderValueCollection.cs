@@ -23,7 +23,7 @@ namespace Rebex.Mime.Headers
 		/// <summary>
 		/// Adds an item of the collection's type and returns its index.
 		/// </summary>
-		protected int xekac(object item)
+		protected int AddItem(object item)
 		{
 			if (item == null)
 				throw new ArgumentNullException("item");
@@ -39,7 +39,7 @@ namespace Rebex.Mime.Headers
 
 		public override int Add(object item)
 		{
-			return xekac(item);
+			return AddItem(item);
 		}
 
 		public override void RemoveAt(int index)

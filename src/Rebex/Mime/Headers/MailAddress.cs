@@ -12,11 +12,11 @@ namespace Rebex.Mime.Headers
 	internal class MailAddress : IHeader
 	{
 		private readonly Phrase displayName;
-		private readonly atgus address;
+		private readonly AddressSpec address;
 
 		public MailAddress(string address, string displayName)
 		{
-			this.address = new atgus(ovoae.syumq(address, "address"));
+			this.address = new AddressSpec(MimeSyntax.TrimNonEmpty(address, "address"));
 			this.displayName = new Phrase(displayName ?? "");
 		}
 
@@ -34,11 +34,11 @@ namespace Rebex.Mime.Headers
 			{
 				string name = text.Substring(start, lt - start).Trim();
 				// adjacent encoded words are decoded together, so a character split between them stays whole
-				displayName = name.StartsWith("=?", StringComparison.Ordinal) ? new Phrase(ovoae.rnrph(name)) : Phrase.Parse(new MimeParser(name));
+				displayName = name.StartsWith("=?", StringComparison.Ordinal) ? new Phrase(MimeSyntax.DecodeEncodedWords(name)) : Phrase.Parse(new MimeParser(name));
 				int gt = text.IndexOf('>', lt);
 				if (gt < 0)
 					throw MimeException.fioig(lt, iazca.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
-				address = new atgus(text.Substring(lt + 1, gt - lt - 1).Trim());
+				address = new AddressSpec(text.Substring(lt + 1, gt - lt - 1).Trim());
 				reader.Position = gt + 1;
 				return;
 			}
@@ -60,13 +60,13 @@ namespace Rebex.Mime.Headers
 					continue;
 				}
 				reader.ReadChar();
-				if (!ovoae.lnifk(c))
+				if (!MimeSyntax.IsWhiteSpace(c))
 					sb.Append(c);
 			}
 			if (sb.Length == 0)
 				throw MimeException.fioig(start, MimeErrorMessages.InvalidCharacter);
-			address = new atgus(sb.ToString());
-			displayName = new Phrase(comment == null ? "" : ovoae.rnrph(comment.Substring(1, comment.Length - 2).Trim()));
+			address = new AddressSpec(sb.ToString());
+			displayName = new Phrase(comment == null ? "" : MimeSyntax.DecodeEncodedWords(comment.Substring(1, comment.Length - 2).Trim()));
 		}
 
 		private static int FindOutsideQuotes(string text, int start, char c)
@@ -81,7 +81,7 @@ namespace Rebex.Mime.Headers
 			return -1;
 		}
 
-		internal atgus jgaol
+		internal AddressSpec AddressSpec
 		{
 			get { return address; }
 		}
@@ -114,12 +114,12 @@ namespace Rebex.Mime.Headers
 				throw new ArgumentNullException("writer");
 			if (displayName.Length == 0)
 			{
-				address.rckff(writer, false);
+				address.Write(writer, false);
 				return;
 			}
 			displayName.Encode(writer);
 			HeaderEncoder.WrapLine(writer);
-			address.rckff(writer, true);
+			address.Write(writer, true);
 		}
 	}
 }

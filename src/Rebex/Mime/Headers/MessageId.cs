@@ -14,7 +14,7 @@ namespace Rebex.Mime.Headers
 
 		public MessageId(string id)
 		{
-			id = ovoae.syumq(id, "id");
+			id = MimeSyntax.TrimNonEmpty(id, "id");
 			if (id.StartsWith("<") && id.EndsWith(">"))
 				id = id.Substring(1, id.Length - 2);
 			this.id = id;
@@ -46,7 +46,7 @@ namespace Rebex.Mime.Headers
 		/// Reads one identifier: the text between '&lt;' and '&gt;', or a bare word when the
 		/// brackets are missing. With single set, the rest of the header must be empty.
 		/// </summary>
-		internal static IHeader kqpxh(MimeParser reader, bool single)
+		internal static IHeader ReadId(MimeParser reader, bool single)
 		{
 			reader.SkipSymbols();
 			string id;
@@ -86,7 +86,7 @@ namespace Rebex.Mime.Headers
 
 		internal static IHeader Parse(MimeParser reader)
 		{
-			return kqpxh(reader, true);
+			return ReadId(reader, true);
 		}
 	}
 }

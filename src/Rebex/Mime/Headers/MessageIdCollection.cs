@@ -78,7 +78,7 @@ namespace Rebex.Mime.Headers
 			}
 			// Null is rejected so that ToString and Encode can call members on every element
 			// without a check.
-			return xekac(messageId);
+			return AddItem(messageId);
 		}
 
 
@@ -174,7 +174,7 @@ namespace Rebex.Mime.Headers
 				}
 
 				// read single message id
-				MessageId id = (MessageId)MessageId.kqpxh(reader, false);
+				MessageId id = (MessageId)MessageId.ReadId(reader, false);
 
 				// Parsed identifiers go through Add, so its null check applies to them too.
 				this.Add(id);

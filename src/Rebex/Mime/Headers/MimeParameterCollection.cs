@@ -26,17 +26,17 @@ namespace Rebex.Mime.Headers
 		/// <returns>Parameter collection enumerator.</returns>
 		public new IEnumerator<KeyValuePair<string, string>> GetEnumerator()
 		{
-			return pavir();
+			return GetPairEnumerator();
 		}
 
 
 		/// <summary>
-		/// The typed and the untyped enumerator both come from pavir, so either path yields the
+		/// The typed and the untyped enumerator both come from GetPairEnumerator, so either path yields the
 		/// same pairs.
 		/// </summary>
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return pavir();
+			return GetPairEnumerator();
 		}
 	}
 }

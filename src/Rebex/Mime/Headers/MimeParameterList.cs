@@ -10,7 +10,7 @@ namespace Rebex.Mime.Headers
 	[Serializable]
 	internal class MimeParameterList : CaseInsensitiveDictionary
 	{
-		protected IEnumerator<KeyValuePair<string, string>> pavir()
+		protected IEnumerator<KeyValuePair<string, string>> GetPairEnumerator()
 		{
 			return base.GetEnumerator();
 		}

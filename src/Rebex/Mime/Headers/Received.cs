@@ -22,7 +22,7 @@ namespace Rebex.Mime.Headers
 
 			if (validate)
 			{
-				qbmws.ovoae.injzc(data, "data", true);
+				qbmws.MimeSyntax.CheckAscii(data, "data", true);
 			}
 
 			this.data = data;

@@ -13,7 +13,7 @@ namespace Rebex.Mime.Headers
 	[Serializable]
 	internal class ReturnPath : IHeader
 	{
-		readonly atgus value;
+		readonly AddressSpec value;
 
 
 		/// <summary>
@@ -33,12 +33,12 @@ namespace Rebex.Mime.Headers
 		{
 			// The argument is replaced by what the check returns, so the stored address is that
 			// result rather than the raw input.
-			address = ovoae.syumq(address, "address");
-			this.value = new atgus(address);
+			address = MimeSyntax.TrimNonEmpty(address, "address");
+			this.value = new AddressSpec(address);
 		}
 
 
-		private ReturnPath(atgus value)
+		private ReturnPath(AddressSpec value)
 		{
 			this.value = value;
 		}
@@ -50,7 +50,7 @@ namespace Rebex.Mime.Headers
 		/// <returns>A new copy of the object.</returns>
 		public IHeader Clone()
 		{
-			// The new header gets the same atgus instance, not a copy.
+			// The new header gets the same AddressSpec instance, not a copy.
 			return new ReturnPath(value);
 		}
 
@@ -75,7 +75,7 @@ namespace Rebex.Mime.Headers
 		public string User
 		{
 			// A missing user-part becomes an empty string, so callers never get null here.
-			get { return value.gfdse ?? "";  }
+			get { return value.User ?? "";  }
 		}
 
 
@@ -89,7 +89,7 @@ namespace Rebex.Mime.Headers
 		public string Host
 		{
 			// A missing host-part becomes an empty string, so callers never get null here.
-			get { return value.lkwib ?? ""; }
+			get { return value.Host ?? ""; }
 		}
 
 
@@ -112,17 +112,17 @@ namespace Rebex.Mime.Headers
 				throw new ArgumentNullException("writer");
 			}
 
-			value.rckff(writer, true);
+			value.Write(writer, true);
 		}
 
 
 		// static methods
 
-		private static atgus ReadAddress(qbmws.MimeParser reader)
+		private static AddressSpec ReadAddress(qbmws.MimeParser reader)
 		{
-			// The whole MailAddress is parsed, but only its jgaol part is kept for this header.
+			// The whole MailAddress is parsed, but only its AddressSpec part is kept for this header.
 			MailAddress ma = new MailAddress(reader);
-			return ma.jgaol;
+			return ma.AddressSpec;
 		}
 
 		internal static IHeader Parse(qbmws.MimeParser reader)

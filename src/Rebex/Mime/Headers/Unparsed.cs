@@ -24,7 +24,7 @@ namespace Rebex.Mime.Headers
 
 			if (validate)
 			{
-				qbmws.ovoae.injzc(value, "value", true);
+				qbmws.MimeSyntax.CheckAscii(value, "value", true);
 			}
 
 			this.value = value;

@@ -29,7 +29,7 @@ namespace Rebex.Mime.Headers
 			// dropped.
 			if (validate)
 			{
-				qbmws.ovoae.cqhhj(value, "value", true);
+				qbmws.MimeSyntax.CheckControlChars(value, "value", true);
 			}
 			else
 			{
@@ -73,7 +73,7 @@ namespace Rebex.Mime.Headers
 
 		static internal IHeader Parse(qbmws.MimeParser reader)
 		{
-			return new Unstructured(qbmws.ovoae.rnrph(reader.UnwrappedText), false);
+			return new Unstructured(qbmws.MimeSyntax.DecodeEncodedWords(reader.UnwrappedText), false);
 		}
 	}
 }

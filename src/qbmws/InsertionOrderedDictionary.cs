@@ -8,12 +8,12 @@ namespace qbmws
 	/// A dictionary that keeps its entries in the order they were added. Reading a missing key
 	/// gives the default value instead of throwing.
 	/// </summary>
-	internal class fddag<TKey, TValue> : ICollection<KeyValuePair<TKey, TValue>>
+	internal class InsertionOrderedDictionary<TKey, TValue> : ICollection<KeyValuePair<TKey, TValue>>
 	{
 		private readonly Dictionary<TKey, int> index;
 		private readonly List<KeyValuePair<TKey, TValue>> entries = new List<KeyValuePair<TKey, TValue>>();
 
-		public fddag(IEqualityComparer<TKey> comparer)
+		public InsertionOrderedDictionary(IEqualityComparer<TKey> comparer)
 		{
 			index = new Dictionary<TKey, int>(comparer);
 		}
@@ -35,12 +35,12 @@ namespace qbmws
 			}
 		}
 
-		public ICollection<TKey> wdlrv
+		public ICollection<TKey> Keys
 		{
 			get { return entries.ConvertAll(e => e.Key); }
 		}
 
-		public ICollection<TValue> wfrul
+		public ICollection<TValue> Values
 		{
 			get { return entries.ConvertAll(e => e.Value); }
 		}
@@ -116,19 +116,19 @@ namespace qbmws
 		/// <summary>
 		/// Enumerates the entries in the order they were added.
 		/// </summary>
-		public IEnumerator<KeyValuePair<TKey, TValue>> pcamr()
+		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
 		{
 			return entries.GetEnumerator();
 		}
 
 		IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator()
 		{
-			return pcamr();
+			return GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return pcamr();
+			return GetEnumerator();
 		}
 	}
 }

@@ -4,15 +4,15 @@ using System.IO;
 namespace qbmws
 {
 	/// <summary>
-	/// An addr-spec: the user part (gfdse) and the host part (lkwib) of an e-mail address.
+	/// An addr-spec: the user part (User) and the host part (Host) of an e-mail address.
 	/// </summary>
 	[Serializable]
-	internal class atgus
+	internal class AddressSpec
 	{
 		private readonly string user;
 		private readonly string host;
 
-		public atgus(string address)
+		public AddressSpec(string address)
 		{
 			int at = address.LastIndexOf('@');
 			if (at < 0)
@@ -26,12 +26,12 @@ namespace qbmws
 			}
 		}
 
-		public string gfdse
+		public string User
 		{
 			get { return user; }
 		}
 
-		public string lkwib
+		public string Host
 		{
 			get { return host; }
 		}
@@ -44,7 +44,7 @@ namespace qbmws
 		/// <summary>
 		/// Writes the address, within angle brackets when angle is set.
 		/// </summary>
-		public void rckff(TextWriter writer, bool angle)
+		public void Write(TextWriter writer, bool angle)
 		{
 			writer.Write(angle ? "<" + ToString() + ">" : ToString());
 		}

@@ -7,7 +7,7 @@ namespace qbmws
 	/// <summary>
 	/// Character classes of RFC 5322 and RFC 2047 encoded words, shared by the header parsers and writers.
 	/// </summary>
-	internal static class ovoae
+	internal static class MimeSyntax
 	{
 		private const string AtextSymbols = "!#$%&'*+-/=?^_`{|}~";
 		private const string Specials = "()<>[]:;@\\,.\"";
@@ -15,7 +15,7 @@ namespace qbmws
 		/// <summary>
 		/// White space: space, tab, CR or LF.
 		/// </summary>
-		public static bool lnifk(char c)
+		public static bool IsWhiteSpace(char c)
 		{
 			return c == ' ' || c == '\t' || c == '\r' || c == '\n';
 		}
@@ -23,7 +23,7 @@ namespace qbmws
 		/// <summary>
 		/// An atext character: ASCII letter, digit or one of !#$%&amp;'*+-/=?^_`{|}~.
 		/// </summary>
-		public static bool comsp(char c)
+		public static bool IsAtext(char c)
 		{
 			return (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || AtextSymbols.IndexOf(c) >= 0;
 		}
@@ -31,7 +31,7 @@ namespace qbmws
 		/// <summary>
 		/// One of the specials of RFC 5322.
 		/// </summary>
-		public static bool lbnsa(char c)
+		public static bool IsSpecial(char c)
 		{
 			return Specials.IndexOf(c) >= 0;
 		}
@@ -39,16 +39,16 @@ namespace qbmws
 		/// <summary>
 		/// A character that can start a word of a phrase: an atom, a quoted string or an encoded word.
 		/// </summary>
-		public static bool kuoud(char c)
+		public static bool IsWordStart(char c)
 		{
-			return comsp(c) || c == '"' || c >= 128;
+			return IsAtext(c) || c == '"' || c >= 128;
 		}
 
 		/// <summary>
 		/// Reads the quoted string that starts at position, unescaping quoted pairs. Returns the position
 		/// after the closing quote, or -1 when there is no quoted string there or it is not closed.
 		/// </summary>
-		public static int wsrne(string text, int position, out string quotedText)
+		public static int ReadQuotedString(string text, int position, out string quotedText)
 		{
 			quotedText = null;
 			if (position >= text.Length || text[position] != '"')
@@ -78,7 +78,7 @@ namespace qbmws
 		/// <summary>
 		/// Encloses text in the given quotes, escaping backslashes and the quote characters.
 		/// </summary>
-		public static string bfjkn(string text, char open, char close)
+		public static string Quote(string text, char open, char close)
 		{
 			StringBuilder sb = new StringBuilder(text.Length + 2);
 			sb.Append(open);
@@ -97,7 +97,7 @@ namespace qbmws
 		/// words is dropped, and adjacent words in one charset are decoded together, so a character
 		/// split between them stays whole. A word that cannot be decoded stays as it is.
 		/// </summary>
-		public static string rnrph(string text)
+		public static string DecodeEncodedWords(string text)
 		{
 			if (text == null || text.IndexOf("=?", StringComparison.Ordinal) < 0)
 				return text;
@@ -160,7 +160,7 @@ namespace qbmws
 			string payload = text.Substring(q2 + 1, q3 - q2 - 1);
 			if (payload.IndexOf(' ') >= 0) return null;
 
-			charset = dtlwa(charsetName);
+			charset = FindEncoding(charsetName);
 			if (charset == null) return null;
 
 			byte[] bytes;
@@ -207,7 +207,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns the encoding of the given charset name, or null when it is unknown.
 		/// </summary>
-		public static Encoding dtlwa(string charsetName)
+		public static Encoding FindEncoding(string charsetName)
 		{
 			if (string.IsNullOrEmpty(charsetName))
 				return null;
@@ -225,7 +225,7 @@ namespace qbmws
 		/// Chooses the charset for encoding text: the preferred one when it can hold every
 		/// character, else the fallback under the same rule, else UTF-8. The bytes are returned too.
 		/// </summary>
-		public static Encoding jahra(Encoding preferred, Encoding fallback, string text, out byte[] bytes)
+		public static Encoding ChooseCharset(Encoding preferred, Encoding fallback, string text, out byte[] bytes)
 		{
 			foreach (Encoding candidate in new[] { preferred, fallback })
 			{
@@ -243,7 +243,7 @@ namespace qbmws
 		/// Q-encodes bytes for an encoded word (RFC 2047 4.2): space becomes '_', and bytes other than
 		/// letters, digits and !*+-/ become =XX.
 		/// </summary>
-		public static string scezg(byte[] bytes, int index, int count)
+		public static string QEncode(byte[] bytes, int index, int count)
 		{
 			StringBuilder sb = new StringBuilder(count * 3);
 			for (int i = index; i < index + count; i++)
@@ -263,21 +263,21 @@ namespace qbmws
 		/// Checks that value is plain ASCII without control characters other than tab, and CRLF
 		/// when allowLineBreaks is set.
 		/// </summary>
-		public static void injzc(string value, string paramName, bool allowLineBreaks)
+		public static void CheckAscii(string value, string paramName, bool allowLineBreaks)
 		{
 			for (int i = 0; i < value.Length; i++)
 			{
 				if (value[i] > 126)
 					throw new ArgumentException("Not an ASCII string.", paramName);
 			}
-			cqhhj(value, paramName, allowLineBreaks);
+			CheckControlChars(value, paramName, allowLineBreaks);
 		}
 
 		/// <summary>
 		/// Checks that value holds no control characters other than tab, and CR or LF when
 		/// allowLineBreaks is set.
 		/// </summary>
-		public static void cqhhj(string value, string paramName, bool allowLineBreaks)
+		public static void CheckControlChars(string value, string paramName, bool allowLineBreaks)
 		{
 			for (int i = 0; i < value.Length; i++)
 			{
@@ -292,7 +292,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns value trimmed; null or blank values are rejected.
 		/// </summary>
-		public static string syumq(string value, string paramName)
+		public static string TrimNonEmpty(string value, string paramName)
 		{
 			if (value == null)
 				throw new ArgumentNullException(paramName);

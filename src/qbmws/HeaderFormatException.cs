@@ -5,9 +5,9 @@ namespace qbmws
 	/// <summary>
 	/// Thrown when a value in a mail header, such as a time zone name, cannot be understood.
 	/// </summary>
-	internal class gigyc : FormatException
+	internal class HeaderFormatException : FormatException
 	{
-		public gigyc(string message)
+		public HeaderFormatException(string message)
 			: base(message)
 		{
 		}

@@ -8,7 +8,7 @@ namespace qbmws
 	/// An immutable-style view into a string given by offset and count. No characters are copied
 	/// until ToString is called.
 	/// </summary>
-	internal struct kpxwl
+	internal struct StringSegment
 	{
 		[atvzq]
 		private string text;
@@ -19,36 +19,36 @@ namespace qbmws
 		[atvzq]
 		private int count;
 
-		public static kpxwl ztaia
+		public static StringSegment Empty
 		{
 			get { return empty; }
 		}
 
-		public string sweho
+		public string Text
 		{
 			get { return text; }
 		}
 
-		public int zsoii
+		public int Offset
         {
 			get { return offset; }
 		}
 
-		public int utpgj
+		public int Count
 		{
 			get { return count; }
 		}
 
-        public bool otdsr
+        public bool IsEmpty
         {
 			get { return count == 0; }
         }
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="kpxwl"/> <see langword="struct"/>.
+		/// Initializes a new instance of the <see cref="StringSegment"/> <see langword="struct"/>.
 		/// </summary>
 		/// <param name="data">The text that will be mapped as a segment.</param>
-		public kpxwl(string data)
+		public StringSegment(string data)
 		{
 			if (data == null)
 			{
@@ -61,12 +61,12 @@ namespace qbmws
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="kpxwl"/> <see langword="struct"/>.
+		/// Initializes a new instance of the <see cref="StringSegment"/> <see langword="struct"/>.
 		/// </summary>
 		/// <param name="data">The text that will be mapped as a segment.</param>
 		/// <param name="offset">The starting position within the data at which to begin mapping characters.</param>
 		/// <param name="count">The number of characters to map.</param>
-		public kpxwl(string data, int offset, int count)
+		public StringSegment(string data, int offset, int count)
 		{
 			if (data == null)
 			{
@@ -105,17 +105,17 @@ namespace qbmws
 		}
 
 		/// <summary>
-		/// Returns slice of this <see cref="kpxwl"/>.
+		/// Returns slice of this <see cref="StringSegment"/>.
 		/// </summary>
-		public kpxwl lisbx(int start)
+		public StringSegment Slice(int start)
 		{
-			return uqokv(start, count - start);
+			return Slice(start, count - start);
 		}
 
 		/// <summary>
-		/// Returns slice of this <see cref="kpxwl"/>.
+		/// Returns slice of this <see cref="StringSegment"/>.
 		/// </summary>
-		public kpxwl uqokv(int start, int length)
+		public StringSegment Slice(int start, int length)
 		{
 			if (start < 0 || start > count)
 			{
@@ -129,7 +129,7 @@ namespace qbmws
 
 			// The start is relative to this segment and is shifted by offset. Example: in a view
 			// at offset 5, the slice at 2 starts at string index 7.
-			return new kpxwl(text, offset + start, length);
+			return new StringSegment(text, offset + start, length);
 		}
 
 		public override string ToString()
@@ -148,6 +148,6 @@ namespace qbmws
 		/// Empty segment.
 		/// </summary>
 		[atvzq]
-		private static kpxwl empty = new kpxwl(string.Empty);
+		private static StringSegment empty = new StringSegment(string.Empty);
 	}
 }
