@@ -147,7 +147,7 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.Add"]/*' />
 		public void Add(KeyValuePair<string, string> item)
 		{
-			((ICollection<KeyValuePair<string, string>>)items).Add(item);
+			items.Add(item);
 		}
 
 
@@ -161,7 +161,7 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.Contains"]/*' />
 		public bool Contains(KeyValuePair<string, string> item)
 		{
-			return ((ICollection<KeyValuePair<string, string>>)items).Contains(item);
+			return items.Contains(item);
 		}
 
 
@@ -175,7 +175,7 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.CopyTo"]/*' />
 		public void CopyTo(KeyValuePair<string, string>[] array, int arrayIndex)
 		{
-			((ICollection<KeyValuePair<string, string>>)items).CopyTo(array, arrayIndex);
+			items.CopyTo(array, arrayIndex);
 		}
 
 
@@ -196,7 +196,7 @@ namespace qbmws
         /// <include file='../../_common/IDictionary.xml' path='doc/member[@for="IDictionary.Remove"]/*' />
 		public bool Remove(KeyValuePair<string, string> item)
 		{
-			return ((ICollection<KeyValuePair<string, string>>)items).Remove(item);
+			return items.Remove(item);
 		}
 
 

@@ -80,7 +80,7 @@ namespace qbmws
 						if (!mustWrap && ewriter.HasBufferedData)
 						{
 							lineWrappingIndex = -1;
-							lineLengthModifier -= ewriter.TotalLength;;
+							lineLengthModifier -= ewriter.TotalLength;
 							mustWrap = true;
 							sb.Append(c);
 							continue;

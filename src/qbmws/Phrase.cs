@@ -147,8 +147,7 @@ namespace qbmws
 				return;
 			}
 
-			string actual = ToString();
-			qbmws.HeaderEncoder.WriteField(writer, actual, false, streamline, 76);
+			qbmws.HeaderEncoder.WriteField(writer, ToString(), false, streamline, Rebex.Mime.JoinableStringWriter.MaxLineLength);
 		}
 
 

@@ -132,7 +132,7 @@ namespace Rebex.Mime.Headers
 			{
 				// Space, other control characters and DEL become uppercase hex escapes, e.g. a
 				// space becomes "%20"; characters above 0x7F are kept unchanged.
-				int value = (int)s[i];
+				int value = s[i];
 				if (value <= 0x20 || value == 0x7F)
 				{
 					bfmxr.oopfl(address, "%{0:X2}", value);

@@ -48,7 +48,7 @@ namespace Rebex.Mime.Headers
             if (writer == null)
                 throw new ArgumentNullException("writer");
 
-			qbmws.HeaderEncoder.WriteValue(writer, data, 76);
+			qbmws.HeaderEncoder.WriteValue(writer, data, JoinableStringWriter.MaxLineLength);
 		}
 
 

@@ -121,8 +121,7 @@ namespace Rebex.Mime.Headers
 		private static AddressSpec ReadAddress(qbmws.MimeParser reader)
 		{
 			// The whole MailAddress is parsed, but only its AddressSpec part is kept for this header.
-			MailAddress ma = new MailAddress(reader);
-			return ma.AddressSpec;
+			return new MailAddress(reader).AddressSpec;
 		}
 
 		internal static IHeader Parse(qbmws.MimeParser reader)
