@@ -147,8 +147,7 @@ namespace qbmws
 				return;
 			}
 
-			string actual = ToString();
-			qbmws.HeaderEncoder.WriteField(writer, actual, false, streamline, 76);
+			qbmws.HeaderEncoder.WriteField(writer, ToString(), false, streamline, Rebex.Mime.JoinableStringWriter.MaxLineLength);
 		}
 
 
@@ -172,7 +171,7 @@ namespace qbmws
 					reader.ReadChar();
 					reader.SkipSymbols();
 				}
-				else if (ovoae.kuoud(reader.CurrentChar))
+				else if (MimeSyntax.IsWordStart(reader.CurrentChar))
 				{
 					PhraseToken filler = reader.ReadToken();
 					words.Append(filler, true);
