@@ -23,9 +23,9 @@ namespace MailConverter
         /// <summary>
         /// Both positions default to UndefinedPosition, so tokens built in code carry no span.
         /// </summary>
-        protected JToken(jlwcd tokenType, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+        protected JToken(JTokenType tokenType, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
         {
-            if (tokenType == jlwcd.None)
+            if (tokenType == JTokenType.None)
                 throw new ArgumentException("jTokenType");
 
             // -1 is the only negative start allowed. It marks a token with no source position.
@@ -42,7 +42,7 @@ namespace MailConverter
             EndPosition = endPosition;
         }
 
-        public jlwcd TokenType { get; private set; }
+        public JTokenType TokenType { get; private set; }
         public long StartPosition { get; private set; }
         public long EndPosition { get; private set; }
         /// <summary>
@@ -58,11 +58,11 @@ namespace MailConverter
         {
             get
             {
-                throw new dycng(string.Format(OperationNotSupported, GetType().Name));
+                throw new JsonException(string.Format(OperationNotSupported, GetType().Name));
             }
             set
             {
-                throw new dycng(string.Format(OperationNotSupported, GetType().Name));
+                throw new JsonException(string.Format(OperationNotSupported, GetType().Name));
             }
         }
 
@@ -74,71 +74,71 @@ namespace MailConverter
         public static implicit operator JToken(string value)
         {
             return value == null
-                ? new JValue(hyzck.polza, "null")
-                : new JValue(hyzck.naxiz, value);
+                ? new JValue(JValueType.polza, "null")
+                : new JValue(JValueType.naxiz, value);
         }
 
         public static implicit operator JToken(char? value)
         {
             return value != null
-                ? new JValue(hyzck.naxiz, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.naxiz, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(float? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(double? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(decimal? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(int? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(byte? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(long? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(short? value)
         {
             return value != null
-                ? new JValue(hyzck.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(bool? value)
         {
             return value != null
-                ? new JValue(hyzck.srhfp, value.Value ? "true" : "false")
-                : new JValue(hyzck.polza, "null");
+                ? new JValue(JValueType.srhfp, value.Value ? "true" : "false")
+                : new JValue(JValueType.polza, "null");
         }
 
         /// <summary>
@@ -149,14 +149,14 @@ namespace MailConverter
         {
             return value != null
                 ? new JValue(value.Value)
-                : new JValue(hyzck.polza, "null");
+                : new JValue(JValueType.polza, "null");
         }
 
         public static implicit operator JToken(Guid? value)
         {
             return value != null
                 ? new JValue(value.Value)
-                : new JValue(hyzck.polza, "null");
+                : new JValue(JValueType.polza, "null");
         }
         
         /// <summary>
@@ -167,30 +167,30 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            if (jToken.TokenType != jlwcd.iefmh)
-                throw new dycng(CastNotSupported);
+            if (jToken.TokenType != JTokenType.iefmh)
+                throw new JsonException(CastNotSupported);
 
             var val = jToken as JValue;
-            return val.ValueType == hyzck.polza
+            return val.ValueType == JValueType.polza
                 ? null
                 : val.Value;
         }
 
         /// <summary>
         /// Every nullable cast below follows the same rule. A null token or a polza value gives
-        /// null, and a value of the wrong kind throws dycng.
+        /// null, and a value of the wrong kind throws JsonException.
         /// </summary>
         public static explicit operator float?(JToken jToken)
         {
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
 
             return Convert.ToSingle(value.Value, CultureInfo.InvariantCulture);
         }
@@ -200,12 +200,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
 
             return Convert.ToDouble(value.Value, CultureInfo.InvariantCulture);
         }
@@ -215,12 +215,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
             
             // Float styles take an exponent too, as in "1E-07", the text a small double gets.
             return decimal.Parse(value.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
@@ -231,12 +231,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
             
             // The text is parsed with invariant culture. For example "1.5" throws FormatException,
             // and "3000000000" throws OverflowException because it does not fit an int.
@@ -248,12 +248,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
 
             // Values outside 0 to 255 throw OverflowException, for example "300".
             return Convert.ToByte(value.Value, CultureInfo.InvariantCulture);
@@ -264,14 +264,14 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
             // Only a naxiz value of exactly one character converts. An empty string is rejected
             // here, as is "ab".
-            if (value.ValueType != hyzck.naxiz || value.Value.Length != 1)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.naxiz || value.Value.Length != 1)
+                throw new JsonException(CastNotSupported);
 
             return Convert.ToChar(value.Value, CultureInfo.InvariantCulture);
         }
@@ -281,12 +281,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
 
             return Convert.ToInt64(value.Value, CultureInfo.InvariantCulture);
         }
@@ -296,12 +296,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.pzjon)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.pzjon)
+                throw new JsonException(CastNotSupported);
 
             return Convert.ToInt16(value.Value, CultureInfo.InvariantCulture);
         }
@@ -311,12 +311,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.srhfp)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.srhfp)
+                throw new JsonException(CastNotSupported);
             
             // Convert.ToBoolean accepts "true" and "false" without regard to case, and throws
             // FormatException on any other text.
@@ -328,12 +328,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.naxiz)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.naxiz)
+                throw new JsonException(CastNotSupported);
 
             return DateTime.Parse(value.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
@@ -343,12 +343,12 @@ namespace MailConverter
             if (jToken == null)
                 return null;
 
-            var value = jToken as JValue ?? throw new dycng(CastNotSupported);
-            if (value.ValueType == hyzck.polza)
+            var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
+            if (value.ValueType == JValueType.polza)
                 return null;
 
-            if (value.ValueType != hyzck.naxiz)
-                throw new dycng(CastNotSupported);
+            if (value.ValueType != JValueType.naxiz)
+                throw new JsonException(CastNotSupported);
 
             // Guid.Parse throws FormatException when the text is not a GUID.
             return Guid.Parse(value.Value);
@@ -375,17 +375,17 @@ namespace MailConverter
         {
             switch (TokenType)
             {
-                case jlwcd.iefmh:
+                case JTokenType.iefmh:
                     visitor.VisitValue((JValue)this, context);
                     break;
-                case jlwcd.lmchu:
-                    visitor.VisitObject((rvdqx)this, context);
+                case JTokenType.lmchu:
+                    visitor.VisitObject((JObject)this, context);
                     break;
-                case jlwcd.cbpti:
-                    visitor.VisitArray((chbfe)this, context);
+                case JTokenType.cbpti:
+                    visitor.VisitArray((JArray)this, context);
                     break;
-                case jlwcd.rjizw:
-                    visitor.VisitProperty((ilpmn)this, context);
+                case JTokenType.rjizw:
+                    visitor.VisitProperty((JProperty)this, context);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -394,17 +394,17 @@ namespace MailConverter
 
         public virtual void WriteTo(TextWriter writer)
         {
-            WriteTo(writer, vjiml.kjclh);
+            WriteTo(writer, JsonFormattingSettings.kjclh);
         }
 
-        public virtual void WriteTo(TextWriter writer, vjiml settings)
+        public virtual void WriteTo(TextWriter writer, JsonFormattingSettings settings)
         {
             JsonSerializer.Serialize(this, settings, writer);
         }
 
         public virtual string ToJsonString()
         {
-            return JsonSerializer.ToJson(this, vjiml.kjclh);
+            return JsonSerializer.ToJson(this, JsonFormattingSettings.kjclh);
         }
 
         /// <summary>
@@ -416,8 +416,8 @@ namespace MailConverter
             if (other == null || other.TokenType != TokenType)
                 return false;
 
-            var context = new kbljy(other);
-            Accept(ovlgx.jptmz, context);
+            var context = new DeepEqualsContext(other);
+            Accept(DeepEqualsVisitor.jptmz, context);
             return context.kawtj;
         }
 

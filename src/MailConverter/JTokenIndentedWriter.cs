@@ -9,7 +9,7 @@ namespace MailConverter
     /// </summary>
     internal class JTokenIndentedWriter : JTokenVisitor<JsonWriterContext>
     {
-        public override void VisitObject(rvdqx value, JsonWriterContext context)
+        public override void VisitObject(JObject value, JsonWriterContext context)
         {
             if (context == null)
                 throw new ArgumentNullException("context");
@@ -52,7 +52,7 @@ namespace MailConverter
             }
         }
 
-        public override void VisitArray(chbfe value, JsonWriterContext context)
+        public override void VisitArray(JArray value, JsonWriterContext context)
         {
             if (context == null)
                 throw new ArgumentNullException("context");
@@ -90,7 +90,7 @@ namespace MailConverter
             }
         }
 
-        public override void VisitProperty(ilpmn value, JsonWriterContext context)
+        public override void VisitProperty(JProperty value, JsonWriterContext context)
         {
             if (context == null)
                 throw new ArgumentNullException("context");
@@ -116,22 +116,22 @@ namespace MailConverter
             var b = context.Writer;
             switch (value.ValueType)
             {
-                case hyzck.srhfp:
+                case JValueType.srhfp:
                     // The text is re-derived through the bool cast. A stored text that
                     // Convert.ToBoolean rejects throws here.
-                    b.WriteValue(((bool?)value).Value ? "true" : "false", hyzck.srhfp);
+                    b.WriteValue(((bool?)value).Value ? "true" : "false", JValueType.srhfp);
                     break;
 
-                case hyzck.naxiz:
+                case JValueType.naxiz:
                     b.WriteString(value.Value);
                     break;
 
-                case hyzck.polza:
+                case JValueType.polza:
                     b.WriteNull();
                     break;
 
-                case hyzck.pzjon:
-                    b.WriteValue(value.Value, hyzck.pzjon);
+                case JValueType.pzjon:
+                    b.WriteValue(value.Value, JValueType.pzjon);
                     break;
 
                 default:

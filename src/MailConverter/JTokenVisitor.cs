@@ -7,11 +7,11 @@ namespace MailConverter
     /// </summary>
     internal abstract class JTokenVisitor<TContext> : JTokenVisitorBase
     {
-        public abstract void VisitObject(rvdqx value, TContext context);
+        public abstract void VisitObject(JObject value, TContext context);
 
-        public abstract void VisitArray(chbfe value, TContext context);
+        public abstract void VisitArray(JArray value, TContext context);
 
-        public abstract void VisitProperty(ilpmn value, TContext context);
+        public abstract void VisitProperty(JProperty value, TContext context);
 
         public abstract void VisitValue(JValue value, TContext context);
     }

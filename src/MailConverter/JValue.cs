@@ -15,12 +15,12 @@ namespace MailConverter
         /// <summary>
         /// A single instance that is shared by every caller of this field.
         /// </summary>
-        public static JValue Null = new JValue(hyzck.polza, "null");
+        public static JValue Null = new JValue(JValueType.polza, "null");
 
-        public JValue(hyzck valueType, string value, long startPosition = JToken.UndefinedPosition, long endPosition = JToken.UndefinedPosition)
-            : base(jlwcd.iefmh, startPosition, endPosition)
+        public JValue(JValueType valueType, string value, long startPosition = JToken.UndefinedPosition, long endPosition = JToken.UndefinedPosition)
+            : base(JTokenType.iefmh, startPosition, endPosition)
         {
-            if (valueType == hyzck.None)
+            if (valueType == JValueType.None)
                 throw new ArgumentException("valueType");
 
             ValueType = valueType;
@@ -32,47 +32,47 @@ namespace MailConverter
         /// string conversion on JToken.
         /// </summary>
         public JValue(string value)
-            : base(jlwcd.iefmh)
+            : base(JTokenType.iefmh)
         {
             if (value == null)
             {
-                ValueType = hyzck.polza;
+                ValueType = JValueType.polza;
                 Value = "null";
             }
             else
             {
-                ValueType = hyzck.naxiz;
+                ValueType = JValueType.naxiz;
                 Value = value;
             }
         }
 
         public JValue(bool value)
-            : this(hyzck.srhfp, value ? "true" : "false")
+            : this(JValueType.srhfp, value ? "true" : "false")
         {
         }
 
         public JValue(int value)
-            : this(hyzck.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(long value)
-            : this(hyzck.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(double value)
-            : this(hyzck.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(float value)
-            : this(hyzck.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(decimal value)
-            : this(hyzck.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
@@ -80,7 +80,7 @@ namespace MailConverter
         /// "O" is the round-trip format, so the text keeps the full precision of the DateTime.
         /// </summary>
         public JValue(DateTime value)
-            : this(hyzck.naxiz, value.ToString("O", CultureInfo.InvariantCulture))
+            : this(JValueType.naxiz, value.ToString("O", CultureInfo.InvariantCulture))
         {
         }
 
@@ -88,11 +88,11 @@ namespace MailConverter
         /// "D" gives the hyphenated 36-character form.
         /// </summary>
         public JValue(Guid value)
-            : this(hyzck.naxiz, value.ToString("D", CultureInfo.InvariantCulture))
+            : this(JValueType.naxiz, value.ToString("D", CultureInfo.InvariantCulture))
         {
         }
 
-        public hyzck ValueType { get; private set; }
+        public JValueType ValueType { get; private set; }
 
         public string Value { get; private set; }
 
@@ -104,7 +104,7 @@ namespace MailConverter
         {
             get 
             {
-                return ValueType == hyzck.pzjon && Value.IndexOfAny(new[] { '.', 'e', 'E' }) < 0;
+                return ValueType == JValueType.pzjon && Value.IndexOfAny(new[] { '.', 'e', 'E' }) < 0;
             }
         }
 

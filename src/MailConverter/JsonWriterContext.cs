@@ -6,20 +6,20 @@ namespace MailConverter
     internal class JsonWriterContext
     {
         public JTextWriter Writer { get; private set; }
-        public vjiml Settings { get; private set; }
+        public JsonFormattingSettings Settings { get; private set; }
         public int IndentLevel { get; set; }
 
-        public JsonWriterContext(JTextWriter jsonWriter, vjiml settings = null)
+        public JsonWriterContext(JTextWriter jsonWriter, JsonFormattingSettings settings = null)
         {
             if (jsonWriter == null)
                 throw new ArgumentNullException("jsonWriter");
 
-            // vjiml.kjclh is passed when no settings are given, because Reset keeps the current
+            // JsonFormattingSettings.kjclh is passed when no settings are given, because Reset keeps the current
             // Settings, which are still unset at this point.
-            Reset(jsonWriter, settings ?? vjiml.kjclh);
+            Reset(jsonWriter, settings ?? JsonFormattingSettings.kjclh);
         }
 
-        public void Reset(JTextWriter jsonWriter, vjiml settings = null)
+        public void Reset(JTextWriter jsonWriter, JsonFormattingSettings settings = null)
         {
             if (jsonWriter == null)
                 throw new ArgumentNullException("jsonWriter");

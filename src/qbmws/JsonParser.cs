@@ -351,7 +351,7 @@ namespace qbmws {
                     SkipWhitespace();
 
                     if (IsEnd())
-                        throw new dycng(EmptyInputMessage);
+                        throw new JsonException(EmptyInputMessage);
 
                     var result = ParseValue();
 
@@ -359,15 +359,15 @@ namespace qbmws {
 
                     // Only whitespace may follow the top-level value; "true 1" fails here.
                     if (!IsEnd())
-                        throw new dycng(
+                        throw new JsonException(
                             iazca.hbtkx(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
 
                     return result;
                 }
-                catch (dycng) {
+                catch (JsonException) {
                     throw;
                 } catch (Exception ex) {
-                    throw new dycng(ParsingFailedMessage, ex);
+                    throw new JsonException(ParsingFailedMessage, ex);
                 }
             }
 
@@ -387,7 +387,7 @@ namespace qbmws {
                     case '"':
                         Next();
                         var text = ParseString();
-                        return new JValue(hyzck.naxiz, text, start, GetPosition());
+                        return new JValue(JValueType.naxiz, text, start, GetPosition());
                     case '{':
                         Next();
                         return ParseObject();
@@ -396,23 +396,23 @@ namespace qbmws {
                         return ParseArray();
                     case 't':
                         ReadLiteral(@"true");
-                        return new JValue(hyzck.srhfp, @"true", start, GetPosition());
+                        return new JValue(JValueType.srhfp, @"true", start, GetPosition());
                     case 'f':
                         ReadLiteral(@"false");
-                        return new JValue(hyzck.srhfp, @"false", start, GetPosition());
+                        return new JValue(JValueType.srhfp, @"false", start, GetPosition());
                     case 'n':
                         ReadLiteral(@"null");
-                        return new JValue(hyzck.polza, @"null", start, GetPosition());
+                        return new JValue(JValueType.polza, @"null", start, GetPosition());
                     default:
                         // Only a digit or '-' starts a number; a leading '+' is not taken here,
                         // though ParseIntegerPart would skip it.
                         if (char.IsDigit(ch) || ch == '-') {
                             var number = ParseNumber();
-                            return new JValue(hyzck.pzjon, number, start, GetPosition());
+                            return new JValue(JValueType.pzjon, number, start, GetPosition());
                         }
                         // Invalid JSON.
                         Next();
-                        throw new dycng(
+                        throw new JsonException(
                             iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(UnexpectedCharFormat, ch), line,
                                 column));
                 }
@@ -426,11 +426,11 @@ namespace qbmws {
                 if (IsEnd())
                     ThrowUnexpectedEnd(UnterminatedObjectMessage);
 
-                return new rvdqx(ParseProperties(), start, GetPosition());
+                return new JObject(ParseProperties(), start, GetPosition());
             }
 
-            private IDictionary<string, ilpmn> ParseProperties() {
-                var properties = new Dictionary<string, ilpmn>();
+            private IDictionary<string, JProperty> ParseProperties() {
+                var properties = new Dictionary<string, JProperty>();
 
                 // Fails early on "{x" before the loop; an empty object "{}" leaves the loop body
                 // never run.
@@ -462,7 +462,7 @@ namespace qbmws {
                 return properties;
             }
 
-            private ilpmn ParseProperty() {
+            private JProperty ParseProperty() {
                 var start = GetPosition();
                 var name = ParseString();
 
@@ -474,10 +474,10 @@ namespace qbmws {
                 Expect(':', PropertyColonMessage);
                 Next();
                 var value = ParseValue();
-                return new ilpmn(name, value, start, GetPosition());
+                return new JProperty(name, value, start, GetPosition());
             }
 
-            private chbfe ParseArray() {
+            private JArray ParseArray() {
                 // The '[' has already been consumed, so the range starts one char back.
                 var start = GetPosition() - 1;
 
@@ -490,7 +490,7 @@ namespace qbmws {
 
                 if (current == ']') {
                     Next();
-                    return new chbfe(EmptyArray, start, GetPosition());
+                    return new JArray(EmptyArray, start, GetPosition());
                 }
 
                 // Items go into a pooled list starting at capacity 8; cbstd hands the finished
@@ -506,7 +506,7 @@ namespace qbmws {
                     current = Next();
                 } while (current != ']');
 
-                return new chbfe(items.cbstd(), start, GetPosition());
+                return new JArray(items.cbstd(), start, GetPosition());
             }
 
             private void ReadLiteral(string literal) {
@@ -515,7 +515,7 @@ namespace qbmws {
                 // the column where the literal began.
                 foreach (var expected in literal) {
                     if (Next() != expected)
-                        throw new dycng(
+                        throw new JsonException(
                             iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(ExpectedLiteralFormat, literal), line, start));
                 }
             }
@@ -590,7 +590,7 @@ namespace qbmws {
                 current = Peek();
 
                 if (!char.IsDigit(current))
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(NumberDigitFormat, current),
                             line, startColumn));
 
@@ -629,7 +629,7 @@ namespace qbmws {
                 }
 
                 if (!char.IsDigit(current))
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(ExponentDigitFormat, current),
                             line, column));
 
@@ -654,7 +654,7 @@ namespace qbmws {
                 SkipWhitespace();
 
                 if (!char.IsDigit(Peek()))
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(FractionDigitMessage), line, column));
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
@@ -888,7 +888,7 @@ namespace qbmws {
                 var found = Peek();
 
                 if (found != expected)
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.hbtkx(ExpectedCharFormat, expected, found, message),
                             line, column));
             }
@@ -902,7 +902,7 @@ namespace qbmws {
                 var found = Peek();
 
                 if (found != first && found != second) 
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(ExpectedTwoCharsFormat, first, second, found, message),
                             line, column));
             }
@@ -916,7 +916,7 @@ namespace qbmws {
                 var found = Peek();
 
                 if (found != first && found != second && found != third)
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(ExpectedThreeCharsFormat, first, second, third, found, message),
                             line, column));
             }
@@ -932,7 +932,7 @@ namespace qbmws {
                 (buffer.Length == 1 && buffer[0] == '0') ||
                 (buffer.Length == 2 && buffer[1] == '0' && (buffer[0] == '-' || buffer[0] == '+'));
 
-            private void ThrowUnexpectedEnd(string message = @"") => throw new dycng(
+            private void ThrowUnexpectedEnd(string message = @"") => throw new JsonException(
                 iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(UnexpectedEndFormat, message), line, column));
 
             /// <summary>
@@ -942,7 +942,7 @@ namespace qbmws {
             private void CheckLeadingZeroes(int startColumn) {
                 var first = buffer.Length > 0 && buffer[0] == '-' ? 1 : 0;
                 if (buffer.Length - first > 1 && buffer[first] == '0')
-                    throw new dycng(
+                    throw new JsonException(
                         iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(LeadingZeroesFormat, buffer.ToString()),
                             line, startColumn));
             }

@@ -43,7 +43,7 @@ internal static class JsonSerializer {
         catch (Exception ex) {
             // Throw an Json exception to support documented contract of Json exceptions ("An error 
             // occured during serialization of JSON document to JSON.").
-            throw new dycng(SerializationFailedMessage, ex);
+            throw new JsonException(SerializationFailedMessage, ex);
         }
         finally {
             // The caller's writer gets its newline back even when serialization fails.
@@ -57,7 +57,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(JToken jToken, vjiml formattingSettings, TextWriter jsonTextWriter) {
+	public static void Serialize(JToken jToken, JsonFormattingSettings formattingSettings, TextWriter jsonTextWriter) {
 		if (jToken == null) 
 			throw new ArgumentNullException("jToken");
 		
@@ -97,7 +97,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, vjiml.kjclh, jsonTextWriter);
+	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, JsonFormattingSettings.kjclh, jsonTextWriter);
 
     /// <summary>
     /// Serializes to JSON text.
@@ -106,7 +106,7 @@ internal static class JsonSerializer {
     /// <param name="formattingSettings">The JSON formatting settings.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Processed JSON token</returns>
-	public static string ToJson(JToken jToken, vjiml formattingSettings) {
+	public static string ToJson(JToken jToken, JsonFormattingSettings formattingSettings) {
 		// All output goes to a StringWriter; no stream is involved.
 		var stringWriter = new StringWriter();
 		Serialize(jToken, formattingSettings, stringWriter);
@@ -119,8 +119,8 @@ internal static class JsonSerializer {
     /// <param name="jToken">Token to serialize.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Serialized JSON token as string.</returns>
-    /// <seealso cref="ToJson(JToken, vjiml)"/>
+    /// <seealso cref="ToJson(JToken, JsonFormattingSettings)"/>
     /// <seealso cref="kjclh"/>
-    public static string ToJson(JToken jToken) => ToJson(jToken, vjiml.kjclh);
+    public static string ToJson(JToken jToken) => ToJson(jToken, JsonFormattingSettings.kjclh);
 }
 }

@@ -7,12 +7,12 @@ namespace qbmws
 	/// <summary>
 	/// A JSON array.
 	/// </summary>
-	internal class chbfe : JToken
+	internal class JArray : JToken
 	{
 		private readonly JToken[] items;
 
-		public chbfe(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(jlwcd.cbpti, startPosition, endPosition)
+		public JArray(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(JTokenType.cbpti, startPosition, endPosition)
 		{
 			if (items == null)
 				throw new ArgumentNullException("items");

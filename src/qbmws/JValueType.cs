@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// Kind of a JSON scalar value.
 	/// </summary>
-	internal enum hyzck
+	internal enum JValueType
 	{
 		/// <summary>No kind; a value never has it.</summary>
 		None = 0,

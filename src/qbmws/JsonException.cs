@@ -5,14 +5,14 @@ namespace qbmws
 	/// <summary>
 	/// Error in parsing, serializing or converting JSON.
 	/// </summary>
-	internal class dycng : Exception
+	internal class JsonException : Exception
 	{
-		public dycng(string message)
+		public JsonException(string message)
 			: base(message)
 		{
 		}
 
-		public dycng(string message, Exception inner)
+		public JsonException(string message, Exception inner)
 			: base(message, inner)
 		{
 		}

@@ -7,12 +7,12 @@ namespace qbmws
 	/// <summary>
 	/// A JSON object: its properties by name. It enumerates its properties in the order they were added.
 	/// </summary>
-	internal class rvdqx : JToken
+	internal class JObject : JToken
 	{
-		private readonly IDictionary<string, ilpmn> properties;
+		private readonly IDictionary<string, JProperty> properties;
 
-		public rvdqx(IDictionary<string, ilpmn> properties, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(jlwcd.lmchu, startPosition, endPosition)
+		public JObject(IDictionary<string, JProperty> properties, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(JTokenType.lmchu, startPosition, endPosition)
 		{
 			if (properties == null)
 				throw new ArgumentNullException("properties");
@@ -35,7 +35,7 @@ namespace qbmws
 		{
 			get
 			{
-				ilpmn property;
+				JProperty property;
 				return properties.TryGetValue(propertyName, out property) ? property.qeqqz : null;
 			}
 		}

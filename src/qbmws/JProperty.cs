@@ -5,10 +5,10 @@ namespace qbmws
 	/// <summary>
 	/// A property of a JSON object: its name (hchpt) and its value (qeqqz).
 	/// </summary>
-	internal class ilpmn : JToken
+	internal class JProperty : JToken
 	{
-		public ilpmn(string name, JToken value, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(jlwcd.rjizw, startPosition, endPosition)
+		public JProperty(string name, JToken value, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(JTokenType.rjizw, startPosition, endPosition)
 		{
 			hchpt = name;
 			qeqqz = value;

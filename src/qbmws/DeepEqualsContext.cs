@@ -3,11 +3,11 @@ using MailConverter;
 namespace qbmws
 {
 	/// <summary>
-	/// State of a deep comparison (ovlgx): the token the visited one is compared with, and the result.
+	/// State of a deep comparison (DeepEqualsVisitor): the token the visited one is compared with, and the result.
 	/// </summary>
-	internal sealed class kbljy
+	internal sealed class DeepEqualsContext
 	{
-		public kbljy(JToken other)
+		public DeepEqualsContext(JToken other)
 		{
 			Other = other;
 		}

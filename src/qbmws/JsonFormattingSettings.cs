@@ -5,13 +5,13 @@ namespace qbmws
 	/// <summary>
 	/// How JSON text is laid out: line break, indent and spacing.
 	/// </summary>
-	internal sealed class vjiml
+	internal sealed class JsonFormattingSettings
 	{
 		/// <summary>
 		/// The default layout: each member on its own line, indented by two spaces per level,
 		/// with a space after each ':'.
 		/// </summary>
-		public static readonly vjiml kjclh = new vjiml();
+		public static readonly JsonFormattingSettings kjclh = new JsonFormattingSettings();
 
 		/// <summary>
 		/// Line break written after each member.
