@@ -67,78 +67,78 @@ namespace MailConverter
         }
 
         /// <summary>
-        /// Each conversion stores its value as text. A null input gives a new polza token holding
+        /// Each conversion stores its value as text. A null input gives a new Null token holding
         /// "null", not a shared instance. Numbers use invariant culture, so 1.5 is always stored as
         /// "1.5" whatever the thread culture.
         /// </summary>
         public static implicit operator JToken(string value)
         {
             return value == null
-                ? new JValue(JValueType.polza, "null")
-                : new JValue(JValueType.naxiz, value);
+                ? new JValue(JValueType.Null, "null")
+                : new JValue(JValueType.String, value);
         }
 
         public static implicit operator JToken(char? value)
         {
             return value != null
-                ? new JValue(JValueType.naxiz, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.String, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(float? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(double? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(decimal? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(int? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(byte? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(long? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(short? value)
         {
             return value != null
-                ? new JValue(JValueType.pzjon, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Number, Convert.ToString(value.Value, CultureInfo.InvariantCulture))
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(bool? value)
         {
             return value != null
-                ? new JValue(JValueType.srhfp, value.Value ? "true" : "false")
-                : new JValue(JValueType.polza, "null");
+                ? new JValue(JValueType.Boolean, value.Value ? "true" : "false")
+                : new JValue(JValueType.Null, "null");
         }
 
         /// <summary>
@@ -149,35 +149,35 @@ namespace MailConverter
         {
             return value != null
                 ? new JValue(value.Value)
-                : new JValue(JValueType.polza, "null");
+                : new JValue(JValueType.Null, "null");
         }
 
         public static implicit operator JToken(Guid? value)
         {
             return value != null
                 ? new JValue(value.Value)
-                : new JValue(JValueType.polza, "null");
+                : new JValue(JValueType.Null, "null");
         }
         
         /// <summary>
-        /// Only value tokens cast to string. A polza token gives null, not the text "null".
+        /// Only value tokens cast to string. A Null token gives null, not the text "null".
         /// </summary>
         public static explicit operator string(JToken jToken)
         {
             if (jToken == null)
                 return null;
 
-            if (jToken.TokenType != JTokenType.iefmh)
+            if (jToken.TokenType != JTokenType.Value)
                 throw new JsonException(CastNotSupported);
 
             var val = jToken as JValue;
-            return val.ValueType == JValueType.polza
+            return val.ValueType == JValueType.Null
                 ? null
                 : val.Value;
         }
 
         /// <summary>
-        /// Every nullable cast below follows the same rule. A null token or a polza value gives
+        /// Every nullable cast below follows the same rule. A null token or a Null value gives
         /// null, and a value of the wrong kind throws JsonException.
         /// </summary>
         public static explicit operator float?(JToken jToken)
@@ -186,10 +186,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
 
             return Convert.ToSingle(value.Value, CultureInfo.InvariantCulture);
@@ -201,10 +201,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
 
             return Convert.ToDouble(value.Value, CultureInfo.InvariantCulture);
@@ -216,10 +216,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
             
             // Float styles take an exponent too, as in "1E-07", the text a small double gets.
@@ -232,10 +232,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
             
             // The text is parsed with invariant culture. For example "1.5" throws FormatException,
@@ -249,10 +249,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
 
             // Values outside 0 to 255 throw OverflowException, for example "300".
@@ -265,12 +265,12 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            // Only a naxiz value of exactly one character converts. An empty string is rejected
+            // Only a String value of exactly one character converts. An empty string is rejected
             // here, as is "ab".
-            if (value.ValueType != JValueType.naxiz || value.Value.Length != 1)
+            if (value.ValueType != JValueType.String || value.Value.Length != 1)
                 throw new JsonException(CastNotSupported);
 
             return Convert.ToChar(value.Value, CultureInfo.InvariantCulture);
@@ -282,10 +282,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
 
             return Convert.ToInt64(value.Value, CultureInfo.InvariantCulture);
@@ -297,10 +297,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.pzjon)
+            if (value.ValueType != JValueType.Number)
                 throw new JsonException(CastNotSupported);
 
             return Convert.ToInt16(value.Value, CultureInfo.InvariantCulture);
@@ -312,10 +312,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.srhfp)
+            if (value.ValueType != JValueType.Boolean)
                 throw new JsonException(CastNotSupported);
             
             // Convert.ToBoolean accepts "true" and "false" without regard to case, and throws
@@ -329,10 +329,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.naxiz)
+            if (value.ValueType != JValueType.String)
                 throw new JsonException(CastNotSupported);
 
             return DateTime.Parse(value.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
@@ -344,10 +344,10 @@ namespace MailConverter
                 return null;
 
             var value = jToken as JValue ?? throw new JsonException(CastNotSupported);
-            if (value.ValueType == JValueType.polza)
+            if (value.ValueType == JValueType.Null)
                 return null;
 
-            if (value.ValueType != JValueType.naxiz)
+            if (value.ValueType != JValueType.String)
                 throw new JsonException(CastNotSupported);
 
             // Guid.Parse throws FormatException when the text is not a GUID.
@@ -375,16 +375,16 @@ namespace MailConverter
         {
             switch (TokenType)
             {
-                case JTokenType.iefmh:
+                case JTokenType.Value:
                     visitor.VisitValue((JValue)this, context);
                     break;
-                case JTokenType.lmchu:
+                case JTokenType.Object:
                     visitor.VisitObject((JObject)this, context);
                     break;
-                case JTokenType.cbpti:
+                case JTokenType.Array:
                     visitor.VisitArray((JArray)this, context);
                     break;
-                case JTokenType.rjizw:
+                case JTokenType.Property:
                     visitor.VisitProperty((JProperty)this, context);
                     break;
                 default:
@@ -394,7 +394,7 @@ namespace MailConverter
 
         public virtual void WriteTo(TextWriter writer)
         {
-            WriteTo(writer, JsonFormattingSettings.kjclh);
+            WriteTo(writer, JsonFormattingSettings.Default);
         }
 
         public virtual void WriteTo(TextWriter writer, JsonFormattingSettings settings)
@@ -404,7 +404,7 @@ namespace MailConverter
 
         public virtual string ToJsonString()
         {
-            return JsonSerializer.ToJson(this, JsonFormattingSettings.kjclh);
+            return JsonSerializer.ToJson(this, JsonFormattingSettings.Default);
         }
 
         /// <summary>
@@ -417,8 +417,8 @@ namespace MailConverter
                 return false;
 
             var context = new DeepEqualsContext(other);
-            Accept(DeepEqualsVisitor.jptmz, context);
-            return context.kawtj;
+            Accept(DeepEqualsVisitor.Instance, context);
+            return context.AreEqual;
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace MailConverter
             var b = context.Writer;
             b.WriteStartObject();
 
-            var count = value.qdemm;
+            var count = value.Count;
             // With no members, nothing is written between the opening and closing calls, and no
             // line break or indent.
             if (count == 0)
@@ -60,7 +60,7 @@ namespace MailConverter
             var b = context.Writer;
             b.WriteStartArray();
 
-            if (value.adcjx)
+            if (value.IsEmpty)
             {
                 b.WriteEndArray();
             }
@@ -69,14 +69,14 @@ namespace MailConverter
                 b.WriteLine();
                 context.IndentLevel++;
 
-                for (int i = 0; i < value.tyuux; i++)
+                for (int i = 0; i < value.Count; i++)
                 {
                     var t = value[i];
 
                     WriteIndent(context);
                     t.Accept(this, context);
 
-                    if (i != value.tyuux - 1)
+                    if (i != value.Count - 1)
                     {
                         b.WriteItemSeparator();
                         b.WriteLine();
@@ -97,15 +97,15 @@ namespace MailConverter
 
             var b = context.Writer;
             WriteIndent(context);
-            b.WritePropertyName(value.hchpt.EscapeJson());
-            if (context.Settings.obowk)
+            b.WritePropertyName(value.Name.EscapeJson());
+            if (context.Settings.SpaceAfterColon)
             {
                 b.Write(' ');
             }
             b.BeginPropertyValue();
             // The value is written with the same context, so nested containers indent one level
             // deeper.
-            value.qeqqz.Accept(this, context);
+            value.Value.Accept(this, context);
         }
 
         public override void VisitValue(JValue value, JsonWriterContext context)
@@ -116,22 +116,22 @@ namespace MailConverter
             var b = context.Writer;
             switch (value.ValueType)
             {
-                case JValueType.srhfp:
+                case JValueType.Boolean:
                     // The text is re-derived through the bool cast. A stored text that
                     // Convert.ToBoolean rejects throws here.
-                    b.WriteValue(((bool?)value).Value ? "true" : "false", JValueType.srhfp);
+                    b.WriteValue(((bool?)value).Value ? "true" : "false", JValueType.Boolean);
                     break;
 
-                case JValueType.naxiz:
+                case JValueType.String:
                     b.WriteString(value.Value);
                     break;
 
-                case JValueType.polza:
+                case JValueType.Null:
                     b.WriteNull();
                     break;
 
-                case JValueType.pzjon:
-                    b.WriteValue(value.Value, JValueType.pzjon);
+                case JValueType.Number:
+                    b.WriteValue(value.Value, JValueType.Number);
                     break;
 
                 default:
@@ -143,9 +143,9 @@ namespace MailConverter
         {
             var p = context.Writer;
             var settings = context.Settings;
-            // The indent width is IndentLevel times ovypo characters of dpzbd. Level 2 with ovypo
+            // The indent width is IndentLevel times IndentSize characters of IndentChar. Level 2 with IndentSize
             // 4 gives 8 characters.
-            p.Write(new string(settings.dpzbd, context.IndentLevel * settings.ovypo));
+            p.Write(new string(settings.IndentChar, context.IndentLevel * settings.IndentSize));
         }
     }
 }

@@ -15,10 +15,10 @@ namespace MailConverter
         /// <summary>
         /// A single instance that is shared by every caller of this field.
         /// </summary>
-        public static JValue Null = new JValue(JValueType.polza, "null");
+        public static JValue Null = new JValue(JValueType.Null, "null");
 
         public JValue(JValueType valueType, string value, long startPosition = JToken.UndefinedPosition, long endPosition = JToken.UndefinedPosition)
-            : base(JTokenType.iefmh, startPosition, endPosition)
+            : base(JTokenType.Value, startPosition, endPosition)
         {
             if (valueType == JValueType.None)
                 throw new ArgumentException("valueType");
@@ -28,51 +28,51 @@ namespace MailConverter
         }
 
         /// <summary>
-        /// A null string becomes a polza value with the text "null", which matches the implicit
+        /// A null string becomes a Null value with the text "null", which matches the implicit
         /// string conversion on JToken.
         /// </summary>
         public JValue(string value)
-            : base(JTokenType.iefmh)
+            : base(JTokenType.Value)
         {
             if (value == null)
             {
-                ValueType = JValueType.polza;
+                ValueType = JValueType.Null;
                 Value = "null";
             }
             else
             {
-                ValueType = JValueType.naxiz;
+                ValueType = JValueType.String;
                 Value = value;
             }
         }
 
         public JValue(bool value)
-            : this(JValueType.srhfp, value ? "true" : "false")
+            : this(JValueType.Boolean, value ? "true" : "false")
         {
         }
 
         public JValue(int value)
-            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.Number, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(long value)
-            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.Number, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(double value)
-            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.Number, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(float value)
-            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.Number, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
         public JValue(decimal value)
-            : this(JValueType.pzjon, Convert.ToString(value, CultureInfo.InvariantCulture))
+            : this(JValueType.Number, Convert.ToString(value, CultureInfo.InvariantCulture))
         {
         }
 
@@ -80,7 +80,7 @@ namespace MailConverter
         /// "O" is the round-trip format, so the text keeps the full precision of the DateTime.
         /// </summary>
         public JValue(DateTime value)
-            : this(JValueType.naxiz, value.ToString("O", CultureInfo.InvariantCulture))
+            : this(JValueType.String, value.ToString("O", CultureInfo.InvariantCulture))
         {
         }
 
@@ -88,7 +88,7 @@ namespace MailConverter
         /// "D" gives the hyphenated 36-character form.
         /// </summary>
         public JValue(Guid value)
-            : this(JValueType.naxiz, value.ToString("D", CultureInfo.InvariantCulture))
+            : this(JValueType.String, value.ToString("D", CultureInfo.InvariantCulture))
         {
         }
 
@@ -104,7 +104,7 @@ namespace MailConverter
         {
             get 
             {
-                return ValueType == JValueType.pzjon && Value.IndexOfAny(new[] { '.', 'e', 'E' }) < 0;
+                return ValueType == JValueType.Number && Value.IndexOfAny(new[] { '.', 'e', 'E' }) < 0;
             }
         }
 

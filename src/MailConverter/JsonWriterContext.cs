@@ -14,9 +14,9 @@ namespace MailConverter
             if (jsonWriter == null)
                 throw new ArgumentNullException("jsonWriter");
 
-            // JsonFormattingSettings.kjclh is passed when no settings are given, because Reset keeps the current
+            // JsonFormattingSettings.Default is passed when no settings are given, because Reset keeps the current
             // Settings, which are still unset at this point.
-            Reset(jsonWriter, settings ?? JsonFormattingSettings.kjclh);
+            Reset(jsonWriter, settings ?? JsonFormattingSettings.Default);
         }
 
         public void Reset(JTextWriter jsonWriter, JsonFormattingSettings settings = null)

@@ -20,6 +20,6 @@ namespace qbmws
 		/// <summary>
 		/// True when the visited token equals Other.
 		/// </summary>
-		public bool kawtj { get; set; }
+		public bool AreEqual { get; set; }
 	}
 }

@@ -12,7 +12,7 @@ namespace qbmws
 		private readonly JToken[] items;
 
 		public JArray(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(JTokenType.cbpti, startPosition, endPosition)
+			: base(JTokenType.Array, startPosition, endPosition)
 		{
 			if (items == null)
 				throw new ArgumentNullException("items");
@@ -23,7 +23,7 @@ namespace qbmws
 		/// <summary>
 		/// Number of items.
 		/// </summary>
-		public int tyuux
+		public int Count
 		{
 			get { return items.Length; }
 		}
@@ -31,7 +31,7 @@ namespace qbmws
 		/// <summary>
 		/// True when the array has no items.
 		/// </summary>
-		public bool adcjx
+		public bool IsEmpty
 		{
 			get { return items.Length == 0; }
 		}

@@ -12,7 +12,7 @@ namespace qbmws
 		private readonly IDictionary<string, JProperty> properties;
 
 		public JObject(IDictionary<string, JProperty> properties, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(JTokenType.lmchu, startPosition, endPosition)
+			: base(JTokenType.Object, startPosition, endPosition)
 		{
 			if (properties == null)
 				throw new ArgumentNullException("properties");
@@ -23,7 +23,7 @@ namespace qbmws
 		/// <summary>
 		/// Number of properties.
 		/// </summary>
-		public int qdemm
+		public int Count
 		{
 			get { return properties.Count; }
 		}
@@ -36,7 +36,7 @@ namespace qbmws
 			get
 			{
 				JProperty property;
-				return properties.TryGetValue(propertyName, out property) ? property.qeqqz : null;
+				return properties.TryGetValue(propertyName, out property) ? property.Value : null;
 			}
 		}
 

@@ -3,19 +3,19 @@ using MailConverter;
 namespace qbmws
 {
 	/// <summary>
-	/// A property of a JSON object: its name (hchpt) and its value (qeqqz).
+	/// A property of a JSON object: its name (Name) and its value (Value).
 	/// </summary>
 	internal class JProperty : JToken
 	{
 		public JProperty(string name, JToken value, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(JTokenType.rjizw, startPosition, endPosition)
+			: base(JTokenType.Property, startPosition, endPosition)
 		{
-			hchpt = name;
-			qeqqz = value;
+			Name = name;
+			Value = value;
 		}
 
-		public string hchpt { get; private set; }
+		public string Name { get; private set; }
 
-		public JToken qeqqz { get; private set; }
+		public JToken Value { get; private set; }
 	}
 }

@@ -98,12 +98,12 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteValue(string value, JValueType kind) {
         // Only string-kind values are quoted; numbers, booleans and null are written bare.
-        if (kind == JValueType.naxiz)
+        if (kind == JValueType.String)
             Write('"');
 
         Write(value);
 
-        if (kind == JValueType.naxiz)
+        if (kind == JValueType.String)
             Write('"');
     }
 
@@ -115,7 +115,7 @@ internal class JTextWriter : TextWriter {
         // Every numeric overload formats through the same provider, so decimal marks do not follow
         // the current culture.
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the sbyte to JSON formatted TextWriter.    
@@ -123,7 +123,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteSByte(sbyte value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the short to JSON formatted TextWriter.
@@ -131,7 +131,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteInt16(short value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the ushort to JSON formatted TextWriter.
@@ -139,7 +139,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteUInt16(ushort value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteInt32(int value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the uint to JSON formatted TextWriter.    
@@ -156,7 +156,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteUInt32(uint value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
 
     /// <summary>
@@ -165,7 +165,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteInt64(long value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the ulong to JSON formatted TextWriter.
@@ -173,7 +173,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteUInt64(ulong value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
 
     /// <summary>
@@ -182,7 +182,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteSingle(float value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteDouble(double value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
     /// <summary>
     /// Writes the decimal to JSON formatted TextWriter.
@@ -199,7 +199,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteDecimal(decimal value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
-        WriteValue(text, JValueType.pzjon);
+        WriteValue(text, JValueType.Number);
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ internal class JTextWriter : TextWriter {
 
         // Escaped here; WriteRawString writes its value without escaping.
         var text = value.EscapeJson();
-        WriteValue(text, JValueType.naxiz);
+        WriteValue(text, JValueType.String);
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ internal class JTextWriter : TextWriter {
         if (value == null)
             throw new ArgumentNullException("value");
 
-        WriteValue(value, JValueType.naxiz);
+        WriteValue(value, JValueType.String);
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteBoolean(bool value) {
         var text = value ? "true" : "false";
-        WriteValue(text, JValueType.srhfp);
+        WriteValue(text, JValueType.Boolean);
     }
 
     /// <summary>
@@ -243,7 +243,7 @@ internal class JTextWriter : TextWriter {
         // Converted to UTC first, so the round-trip "O" format ends in 'Z'.
         DateTime universal = value.ToUniversalTime();
         var text = universal.ToString(format);
-        WriteValue(text, JValueType.naxiz);
+        WriteValue(text, JValueType.String);
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ internal class JTextWriter : TextWriter {
             throw new ArgumentNullException("data");
 
         var text = Convert.ToBase64String(data);
-        WriteValue(text, JValueType.naxiz);
+        WriteValue(text, JValueType.String);
     }
 
     /// <summary>
@@ -264,7 +264,7 @@ internal class JTextWriter : TextWriter {
     /// </summary>
     public virtual void WriteGuid(Guid value, string format = "D") {
         var text = value.ToString(format);
-        WriteValue(text, JValueType.naxiz);
+        WriteValue(text, JValueType.String);
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ internal class JTextWriter : TextWriter {
     /// <see cref="mubpw"/>
     /// </summary>
 	public virtual void WriteNull() {
-		WriteValue("null", JValueType.polza);
+		WriteValue("null", JValueType.Null);
 	}
 
     // ReplaceWriter and DetachWriter methods enable dynamic change of inner TextWriter;

@@ -8,12 +8,12 @@ namespace qbmws
 		/// <summary>No kind; a token never has it.</summary>
 		None = 0,
 		/// <summary>A scalar value (JValue).</summary>
-		iefmh = 1,
+		Value = 1,
 		/// <summary>An object (JObject).</summary>
-		lmchu = 2,
+		Object = 2,
 		/// <summary>An array (JArray).</summary>
-		cbpti = 3,
+		Array = 3,
 		/// <summary>A property of an object (JProperty).</summary>
-		rjizw = 4,
+		Property = 4,
 	}
 }

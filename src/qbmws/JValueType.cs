@@ -8,12 +8,12 @@ namespace qbmws
 		/// <summary>No kind; a value never has it.</summary>
 		None = 0,
 		/// <summary>A string; written quoted.</summary>
-		naxiz = 1,
+		String = 1,
 		/// <summary>A number.</summary>
-		pzjon = 2,
+		Number = 2,
 		/// <summary>true or false.</summary>
-		srhfp = 3,
+		Boolean = 3,
 		/// <summary>The null literal.</summary>
-		polza = 4,
+		Null = 4,
 	}
 }

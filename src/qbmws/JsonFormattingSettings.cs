@@ -11,26 +11,26 @@ namespace qbmws
 		/// The default layout: each member on its own line, indented by two spaces per level,
 		/// with a space after each ':'.
 		/// </summary>
-		public static readonly JsonFormattingSettings kjclh = new JsonFormattingSettings();
+		public static readonly JsonFormattingSettings Default = new JsonFormattingSettings();
 
 		/// <summary>
 		/// Line break written after each member.
 		/// </summary>
-		public string fohsz { get; } = Environment.NewLine;
+		public string NewLine { get; } = Environment.NewLine;
 
 		/// <summary>
 		/// Indent character.
 		/// </summary>
-		public char dpzbd { get; } = ' ';
+		public char IndentChar { get; } = ' ';
 
 		/// <summary>
 		/// Number of indent characters per level.
 		/// </summary>
-		public int ovypo { get; } = 2;
+		public int IndentSize { get; } = 2;
 
 		/// <summary>
 		/// Whether a space follows the ':' of a property.
 		/// </summary>
-		public bool obowk { get; } = true;
+		public bool SpaceAfterColon { get; } = true;
 	}
 }

@@ -387,7 +387,7 @@ namespace qbmws {
                     case '"':
                         Next();
                         var text = ParseString();
-                        return new JValue(JValueType.naxiz, text, start, GetPosition());
+                        return new JValue(JValueType.String, text, start, GetPosition());
                     case '{':
                         Next();
                         return ParseObject();
@@ -396,19 +396,19 @@ namespace qbmws {
                         return ParseArray();
                     case 't':
                         ReadLiteral(@"true");
-                        return new JValue(JValueType.srhfp, @"true", start, GetPosition());
+                        return new JValue(JValueType.Boolean, @"true", start, GetPosition());
                     case 'f':
                         ReadLiteral(@"false");
-                        return new JValue(JValueType.srhfp, @"false", start, GetPosition());
+                        return new JValue(JValueType.Boolean, @"false", start, GetPosition());
                     case 'n':
                         ReadLiteral(@"null");
-                        return new JValue(JValueType.polza, @"null", start, GetPosition());
+                        return new JValue(JValueType.Null, @"null", start, GetPosition());
                     default:
                         // Only a digit or '-' starts a number; a leading '+' is not taken here,
                         // though ParseIntegerPart would skip it.
                         if (char.IsDigit(ch) || ch == '-') {
                             var number = ParseNumber();
-                            return new JValue(JValueType.pzjon, number, start, GetPosition());
+                            return new JValue(JValueType.Number, number, start, GetPosition());
                         }
                         // Invalid JSON.
                         Next();
@@ -449,7 +449,7 @@ namespace qbmws {
                     var property = ParseProperty();
                     // A repeated property name makes Dictionary.Add throw, and Parse reports that
                     // as the generic parsing failure.
-                    properties.Add(property.hchpt, property);
+                    properties.Add(property.Name, property);
 
                     ExpectEither(',', '}', PropertySeparatorMessage);
                 }

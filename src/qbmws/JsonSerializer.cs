@@ -36,7 +36,7 @@ internal static class JsonSerializer {
         string savedNewLine = writer.NewLine;
 
         try {
-            writer.NewLine = jWriterVisitorContext.Settings.fohsz;
+            writer.NewLine = jWriterVisitorContext.Settings.NewLine;
             JTokenIndentedWriter visitor = new JTokenIndentedWriter();
             jToken.Accept(visitor, jWriterVisitorContext);
         }
@@ -97,7 +97,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, JsonFormattingSettings.kjclh, jsonTextWriter);
+	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, JsonFormattingSettings.Default, jsonTextWriter);
 
     /// <summary>
     /// Serializes to JSON text.
@@ -120,7 +120,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException"></exception>
     /// <returns>Serialized JSON token as string.</returns>
     /// <seealso cref="ToJson(JToken, JsonFormattingSettings)"/>
-    /// <seealso cref="kjclh"/>
-    public static string ToJson(JToken jToken) => ToJson(jToken, JsonFormattingSettings.kjclh);
+    /// <seealso cref="JsonFormattingSettings.Default"/>
+    public static string ToJson(JToken jToken) => ToJson(jToken, JsonFormattingSettings.Default);
 }
 }
