@@ -29,7 +29,7 @@ namespace MailConverter
                 throw new ArgumentException("jTokenType");
 
             // -1 is the only negative start allowed. It marks a token with no source position.
-            if (startPosition != -1L && startPosition < 0)
+            if (startPosition != UndefinedPosition && startPosition < 0)
                 throw new ArgumentOutOfRangeException("startPosition");
 
             // The end may not come before the start. With both at -1 the check passes, so a token
