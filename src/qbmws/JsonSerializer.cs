@@ -36,14 +36,14 @@ internal static class JsonSerializer {
         string savedNewLine = writer.NewLine;
 
         try {
-            writer.NewLine = jWriterVisitorContext.Settings.fohsz;
+            writer.NewLine = jWriterVisitorContext.Settings.NewLine;
             JTokenIndentedWriter visitor = new JTokenIndentedWriter();
             jToken.Accept(visitor, jWriterVisitorContext);
         }
         catch (Exception ex) {
             // Throw an Json exception to support documented contract of Json exceptions ("An error 
             // occured during serialization of JSON document to JSON.").
-            throw new dycng(SerializationFailedMessage, ex);
+            throw new JsonException(SerializationFailedMessage, ex);
         }
         finally {
             // The caller's writer gets its newline back even when serialization fails.
@@ -57,7 +57,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(JToken jToken, vjiml formattingSettings, TextWriter jsonTextWriter) {
+	public static void Serialize(JToken jToken, JsonFormattingSettings formattingSettings, TextWriter jsonTextWriter) {
 		if (jToken == null) 
 			throw new ArgumentNullException("jToken");
 		
@@ -97,7 +97,7 @@ internal static class JsonSerializer {
     /// <exception cref="JsonException">
     /// An error occured during serialization of JSON document to JSON.
     /// </exception>
-	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, vjiml.kjclh, jsonTextWriter);
+	public static void Serialize(JToken jToken, TextWriter jsonTextWriter) => Serialize(jToken, JsonFormattingSettings.Default, jsonTextWriter);
 
     /// <summary>
     /// Serializes to JSON text.
@@ -106,7 +106,7 @@ internal static class JsonSerializer {
     /// <param name="formattingSettings">The JSON formatting settings.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Processed JSON token</returns>
-	public static string ToJson(JToken jToken, vjiml formattingSettings) {
+	public static string ToJson(JToken jToken, JsonFormattingSettings formattingSettings) {
 		// All output goes to a StringWriter; no stream is involved.
 		var stringWriter = new StringWriter();
 		Serialize(jToken, formattingSettings, stringWriter);
@@ -119,8 +119,8 @@ internal static class JsonSerializer {
     /// <param name="jToken">Token to serialize.</param>
     /// <exception cref="JsonException"></exception>
     /// <returns>Serialized JSON token as string.</returns>
-    /// <seealso cref="ToJson(JToken, vjiml)"/>
-    /// <seealso cref="kjclh"/>
-    public static string ToJson(JToken jToken) => ToJson(jToken, vjiml.kjclh);
+    /// <seealso cref="ToJson(JToken, JsonFormattingSettings)"/>
+    /// <seealso cref="JsonFormattingSettings.Default"/>
+    public static string ToJson(JToken jToken) => ToJson(jToken, JsonFormattingSettings.Default);
 }
 }

@@ -7,12 +7,12 @@ namespace qbmws
 	/// <summary>
 	/// A JSON array.
 	/// </summary>
-	internal class chbfe : JToken
+	internal class JArray : JToken
 	{
 		private readonly JToken[] items;
 
-		public chbfe(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
-			: base(jlwcd.cbpti, startPosition, endPosition)
+		public JArray(JToken[] items, long startPosition = UndefinedPosition, long endPosition = UndefinedPosition)
+			: base(JTokenType.Array, startPosition, endPosition)
 		{
 			if (items == null)
 				throw new ArgumentNullException("items");
@@ -23,7 +23,7 @@ namespace qbmws
 		/// <summary>
 		/// Number of items.
 		/// </summary>
-		public int tyuux
+		public int Count
 		{
 			get { return items.Length; }
 		}
@@ -31,7 +31,7 @@ namespace qbmws
 		/// <summary>
 		/// True when the array has no items.
 		/// </summary>
-		public bool adcjx
+		public bool IsEmpty
 		{
 			get { return items.Length == 0; }
 		}
