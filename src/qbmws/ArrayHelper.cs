@@ -9,54 +9,54 @@ namespace qbmws
 			Array.Resize<T>(ref array, newSize);
 		}
 		/// <summary>
-		/// All AsSegment, AsMemory and AsSpan overloads build the same pqotd over the given array;
-		/// bounds are left to the pqotd constructor.
+		/// All AsSegment, AsMemory and AsSpan overloads build the same ArraySlice over the given array;
+		/// bounds are left to the ArraySlice constructor.
 		/// </summary>
-		public static pqotd<T> AsSegment<T>(this T[] array, int start)
+		public static ArraySlice<T> AsSegment<T>(this T[] array, int start)
 		{
 			if (array == null)
 			{
 				throw new ArgumentNullException("array");
 			}
-			return new pqotd<T>(array, start);
+			return new ArraySlice<T>(array, start);
 		}
-		public static pqotd<T> AsSegment<T>(this T[] array)
+		public static ArraySlice<T> AsSegment<T>(this T[] array)
 		{
 			if (array == null)
 			{
 				throw new ArgumentNullException("array");
 			}
-			return new pqotd<T>(array);
+			return new ArraySlice<T>(array);
 		}
-		public static pqotd<T> AsSegment<T>(this T[] array, int start, int length)
+		public static ArraySlice<T> AsSegment<T>(this T[] array, int start, int length)
 		{
 			if (array == null)
 			{
 				throw new ArgumentNullException("array");
 			}
-			return new pqotd<T>(array, start, length);
+			return new ArraySlice<T>(array, start, length);
 		}
-		public static pqotd<T> AsMemory<T>(this T[] array)
+		public static ArraySlice<T> AsMemory<T>(this T[] array)
 		{
 			return ArrayHelper.AsSegment<T>(array);
 		}
-		public static pqotd<T> AsMemory<T>(this T[] array, int start)
+		public static ArraySlice<T> AsMemory<T>(this T[] array, int start)
 		{
 			return ArrayHelper.AsSegment<T>(array, start);
 		}
-		public static pqotd<T> AsMemory<T>(this T[] array, int start, int length)
+		public static ArraySlice<T> AsMemory<T>(this T[] array, int start, int length)
 		{
 			return ArrayHelper.AsSegment<T>(array, start, length);
 		}
-		public static pqotd<T> AsSpan<T>(this T[] array)
+		public static ArraySlice<T> AsSpan<T>(this T[] array)
 		{
 			return ArrayHelper.AsSegment<T>(array);
 		}
-		public static pqotd<T> AsSpan<T>(this T[] array, int start)
+		public static ArraySlice<T> AsSpan<T>(this T[] array, int start)
 		{
 			return ArrayHelper.AsSegment<T>(array, start);
 		}
-		public static pqotd<T> AsSpan<T>(this T[] array, int start, int length)
+		public static ArraySlice<T> AsSpan<T>(this T[] array, int start, int length)
 		{
 			return ArrayHelper.AsSegment<T>(array, start, length);
 		}

@@ -8,7 +8,7 @@ namespace qbmws
     {
         private string          _importPrivateKeyBlobId;
 		private string			_importPublicKeyBlobId;
-        [atvzq]
+        [WriteOnce]
         private fktvt           _keySize;
         private string          _exportPublicKeyBlobId;
 		private string			_exportPrivateKeyBlobId;
@@ -59,7 +59,7 @@ namespace qbmws
 		}
         public override string ToString()
         {
-            return iazca.awqtz("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", KeySize, ExportPublicKeyBlobId, ExportPrivateKeyBlobId, ImportPrivateKeyBlobId, ImportPublicKeyBlobId);
+            return Invariant.awqtz("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", KeySize, ExportPublicKeyBlobId, ExportPrivateKeyBlobId, ImportPrivateKeyBlobId, ImportPublicKeyBlobId);
         }
 
         public static BCryptKeyInfo ForEcc(htzhf complexName, fktvt keySize)

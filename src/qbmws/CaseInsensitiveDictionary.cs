@@ -16,13 +16,13 @@ namespace qbmws
 	/// entry.
 	/// </summary>
 	[Serializable]
-    internal class CaseInsensitiveDictionary : IDictionary<string, string>, System.Runtime.Serialization.IDeserializationCallback, xkwhj
+    internal class CaseInsensitiveDictionary : IDictionary<string, string>, System.Runtime.Serialization.IDeserializationCallback, ISerializationStateOwner
 	{
 		/// <summary>
 		/// This is the only serialized state; items is NonSerialized, so the entries survive
 		/// serialization only through this object.
 		/// </summary>
-		private kvdsx serializationData;
+		private SerializationState serializationData;
 
 
 		// non-serialized object
@@ -39,7 +39,7 @@ namespace qbmws
 
 			items = new fddag<string, string>(System.StringComparer.OrdinalIgnoreCase);
 
-			serializationData = new kvdsx(this);
+			serializationData = new SerializationState(this);
 		}
 
 
@@ -56,12 +56,12 @@ namespace qbmws
 
 		#region xkwhj Members
 
-		kvdsx xkwhj.dxssr
+		SerializationState ISerializationStateOwner.dxssr
 		{
 			get { return serializationData; }
 		}
 
-		void xkwhj.odayq(kvdsx info)
+		void ISerializationStateOwner.odayq(SerializationState info)
 		{
 			// Pairs are written under "k0","v0","k1","v1" and so on, then the total under "count";
 			// two entries give k0, v0, k1, v1 and count 2. tdcrr reads the same names back, so
@@ -81,7 +81,7 @@ namespace qbmws
 			info.kfxjj("count", count);
 		}
 
-		void xkwhj.tdcrr(kvdsx info)
+		void ISerializationStateOwner.tdcrr(SerializationState info)
 		{
 			int count = info.ikrdt<int>("count");
 			// Recreated with the same OrdinalIgnoreCase comparer as the constructor, so restored

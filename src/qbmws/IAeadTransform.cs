@@ -3,6 +3,6 @@ namespace qbmws
 {
 	internal interface IAeadTransform : IDisposable
 	{
-		int Process(pqotd<byte> source, pqotd<byte> nonce, pqotd<byte> ad, pqotd<byte> key, pqotd<byte> destination);
+		int Process(ArraySlice<byte> source, ArraySlice<byte> nonce, ArraySlice<byte> ad, ArraySlice<byte> key, ArraySlice<byte> destination);
 	}
 }

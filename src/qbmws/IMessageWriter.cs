@@ -6,6 +6,6 @@ namespace qbmws
 		IMessageWriter CreateChild(SeverityCode severity, bool isFinal, int length);
 		void Write(byte[] buffer, int offset, int count);
 		void Complete();
-		void Fail(oiotu exception);
+		void Fail(MessageWriterException exception);
 	}
 }

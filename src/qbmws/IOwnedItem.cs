@@ -3,8 +3,8 @@ namespace qbmws
 {
 	internal interface IOwnedItem : IDeserializationCallback
 	{
-		kvdsx Owner { get; }
-		void Attach(kvdsx owner);
-		void Detach(kvdsx owner);
+		SerializationState Owner { get; }
+		void Attach(SerializationState owner);
+		void Detach(SerializationState owner);
 	}
 }

@@ -104,7 +104,7 @@ namespace qbmws
 
         byte[] ReadBytes(int count);
 
-        pqotd<byte> ReadByteSegment(int count);
+        ArraySlice<byte> ReadByteSegment(int count);
 
         byte[] ReadRemaining();
 
@@ -134,11 +134,11 @@ namespace qbmws
 
         string ReadName();
 
-        pqotd<byte> ReadDataSegment();
+        ArraySlice<byte> ReadDataSegment();
 
-        pqotd<byte> ReadNumberSegment();
+        ArraySlice<byte> ReadNumberSegment();
 
-        pqotd<byte> ReadSegment(pqotd<byte> buffer);
+        ArraySlice<byte> ReadSegment(ArraySlice<byte> buffer);
     }
 
     internal interface IFileSystemItemTracker

@@ -86,7 +86,7 @@ namespace qbmws {
         private interface ICharSource {
             char Read();
 
-            void ReadBlock(pqotd<char> block);
+            void ReadBlock(ArraySlice<char> block);
 
             void AppendTo(StringBuilder target, int count);
 
@@ -112,7 +112,7 @@ namespace qbmws {
         /// changed.
         /// </summary>
         private struct StreamCharSource : ICharSource {
-            [atvzq] private StreamReader reader;
+            [WriteOnce] private StreamReader reader;
             private long position;
 
             public char Read() {
@@ -127,7 +127,7 @@ namespace qbmws {
             /// The position is advanced by the number of chars actually read, which can be fewer
             /// than the block asked for.
             /// </summary>
-            public void ReadBlock(pqotd<char> block) => position += reader.ReadBlock(block.qkwef, block.spgkl, block.zplfo);
+            public void ReadBlock(ArraySlice<char> block) => position += reader.ReadBlock(block.qkwef, block.spgkl, block.zplfo);
 
             public string ReadString(int count) {
                 var pooled = qjaqp.sswvz<char>(count);
@@ -181,7 +181,7 @@ namespace qbmws {
 
         private struct StringCharSource : ICharSource {
             private int position;
-            [atvzq] private string text;
+            [WriteOnce] private string text;
 
             public char Read() {
                 var value = text[position];
@@ -189,7 +189,7 @@ namespace qbmws {
                 return value;
             }
 
-            public void ReadBlock(pqotd<char> block) {
+            public void ReadBlock(ArraySlice<char> block) {
                 text.CopyTo(position, block.qkwef, block.spgkl, block.zplfo);
                 position += block.zplfo;
             }
@@ -320,7 +320,7 @@ namespace qbmws {
 
             private const int InitialBufferCapacity = 32;
 
-            [atvzq] private TSource source;
+            [WriteOnce] private TSource source;
             private int line;
             private int column;
             private readonly StringBuilder buffer;
@@ -360,7 +360,7 @@ namespace qbmws {
                     // Only whitespace may follow the top-level value; "true 1" fails here.
                     if (!IsEnd())
                         throw new dycng(
-                            iazca.hbtkx(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
+                            Invariant.hbtkx(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
 
                     return result;
                 }
@@ -413,7 +413,7 @@ namespace qbmws {
                         // Invalid JSON.
                         Next();
                         throw new dycng(
-                            iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(UnexpectedCharFormat, ch), line,
+                            Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(UnexpectedCharFormat, ch), line,
                                 column));
                 }
             }
@@ -516,7 +516,7 @@ namespace qbmws {
                 foreach (var expected in literal) {
                     if (Next() != expected)
                         throw new dycng(
-                            iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(ExpectedLiteralFormat, literal), line, start));
+                            Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(ExpectedLiteralFormat, literal), line, start));
                 }
             }
 
@@ -591,7 +591,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(current))
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(NumberDigitFormat, current),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(NumberDigitFormat, current),
                             line, startColumn));
 
                 // Whitespace ends the digits, so "1 2" is two values.
@@ -630,7 +630,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(current))
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(ExponentDigitFormat, current),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(ExponentDigitFormat, current),
                             line, column));
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
@@ -655,7 +655,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(Peek()))
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(FractionDigitMessage), line, column));
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(FractionDigitMessage), line, column));
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
                     buffer.Append(Next());
@@ -889,7 +889,7 @@ namespace qbmws {
 
                 if (found != expected)
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.hbtkx(ExpectedCharFormat, expected, found, message),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.hbtkx(ExpectedCharFormat, expected, found, message),
                             line, column));
             }
 
@@ -903,7 +903,7 @@ namespace qbmws {
 
                 if (found != first && found != second) 
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(ExpectedTwoCharsFormat, first, second, found, message),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(ExpectedTwoCharsFormat, first, second, found, message),
                             line, column));
             }
 
@@ -917,7 +917,7 @@ namespace qbmws {
 
                 if (found != first && found != second && found != third)
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.awqtz(ExpectedThreeCharsFormat, first, second, third, found, message),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(ExpectedThreeCharsFormat, first, second, third, found, message),
                             line, column));
             }
 
@@ -933,7 +933,7 @@ namespace qbmws {
                 (buffer.Length == 2 && buffer[1] == '0' && (buffer[0] == '-' || buffer[0] == '+'));
 
             private void ThrowUnexpectedEnd(string message = @"") => throw new dycng(
-                iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(UnexpectedEndFormat, message), line, column));
+                Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(UnexpectedEndFormat, message), line, column));
 
             /// <summary>
             /// An integer part of more than one digit that starts with '0' fails, so "00", "05" and
@@ -943,7 +943,7 @@ namespace qbmws {
                 var first = buffer.Length > 0 && buffer[0] == '-' ? 1 : 0;
                 if (buffer.Length - first > 1 && buffer[first] == '0')
                     throw new dycng(
-                        iazca.hbtkx(InvalidDocumentFormat, iazca.ccira(LeadingZeroesFormat, buffer.ToString()),
+                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(LeadingZeroesFormat, buffer.ToString()),
                             line, startColumn));
             }
         }

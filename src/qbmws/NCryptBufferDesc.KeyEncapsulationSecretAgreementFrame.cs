@@ -29,11 +29,11 @@ namespace qbmws
         {
             signatureHashAlgorithm = hashingAlgorithmId;
             baseAlgIdFunc = CreateParameter;
-            // Both factories are wrapped through zklqx.mrwgk, which every native allocation in
+            // Both factories are wrapped through DelegateHelper.mrwgk, which every native allocation in
             // this class passes through.
-            baseAlgIdFunc = zklqx.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.mrwgk(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = zklqx.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.mrwgk(intPtrFunc);
             disposed = false;
         }
 
@@ -132,7 +132,7 @@ namespace qbmws
         /// </summary>
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.mokxz(hnqjt.vcaur(qjjyc.ToString()));
+            hashAlgHandle = new _Generated.mokxz(MarshalHelper.vcaur(qjjyc.ToString()));
         }
 
         /// <summary>

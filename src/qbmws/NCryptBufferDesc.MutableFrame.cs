@@ -17,8 +17,8 @@ namespace qbmws
         private bool cached;
         private _Generated.brqtn desc;
 
-        [atvzq]
-        private pqotd<cdzfc> buffers;
+        [WriteOnce]
+        private ArraySlice<cdzfc> buffers;
         private _Generated.mokxz bufferPoolHolder;
         private bool disposed;
 
@@ -31,7 +31,7 @@ namespace qbmws
             };
         }
 
-        public jpapd(pqotd<cdzfc> buffers)
+        public jpapd(ArraySlice<cdzfc> buffers)
         {
             if (buffers.pdslm)
             {
@@ -42,7 +42,7 @@ namespace qbmws
         }
 
         public jpapd()
-            : this(pqotd<cdzfc>.lgeuv)
+            : this(ArraySlice<cdzfc>.lgeuv)
         {
         }
 
@@ -69,7 +69,7 @@ namespace qbmws
                 return desc;
             }
             desc.vaian = 0u;
-            pqotd<cdzfc> bufferList = buffers.ynhsn;
+            ArraySlice<cdzfc> bufferList = buffers.ynhsn;
             int count = bufferList.zplfo;
             if (count == 0)
             {
@@ -85,7 +85,7 @@ namespace qbmws
             desc.lwljb = poolStart;
             IntPtr cursor = poolStart;
             bufferList = buffers.ynhsn;
-            using (pqotd<cdzfc>.wucpa enumerator = bufferList.hjldb())
+            using (ArraySlice<cdzfc>.wucpa enumerator = bufferList.hjldb())
             {
                 while (enumerator.MoveNext())
                 {
@@ -110,7 +110,7 @@ namespace qbmws
             {
                 if (cached)
                 {
-                    using (pqotd<cdzfc>.wucpa enumerator = buffers.ynhsn.hjldb())
+                    using (ArraySlice<cdzfc>.wucpa enumerator = buffers.ynhsn.hjldb())
                     {
                         while (enumerator.MoveNext())
                         {

@@ -26,11 +26,11 @@ namespace qbmws
             signatureHashAlgorithm = hashingAlgorithmId;
             this.usedBytes = usedBytes;
             baseAlgIdFunc = CreateParameter;
-            // Both factories go through zklqx.mrwgk, and all native allocation in this class runs
+            // Both factories go through DelegateHelper.mrwgk, and all native allocation in this class runs
             // through them.
-            baseAlgIdFunc = zklqx.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.mrwgk(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = zklqx.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.mrwgk(intPtrFunc);
             disposed = false;
         }
 
@@ -142,7 +142,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.mokxz(hnqjt.vcaur(gjowr.ToString()));
+            hashAlgHandle = new _Generated.mokxz(MarshalHelper.vcaur(gjowr.ToString()));
         }
 
         /// <summary>

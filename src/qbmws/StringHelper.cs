@@ -231,7 +231,7 @@ namespace qbmws
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int i = 0; i < data.Length; i++)
 			{
-				bfmxr.oopfl(stringBuilder, "{0:x2}", data[i]);
+				StringBuilderExtensions.oopfl(stringBuilder, "{0:x2}", data[i]);
 			}
 			return stringBuilder.ToString();
 		}
@@ -501,7 +501,7 @@ namespace qbmws
 		}
 		/// <summary>
 		/// Only input whose length is a multiple of 8 decodes. Null (with AllowNull) and empty
-		/// input both return snoku.fehis. With AllowNull the single character "0" decodes to null;
+		/// input both return EmptyArrays.fehis. With AllowNull the single character "0" decodes to null;
 		/// any other one-character input fails.
 		/// </summary>
 		public static byte[] FromBase32(string data, StringHelper.Base32Options options)
@@ -512,13 +512,13 @@ namespace qbmws
 				{
 					throw new ArgumentNullException("data");
 				}
-				return snoku.fehis;
+				return EmptyArrays.fehis;
 			}
 			else
 			{
 				if (data.Length == 0)
 				{
-					return snoku.fehis;
+					return EmptyArrays.fehis;
 				}
 				if (data.Length == 1)
 				{
@@ -536,7 +536,7 @@ namespace qbmws
 					throw new FormatException("Data are not base32 encoded.");
 				}
 				nrynn<byte, PooledArrayProvider<byte>> list = qjaqp.rtuap<byte>(8);
-				pqotd<char> underlyingArray = new pqotd<char>(data.ToCharArray());
+				ArraySlice<char> underlyingArray = new ArraySlice<char>(data.ToCharArray());
 				for (int i = 0; i < data.Length; i += 8)
 				{
 					StringHelper.DecodeBase32Block(underlyingArray.tzntj(i, 8), ref list);
@@ -549,7 +549,7 @@ namespace qbmws
 		/// bits, enough for 1 byte; 4 carry 20 for 2; 5 carry 25 for 3; 7 carry 35 for 4. Any other
 		/// position is malformed.
 		/// </summary>
-		private static void DecodeBase32Block(pqotd<char> block, ref nrynn<byte, PooledArrayProvider<byte>> output)
+		private static void DecodeBase32Block(ArraySlice<char> block, ref nrynn<byte, PooledArrayProvider<byte>> output)
 		{
 			long value = 0L;
 			int paddingIndex = block.lbidg(StringHelper.PaddingChar);

@@ -56,7 +56,7 @@ namespace qbmws
 
 		public override string ToString()
 		{
-			return iazca.ccira("{0}", bits);
+			return Invariant.ccira("{0}", bits);
 		}
 	}
 }

@@ -10,13 +10,13 @@ namespace qbmws
 	/// </summary>
 	internal struct kpxwl
 	{
-		[atvzq]
+		[WriteOnce]
 		private string text;
 
-		[atvzq]
+		[WriteOnce]
 		private int offset;
 
-		[atvzq]
+		[WriteOnce]
 		private int count;
 
 		public static kpxwl ztaia
@@ -75,14 +75,14 @@ namespace qbmws
 
 			if (offset < 0 || offset > data.Length)
 			{
-				throw mhaki.gywhl("offset", offset, "Offset is out of range of valid values.");
+				throw ArgumentExceptions.gywhl("offset", offset, "Offset is out of range of valid values.");
 			}
 
 			// offset + count is checked against the string length, so a view never reaches past
 			// the end of the text.
 			if (count < 0 || offset + count > data.Length)
 			{
-				throw mhaki.gywhl("count", count, "Count is out of range of valid values.");
+				throw ArgumentExceptions.gywhl("count", count, "Count is out of range of valid values.");
 			}
 
 			text = data;
@@ -97,7 +97,7 @@ namespace qbmws
 				// The index is relative to the segment, not the underlying string.
 				if (index < 0 || index >= count)
 				{
-					throw mhaki.gywhl("index", index, "Index is out of the bounds of an array.");
+					throw ArgumentExceptions.gywhl("index", index, "Index is out of the bounds of an array.");
 				}
 
 				return text[offset + index];
@@ -119,12 +119,12 @@ namespace qbmws
 		{
 			if (start < 0 || start > count)
 			{
-				throw mhaki.gywhl("offset", start, "Offset is out of range of valid values.");
+				throw ArgumentExceptions.gywhl("offset", start, "Offset is out of range of valid values.");
 			}
 
 			if (length < 0 || start + length > count)
 			{
-				throw mhaki.gywhl("count", length, "Count is out of range of valid values.");
+				throw ArgumentExceptions.gywhl("count", length, "Count is out of range of valid values.");
 			}
 
 			// The start is relative to this segment and is shifted by offset. Example: in a view
@@ -147,7 +147,7 @@ namespace qbmws
 		/// <summary>
 		/// Empty segment.
 		/// </summary>
-		[atvzq]
+		[WriteOnce]
 		private static kpxwl empty = new kpxwl(string.Empty);
 	}
 }

@@ -35,11 +35,11 @@ namespace qbmws
             // Null public data is treated as empty so length reads never fail.
             this.publicHashedInformation = publicHashedInformation ?? new byte[0];
             bufferFactory = CreateParameter;
-            // Both factories are wrapped through zklqx.mrwgk, and every native allocation is
+            // Both factories are wrapped through DelegateHelper.mrwgk, and every native allocation is
             // reached through them.
-            bufferFactory = zklqx.mrwgk(bufferFactory);
+            bufferFactory = DelegateHelper.mrwgk(bufferFactory);
             intPtrFactory = AllocateParameter;
-            intPtrFactory = zklqx.mrwgk(intPtrFactory);
+            intPtrFactory = DelegateHelper.mrwgk(intPtrFactory);
             disposed = false;
         }
 
@@ -168,7 +168,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashingAlgorithmIdHandle = new _Generated.mokxz(hnqjt.vcaur(fmbly.ToString()));
+            hashingAlgorithmIdHandle = new _Generated.mokxz(MarshalHelper.vcaur(fmbly.ToString()));
         }
 
         private void AllocatePublicInformation()

@@ -223,14 +223,14 @@ namespace qbmws
 			SkipSymbols();
 			if (this.IsEnd)
 			{
-				throw MimeException.fioig(position, iazca.ccira("Header ends prematurely while character '{0}' was expected.", specialSymbol));
+				throw MimeException.fioig(position, Invariant.ccira("Header ends prematurely while character '{0}' was expected.", specialSymbol));
 			}
 
 			// On a mismatch the position stays on the offending character, after the skipped
 			// whitespace and comments.
 			if (this.CurrentChar != specialSymbol)
 			{
-				throw MimeException.fioig(position, iazca.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, specialSymbol));
+				throw MimeException.fioig(position, Invariant.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, specialSymbol));
 			}
             this.ReadChar();
 		}
@@ -275,10 +275,10 @@ namespace qbmws
 			{
 				if (this.IsEnd)
 				{
-					throw MimeException.fioig(position, iazca.ccira("Header ends prematurely while character '{0}' was expected.", '"'));
+					throw MimeException.fioig(position, Invariant.ccira("Header ends prematurely while character '{0}' was expected.", '"'));
 				}
 
-				throw MimeException.fioig(position, iazca.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, '"'));
+				throw MimeException.fioig(position, Invariant.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, '"'));
 			}
 
 			this.position = endPosition;

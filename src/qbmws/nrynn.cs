@@ -44,7 +44,7 @@ namespace qbmws
 		/// <summary>
 		/// The whole rented block, including the space after the items.
 		/// </summary>
-		public pqotd<T> jsggq()
+		public ArraySlice<T> jsggq()
 		{
 			return buffer.Items;
 		}

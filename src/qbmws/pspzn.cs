@@ -195,14 +195,14 @@ namespace qbmws {
 		/// Copies the valid contents of the buffer to an array.
 		/// </summary>
 		/// <param name="length">The number of items to include in the copy.</param>
-		public pqotd<T0> azowz(int length)
+		public ArraySlice<T0> azowz(int length)
 		{
 			if (length > vhawv)
 			{
 				throw new ArgumentOutOfRangeException("length", "Not enough items in the buffer");
 			}
 
-		    return new pqotd<T0>(buffer, offset, length);
+		    return new ArraySlice<T0>(buffer, offset, length);
 		}
 
 		/// <summary>

@@ -13,12 +13,12 @@ namespace qbmws
 		/// <summary>
 		/// The items of the block.
 		/// </summary>
-		public readonly pqotd<T0> Items;
+		public readonly ArraySlice<T0> Items;
 
 		public zhrmm(T0[] owner, T0[] items)
 		{
 			nfewv = owner;
-			Items = new pqotd<T0>(items);
+			Items = new ArraySlice<T0>(items);
 		}
 	}
 }

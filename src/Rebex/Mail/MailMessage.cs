@@ -68,7 +68,7 @@ namespace Rebex.Mail
 							MsgMimeConverter.Save(mime, output);
 						break;
 					default:
-						throw new NotSupportedException(iazca.ccira("Format '{0}' is not supported.", format));
+						throw new NotSupportedException(Invariant.ccira("Format '{0}' is not supported.", format));
 				}
 			}
 			catch (Exception ex) when (!(ex is MailException))

@@ -149,7 +149,7 @@ namespace Rebex.Mime
 			get { return ContentType.MediaType == "multipart/signed"; }
 		}
 
-		// ---- parser side (voxra) ----
+		// ---- parser side (MimeEntityParser) ----
 
 		/// <summary>
 		/// Empties the entity before it is parsed into.

@@ -37,7 +37,7 @@ namespace Rebex.Mime
 				message.mwfug();
 			}
 
-			// Items may be null, strings, MimeHeader, MimeEntity, pqotd<byte> or byte arrays;
+			// Items may be null, strings, MimeHeader, MimeEntity, ArraySlice<byte> or byte arrays;
 			// ReadNextItem throws on any other type.
 			items = new ArrayList();
 
@@ -142,9 +142,9 @@ namespace Rebex.Mime
 					return true;
 				}
 
-				if (next is pqotd<byte>)
+				if (next is ArraySlice<byte>)
 				{
-					pqotd<byte> seg = (pqotd<byte>)next;
+					ArraySlice<byte> seg = (ArraySlice<byte>)next;
 					// The segment's three fields are passed as array, offset and count.
 					this.outputBuffer.Write(seg.qkwef, seg.spgkl, seg.zplfo);
 

@@ -17,7 +17,7 @@ namespace Rebex.Mime
 		{
 			try
 			{
-				voxra parser = new voxra(this);
+				MimeEntityParser parser = new MimeEntityParser(this);
 				parser.Load(input, bufferSize);
 			}
 			finally

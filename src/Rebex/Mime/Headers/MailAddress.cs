@@ -37,7 +37,7 @@ namespace Rebex.Mime.Headers
 				displayName = name.StartsWith("=?", StringComparison.Ordinal) ? new Phrase(ovoae.rnrph(name)) : Phrase.Parse(new MimeParser(name));
 				int gt = text.IndexOf('>', lt);
 				if (gt < 0)
-					throw MimeException.fioig(lt, iazca.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
+					throw MimeException.fioig(lt, Invariant.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
 				address = new atgus(text.Substring(lt + 1, gt - lt - 1).Trim());
 				reader.Position = gt + 1;
 				return;

@@ -57,7 +57,7 @@ namespace Rebex.Mime.Headers
 				string text = reader.UnwrappedText;
 				int end = text.IndexOf('>', start);
 				if (end < 0)
-					throw MimeException.fioig(start, iazca.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
+					throw MimeException.fioig(start, Invariant.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
 				id = text.Substring(start, end - start).Trim();
 				reader.Position = end + 1;
 			}

@@ -11,7 +11,7 @@ namespace qbmws
 	/// Use this structure to be able to work with absent data (value <c>null</c>) in a way which differs
 	/// from a case of empty data (value <c>string.Empty</c> or empty byte array).
 	/// </remarks>
-	internal struct pmhqc
+	internal struct EntityBody
 	{
 		/// <summary>
 		/// Textual data.
@@ -69,20 +69,20 @@ namespace qbmws
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="pmhqc"/> <see langword="struct"/>.
+		/// Initializes a new instance of the <see cref="EntityBody"/> <see langword="struct"/>.
 		/// </summary>
 		/// <param name="value">The textual data.</param>
-		public pmhqc(string value)
+		public EntityBody(string value)
 		{
 			text = value;
 			data = null;
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="pmhqc"/> <see langword="struct"/>.
+		/// Initializes a new instance of the <see cref="EntityBody"/> <see langword="struct"/>.
 		/// </summary>
 		/// <param name="value">The binary data.</param>
-		public pmhqc(byte[] value)
+		public EntityBody(byte[] value)
 		{
 			text = null;
 			data = value;
@@ -129,7 +129,7 @@ namespace qbmws
 		}
 
 		/// <summary>
-		/// Gets the string representation of the current <see cref="pmhqc"/> <see langword="struct"/>.
+		/// Gets the string representation of the current <see cref="EntityBody"/> <see langword="struct"/>.
 		/// </summary>
 		public override string ToString()
 		{

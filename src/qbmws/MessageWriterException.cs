@@ -5,7 +5,7 @@ namespace qbmws
 	/// <summary>
 	/// The failure a message writer is stopped with.
 	/// </summary>
-	internal class oiotu : Exception
+	internal class MessageWriterException : Exception
 	{
 	}
 }

@@ -7,7 +7,7 @@ namespace qbmws
 	/// A window over an array: the array (qkwef), the index of the first item (spgkl) and the
 	/// number of items (zplfo).
 	/// </summary>
-	internal struct pqotd<T>
+	internal struct ArraySlice<T>
 	{
 		private readonly T[] array;
 		private readonly int offset;
@@ -16,19 +16,19 @@ namespace qbmws
 		/// <summary>
 		/// A segment with no items.
 		/// </summary>
-		public static readonly pqotd<T> lgeuv = new pqotd<T>(new T[0]);
+		public static readonly ArraySlice<T> lgeuv = new ArraySlice<T>(new T[0]);
 
-		public pqotd(T[] array)
+		public ArraySlice(T[] array)
 			: this(array, 0, array == null ? 0 : array.Length)
 		{
 		}
 
-		public pqotd(T[] array, int offset)
+		public ArraySlice(T[] array, int offset)
 			: this(array, offset, array == null ? 0 : array.Length - offset)
 		{
 		}
 
-		public pqotd(T[] array, int offset, int count)
+		public ArraySlice(T[] array, int offset, int count)
 		{
 			if (array == null)
 				throw new ArgumentNullException("array");
@@ -67,7 +67,7 @@ namespace qbmws
 		/// <summary>
 		/// The segment as a span of its items: the same window, since this type serves for spans too.
 		/// </summary>
-		public pqotd<T> ynhsn
+		public ArraySlice<T> ynhsn
 		{
 			get { return this; }
 		}
@@ -88,13 +88,13 @@ namespace qbmws
 		/// <summary>
 		/// The part of this segment that starts at index (relative to the segment) and holds count items.
 		/// </summary>
-		public pqotd<T> tzntj(int index, int count)
+		public ArraySlice<T> tzntj(int index, int count)
 		{
 			if (index < 0 || index > this.count)
 				throw new ArgumentOutOfRangeException("index");
 			if (count < 0 || count > this.count - index)
 				throw new ArgumentOutOfRangeException("count");
-			return new pqotd<T>(array, offset + index, count);
+			return new ArraySlice<T>(array, offset + index, count);
 		}
 
 		/// <summary>
@@ -116,10 +116,10 @@ namespace qbmws
 		/// </summary>
 		public struct wucpa : IEnumerator<T>
 		{
-			private readonly pqotd<T> segment;
+			private readonly ArraySlice<T> segment;
 			private int index;
 
-			internal wucpa(pqotd<T> segment)
+			internal wucpa(ArraySlice<T> segment)
 			{
 				this.segment = segment;
 				this.index = -1;

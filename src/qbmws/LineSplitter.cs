@@ -7,16 +7,16 @@ namespace qbmws{
 	/// before it is dropped; a line longer than wfzue is handed on in pieces with eol false.
 	/// In binary mode (wokto) only CRLF ends a line, so lone CR and LF bytes stay in the data.
 	/// </summary>
-	internal abstract class iejdn{
+	internal abstract class LineSplitter{
 		protected readonly int wfzue;
 		protected bool wokto;
 		private byte[] pending;
 		private int pendingLength;
 
-		protected iejdn():this(65536){
+		protected LineSplitter():this(65536){
 		}
 
-		protected iejdn(int maxLineLength){
+		protected LineSplitter(int maxLineLength){
 			this.wfzue=maxLineLength;
 			this.pending=new byte[Math.Min(maxLineLength,4096)];
 		}

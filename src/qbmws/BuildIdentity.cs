@@ -4,9 +4,9 @@ namespace qbmws
 	/// Identity of a built part of the library: which part, its name, build number, version,
 	/// target platform and kind of build.
 	/// </summary>
-	internal sealed class jmlce
+	internal sealed class BuildIdentity
 	{
-		public jmlce(odnse part, string name, int build, string version, string platform, xcqzz kind)
+		public BuildIdentity(LibraryPart part, string name, int build, string version, string platform, BuildKind kind)
 		{
 			Part = part;
 			Name = name;
@@ -16,11 +16,11 @@ namespace qbmws
 			Kind = kind;
 		}
 
-		public odnse Part { get; private set; }
+		public LibraryPart Part { get; private set; }
 		public string Name { get; private set; }
 		public int Build { get; private set; }
 		public string Version { get; private set; }
 		public string Platform { get; private set; }
-		public xcqzz Kind { get; private set; }
+		public BuildKind Kind { get; private set; }
 	}
 }

@@ -1,9 +1,9 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Which part of the library a jmlce describes.
+	/// Which part of the library a BuildIdentity describes.
 	/// </summary>
-	internal enum odnse
+	internal enum LibraryPart
 	{
 		/// <summary>The common core (BuildInfo).</summary>
 		jssxo = 0,

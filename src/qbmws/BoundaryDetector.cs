@@ -7,14 +7,14 @@ namespace qbmws{
 	/// <summary>
 	/// Detector of subpart boundaries in MIME.
 	/// </summary>
-	internal class edvoe : iejdn{
+	internal class BoundaryDetector : LineSplitter{
 		private readonly Hashtable seenBoundaries;
 		private readonly List<string> boundaries;
 
 		/// <summary>
 		/// Initializes a new instance of the boundary detector.
 		/// </summary>
-		public edvoe(){
+		public BoundaryDetector(){
 			this.seenBoundaries=new Hashtable();
 			this.boundaries=new List<string>();
 		}

@@ -10,7 +10,7 @@ namespace qbmws
 	/// All appends use the invariant culture, so numbers and dates format the same on every
 	/// machine.
 	/// </summary>
-	internal static class bfmxr
+	internal static class StringBuilderExtensions
 	{
 		/// <summary>
 		/// Appends contents of formated string into a specified <see cref="StringBuilder"/> instance.

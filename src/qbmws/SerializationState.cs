@@ -9,14 +9,14 @@ namespace qbmws
 	/// just before serialization and reads them back once deserialized.
 	/// </summary>
 	[Serializable]
-	internal class kvdsx
+	internal class SerializationState
 	{
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		[NonSerialized]
-		private xkwhj owner;
+		private ISerializationStateOwner owner;
 
-		public kvdsx(xkwhj owner)
+		public SerializationState(ISerializationStateOwner owner)
 		{
 			this.owner = owner;
 		}
@@ -43,10 +43,10 @@ namespace qbmws
 		/// <summary>
 		/// Restores the new owner's state from these values and returns fresh data bound to it.
 		/// </summary>
-		public kvdsx btqkv(xkwhj newOwner)
+		public SerializationState btqkv(ISerializationStateOwner newOwner)
 		{
 			newOwner.tdcrr(this);
-			return new kvdsx(newOwner);
+			return new SerializationState(newOwner);
 		}
 	}
 }

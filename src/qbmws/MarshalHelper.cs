@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace qbmws
 {
-	internal static class hnqjt
+	internal static class MarshalHelper
 	{
 		/// <summary>
 		/// Copies a string as null-terminated UTF-16 into unmanaged memory, which the caller frees

@@ -3,7 +3,7 @@ namespace qbmws
 	/// <summary>
 	/// Shared empty arrays.
 	/// </summary>
-	internal static class snoku
+	internal static class EmptyArrays
 	{
 		/// <summary>
 		/// An empty byte array.

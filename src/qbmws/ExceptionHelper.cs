@@ -6,7 +6,7 @@ namespace qbmws
 	/// <summary>
 	/// Exception helpers.
 	/// </summary>
-	internal static class dyqqo
+	internal static class ExceptionHelper
 	{
 		/// <summary>
 		/// Throws the exception again, keeping the stack trace it was first thrown with.

@@ -6,7 +6,7 @@ namespace qbmws
 	/// <summary>
 	/// Culture-independent formatting and parsing, so texts and numbers look the same on every machine.
 	/// </summary>
-	internal static class iazca
+	internal static class Invariant
 	{
 		public static string awqtz(string format, params object[] args)
 		{

@@ -4,7 +4,7 @@ namespace qbmws
 	/// Reads a text segment line by line. position advances past each line terminator, and ayqjs
 	/// reports the end.
 	/// </summary>
-	internal class yxdbq
+	internal class TextLineReader
 	{
 		private readonly kpxwl data;
 
@@ -19,7 +19,7 @@ namespace qbmws
 			{
 				if (value < 0 || value > length)
 				{
-					throw mhaki.gywhl("value", value, "Offset is out of range of valid values.");
+					throw ArgumentExceptions.gywhl("value", value, "Offset is out of range of valid values.");
 				}
 
 				position = value;
@@ -36,12 +36,12 @@ namespace qbmws
 			get { return position >= length; }
 		}
 
-		public yxdbq(string text)
+		public TextLineReader(string text)
 			: this(new kpxwl(text))
 		{
 		}
 
-		public yxdbq(kpxwl segment)
+		public TextLineReader(kpxwl segment)
 		{
 			data = segment;
 			length = segment.utpgj;

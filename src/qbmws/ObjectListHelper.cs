@@ -5,7 +5,7 @@ namespace qbmws
 	/// <summary>
 	/// Typed views over untyped lists.
 	/// </summary>
-	internal static class lwehz
+	internal static class ObjectListHelper
 	{
 		/// <summary>
 		/// Enumerates the items of the list as T.

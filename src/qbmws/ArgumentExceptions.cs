@@ -5,7 +5,7 @@ namespace qbmws
 	/// <summary>
 	/// Builds the exceptions that argument checks throw.
 	/// </summary>
-	internal static class mhaki
+	internal static class ArgumentExceptions
 	{
 		/// <summary>
 		/// An <see cref="ArgumentOutOfRangeException"/> naming the argument and its value.

@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace qbmws
 {
-	internal static class zklqx
+	internal static class DelegateHelper
 	{
 		/// <summary>
 		/// A factory that runs the given one on its first call only and returns that first result

@@ -9,7 +9,7 @@ namespace qbmws{
 	/// <summary>
 	/// Builds entities from stream of MIME data.
 	/// </summary>
-	internal class voxra : iejdn{
+	internal class MimeEntityParser : LineSplitter{
 		private const int MaxLineLength=65536;
 		private const int MaxLineLengthForced=16777216;
 		private const int EmbeddedMessageLineLength=1024;
@@ -42,7 +42,7 @@ namespace qbmws{
 		/// </summary>
 		/// <param name="destination">An entity specifying the MIME properties of the
 		/// message (usually a Message object).</param>
-		public voxra(MimeEntity destination)
+		public MimeEntityParser(MimeEntity destination)
 			: base(MaxLimits(destination)){
 			this.state=ParserState.Headers;
 			this.lineBuffer=new MemoryStream();

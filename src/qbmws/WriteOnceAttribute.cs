@@ -6,7 +6,7 @@ namespace qbmws
 	/// Marks a field that is set once and only read afterwards; it carries no behaviour.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Field, Inherited = false)]
-	internal sealed class atvzqAttribute : Attribute
+	internal sealed class WriteOnceAttribute : Attribute
 	{
 	}
 }

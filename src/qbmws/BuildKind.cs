@@ -1,0 +1,10 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Kind of build a BuildIdentity describes.
+	/// </summary>
+	internal enum BuildKind
+	{
+		pothz = 0,
+	}
+}
