@@ -10,7 +10,7 @@ namespace qbmws
 		/// <summary>
 		/// An <see cref="ArgumentOutOfRangeException"/> naming the argument and its value.
 		/// </summary>
-		public static ArgumentOutOfRangeException gywhl(string paramName, object actualValue, string message)
+		public static ArgumentOutOfRangeException OutOfRange(string paramName, object actualValue, string message)
 		{
 			return new ArgumentOutOfRangeException(paramName, actualValue, message);
 		}

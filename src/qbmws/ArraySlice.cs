@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace qbmws
 {
 	/// <summary>
-	/// A window over an array: the array (qkwef), the index of the first item (spgkl) and the
-	/// number of items (zplfo).
+	/// A window over an array: the array (UnderlyingArray), the index of the first item (Offset) and the
+	/// number of items (Count).
 	/// </summary>
 	internal struct ArraySlice<T>
 	{
@@ -16,7 +16,7 @@ namespace qbmws
 		/// <summary>
 		/// A segment with no items.
 		/// </summary>
-		public static readonly ArraySlice<T> lgeuv = new ArraySlice<T>(new T[0]);
+		public static readonly ArraySlice<T> Empty = new ArraySlice<T>(new T[0]);
 
 		public ArraySlice(T[] array)
 			: this(array, 0, array == null ? 0 : array.Length)
@@ -41,17 +41,17 @@ namespace qbmws
 			this.count = count;
 		}
 
-		public T[] qkwef
+		public T[] UnderlyingArray
 		{
 			get { return array; }
 		}
 
-		public int spgkl
+		public int Offset
 		{
 			get { return offset; }
 		}
 
-		public int zplfo
+		public int Count
 		{
 			get { return count; }
 		}
@@ -59,7 +59,7 @@ namespace qbmws
 		/// <summary>
 		/// True for a segment over no array at all (the default value), unlike an empty one.
 		/// </summary>
-		public bool pdslm
+		public bool IsNull
 		{
 			get { return array == null; }
 		}
@@ -67,7 +67,7 @@ namespace qbmws
 		/// <summary>
 		/// The segment as a span of its items: the same window, since this type serves for spans too.
 		/// </summary>
-		public ArraySlice<T> ynhsn
+		public ArraySlice<T> Span
 		{
 			get { return this; }
 		}
@@ -88,7 +88,7 @@ namespace qbmws
 		/// <summary>
 		/// The part of this segment that starts at index (relative to the segment) and holds count items.
 		/// </summary>
-		public ArraySlice<T> tzntj(int index, int count)
+		public ArraySlice<T> Slice(int index, int count)
 		{
 			if (index < 0 || index > this.count)
 				throw new ArgumentOutOfRangeException("index");
@@ -100,26 +100,26 @@ namespace qbmws
 		/// <summary>
 		/// Index of the first occurrence of item in the segment, relative to the segment; -1 when absent.
 		/// </summary>
-		public int lbidg(T item)
+		public int IndexOf(T item)
 		{
 			int i = Array.IndexOf(array, item, offset, count);
 			return i < 0 ? -1 : i - offset;
 		}
 
-		public wucpa hjldb()
+		public Enumerator GetEnumerator()
 		{
-			return new wucpa(this);
+			return new Enumerator(this);
 		}
 
 		/// <summary>
 		/// Enumerates the items of a segment without allocating.
 		/// </summary>
-		public struct wucpa : IEnumerator<T>
+		public struct Enumerator : IEnumerator<T>
 		{
 			private readonly ArraySlice<T> segment;
 			private int index;
 
-			internal wucpa(ArraySlice<T> segment)
+			internal Enumerator(ArraySlice<T> segment)
 			{
 				this.segment = segment;
 				this.index = -1;

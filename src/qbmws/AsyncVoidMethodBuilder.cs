@@ -39,7 +39,7 @@ namespace qbmws
 		{
 			if (m_synchronizationContext != null)
 			{
-				m_synchronizationContext.Post(state => ExceptionHelper.jquwe(exception), null);
+				m_synchronizationContext.Post(state => ExceptionHelper.Rethrow(exception), null);
 				return;
 			}
 			throw exception;

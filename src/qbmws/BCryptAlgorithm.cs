@@ -221,7 +221,7 @@ namespace qbmws
 
         public override string ToString()
         {
-            return Invariant.dgwod("KeyInfo: {0}, BCryptAlgorithmName: {1}", KeyInfo, AlgorithmName);
+            return Invariant.Format("KeyInfo: {0}, BCryptAlgorithmName: {1}", KeyInfo, AlgorithmName);
         }
         // factories
 

@@ -59,7 +59,7 @@ namespace qbmws
 		}
         public override string ToString()
         {
-            return Invariant.awqtz("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", KeySize, ExportPublicKeyBlobId, ExportPrivateKeyBlobId, ImportPrivateKeyBlobId, ImportPublicKeyBlobId);
+            return Invariant.Format("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", KeySize, ExportPublicKeyBlobId, ExportPrivateKeyBlobId, ImportPrivateKeyBlobId, ImportPublicKeyBlobId);
         }
 
         public static BCryptKeyInfo ForEcc(htzhf complexName, fktvt keySize)

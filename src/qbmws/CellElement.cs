@@ -94,11 +94,11 @@ namespace qbmws
             // even when it is 0.
             if ((UseExplicitWidth || FinalWidth == 0) && ExplicitWidth >= 0)
             {
-                StringBuilderExtensions.oopfl(sb, "width:{0}pt;", ExplicitWidth);
+                StringBuilderExtensions.AppendFormatInvariant(sb, "width:{0}pt;", ExplicitWidth);
             }
             else
             {
-                StringBuilderExtensions.jkdej(sb, "width:{0}{1}", FinalWidth, WidthUnit);
+                StringBuilderExtensions.AppendFormatInvariant(sb, "width:{0}{1}", FinalWidth, WidthUnit);
             }
 
             return sb.ToString();

@@ -9,7 +9,7 @@ namespace qbmws
 		/// A factory that runs the given one on its first call only and returns that first result
 		/// on every call, so what the factory allocates is allocated once.
 		/// </summary>
-		public static Func<T> mrwgk<T>(Func<T> factory)
+		public static Func<T> Memoize<T>(Func<T> factory)
 		{
 			Lazy<T> result = new Lazy<T>(factory, LazyThreadSafetyMode.ExecutionAndPublication);
 			return () => result.Value;
@@ -18,7 +18,7 @@ namespace qbmws
 		/// <summary>
 		/// Runs a clean-up step; an exception from it is ignored.
 		/// </summary>
-		public static void rqzca(Action action)
+		public static void RunIgnoringExceptions(Action action)
 		{
 			try
 			{

@@ -8,6 +8,6 @@ namespace qbmws
 		/// <summary>
 		/// An empty byte array.
 		/// </summary>
-		public static readonly byte[] fehis = new byte[0];
+		public static readonly byte[] Bytes = new byte[0];
 	}
 }

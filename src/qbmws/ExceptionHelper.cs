@@ -11,7 +11,7 @@ namespace qbmws
 		/// <summary>
 		/// Throws the exception again, keeping the stack trace it was first thrown with.
 		/// </summary>
-		public static void jquwe(Exception exception)
+		public static void Rethrow(Exception exception)
 		{
 			ExceptionDispatchInfo.Capture(exception).Throw();
 		}
@@ -19,7 +19,7 @@ namespace qbmws
 		/// <summary>
 		/// The HRESULT the exception carries.
 		/// </summary>
-		public static int erowl(Exception exception)
+		public static int GetHResult(Exception exception)
 		{
 			return exception.HResult;
 		}

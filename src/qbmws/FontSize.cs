@@ -68,7 +68,7 @@ namespace qbmws
                 fontSize = System.Math.Round(fontSize *= 0.6, 1);
             }
 
-            return Invariant.ccira("font-size:{0}pt;", fontSize);
+            return Invariant.Format("font-size:{0}pt;", fontSize);
         }
 
         /// <summary>Determines whether the specified <see cref="System.Object">Object</see> is equal to the current <see cref="System.Object">Object</see>.</summary>

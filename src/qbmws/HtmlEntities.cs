@@ -289,7 +289,7 @@ namespace qbmws {
 			// or a "#..." that fails to parse, falls through to the lookup. No key starts with
 			// '#', so it misses and comes back unchanged. A code point above U+FFFF gives a
 			// surrogate pair.
-			if (name[0] == '#' && name.Length > 1 && Invariant.lzaey(name.Remove(0, 1), out code)) {
+			if (name[0] == '#' && name.Length > 1 && Invariant.TryParseInt32(name.Remove(0, 1), out code)) {
 				if (code > 0xFFFF && code <= 0x10FFFF) {
 					return char.ConvertFromUtf32(code);
 				}

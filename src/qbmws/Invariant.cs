@@ -8,27 +8,27 @@ namespace qbmws
 	/// </summary>
 	internal static class Invariant
 	{
-		public static string awqtz(string format, params object[] args)
+		public static string Format(string format, params object[] args)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, args);
 		}
 
-		public static string ccira(string format, object arg0)
+		public static string Format(string format, object arg0)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, arg0);
 		}
 
-		public static string dgwod(string format, object arg0, object arg1)
+		public static string Format(string format, object arg0, object arg1)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, arg0, arg1);
 		}
 
-		public static string hbtkx(string format, object arg0, object arg1, object arg2)
+		public static string Format(string format, object arg0, object arg1, object arg2)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, arg0, arg1, arg2);
 		}
 
-		public static bool lzaey(string s, out int value)
+		public static bool TryParseInt32(string s, out int value)
 		{
 			return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
 		}

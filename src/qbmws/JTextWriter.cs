@@ -85,7 +85,7 @@ internal class JTextWriter : TextWriter {
     public virtual void WritePropertyName(string name) {
         // The name is written as it stands, with no escaping; callers must pass a name that is
         // already escaped.
-        Write(Invariant.ccira(@"""{0}"":", name));
+        Write(Invariant.Format(@"""{0}"":", name));
     }
 
     /// <summary>

@@ -127,14 +127,14 @@ namespace qbmws {
             /// The position is advanced by the number of chars actually read, which can be fewer
             /// than the block asked for.
             /// </summary>
-            public void ReadBlock(ArraySlice<char> block) => position += reader.ReadBlock(block.qkwef, block.spgkl, block.zplfo);
+            public void ReadBlock(ArraySlice<char> block) => position += reader.ReadBlock(block.UnderlyingArray, block.Offset, block.Count);
 
             public string ReadString(int count) {
                 var pooled = qjaqp.sswvz<char>(count);
                 var whole = pooled.jsggq();
-                var slice = whole.tzntj(0, count);
+                var slice = whole.Slice(0, count);
                 ReadBlock(slice);
-                var result = new string(slice.qkwef, 0, count);
+                var result = new string(slice.UnderlyingArray, 0, count);
                 pooled.dktsh();
                 return result;
             }
@@ -190,8 +190,8 @@ namespace qbmws {
             }
 
             public void ReadBlock(ArraySlice<char> block) {
-                text.CopyTo(position, block.qkwef, block.spgkl, block.zplfo);
-                position += block.zplfo;
+                text.CopyTo(position, block.UnderlyingArray, block.Offset, block.Count);
+                position += block.Count;
             }
 
             /// <summary>
@@ -360,7 +360,7 @@ namespace qbmws {
                     // Only whitespace may follow the top-level value; "true 1" fails here.
                     if (!IsEnd())
                         throw new dycng(
-                            Invariant.hbtkx(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
+                            Invariant.Format(InvalidDocumentFormat, ExpectedEndOfInputMessage, line, column));
 
                     return result;
                 }
@@ -413,7 +413,7 @@ namespace qbmws {
                         // Invalid JSON.
                         Next();
                         throw new dycng(
-                            Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(UnexpectedCharFormat, ch), line,
+                            Invariant.Format(InvalidDocumentFormat, Invariant.Format(UnexpectedCharFormat, ch), line,
                                 column));
                 }
             }
@@ -516,7 +516,7 @@ namespace qbmws {
                 foreach (var expected in literal) {
                     if (Next() != expected)
                         throw new dycng(
-                            Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(ExpectedLiteralFormat, literal), line, start));
+                            Invariant.Format(InvalidDocumentFormat, Invariant.Format(ExpectedLiteralFormat, literal), line, start));
                 }
             }
 
@@ -591,7 +591,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(current))
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(NumberDigitFormat, current),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(NumberDigitFormat, current),
                             line, startColumn));
 
                 // Whitespace ends the digits, so "1 2" is two values.
@@ -630,7 +630,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(current))
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(ExponentDigitFormat, current),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(ExponentDigitFormat, current),
                             line, column));
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
@@ -655,7 +655,7 @@ namespace qbmws {
 
                 if (!char.IsDigit(Peek()))
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(FractionDigitMessage), line, column));
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(FractionDigitMessage), line, column));
 
                 while (!IsEnd() && char.IsDigit(Peek())) {
                     buffer.Append(Next());
@@ -889,7 +889,7 @@ namespace qbmws {
 
                 if (found != expected)
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.hbtkx(ExpectedCharFormat, expected, found, message),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(ExpectedCharFormat, expected, found, message),
                             line, column));
             }
 
@@ -903,7 +903,7 @@ namespace qbmws {
 
                 if (found != first && found != second) 
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(ExpectedTwoCharsFormat, first, second, found, message),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(ExpectedTwoCharsFormat, first, second, found, message),
                             line, column));
             }
 
@@ -917,7 +917,7 @@ namespace qbmws {
 
                 if (found != first && found != second && found != third)
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.awqtz(ExpectedThreeCharsFormat, first, second, third, found, message),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(ExpectedThreeCharsFormat, first, second, third, found, message),
                             line, column));
             }
 
@@ -933,7 +933,7 @@ namespace qbmws {
                 (buffer.Length == 2 && buffer[1] == '0' && (buffer[0] == '-' || buffer[0] == '+'));
 
             private void ThrowUnexpectedEnd(string message = @"") => throw new dycng(
-                Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(UnexpectedEndFormat, message), line, column));
+                Invariant.Format(InvalidDocumentFormat, Invariant.Format(UnexpectedEndFormat, message), line, column));
 
             /// <summary>
             /// An integer part of more than one digit that starts with '0' fails, so "00", "05" and
@@ -943,7 +943,7 @@ namespace qbmws {
                 var first = buffer.Length > 0 && buffer[0] == '-' ? 1 : 0;
                 if (buffer.Length - first > 1 && buffer[first] == '0')
                     throw new dycng(
-                        Invariant.hbtkx(InvalidDocumentFormat, Invariant.ccira(LeadingZeroesFormat, buffer.ToString()),
+                        Invariant.Format(InvalidDocumentFormat, Invariant.Format(LeadingZeroesFormat, buffer.ToString()),
                             line, startColumn));
             }
         }

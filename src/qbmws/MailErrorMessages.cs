@@ -79,11 +79,11 @@ internal class MsgMessageException : Exception {
   public MsgMessageException(string message,Exception innerException): base(message,innerException) {
   }
   /// <summary>
-  /// Builds the text from format and args through qbmws.Invariant.awqtz. A call with a string and a
+  /// Builds the text from format and args through qbmws.Invariant.Format. A call with a string and a
   /// single Exception binds to the (string, Exception) constructor instead, so that exception
   /// becomes InnerException rather than a format argument.
   /// </summary>
-  internal MsgMessageException(string format,params object[] args): base(qbmws.Invariant.awqtz(format,args)) {
+  internal MsgMessageException(string format,params object[] args): base(qbmws.Invariant.Format(format,args)) {
   }
   /// <summary>
   /// Returns a new, unthrown instance with innerException attached; the caller decides whether to

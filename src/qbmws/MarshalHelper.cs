@@ -9,7 +9,7 @@ namespace qbmws
 		/// Copies a string as null-terminated UTF-16 into unmanaged memory, which the caller frees
 		/// with Marshal.FreeHGlobal.
 		/// </summary>
-		public static IntPtr vcaur(string value)
+		public static IntPtr StringToHGlobalUni(string value)
 		{
 			return Marshal.StringToHGlobalUni(value);
 		}

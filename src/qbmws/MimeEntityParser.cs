@@ -394,7 +394,7 @@ namespace qbmws{
 						message1.acnch(this.currentEntity);
 						try{
 							using(Stream stream1=this.currentEntity.GetContentStream()){
-								message1.exjso(stream1,true,
+								message1.Load(stream1,true,
 									EmbeddedMessageLineLength);
 							}
 						} catch(MimeException exception1){

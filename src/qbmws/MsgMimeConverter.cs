@@ -170,7 +170,7 @@ namespace qbmws
             if (headers != null && headers.Trim().Length > 0)
             {
                 MimeMessage parsed = new MimeMessage();
-                parsed.exjso(new MemoryStream(Encoding.UTF8.GetBytes(headers.Trim() + "\r\n\r\n")), false, 65536);
+                parsed.Load(new MemoryStream(Encoding.UTF8.GetBytes(headers.Trim() + "\r\n\r\n")), false, 65536);
                 foreach (MimeHeader header in parsed.Headers)
                 {
                     if (!header.Name.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))

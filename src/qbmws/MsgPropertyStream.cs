@@ -22,7 +22,7 @@ namespace qbmws
 
         internal static string GetStreamName(string storage, int tag, MsgPropertyType type)
         {
-            return CompoundFileArchive.CombinePath(storage, Invariant.dgwod("__substg1.0_{0:X4}{1:X4}", tag, (int)type));
+            return CompoundFileArchive.CombinePath(storage, Invariant.Format("__substg1.0_{0:X4}{1:X4}", tag, (int)type));
         }
 
         internal static void Write(MsgPropertyCollection properties, CompoundFileWriter writer, string storage, byte[] header, Encoding ansi)
@@ -73,7 +73,7 @@ namespace qbmws
                     for (int i = 0; i < items.Length; i++)
                     {
                         byte[] value = Encode(type & ~Multiple, items.GetValue(i), ansi);
-                        writer.AddStream(name + Invariant.ccira("-{0:X8}", i), value);
+                        writer.AddStream(name + Invariant.Format("-{0:X8}", i), value);
                         l.Write(value.Length + GetTerminatorSize(type & ~Multiple));
                         if (type == MsgPropertyType.MultipleBinary)
                             l.Write(0);
@@ -151,7 +151,7 @@ namespace qbmws
                     items.SetValue(Decode(itemType, data, i * size, size, ansi), i);
                     continue;
                 }
-                myiof item = reader.FindEntry(name + Invariant.ccira("-{0:X8}", i));
+                myiof item = reader.FindEntry(name + Invariant.Format("-{0:X8}", i));
                 byte[] value = item == null || item.Data == null ? new byte[0] : item.Data;
                 items.SetValue(Decode(itemType, value, 0, value.Length, ansi), i);
             }

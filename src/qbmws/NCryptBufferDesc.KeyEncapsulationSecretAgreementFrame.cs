@@ -29,11 +29,11 @@ namespace qbmws
         {
             signatureHashAlgorithm = hashingAlgorithmId;
             baseAlgIdFunc = CreateParameter;
-            // Both factories are wrapped through DelegateHelper.mrwgk, which every native allocation in
+            // Both factories are wrapped through DelegateHelper.Memoize, which every native allocation in
             // this class passes through.
-            baseAlgIdFunc = DelegateHelper.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.Memoize(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = DelegateHelper.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.Memoize(intPtrFunc);
             disposed = false;
         }
 
@@ -132,7 +132,7 @@ namespace qbmws
         /// </summary>
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.mokxz(MarshalHelper.vcaur(qjjyc.ToString()));
+            hashAlgHandle = new _Generated.mokxz(MarshalHelper.StringToHGlobalUni(qjjyc.ToString()));
         }
 
         /// <summary>

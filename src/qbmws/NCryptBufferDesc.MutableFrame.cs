@@ -33,7 +33,7 @@ namespace qbmws
 
         public jpapd(ArraySlice<cdzfc> buffers)
         {
-            if (buffers.pdslm)
+            if (buffers.IsNull)
             {
                 throw new ArgumentNullException(nameof(buffers));
             }
@@ -42,7 +42,7 @@ namespace qbmws
         }
 
         public jpapd()
-            : this(ArraySlice<cdzfc>.lgeuv)
+            : this(ArraySlice<cdzfc>.Empty)
         {
         }
 
@@ -69,8 +69,8 @@ namespace qbmws
                 return desc;
             }
             desc.vaian = 0u;
-            ArraySlice<cdzfc> bufferList = buffers.ynhsn;
-            int count = bufferList.zplfo;
+            ArraySlice<cdzfc> bufferList = buffers.Span;
+            int count = bufferList.Count;
             if (count == 0)
             {
                 cached = true;
@@ -84,8 +84,8 @@ namespace qbmws
             IntPtr poolStart = bufferPoolHolder.DangerousGetHandle();
             desc.lwljb = poolStart;
             IntPtr cursor = poolStart;
-            bufferList = buffers.ynhsn;
-            using (ArraySlice<cdzfc>.wucpa enumerator = bufferList.hjldb())
+            bufferList = buffers.Span;
+            using (ArraySlice<cdzfc>.Enumerator enumerator = bufferList.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -110,7 +110,7 @@ namespace qbmws
             {
                 if (cached)
                 {
-                    using (ArraySlice<cdzfc>.wucpa enumerator = buffers.ynhsn.hjldb())
+                    using (ArraySlice<cdzfc>.Enumerator enumerator = buffers.Span.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {

@@ -26,11 +26,11 @@ namespace qbmws
             signatureHashAlgorithm = hashingAlgorithmId;
             this.usedBytes = usedBytes;
             baseAlgIdFunc = CreateParameter;
-            // Both factories go through DelegateHelper.mrwgk, and all native allocation in this class runs
+            // Both factories go through DelegateHelper.Memoize, and all native allocation in this class runs
             // through them.
-            baseAlgIdFunc = DelegateHelper.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.Memoize(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = DelegateHelper.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.Memoize(intPtrFunc);
             disposed = false;
         }
 
@@ -142,7 +142,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new _Generated.mokxz(MarshalHelper.vcaur(gjowr.ToString()));
+            hashAlgHandle = new _Generated.mokxz(MarshalHelper.StringToHGlobalUni(gjowr.ToString()));
         }
 
         /// <summary>

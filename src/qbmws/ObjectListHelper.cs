@@ -10,7 +10,7 @@ namespace qbmws
 		/// <summary>
 		/// Enumerates the items of the list as T.
 		/// </summary>
-		public static IEnumerable<T> zcuys<T>(ObjectList list)
+		public static IEnumerable<T> Cast<T>(ObjectList list)
 		{
 			foreach (object item in list)
 				yield return (T)item;

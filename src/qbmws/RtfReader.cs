@@ -197,7 +197,7 @@ namespace qbmws
             }
 
             int value2 = 0;
-            bool hasValue = pos > number && Invariant.lzaey(Encoding.ASCII.GetString(data, number, pos - number), out value2);
+            bool hasValue = pos > number && Invariant.TryParseInt32(Encoding.ASCII.GetString(data, number, pos - number), out value2);
             if (!hasValue)
             {
                 pos = number;

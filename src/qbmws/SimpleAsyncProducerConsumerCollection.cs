@@ -97,7 +97,7 @@ namespace qbmws
             bool flag = this.disposed;
             if (!flag)
             {
-                DelegateHelper.rqzca(new Action(this.DisposeSemaphore));
+                DelegateHelper.RunIgnoringExceptions(new Action(this.DisposeSemaphore));
                 this.disposed = true;
             }
         }

@@ -15,7 +15,7 @@ namespace qbmws
 		/// <summary>
 		/// Appends contents of formated string into a specified <see cref="StringBuilder"/> instance.
 		/// </summary>
-		public static void oopfl(this StringBuilder builder, string format, object arg0)
+		public static void AppendFormatInvariant(this StringBuilder builder, string format, object arg0)
 		{
 			if (builder == null) throw new ArgumentNullException("builder");    // explicit ArgumentNullException is thrown as a workaround for SL3
 			builder.AppendFormat(CultureInfo.InvariantCulture, format, arg0);
@@ -24,7 +24,7 @@ namespace qbmws
 		/// <summary>
 		/// Appends contents of formated string into a specified <see cref="StringBuilder"/> instance.
 		/// </summary>
-		public static void jkdej(this StringBuilder builder, string format, object arg0, object arg1)
+		public static void AppendFormatInvariant(this StringBuilder builder, string format, object arg0, object arg1)
 		{
 			if (builder == null) throw new ArgumentNullException("builder");    // explicit ArgumentNullException is thrown as a workaround for SL3
 			builder.AppendFormat(CultureInfo.InvariantCulture, format, arg0, arg1);
@@ -33,7 +33,7 @@ namespace qbmws
 		/// <summary>
 		/// Appends contents of formated string into a specified <see cref="StringBuilder"/> instance.
 		/// </summary>
-		public static void richc(this StringBuilder builder, string format, params object[] args)
+		public static void AppendFormatInvariant(this StringBuilder builder, string format, params object[] args)
 		{
 			if (builder == null) throw new ArgumentNullException("builder");    // explicit ArgumentNullException is thrown as a workaround for SL3
 			builder.AppendFormat(CultureInfo.InvariantCulture, format, args);
@@ -42,11 +42,11 @@ namespace qbmws
 		/// <summary>
 		/// Appends contents of formated string into a specified <see cref="StringBuilder"/> instance.
 		/// </summary>
-		public static void ggocl(this StringBuilder builder, object value)
+		public static void AppendInvariant(this StringBuilder builder, object value)
 		{
 			// The value is routed through "{0}", so it gets invariant formatting. A null builder
-			// still throws ArgumentNullException from oopfl.
-			builder.oopfl("{0}", value);
+			// still throws ArgumentNullException from AppendFormatInvariant.
+			builder.AppendFormatInvariant("{0}", value);
 		}
 	}
 }

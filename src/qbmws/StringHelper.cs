@@ -231,7 +231,7 @@ namespace qbmws
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int i = 0; i < data.Length; i++)
 			{
-				StringBuilderExtensions.oopfl(stringBuilder, "{0:x2}", data[i]);
+				StringBuilderExtensions.AppendFormatInvariant(stringBuilder, "{0:x2}", data[i]);
 			}
 			return stringBuilder.ToString();
 		}
@@ -501,7 +501,7 @@ namespace qbmws
 		}
 		/// <summary>
 		/// Only input whose length is a multiple of 8 decodes. Null (with AllowNull) and empty
-		/// input both return EmptyArrays.fehis. With AllowNull the single character "0" decodes to null;
+		/// input both return EmptyArrays.Bytes. With AllowNull the single character "0" decodes to null;
 		/// any other one-character input fails.
 		/// </summary>
 		public static byte[] FromBase32(string data, StringHelper.Base32Options options)
@@ -512,13 +512,13 @@ namespace qbmws
 				{
 					throw new ArgumentNullException("data");
 				}
-				return EmptyArrays.fehis;
+				return EmptyArrays.Bytes;
 			}
 			else
 			{
 				if (data.Length == 0)
 				{
-					return EmptyArrays.fehis;
+					return EmptyArrays.Bytes;
 				}
 				if (data.Length == 1)
 				{
@@ -539,7 +539,7 @@ namespace qbmws
 				ArraySlice<char> underlyingArray = new ArraySlice<char>(data.ToCharArray());
 				for (int i = 0; i < data.Length; i += 8)
 				{
-					StringHelper.DecodeBase32Block(underlyingArray.tzntj(i, 8), ref list);
+					StringHelper.DecodeBase32Block(underlyingArray.Slice(i, 8), ref list);
 				}
 				return list.cbstd();
 			}
@@ -552,7 +552,7 @@ namespace qbmws
 		private static void DecodeBase32Block(ArraySlice<char> block, ref nrynn<byte, PooledArrayProvider<byte>> output)
 		{
 			long value = 0L;
-			int paddingIndex = block.lbidg(StringHelper.PaddingChar);
+			int paddingIndex = block.IndexOf(StringHelper.PaddingChar);
 			int byteCount;
 			switch (paddingIndex)
 			{
@@ -574,7 +574,7 @@ namespace qbmws
 			default:
 				throw new FormatException("Padding does not match base32 encoding.");
 			}
-			for (int i = 0; i < block.zplfo; i++)
+			for (int i = 0; i < block.Count; i++)
 			{
 				if (i > 0)
 				{

@@ -149,9 +149,9 @@ namespace qbmws
             // empty name is not.
             if (genericName == null && family.Length == 0) return "";
             // The specific family is listed before the generic name.
-            if (family.Length > 0 && genericName != null) return Invariant.dgwod("font-family:{0},{1};", family, genericName);
-            if (family.Length > 0) return Invariant.ccira("font-family:{0};", family);
-            return Invariant.ccira("font-family:{0};", genericName);
+            if (family.Length > 0 && genericName != null) return Invariant.Format("font-family:{0},{1};", family, genericName);
+            if (family.Length > 0) return Invariant.Format("font-family:{0};", family);
+            return Invariant.Format("font-family:{0};", genericName);
         }
     }
 }

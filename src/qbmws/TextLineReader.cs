@@ -19,7 +19,7 @@ namespace qbmws
 			{
 				if (value < 0 || value > length)
 				{
-					throw ArgumentExceptions.gywhl("value", value, "Offset is out of range of valid values.");
+					throw ArgumentExceptions.OutOfRange("value", value, "Offset is out of range of valid values.");
 				}
 
 				position = value;

@@ -143,7 +143,7 @@ namespace qbmws
 
         private void SetStringData(string data)
         {
-            bufferDataOwner = new _Generated.mokxz(MarshalHelper.vcaur(data));
+            bufferDataOwner = new _Generated.mokxz(MarshalHelper.StringToHGlobalUni(data));
             // Length counts the terminating null: "ab" is 4 bytes plus 2, giving 6.
             bufferDataLength = System.Text.Encoding.Unicode.GetByteCount(data) + 2;
         }

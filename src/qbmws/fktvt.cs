@@ -56,7 +56,7 @@ namespace qbmws
 
 		public override string ToString()
 		{
-			return Invariant.ccira("{0}", bits);
+			return Invariant.Format("{0}", bits);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace qbmws
 			while (start > 0 && name[start - 1] >= '0' && name[start - 1] <= '9')
 				start--;
 			int value;
-			if (start == name.Length || !Invariant.lzaey(name.Substring(start), out value))
+			if (start == name.Length || !Invariant.TryParseInt32(name.Substring(start), out value))
 				return 0;
 			return value;
 		}

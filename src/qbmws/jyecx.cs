@@ -25,7 +25,7 @@ namespace qbmws
         /// <summary>Gets the CSS border width for an RTF border width [twips].</summary>
         internal string mhqem(int width)
         {
-            return Invariant.ccira("border-width:{0}pt;", width / 20.0);
+            return Invariant.Format("border-width:{0}pt;", width / 20.0);
         }
     }
 }

@@ -75,14 +75,14 @@ namespace qbmws
 
 			if (offset < 0 || offset > data.Length)
 			{
-				throw ArgumentExceptions.gywhl("offset", offset, "Offset is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("offset", offset, "Offset is out of range of valid values.");
 			}
 
 			// offset + count is checked against the string length, so a view never reaches past
 			// the end of the text.
 			if (count < 0 || offset + count > data.Length)
 			{
-				throw ArgumentExceptions.gywhl("count", count, "Count is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("count", count, "Count is out of range of valid values.");
 			}
 
 			text = data;
@@ -97,7 +97,7 @@ namespace qbmws
 				// The index is relative to the segment, not the underlying string.
 				if (index < 0 || index >= count)
 				{
-					throw ArgumentExceptions.gywhl("index", index, "Index is out of the bounds of an array.");
+					throw ArgumentExceptions.OutOfRange("index", index, "Index is out of the bounds of an array.");
 				}
 
 				return text[offset + index];
@@ -119,12 +119,12 @@ namespace qbmws
 		{
 			if (start < 0 || start > count)
 			{
-				throw ArgumentExceptions.gywhl("offset", start, "Offset is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("offset", start, "Offset is out of range of valid values.");
 			}
 
 			if (length < 0 || start + length > count)
 			{
-				throw ArgumentExceptions.gywhl("count", length, "Count is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("count", length, "Count is out of range of valid values.");
 			}
 
 			// The start is relative to this segment and is shifted by offset. Example: in a view

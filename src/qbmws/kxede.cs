@@ -35,11 +35,11 @@ namespace qbmws
             // Null public data is treated as empty so length reads never fail.
             this.publicHashedInformation = publicHashedInformation ?? new byte[0];
             bufferFactory = CreateParameter;
-            // Both factories are wrapped through DelegateHelper.mrwgk, and every native allocation is
+            // Both factories are wrapped through DelegateHelper.Memoize, and every native allocation is
             // reached through them.
-            bufferFactory = DelegateHelper.mrwgk(bufferFactory);
+            bufferFactory = DelegateHelper.Memoize(bufferFactory);
             intPtrFactory = AllocateParameter;
-            intPtrFactory = DelegateHelper.mrwgk(intPtrFactory);
+            intPtrFactory = DelegateHelper.Memoize(intPtrFactory);
             disposed = false;
         }
 
@@ -168,7 +168,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashingAlgorithmIdHandle = new _Generated.mokxz(MarshalHelper.vcaur(fmbly.ToString()));
+            hashingAlgorithmIdHandle = new _Generated.mokxz(MarshalHelper.StringToHGlobalUni(fmbly.ToString()));
         }
 
         private void AllocatePublicInformation()

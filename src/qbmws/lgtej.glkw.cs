@@ -26,7 +26,7 @@ namespace qbmws
 		{
 			// ReadChar and CurrentChar throw at the end, so callers test IsEnd first.
 			if (this.IsEnd)
-				throw MimeException.fioig(position, "Header ends prematurely.");
+				throw MimeException.AtPosition(position, "Header ends prematurely.");
 
 			char c = this.CurrentChar;
 			position++;
@@ -67,7 +67,7 @@ namespace qbmws
 				}
 				else
 				{
-					throw MimeException.fioig(position, "Header ends prematurely.");
+					throw MimeException.AtPosition(position, "Header ends prematurely.");
 				}
 			}
 		}
@@ -223,14 +223,14 @@ namespace qbmws
 			SkipSymbols();
 			if (this.IsEnd)
 			{
-				throw MimeException.fioig(position, Invariant.ccira("Header ends prematurely while character '{0}' was expected.", specialSymbol));
+				throw MimeException.AtPosition(position, Invariant.Format("Header ends prematurely while character '{0}' was expected.", specialSymbol));
 			}
 
 			// On a mismatch the position stays on the offending character, after the skipped
 			// whitespace and comments.
 			if (this.CurrentChar != specialSymbol)
 			{
-				throw MimeException.fioig(position, Invariant.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, specialSymbol));
+				throw MimeException.AtPosition(position, Invariant.Format("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, specialSymbol));
 			}
             this.ReadChar();
 		}
@@ -275,10 +275,10 @@ namespace qbmws
 			{
 				if (this.IsEnd)
 				{
-					throw MimeException.fioig(position, Invariant.ccira("Header ends prematurely while character '{0}' was expected.", '"'));
+					throw MimeException.AtPosition(position, Invariant.Format("Header ends prematurely while character '{0}' was expected.", '"'));
 				}
 
-				throw MimeException.fioig(position, Invariant.dgwod("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, '"'));
+				throw MimeException.AtPosition(position, Invariant.Format("Character '{0}' read instead of expected character '{1}'.", this.CurrentChar, '"'));
 			}
 
 			this.position = endPosition;
@@ -314,7 +314,7 @@ namespace qbmws
 			// "a.b c" reads "a.b".
 			if (this.CurrentChar == '.')
 			{
-				exception = MimeException.fioig(position, "Header ends prematurely.");
+				exception = MimeException.AtPosition(position, "Header ends prematurely.");
 				return null;
 			}
 
@@ -326,7 +326,7 @@ namespace qbmws
 
 			if (end == position)
 			{
-				exception = MimeException.fioig(position, "Invalid character.");
+				exception = MimeException.AtPosition(position, "Invalid character.");
 				return null;
 			}
 

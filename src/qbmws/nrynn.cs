@@ -23,12 +23,12 @@ namespace qbmws
 		/// </summary>
 		public void bbfnz(T item)
 		{
-			if (count == buffer.Items.zplfo)
+			if (count == buffer.Items.Count)
 			{
 				zhrmm<T> larger = default(TProvider).Rent(count == 0 ? 4 : count * 2);
 				if (count > 0)
 				{
-					Array.Copy(buffer.Items.qkwef, buffer.Items.spgkl, larger.Items.qkwef, larger.Items.spgkl, count);
+					Array.Copy(buffer.Items.UnderlyingArray, buffer.Items.Offset, larger.Items.UnderlyingArray, larger.Items.Offset, count);
 				}
 				if (buffer.nfewv != null)
 				{
@@ -37,7 +37,7 @@ namespace qbmws
 				buffer = larger;
 			}
 
-			buffer.Items.qkwef[buffer.Items.spgkl + count] = item;
+			buffer.Items.UnderlyingArray[buffer.Items.Offset + count] = item;
 			count++;
 		}
 
@@ -57,7 +57,7 @@ namespace qbmws
 			T[] result = new T[count];
 			if (count > 0)
 			{
-				Array.Copy(buffer.Items.qkwef, buffer.Items.spgkl, result, 0, count);
+				Array.Copy(buffer.Items.UnderlyingArray, buffer.Items.Offset, result, 0, count);
 			}
 			dktsh();
 			return result;

@@ -285,7 +285,7 @@ namespace qbmws
 				if (c == '\t' || (allowLineBreaks && (c == '\r' || c == '\n')))
 					continue;
 				if (c < 32 || c == 127)
-					throw new ArgumentException(Invariant.dgwod("Invalid character (0x{1:X2}) at position {0}.", i, (int)c), paramName);
+					throw new ArgumentException(Invariant.Format("Invalid character (0x{1:X2}) at position {0}.", i, (int)c), paramName);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace qbmws
         {
             value = 0;
             return controlWord.Length > name.Length && controlWord.StartsWith(name, StringComparison.Ordinal)
-                && Invariant.lzaey(controlWord.Substring(name.Length), out value);
+                && Invariant.TryParseInt32(controlWord.Substring(name.Length), out value);
         }
 
         /// <summary>Splits a control word into its name and number: "fs24" gives "fs" and 24; returns <c>false</c> when there is no number.</summary>

@@ -39,7 +39,7 @@ namespace qbmws
             string css = align == null ? string.Empty : "text-align:" + align + ";";
             if (vqlua != 0 || kcdwx != 0)
             {
-                css += Invariant.dgwod("margin-top:{0}pt;margin-bottom:{1}pt;", vqlua / 20.0, kcdwx / 20.0);
+                css += Invariant.Format("margin-top:{0}pt;margin-bottom:{1}pt;", vqlua / 20.0, kcdwx / 20.0);
             }
 
             return css;

@@ -207,7 +207,7 @@ return global::System.IO.SeekOrigin.Current;
 case psyla.jvuyo:
 return global::System.IO.SeekOrigin.End;
 default:
-throw new global::System.InvalidOperationException(Invariant.ccira("Unknown FileSeekOrigin: {0}",origin));
+throw new global::System.InvalidOperationException(Invariant.Format("Unknown FileSeekOrigin: {0}",origin));
 }}
 private void CheckDisposed(){
 if(disposed){
@@ -440,7 +440,7 @@ return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
 if(e is global::System.IO.PathTooLongException){
 return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
 }
-int errorCode=ExceptionHelper.erowl(e);
+int errorCode=ExceptionHelper.GetHResult(e);
 FilesystemExceptionStatus status;
 string message;
 if(qmyoz.ozocp){

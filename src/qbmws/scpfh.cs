@@ -57,7 +57,7 @@ namespace qbmws
             properties.SetProperty<string>(MsgPropertyTag.AttachMimeTag, mediaType);
             properties.SetProperty<string>(MsgPropertyTag.AttachContentId, contentId ?? renderingIdentifier);
             int position;
-            properties.SetProperty(MsgPropertyTag.RenderingPosition, renderingPlacement != null && Invariant.lzaey(renderingPlacement, out position) ? position : -1);
+            properties.SetProperty(MsgPropertyTag.RenderingPosition, renderingPlacement != null && Invariant.TryParseInt32(renderingPlacement, out position) ? position : -1);
         }
 
         public MsgPropertyCollection ythas

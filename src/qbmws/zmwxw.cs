@@ -161,12 +161,12 @@ namespace qbmws
 		{
 			if (offset < 0 || offset > segment.utpgj)
 			{
-				throw ArgumentExceptions.gywhl("offset", offset, "Offset is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("offset", offset, "Offset is out of range of valid values.");
 			}
 
 			if (count < 0 || offset + count > segment.utpgj)
 			{
-				throw ArgumentExceptions.gywhl("count", count, "Count is out of range of valid values.");
+				throw ArgumentExceptions.OutOfRange("count", count, "Count is out of range of valid values.");
 			}
 
 			// String.IndexOf returns an index into the whole string, so it is converted back to a

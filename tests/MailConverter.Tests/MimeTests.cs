@@ -11,7 +11,7 @@ public class MimeTests
 	private static MimeMessage Parse(string text)
 	{
 		var message = new MimeMessage();
-		message.exjso(new MemoryStream(Encoding.UTF8.GetBytes(text)), false, 1024);
+		message.Load(new MemoryStream(Encoding.UTF8.GetBytes(text)), false, 1024);
 		return message;
 	}
 
@@ -98,7 +98,7 @@ public class MimeTests
 		Assert.Equal("Hello", Encoding.ASCII.GetString(MimeEntity.DecodeBase64(Encoding.ASCII.GetBytes("SGVs\r\n bG8=\r\n"))));
 
 		var latin = new MimeMessage();
-		latin.exjso(new MemoryStream(Encoding.Latin1.GetBytes("Subject: caf\u00e9\r\nContent-Type: text/plain; charset*=utf-8''%C3%A9t%C3%A9\r\n\r\nx")), false, 1024);
+		latin.Load(new MemoryStream(Encoding.Latin1.GetBytes("Subject: caf\u00e9\r\nContent-Type: text/plain; charset*=utf-8''%C3%A9t%C3%A9\r\n\r\nx")), false, 1024);
 		Assert.Equal("caf\u00e9", latin.GetHeader("Subject").ToString());
 		Assert.Equal("été", latin.ContentType.CharSet);
 	}

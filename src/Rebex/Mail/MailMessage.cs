@@ -40,7 +40,7 @@ namespace Rebex.Mail
 				if (message == null)
 				{
 					message = new MimeMessage();
-					message.exjso(File.OpenRead(path), false, BufferSize);
+					message.Load(File.OpenRead(path), false, BufferSize);
 				}
 				mime = message;
 			}
@@ -68,7 +68,7 @@ namespace Rebex.Mail
 							MsgMimeConverter.Save(mime, output);
 						break;
 					default:
-						throw new NotSupportedException(Invariant.ccira("Format '{0}' is not supported.", format));
+						throw new NotSupportedException(Invariant.Format("Format '{0}' is not supported.", format));
 				}
 			}
 			catch (Exception ex) when (!(ex is MailException))

@@ -146,7 +146,7 @@ namespace Rebex.Mime
 				{
 					ArraySlice<byte> seg = (ArraySlice<byte>)next;
 					// The segment's three fields are passed as array, offset and count.
-					this.outputBuffer.Write(seg.qkwef, seg.spgkl, seg.zplfo);
+					this.outputBuffer.Write(seg.UnderlyingArray, seg.Offset, seg.Count);
 
 					return true;
 				}

@@ -13,7 +13,7 @@ namespace Rebex.Mime
 		/// Parses the message from input, read in blocks of bufferSize bytes; input is closed
 		/// afterwards unless leaveOpen is set.
 		/// </summary>
-		internal void exjso(Stream input, bool leaveOpen, int bufferSize)
+		internal void Load(Stream input, bool leaveOpen, int bufferSize)
 		{
 			try
 			{

@@ -111,12 +111,12 @@ namespace Rebex.Mime
 
 		#region specials
 
-		internal static MimeException fioig(int position, string message)
+		internal static MimeException AtPosition(int position, string message)
 		{
 			return new MimeException(position, message, null);
 		}
 
-		internal static MimeException fioig(int position, string message, Exception inner)
+		internal static MimeException AtPosition(int position, string message, Exception inner)
 		{
 			return new MimeException(position, message, inner);
 		}

@@ -135,7 +135,7 @@ namespace Rebex.Mime.Headers
 				int value = (int)s[i];
 				if (value <= 0x20 || value == 0x7F)
 				{
-					StringBuilderExtensions.oopfl(address, "%{0:X2}", value);
+					StringBuilderExtensions.AppendFormatInvariant(address, "%{0:X2}", value);
 				}
 				else
 				{

@@ -105,7 +105,7 @@ namespace Rebex.Mime.Headers
 			string type = reader.ReadValue();
 			int slash = type.IndexOf('/');
 			if (slash <= 0 || slash == type.Length - 1)
-				throw MimeException.fioig(reader.Position, MimeErrorMessages.InvalidMediaType);
+				throw MimeException.AtPosition(reader.Position, MimeErrorMessages.InvalidMediaType);
 			ContentType result = new ContentType(type);
 
 			fddag<string, string> sections = new fddag<string, string>(StringComparer.OrdinalIgnoreCase);

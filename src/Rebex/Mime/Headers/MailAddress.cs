@@ -37,7 +37,7 @@ namespace Rebex.Mime.Headers
 				displayName = name.StartsWith("=?", StringComparison.Ordinal) ? new Phrase(ovoae.rnrph(name)) : Phrase.Parse(new MimeParser(name));
 				int gt = text.IndexOf('>', lt);
 				if (gt < 0)
-					throw MimeException.fioig(lt, Invariant.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
+					throw MimeException.AtPosition(lt, Invariant.Format(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
 				address = new atgus(text.Substring(lt + 1, gt - lt - 1).Trim());
 				reader.Position = gt + 1;
 				return;
@@ -64,7 +64,7 @@ namespace Rebex.Mime.Headers
 					sb.Append(c);
 			}
 			if (sb.Length == 0)
-				throw MimeException.fioig(start, MimeErrorMessages.InvalidCharacter);
+				throw MimeException.AtPosition(start, MimeErrorMessages.InvalidCharacter);
 			address = new atgus(sb.ToString());
 			displayName = new Phrase(comment == null ? "" : ovoae.rnrph(comment.Substring(1, comment.Length - 2).Trim()));
 		}

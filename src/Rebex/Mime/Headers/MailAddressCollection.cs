@@ -17,12 +17,12 @@ namespace Rebex.Mime.Headers
 
 		public new IEnumerator<MailAddress> GetEnumerator()
 		{
-			return ObjectListHelper.zcuys<MailAddress>(this).GetEnumerator();
+			return ObjectListHelper.Cast<MailAddress>(this).GetEnumerator();
 		}
 
 		public override string ToString()
 		{
-			return string.Join(", ", ObjectListHelper.zcuys<MailAddress>(this));
+			return string.Join(", ", ObjectListHelper.Cast<MailAddress>(this));
 		}
 
 		public override void Encode(TextWriter writer)

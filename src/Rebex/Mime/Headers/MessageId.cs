@@ -57,7 +57,7 @@ namespace Rebex.Mime.Headers
 				string text = reader.UnwrappedText;
 				int end = text.IndexOf('>', start);
 				if (end < 0)
-					throw MimeException.fioig(start, Invariant.ccira(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
+					throw MimeException.AtPosition(start, Invariant.Format(MimeErrorMessages.HeaderEndsPrematurelyExpected, '>'));
 				id = text.Substring(start, end - start).Trim();
 				reader.Position = end + 1;
 			}
@@ -67,18 +67,18 @@ namespace Rebex.Mime.Headers
 				if (id.Length == 0)
 				{
 					reader.ReadChar();
-					throw MimeException.fioig(reader.Position - 1, MimeErrorMessages.InvalidCharacter);
+					throw MimeException.AtPosition(reader.Position - 1, MimeErrorMessages.InvalidCharacter);
 				}
 			}
 
 			if (id.Length == 0)
-				throw MimeException.fioig(reader.Position, MimeErrorMessages.EmptyMessageId);
+				throw MimeException.AtPosition(reader.Position, MimeErrorMessages.EmptyMessageId);
 
 			if (single)
 			{
 				reader.SkipSymbols();
 				if (!reader.IsEnd)
-					throw MimeException.fioig(reader.Position, MimeErrorMessages.InvalidCharacter);
+					throw MimeException.AtPosition(reader.Position, MimeErrorMessages.InvalidCharacter);
 			}
 
 			return new MessageId(id);

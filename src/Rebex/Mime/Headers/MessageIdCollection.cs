@@ -202,7 +202,7 @@ namespace Rebex.Mime.Headers
 	    {
 	        // Hides the base enumerator, so foreach over this type yields MessageId without a
 	        // cast.
-	        return qbmws.ObjectListHelper.zcuys<MessageId>(this).GetEnumerator();
+	        return qbmws.ObjectListHelper.Cast<MessageId>(this).GetEnumerator();
 	    }
 	}
 }

@@ -101,17 +101,17 @@ namespace Rebex.Mime.Headers
 			// Exactly one dot is allowed; "1.0.1" splits into three parts and is rejected.
 			string[] parts = source.Split('.');
 			if (parts.Length != 2)
-				throw MimeException.fioig(0, "Invalid MIME version header.");
+				throw MimeException.AtPosition(0, "Invalid MIME version header.");
 
 			string major = parts[0].Trim();
 			string minor = parts[1].Trim();
 			// Major must be one character, but minor may be longer and only its first character is
 			// used, so "1.05" parses as 1.0.
 			if (major.Length != 1 || minor.Length < 1)
-				throw MimeException.fioig(0, "Invalid MIME version header.");
+				throw MimeException.AtPosition(0, "Invalid MIME version header.");
 
 			if ((major[0] < '1') || (major[0] > '9') || (minor[0] < '0') || (minor[0] > '9'))
-				throw MimeException.fioig(0, "Invalid MIME version header.");
+				throw MimeException.AtPosition(0, "Invalid MIME version header.");
 
 			// Subtracting '0' turns the checked digit character into its value; '1' - '0' gives 1.
 			return new MimeVersion(major[0] - '0', minor[0] - '0');
