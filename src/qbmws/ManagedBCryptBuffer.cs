@@ -142,7 +142,7 @@ namespace qbmws
 
         private void SetStringData(string data)
         {
-            bufferDataOwner = new Native.HGlobalHandle(hnqjt.vcaur(data));
+            bufferDataOwner = new Native.HGlobalHandle(MarshalHelper.StringToHGlobalUni(data));
             // Length counts the terminating null: "ab" is 4 bytes plus 2, giving 6.
             bufferDataLength = System.Text.Encoding.Unicode.GetByteCount(data) + 2;
         }

@@ -18,7 +18,7 @@ namespace qbmws
         private Native.BCryptBufferDesc desc;
 
         [atvzq]
-        private pqotd<ManagedBCryptBuffer> buffers;
+        private ArraySlice<ManagedBCryptBuffer> buffers;
         private Native.HGlobalHandle bufferPoolHolder;
         private bool disposed;
 
@@ -31,9 +31,9 @@ namespace qbmws
             };
         }
 
-        public ManagedBCryptBufferDesc(pqotd<ManagedBCryptBuffer> buffers)
+        public ManagedBCryptBufferDesc(ArraySlice<ManagedBCryptBuffer> buffers)
         {
-            if (buffers.pdslm)
+            if (buffers.IsNull)
             {
                 throw new ArgumentNullException(nameof(buffers));
             }
@@ -42,7 +42,7 @@ namespace qbmws
         }
 
         public ManagedBCryptBufferDesc()
-            : this(pqotd<ManagedBCryptBuffer>.lgeuv)
+            : this(ArraySlice<ManagedBCryptBuffer>.lgeuv)
         {
         }
 
@@ -69,8 +69,8 @@ namespace qbmws
                 return desc;
             }
             desc.Version = 0u;
-            pqotd<ManagedBCryptBuffer> bufferList = buffers.ynhsn;
-            int count = bufferList.zplfo;
+            ArraySlice<ManagedBCryptBuffer> bufferList = buffers.Span;
+            int count = bufferList.Count;
             if (count == 0)
             {
                 cached = true;
@@ -84,8 +84,8 @@ namespace qbmws
             IntPtr poolStart = bufferPoolHolder.DangerousGetHandle();
             desc.Buffers = poolStart;
             IntPtr cursor = poolStart;
-            bufferList = buffers.ynhsn;
-            using (pqotd<ManagedBCryptBuffer>.wucpa enumerator = bufferList.hjldb())
+            bufferList = buffers.Span;
+            using (ArraySlice<ManagedBCryptBuffer>.Enumerator enumerator = bufferList.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -110,7 +110,7 @@ namespace qbmws
             {
                 if (cached)
                 {
-                    using (pqotd<ManagedBCryptBuffer>.wucpa enumerator = buffers.ynhsn.hjldb())
+                    using (ArraySlice<ManagedBCryptBuffer>.Enumerator enumerator = buffers.Span.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {

@@ -29,11 +29,11 @@ namespace qbmws
         {
             signatureHashAlgorithm = hashingAlgorithmId;
             baseAlgIdFunc = CreateParameter;
-            // Both factories are wrapped through zklqx.mrwgk, which every native allocation in
+            // Both factories are wrapped through DelegateHelper.Memoize, which every native allocation in
             // this class passes through.
-            baseAlgIdFunc = zklqx.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.Memoize(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = zklqx.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.Memoize(intPtrFunc);
             disposed = false;
         }
 
@@ -132,7 +132,7 @@ namespace qbmws
         /// </summary>
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new Native.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
+            hashAlgHandle = new Native.HGlobalHandle(MarshalHelper.StringToHGlobalUni(HashAlgorithm.ToString()));
         }
 
         /// <summary>

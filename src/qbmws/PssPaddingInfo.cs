@@ -26,11 +26,11 @@ namespace qbmws
             signatureHashAlgorithm = hashingAlgorithmId;
             this.usedBytes = usedBytes;
             baseAlgIdFunc = CreateParameter;
-            // Both factories go through zklqx.mrwgk, and all native allocation in this class runs
+            // Both factories go through DelegateHelper.Memoize, and all native allocation in this class runs
             // through them.
-            baseAlgIdFunc = zklqx.mrwgk(baseAlgIdFunc);
+            baseAlgIdFunc = DelegateHelper.Memoize(baseAlgIdFunc);
             intPtrFunc = AllocateParameter;
-            intPtrFunc = zklqx.mrwgk(intPtrFunc);
+            intPtrFunc = DelegateHelper.Memoize(intPtrFunc);
             disposed = false;
         }
 
@@ -142,7 +142,7 @@ namespace qbmws
 
         private void AllocateAlgorithmName()
         {
-            hashAlgHandle = new Native.HGlobalHandle(hnqjt.vcaur(HashAlgorithm.ToString()));
+            hashAlgHandle = new Native.HGlobalHandle(MarshalHelper.StringToHGlobalUni(HashAlgorithm.ToString()));
         }
 
         /// <summary>

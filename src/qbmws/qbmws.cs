@@ -205,7 +205,7 @@ return global::System.IO.SeekOrigin.Current;
 case psyla.jvuyo:
 return global::System.IO.SeekOrigin.End;
 default:
-throw new global::System.InvalidOperationException(iazca.ccira("Unknown FileSeekOrigin: {0}",origin));
+throw new global::System.InvalidOperationException(Invariant.Format("Unknown FileSeekOrigin: {0}",origin));
 }}
 private void CheckDisposed(){
 if(disposed){
@@ -437,7 +437,7 @@ return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 if(e is global::System.IO.PathTooLongException){
 return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 }
-int errorCode=dyqqo.erowl(e);
+int errorCode=ExceptionHelper.GetHResult(e);
 FilesystemExceptionStatus status;
 string message;
 if(qmyoz.ozocp){

@@ -13,11 +13,11 @@ namespace Rebex.Mime
 		/// Parses the message from input, read in blocks of bufferSize bytes; input is closed
 		/// afterwards unless leaveOpen is set.
 		/// </summary>
-		internal void exjso(Stream input, bool leaveOpen, int bufferSize)
+		internal void Load(Stream input, bool leaveOpen, int bufferSize)
 		{
 			try
 			{
-				voxra parser = new voxra(this);
+				MimeEntityParser parser = new MimeEntityParser(this);
 				parser.Load(input, bufferSize);
 			}
 			finally

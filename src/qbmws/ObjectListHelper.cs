@@ -5,12 +5,12 @@ namespace qbmws
 	/// <summary>
 	/// Typed views over untyped lists.
 	/// </summary>
-	internal static class lwehz
+	internal static class ObjectListHelper
 	{
 		/// <summary>
 		/// Enumerates the items of the list as T.
 		/// </summary>
-		public static IEnumerable<T> zcuys<T>(ObjectList list)
+		public static IEnumerable<T> Cast<T>(ObjectList list)
 		{
 			foreach (object item in list)
 				yield return (T)item;

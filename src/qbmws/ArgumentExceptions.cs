@@ -5,12 +5,12 @@ namespace qbmws
 	/// <summary>
 	/// Builds the exceptions that argument checks throw.
 	/// </summary>
-	internal static class mhaki
+	internal static class ArgumentExceptions
 	{
 		/// <summary>
 		/// An <see cref="ArgumentOutOfRangeException"/> naming the argument and its value.
 		/// </summary>
-		public static ArgumentOutOfRangeException gywhl(string paramName, object actualValue, string message)
+		public static ArgumentOutOfRangeException OutOfRange(string paramName, object actualValue, string message)
 		{
 			return new ArgumentOutOfRangeException(paramName, actualValue, message);
 		}

@@ -3,11 +3,11 @@ namespace qbmws
 	/// <summary>
 	/// Shared empty arrays.
 	/// </summary>
-	internal static class snoku
+	internal static class EmptyArrays
 	{
 		/// <summary>
 		/// An empty byte array.
 		/// </summary>
-		public static readonly byte[] fehis = new byte[0];
+		public static readonly byte[] Bytes = new byte[0];
 	}
 }

@@ -3,13 +3,13 @@ using System.Runtime.InteropServices;
 
 namespace qbmws
 {
-	internal static class hnqjt
+	internal static class MarshalHelper
 	{
 		/// <summary>
 		/// Copies a string as null-terminated UTF-16 into unmanaged memory, which the caller frees
 		/// with Marshal.FreeHGlobal.
 		/// </summary>
-		public static IntPtr vcaur(string value)
+		public static IntPtr StringToHGlobalUni(string value)
 		{
 			return Marshal.StringToHGlobalUni(value);
 		}
