@@ -10,9 +10,9 @@ namespace MailConverter
         public DirectoryNode Parent;
         public DirectoryNode Left;
         public DirectoryNode Right;
-        public myiof Entry;
+        public CompoundFileEntry Entry;
 
-        public DirectoryNode(myiof entry, int index)
+        public DirectoryNode(CompoundFileEntry entry, int index)
         {
             Index = index;
             Entry = entry;

@@ -56,11 +56,11 @@ namespace MailConverter
 
         internal abstract Stream BaseStream { get; }
 
-        internal abstract xzxqg Header { get; }
+        internal abstract CompoundFileDataStream Header { get; }
 
-        internal abstract Dictionary<string, myiof> Entries { get; }
+        internal abstract Dictionary<string, CompoundFileEntry> Entries { get; }
 
-        internal abstract myiof RootEntry { get; }
+        internal abstract CompoundFileEntry RootEntry { get; }
 
         internal abstract List<int> Fat { get; }
 
@@ -84,21 +84,21 @@ namespace MailConverter
         /// GetEntryDetails and GetChildren throw when the path is missing. FindEntry and the
         /// indexer return null instead.
         /// </summary>
-        public xzxqg GetEntryDetails(string path)
+        public CompoundFileDataStream GetEntryDetails(string path)
         {
-            return GetEntry(path, true).kyngs();
+            return GetEntry(path, true).OpenStream();
         }
-        public myiof[] GetChildren(string path)
+        public CompoundFileEntry[] GetChildren(string path)
         {
-            return GetEntry(path, true).dnios();
+            return GetEntry(path, true).GetChildren();
         }
-        public myiof FindEntry(string path)
+        public CompoundFileEntry FindEntry(string path)
         {
             return GetEntry(path, false);
         }
 
         #region Indexer
-        public myiof this[string path] // default indexer
+        public CompoundFileEntry this[string path] // default indexer
         {
             get
             {
@@ -107,7 +107,7 @@ namespace MailConverter
         }
         #endregion
 
-        internal myiof GetEntry(string path, bool throwIfMissing)
+        internal CompoundFileEntry GetEntry(string path, bool throwIfMissing)
         {
             if (path == null)
             {
@@ -121,7 +121,7 @@ namespace MailConverter
                 return RootEntry;
             }
 
-            myiof m;
+            CompoundFileEntry m;
             if (Entries.TryGetValue(path, out m))
             {
                 return m;
@@ -268,7 +268,7 @@ namespace MailConverter
         }
     }
 
-    internal class EntryNameComparer : IComparer<myiof>
+    internal class EntryNameComparer : IComparer<CompoundFileEntry>
     {
         private static EntryNameComparer instance;
 
@@ -288,18 +288,18 @@ namespace MailConverter
         /// Shorter names sort first, and names of equal length compare ordinally without regard to
         /// case. So "Zz" comes before "aaa".
         /// </summary>
-        public int Compare(myiof x, myiof y)
+        public int Compare(CompoundFileEntry x, CompoundFileEntry y)
         {
             
-            if (x.yfxvn.Length < y.yfxvn.Length)
+            if (x.Name.Length < y.Name.Length)
             {
                 return -1;
             }
-            if (x.yfxvn.Length > y.yfxvn.Length)
+            if (x.Name.Length > y.Name.Length)
             {
                 return 1;
             }
-            return StringComparer.OrdinalIgnoreCase.Compare(x.yfxvn, y.yfxvn);
+            return StringComparer.OrdinalIgnoreCase.Compare(x.Name, y.Name);
         }
     }
 }

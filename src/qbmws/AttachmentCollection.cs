@@ -6,11 +6,11 @@ namespace qbmws
     /// <summary>
     /// Provides methods for adding attachments to the <see cref="MailMessage"/>.
     /// </summary>
-    internal class AttachmentCollection : CheckedList<scpfh>
+    internal class AttachmentCollection : CheckedList<MsgAttachment>
     {
 
         /// <include file="NetMail.namespace.xdoc" path="NetMail/AttachmentCollection/Constructor[not(@backref)]/*" />
-        internal AttachmentCollection(rksuj p0)
+        internal AttachmentCollection(MsgMessage p0)
             : base(p0)
         {
         }
@@ -20,7 +20,7 @@ namespace qbmws
         /// </summary>
         /// <param name="contentStream">Stream with attachment content.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh AddOpened(rksuj contentStream)
+        public MsgAttachment AddOpened(MsgMessage contentStream)
         {
             return this.AddOpened(contentStream, null);
         }
@@ -31,11 +31,11 @@ namespace qbmws
         /// <param name="contentStream">Stream with attachment content.</param>
         /// <param name="fileName">Attachment file name.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh AddOpened(rksuj contentStream, string fileName)
+        public MsgAttachment AddOpened(MsgMessage contentStream, string fileName)
         {
             // The collection's count is read before Add stores the attachment, so each new one
             // receives the number already present, 0 for the first.
-            return this.Add(new scpfh(base.Owner, contentStream, base.Items.Count, fileName));
+            return this.Add(new MsgAttachment(base.Owner, contentStream, base.Items.Count, fileName));
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace qbmws
         /// </summary>
         /// <param name="filePath">Attachment file name.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh AddFile(string filePath)
+        public MsgAttachment AddFile(string filePath)
         {
             return this.AddFile(filePath, null);
         }
@@ -54,7 +54,7 @@ namespace qbmws
         /// <param name="filePath">Attachment file name.</param>
         /// <param name="mediaType">Attachment media type.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh AddFile(string filePath, string mediaType)
+        public MsgAttachment AddFile(string filePath, string mediaType)
         {
             // File.OpenRead throws if the file is missing. The stream is closed as soon as Add
             // returns, so it is not kept for later reads.
@@ -71,7 +71,7 @@ namespace qbmws
         /// </summary>
         /// <param name="stream">Stream containing the attachment content.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh Add(Stream stream)
+        public MsgAttachment Add(Stream stream)
         {
             // The name comes from ewxpb.gsweq applied to the stream, and the media type stays
             // null.
@@ -86,11 +86,11 @@ namespace qbmws
         /// <param name="name">Attachment file name.</param>
         /// <param name="mediaType">Attachment media type.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public scpfh Add(Stream stream, string name, string mediaType)
+        public MsgAttachment Add(Stream stream, string name, string mediaType)
         {
             // All Add overloads build the attachment with the same count argument and hand it to
             // Add; they differ only in the extra values passed.
-            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType));
+            return this.Add(new MsgAttachment(base.Owner, stream, base.Items.Count, name, mediaType));
         }
 
         /// <summary>
@@ -103,9 +103,9 @@ namespace qbmws
         /// <param name="depth">The attachment depth.</param>
         /// <param name="renderingIdentifier">The attachment rendering identifier.</param>
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
-        public scpfh Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier)
+        public MsgAttachment Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier)
         {
-            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier));
+            return this.Add(new MsgAttachment(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier));
         }
 
         /// <summary>
@@ -119,9 +119,9 @@ namespace qbmws
         /// <param name="renderingIdentifier">An identifier of attachment rendering placement used usually as Content-ID.</param>
         /// <param name="renderingPlacement">The attachment rendering placement.</param>
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
-        public scpfh Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
+        public MsgAttachment Add(Stream stream, string name, string mediaType, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
         {
-            return this.Add(new scpfh(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier, renderingPlacement));
+            return this.Add(new MsgAttachment(base.Owner, stream, base.Items.Count, name, mediaType, contentId, depth, renderingIdentifier, renderingPlacement));
         }
 
         /// <summary>
@@ -133,13 +133,13 @@ namespace qbmws
         /// <param name="depth">An attachment depth.</param>
         /// <param name="renderingIdentifier">The attachment rendering identifier.</param>
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
-        public scpfh AddHidden(Stream stream, string name, string contentId, string depth, string renderingIdentifier)
+        public MsgAttachment AddHidden(Stream stream, string name, string contentId, string depth, string renderingIdentifier)
         {
             // Hidden attachments always pass a null media type.
-            scpfh attachment = new scpfh(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier);
+            MsgAttachment attachment = new MsgAttachment(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier);
             // The hidden flag is set before Add, so the attachment is already marked when it
             // joins the collection.
-            attachment.ythas.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
+            attachment.Properties.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
             return this.Add(attachment);
         }
 
@@ -153,13 +153,13 @@ namespace qbmws
         /// <param name="renderingIdentifier">The attachment rendering identifier.</param>
         /// <param name="renderingPlacement">The attachment rendering placement.</param>
         /// <returns>The <see cref="Attachment" /> object representing just-added attachment.</returns>
-        public scpfh AddHidden(Stream stream, string name, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
+        public MsgAttachment AddHidden(Stream stream, string name, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
         {
             // Keep this in step with the other AddHidden overload, which builds the same
             // attachment without a rendering placement.
-            scpfh attachment = new scpfh(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier, renderingPlacement);
+            MsgAttachment attachment = new MsgAttachment(base.Owner, stream, base.Items.Count, name, null, contentId, depth, renderingIdentifier, renderingPlacement);
             // Sets the same hidden flag as the shorter overload, again before Add.
-            attachment.ythas.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
+            attachment.Properties.SetProperty(Rebex.OutlookMessages.MsgPropertyTag.AttachmentHidden, true);
             return this.Add(attachment);
         }
     }

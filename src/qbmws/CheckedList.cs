@@ -9,7 +9,7 @@ namespace qbmws
     /// </summary>
     internal class CheckedList<T0> : IEnumerable<T0>, IEnumerable
     {
-        private readonly rksuj owner;
+        private readonly MsgMessage owner;
 
         private readonly List<T0> items;
 
@@ -28,7 +28,7 @@ namespace qbmws
             }
         }
 
-        protected internal rksuj Owner
+        protected internal MsgMessage Owner
         {
             get
             {
@@ -44,7 +44,7 @@ namespace qbmws
             }
         }
 
-        protected internal CheckedList(rksuj owner)
+        protected internal CheckedList(MsgMessage owner)
         {
             this.owner = owner;
             this.items = new List<T0>();

@@ -19,12 +19,12 @@ namespace qbmws
 
         private readonly Stream stream;
         private readonly long baseOffset;
-        private readonly Dictionary<string, myiof> entries = new Dictionary<string, myiof>(StringComparer.OrdinalIgnoreCase);
-        private readonly myiof root = new myiof("Root Entry", myiof.RootType);
+        private readonly Dictionary<string, CompoundFileEntry> entries = new Dictionary<string, CompoundFileEntry>(StringComparer.OrdinalIgnoreCase);
+        private readonly CompoundFileEntry root = new CompoundFileEntry("Root Entry", CompoundFileEntry.RootType);
         private readonly List<int> fat = new List<int>();
         private readonly List<int> miniFat = new List<int>();
         private readonly List<int> difat = new List<int>();
-        private xzxqg header;
+        private CompoundFileDataStream header;
 
         public CompoundFileWriter(Stream fileStream, bool leaveOpen) : base(fileStream, leaveOpen)
         {
@@ -34,9 +34,9 @@ namespace qbmws
         }
 
         internal override Stream BaseStream { get { return stream; } }
-        internal override xzxqg Header { get { return header; } }
-        internal override Dictionary<string, myiof> Entries { get { return entries; } }
-        internal override myiof RootEntry { get { return root; } }
+        internal override CompoundFileDataStream Header { get { return header; } }
+        internal override Dictionary<string, CompoundFileEntry> Entries { get { return entries; } }
+        internal override CompoundFileEntry RootEntry { get { return root; } }
         internal override List<int> Fat { get { return fat; } }
         internal override List<int> MiniFat { get { return miniFat; } }
         internal override List<int> Difat { get { return difat; } }
@@ -52,23 +52,23 @@ namespace qbmws
         /// <summary>
         /// Adds a storage; its parent storage must exist already.
         /// </summary>
-        public myiof AddStorage(string path)
+        public CompoundFileEntry AddStorage(string path)
         {
-            return Add(path, myiof.StorageType);
+            return Add(path, CompoundFileEntry.StorageType);
         }
 
-        public myiof AddStream(string path, byte[] data)
+        public CompoundFileEntry AddStream(string path, byte[] data)
         {
-            myiof entry = Add(path, myiof.StreamType);
+            CompoundFileEntry entry = Add(path, CompoundFileEntry.StreamType);
             entry.Data = data;
             return entry;
         }
 
-        private myiof Add(string path, byte type)
+        private CompoundFileEntry Add(string path, byte type)
         {
             path = NormalizePath(path);
-            myiof parent = GetEntry(GetParentPath(path), true);
-            myiof entry = new myiof(GetFileName(path), type);
+            CompoundFileEntry parent = GetEntry(GetParentPath(path), true);
+            CompoundFileEntry entry = new CompoundFileEntry(GetFileName(path), type);
             entries.Add(path, entry);
             parent.Children.Add(entry);
             return entry;
@@ -80,15 +80,15 @@ namespace qbmws
         public void Commit()
         {
             List<DirectoryNode> directory = new List<DirectoryNode>();
-            Dictionary<myiof, DirectoryNode> firstChild = new Dictionary<myiof, DirectoryNode>();
+            Dictionary<CompoundFileEntry, DirectoryNode> firstChild = new Dictionary<CompoundFileEntry, DirectoryNode>();
             HashSet<DirectoryNode> red = new HashSet<DirectoryNode>();
             directory.Add(new DirectoryNode(root, 0));
             for (int i = 0; i < directory.Count; i++)
             {
-                myiof entry = directory[i].Entry;
-                if (entry.Type == myiof.StreamType)
+                CompoundFileEntry entry = directory[i].Entry;
+                if (entry.Type == CompoundFileEntry.StreamType)
                     continue;
-                List<myiof> children = new List<myiof>(entry.Children);
+                List<CompoundFileEntry> children = new List<CompoundFileEntry>(entry.Children);
                 children.Sort(EntryNameComparer.Default);
                 firstChild[entry] = BuildTree(children, 0, children.Count - 1, null, 0, directory, red);
             }
@@ -96,8 +96,8 @@ namespace qbmws
             MemoryStream mini = new MemoryStream();
             foreach (DirectoryNode node in directory)
             {
-                myiof entry = node.Entry;
-                if (entry.Type != myiof.StreamType)
+                CompoundFileEntry entry = node.Entry;
+                if (entry.Type != CompoundFileEntry.StreamType)
                     continue;
                 if (entry.Data.Length >= MiniStreamCutoff)
                 {
@@ -122,7 +122,7 @@ namespace qbmws
 
             foreach (DirectoryNode node in directory)
             {
-                if (node.Entry.Type == myiof.StreamType && node.Entry.Data.Length >= MiniStreamCutoff)
+                if (node.Entry.Type == CompoundFileEntry.StreamType && node.Entry.Data.Length >= MiniStreamCutoff)
                     WriteChain(node.Entry.StartSector, node.Entry.Data);
             }
             WriteChain(root.StartSector, root.Data);
@@ -150,7 +150,7 @@ namespace qbmws
             w.Write(difatSectorCount);
             for (int i = 0; i < 109; i++)
                 w.Write(i < difat.Count ? difat[i] : FreeSector);
-            header = new xzxqg(h.ToArray());
+            header = new CompoundFileDataStream(h.ToArray());
             stream.Position = baseOffset;
             header.CopyTo(stream);
             stream.Position = GetSectorOffset(fat.Count);
@@ -161,7 +161,7 @@ namespace qbmws
         /// Builds a balanced tree of the sorted siblings from lo to hi. Nodes on the deepest level
         /// of a tree that is not full are red, the rest black, which keeps the red-black rules.
         /// </summary>
-        private static DirectoryNode BuildTree(List<myiof> siblings, int lo, int hi, DirectoryNode parent, int depth, List<DirectoryNode> directory, HashSet<DirectoryNode> red)
+        private static DirectoryNode BuildTree(List<CompoundFileEntry> siblings, int lo, int hi, DirectoryNode parent, int depth, List<DirectoryNode> directory, HashSet<DirectoryNode> red)
         {
             if (lo > hi)
                 return null;
@@ -177,7 +177,7 @@ namespace qbmws
             return node;
         }
 
-        private static byte[] WriteDirectory(List<DirectoryNode> directory, Dictionary<myiof, DirectoryNode> firstChild, HashSet<DirectoryNode> red)
+        private static byte[] WriteDirectory(List<DirectoryNode> directory, Dictionary<CompoundFileEntry, DirectoryNode> firstChild, HashSet<DirectoryNode> red)
         {
             MemoryStream data = new MemoryStream();
             BinaryWriter w = new BinaryWriter(data);
@@ -185,11 +185,11 @@ namespace qbmws
             for (int i = 0; i < count; i++)
             {
                 DirectoryNode node = i < directory.Count ? directory[i] : null;
-                myiof entry = node == null ? null : node.Entry;
+                CompoundFileEntry entry = node == null ? null : node.Entry;
                 byte[] name = new byte[64];
                 int nameLength = 0;
                 if (entry != null)
-                    nameLength = Encoding.Unicode.GetBytes(entry.yfxvn, 0, Math.Min(entry.yfxvn.Length, 31), name, 0) + 2;
+                    nameLength = Encoding.Unicode.GetBytes(entry.Name, 0, Math.Min(entry.Name.Length, 31), name, 0) + 2;
                 w.Write(name);
                 w.Write((ushort)nameLength);
                 w.Write(entry == null ? (byte)0 : entry.Type);
@@ -199,7 +199,7 @@ namespace qbmws
                 DirectoryNode child;
                 w.Write(entry != null && firstChild.TryGetValue(entry, out child) && child != null ? child.Index : NoStream);
                 w.Write(new byte[36]);
-                w.Write(entry == null || entry.Type == myiof.StorageType ? 0 : entry.StartSector);
+                w.Write(entry == null || entry.Type == CompoundFileEntry.StorageType ? 0 : entry.StartSector);
                 w.Write(entry == null || entry.Data == null ? 0L : entry.Data.Length);
             }
             return data.ToArray();

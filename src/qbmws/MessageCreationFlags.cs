@@ -2,7 +2,7 @@ namespace qbmws
 {
     /// <summary>
     /// Options for building a message. By default attachments and headers are included and the body
-    /// format is vyzge with fallback hxznk. Unsent, Unicode and IsEmbedded start false.
+    /// format is Html with fallback Text. Unsent, Unicode and IsEmbedded start false.
     /// </summary>
     internal class MessageCreationFlags
     {
@@ -10,8 +10,8 @@ namespace qbmws
         private bool includeAttachments;
         private bool includeHeaders;
         private bool unicode;
-        private joqgv bodyFormat;
-        private joqgv fallbackBodyFormat;
+        private MsgBodyFormat bodyFormat;
+        private MsgBodyFormat fallbackBodyFormat;
         private bool isEmbedded;
 
         public bool Unsent
@@ -62,7 +62,7 @@ namespace qbmws
             }
         }
 
-        public joqgv BodyFormat
+        public MsgBodyFormat BodyFormat
         {
             get
             {
@@ -74,7 +74,7 @@ namespace qbmws
             }
         }
 
-        public joqgv FallbackBodyFormat
+        public MsgBodyFormat FallbackBodyFormat
         {
             get
             {
@@ -105,8 +105,8 @@ namespace qbmws
         {
             this.IncludeAttachments = true;
             this.IncludeHeaders = true;
-            this.BodyFormat = joqgv.vyzge;
-            this.FallbackBodyFormat = joqgv.hxznk;
+            this.BodyFormat = MsgBodyFormat.Html;
+            this.FallbackBodyFormat = MsgBodyFormat.Text;
         }
     }
 

@@ -43,12 +43,12 @@ namespace qbmws
                     {
                         // Reading starts at the signature, so any bytes before it are ignored.
                         cfbStream.Position = streamIndex;
-                        using (ldezj cfbReader = new ldezj(cfbStream, false))
+                        using (CompoundFileReader cfbReader = new CompoundFileReader(cfbStream, false))
                         {
                             if (cfbReader.FindEntry("CONTENTS") == null)
                                 throw new CompoundFileException("Compound file doesn't contain the 'CONTENTS' stream.");
 
-                            Stream contentsStream = cfbReader.FindEntry("CONTENTS").kyngs();
+                            Stream contentsStream = cfbReader.FindEntry("CONTENTS").OpenStream();
                             // streamIndex is reused here as the fill offset into bytes.
                             streamIndex = 0;
                             bytes = new byte[contentsStream.Length];

@@ -34,7 +34,7 @@ namespace qbmws
                 if (input.Read(signature, 0, 8) < 8 || BitConverter.ToInt64(signature, 0) != CompoundFileArchive.Signature)
                     return null;
                 input.Position = 0;
-                return ToMime(rksuj.Load(input));
+                return ToMime(MsgMessage.Load(input));
             }
         }
 
@@ -48,9 +48,9 @@ namespace qbmws
             Create(message, flags, null).Save(output);
         }
 
-        private static rksuj Create(MimeEntity mime, MessageCreationFlags flags, rksuj parent)
+        private static MsgMessage Create(MimeEntity mime, MessageCreationFlags flags, MsgMessage parent)
         {
-            rksuj msg = new rksuj(flags.Unicode, parent);
+            MsgMessage msg = new MsgMessage(flags.Unicode, parent);
             MsgPropertyCollection p = msg.Properties;
             p.SetProperty(MsgPropertyTag.MessageClass, "IPM.Note");
             p.SetProperty<string>(MsgPropertyTag.Subject, HeaderText(mime, "Subject"));
@@ -102,9 +102,9 @@ namespace qbmws
             List<MimeEntity> attachments = new List<MimeEntity>();
             List<bool> inline = new List<bool>();
             Collect(mime, false, ref text, ref html, attachments, inline);
-            if (text != null && (flags.BodyFormat == joqgv.hxznk || flags.FallbackBodyFormat == joqgv.hxznk))
+            if (text != null && (flags.BodyFormat == MsgBodyFormat.Text || flags.FallbackBodyFormat == MsgBodyFormat.Text))
                 p.SetProperty(MsgPropertyTag.Body, text);
-            if (html != null && (flags.BodyFormat == joqgv.vyzge || flags.FallbackBodyFormat == joqgv.vyzge))
+            if (html != null && (flags.BodyFormat == MsgBodyFormat.Html || flags.FallbackBodyFormat == MsgBodyFormat.Html))
                 p.SetProperty(MsgPropertyTag.BodyHtml, Encoding.UTF8.GetBytes(html));
             if (!flags.IncludeAttachments)
                 return msg;
@@ -124,9 +124,9 @@ namespace qbmws
                     continue;
                 }
                 MessageId contentId = part.GetHeader("Content-ID") as MessageId;
-                scpfh attachment = msg.Attachments.Add(part.GetContentStream(), name, part.ContentType.MediaType, contentId == null ? null : contentId.Id, null, null);
+                MsgAttachment attachment = msg.Attachments.Add(part.GetContentStream(), name, part.ContentType.MediaType, contentId == null ? null : contentId.Id, null, null);
                 if (inline[i] && contentId != null)
-                    attachment.ythas.SetProperty(MsgPropertyTag.AttachmentHidden, true);
+                    attachment.Properties.SetProperty(MsgPropertyTag.AttachmentHidden, true);
             }
             return msg;
         }
@@ -162,7 +162,7 @@ namespace qbmws
             inline.Add(related || type == DispositionTypeNames.Inline);
         }
 
-        private static MimeMessage ToMime(rksuj msg)
+        private static MimeMessage ToMime(MsgMessage msg)
         {
             MsgPropertyCollection p = msg.Properties;
             MimeMessage mime = new MimeMessage();
@@ -232,13 +232,13 @@ namespace qbmws
                 htmlCharset = Encoding.UTF8;
             }
 
-            List<scpfh> inline = new List<scpfh>(), attached = new List<scpfh>();
+            List<MsgAttachment> inline = new List<MsgAttachment>(), attached = new List<MsgAttachment>();
             string htmlText = html == null ? null : htmlCharset.GetString(html);
-            foreach (scpfh attachment in msg.Attachments)
+            foreach (MsgAttachment attachment in msg.Attachments)
             {
-                string cid = attachment.ythas.GetPropertyValue<string>(MsgPropertyTag.AttachContentId);
+                string cid = attachment.Properties.GetPropertyValue<string>(MsgPropertyTag.AttachContentId);
                 bool isInline = html != null && !string.IsNullOrEmpty(cid)
-                    && (attachment.ythas.GetPropertyValue<bool>(MsgPropertyTag.AttachmentHidden) || htmlText.Contains("cid:" + cid));
+                    && (attachment.Properties.GetPropertyValue<bool>(MsgPropertyTag.AttachmentHidden) || htmlText.Contains("cid:" + cid));
                 (isInline ? inline : attached).Add(attachment);
             }
 
@@ -263,25 +263,25 @@ namespace qbmws
             {
                 htmlPart.ContentType = new ContentType("multipart/related");
                 SetText(NewPart(htmlPart), "text/html", html, htmlCharset);
-                foreach (scpfh attachment in inline)
+                foreach (MsgAttachment attachment in inline)
                     SetAttachment(NewPart(htmlPart), attachment, DispositionTypeNames.Inline);
             }
             else if (html != null)
             {
                 SetText(htmlPart, "text/html", html, htmlCharset);
             }
-            foreach (scpfh attachment in attached)
+            foreach (MsgAttachment attachment in attached)
                 SetAttachment(NewPart(mime), attachment, DispositionTypeNames.Attachment);
             return mime;
         }
 
-        private static void SetAttachment(MimeEntity part, scpfh attachment, string disposition)
+        private static void SetAttachment(MimeEntity part, MsgAttachment attachment, string disposition)
         {
-            MsgPropertyCollection a = attachment.ythas;
+            MsgPropertyCollection a = attachment.Properties;
             string name = a.GetPropertyValue<string>(MsgPropertyTag.AttachLongFilename) ?? a.GetPropertyValue<string>(MsgPropertyTag.AttachFilename)
                 ?? a.GetPropertyValue<string>(MsgPropertyTag.DisplayName);
             MsgProperty data = a[MsgPropertyTag.AttachDataBinary];
-            rksuj embedded = data == null ? null : data.Value as rksuj;
+            MsgMessage embedded = data == null ? null : data.Value as MsgMessage;
             if (embedded != null)
             {
                 part.ContentType = new ContentType("message/rfc822");

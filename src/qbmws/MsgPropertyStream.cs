@@ -46,7 +46,7 @@ namespace qbmws
                 string name = GetStreamName(storage, (int)property.Tag, type);
                 if (type == MsgPropertyType.Object)
                 {
-                    ((rksuj)property.Value).Write(writer, name, true);
+                    ((MsgMessage)property.Value).Write(writer, name, true);
                     size = -1;
                 }
                 else if ((type & Multiple) == 0)
@@ -92,7 +92,7 @@ namespace qbmws
         /// strings are decoded by the code page they name, else by the given encoding. Objects are
         /// left to the caller, which knows what their storage holds. Returns the encoding used.
         /// </summary>
-        internal static Encoding Read(MsgPropertyCollection properties, ldezj reader, string storage, int headerSize, Encoding ansi)
+        internal static Encoding Read(MsgPropertyCollection properties, CompoundFileReader reader, string storage, int headerSize, Encoding ansi)
         {
             byte[] data = reader.GetEntry(CompoundFileArchive.CombinePath(storage, StreamName), true).Data;
             for (int pass = 0; pass < 2; pass++)
@@ -126,9 +126,9 @@ namespace qbmws
             return codePage == 0 ? fallback : Encoding.GetEncoding(codePage);
         }
 
-        private static object ReadStream(ldezj reader, string name, MsgPropertyType type, Encoding ansi)
+        private static object ReadStream(CompoundFileReader reader, string name, MsgPropertyType type, Encoding ansi)
         {
-            myiof entry = reader.FindEntry(name);
+            CompoundFileEntry entry = reader.FindEntry(name);
             if (entry == null || entry.Data == null)
                 return null;
             byte[] data = entry.Data;
@@ -151,7 +151,7 @@ namespace qbmws
                     items.SetValue(Decode(itemType, data, i * size, size, ansi), i);
                     continue;
                 }
-                myiof item = reader.FindEntry(name + iazca.ccira("-{0:X8}", i));
+                CompoundFileEntry item = reader.FindEntry(name + iazca.ccira("-{0:X8}", i));
                 byte[] value = item == null || item.Data == null ? new byte[0] : item.Data;
                 items.SetValue(Decode(itemType, value, 0, value.Length, ansi), i);
             }

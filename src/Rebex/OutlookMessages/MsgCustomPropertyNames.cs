@@ -116,7 +116,7 @@ namespace Rebex.OutlookMessages
 		/// <summary>
 		/// Loads the map from the named-property storage of a file; a file without one has no names.
 		/// </summary>
-		internal void Read(ldezj reader)
+		internal void Read(CompoundFileReader reader)
 		{
 			if (reader.FindEntry(StorageName) == null)
 				return;

@@ -5,9 +5,9 @@ namespace MailConverter
     /// <summary>
     /// Read-only view of one block of compound-file data: the file header or an entry's content.
     /// </summary>
-    internal class xzxqg : MemoryStream
+    internal class CompoundFileDataStream : MemoryStream
     {
-        public xzxqg(byte[] data) : base(data, false)
+        public CompoundFileDataStream(byte[] data) : base(data, false)
         {
         }
     }

@@ -11,7 +11,7 @@ namespace qbmws
     /// An Outlook message [MS-OXMSG]: its properties, recipients and attachments, kept in a
     /// compound file, or in a storage of another message when it is embedded there.
     /// </summary>
-    internal class rksuj : IProvider
+    internal class MsgMessage : IProvider
     {
         private const string RecipientPrefix = "__recip_version1.0_#";
         private const string AttachmentPrefix = "__attach_version1.0_#";
@@ -23,7 +23,7 @@ namespace qbmws
         private readonly CheckedList<MsgPropertyCollection> recipients;
         private readonly AttachmentCollection attachments;
 
-        static rksuj()
+        static MsgMessage()
         {
             // 8-bit strings use Windows code pages
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -32,7 +32,7 @@ namespace qbmws
         /// <summary>
         /// A new message; an embedded one shares the named-property map of the message holding it.
         /// </summary>
-        internal rksuj(bool unicode, rksuj parent)
+        internal MsgMessage(bool unicode, MsgMessage parent)
         {
             this.unicode = unicode;
             customPropertyNames = parent == null ? new MsgCustomPropertyNames() : parent.customPropertyNames;
@@ -115,18 +115,18 @@ namespace qbmws
             {
                 string path = CompoundFileArchive.CombinePath(storage, AttachmentPrefix + i.ToString("X8"));
                 writer.AddStorage(path);
-                MsgPropertyStream.Write(attachments[i].ythas, writer, path, new byte[8], ansi);
+                MsgPropertyStream.Write(attachments[i].Properties, writer, path, new byte[8], ansi);
             }
         }
 
         /// <summary>
         /// Reads a .msg file from the stream's current position.
         /// </summary>
-        internal static rksuj Load(Stream input)
+        internal static MsgMessage Load(Stream input)
         {
-            using (ldezj reader = new ldezj(input, true))
+            using (CompoundFileReader reader = new CompoundFileReader(input, true))
             {
-                rksuj message = new rksuj(true, null);
+                MsgMessage message = new MsgMessage(true, null);
                 message.customPropertyNames.Read(reader);
                 message.Read(reader, string.Empty, 32, Encoding.GetEncoding(1252));
                 return message;
@@ -137,29 +137,29 @@ namespace qbmws
         /// Reads the message from a storage. An attachment's object storage becomes an embedded
         /// message, or, for an OLE object, the data of its CONTENTS stream.
         /// </summary>
-        private void Read(ldezj reader, string storage, int headerSize, Encoding ansi)
+        private void Read(CompoundFileReader reader, string storage, int headerSize, Encoding ansi)
         {
             ansi = MsgPropertyStream.Read(properties, reader, storage, headerSize, ansi);
-            foreach (myiof entry in reader.GetChildren(storage))
+            foreach (CompoundFileEntry entry in reader.GetChildren(storage))
             {
-                string path = CompoundFileArchive.CombinePath(storage, entry.yfxvn);
-                if (entry.yfxvn.StartsWith(RecipientPrefix, StringComparison.OrdinalIgnoreCase))
+                string path = CompoundFileArchive.CombinePath(storage, entry.Name);
+                if (entry.Name.StartsWith(RecipientPrefix, StringComparison.OrdinalIgnoreCase))
                 {
                     MsgPropertyCollection recipient = new MsgPropertyCollection(this);
                     MsgPropertyStream.Read(recipient, reader, path, 8, ansi);
                     recipients.Add(recipient);
                 }
-                else if (entry.yfxvn.StartsWith(AttachmentPrefix, StringComparison.OrdinalIgnoreCase))
+                else if (entry.Name.StartsWith(AttachmentPrefix, StringComparison.OrdinalIgnoreCase))
                 {
-                    scpfh attachment = new scpfh(this);
-                    MsgPropertyCollection props = attachment.ythas;
+                    MsgAttachment attachment = new MsgAttachment(this);
+                    MsgPropertyCollection props = attachment.Properties;
                     MsgPropertyStream.Read(props, reader, path, 8, ansi);
                     string data = MsgPropertyStream.GetStreamName(path, (int)MsgPropertyTag.AttachDataObject, MsgPropertyType.Object);
                     if (reader.FindEntry(data) != null && !props.ContainsTag(MsgPropertyTag.AttachDataObject))
                     {
                         if (props.GetPropertyValue<int>(MsgPropertyTag.AttachMethod) == EmbeddedMessage)
                         {
-                            rksuj message = new rksuj(true, this);
+                            MsgMessage message = new MsgMessage(true, this);
                             message.Read(reader, data, 24, ansi);
                             props.Add(new MsgProperty(props, MsgPropertyTag.AttachDataObject, MsgPropertyType.Object, message));
                         }
@@ -177,17 +177,17 @@ namespace qbmws
         /// The data an OLE object storage presents: its CONTENTS stream, or, without one, the
         /// storage itself as a compound file.
         /// </summary>
-        private static byte[] ReadOleObject(ldezj reader, string storage)
+        private static byte[] ReadOleObject(CompoundFileReader reader, string storage)
         {
             MemoryStream output = new MemoryStream();
             using (CompoundFileWriter writer = new CompoundFileWriter(output, true))
             {
-                foreach (KeyValuePair<string, myiof> entry in reader.Entries)
+                foreach (KeyValuePair<string, CompoundFileEntry> entry in reader.Entries)
                 {
                     if (!entry.Key.StartsWith(storage + CompoundFileArchive.PathSeparator, StringComparison.OrdinalIgnoreCase))
                         continue;
                     string path = entry.Key.Substring(storage.Length + 1);
-                    if (entry.Value.Type == myiof.StreamType)
+                    if (entry.Value.Type == CompoundFileEntry.StreamType)
                         writer.AddStream(path, entry.Value.Data);
                     else
                         writer.AddStorage(path);

@@ -7,7 +7,7 @@ namespace qbmws
     /// An attachment of an Outlook message: its properties hold the data, or the embedded message,
     /// with the names, MIME type and content id.
     /// </summary>
-    internal class scpfh
+    internal class MsgAttachment
     {
         private const int ByValue = 1;
         private const int EmbeddedMessage = 5;
@@ -17,12 +17,12 @@ namespace qbmws
         /// <summary>
         /// An attachment whose properties are read afterwards.
         /// </summary>
-        internal scpfh(rksuj owner)
+        internal MsgAttachment(MsgMessage owner)
         {
             properties = new MsgPropertyCollection(owner);
         }
 
-        internal scpfh(rksuj owner, rksuj message, int number, string fileName)
+        internal MsgAttachment(MsgMessage owner, MsgMessage message, int number, string fileName)
             : this(owner)
         {
             SetNumberAndName(number, fileName);
@@ -31,12 +31,12 @@ namespace qbmws
             properties.SetProperty(MsgPropertyTag.RenderingPosition, -1);
         }
 
-        internal scpfh(rksuj owner, Stream stream, int number, string name, string mediaType)
+        internal MsgAttachment(MsgMessage owner, Stream stream, int number, string name, string mediaType)
             : this(owner, stream, number, name, mediaType, null, null, null)
         {
         }
 
-        internal scpfh(rksuj owner, Stream stream, int number, string name, string mediaType, string contentId, string depth, string renderingIdentifier)
+        internal MsgAttachment(MsgMessage owner, Stream stream, int number, string name, string mediaType, string contentId, string depth, string renderingIdentifier)
             : this(owner, stream, number, name, mediaType, contentId, depth, renderingIdentifier, null)
         {
         }
@@ -46,7 +46,7 @@ namespace qbmws
         /// missing content id; a rendering placement that is not a number leaves the position
         /// unset (-1).
         /// </summary>
-        internal scpfh(rksuj owner, Stream stream, int number, string name, string mediaType, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
+        internal MsgAttachment(MsgMessage owner, Stream stream, int number, string name, string mediaType, string contentId, string depth, string renderingIdentifier, string renderingPlacement)
             : this(owner)
         {
             MemoryStream data = new MemoryStream();
@@ -60,7 +60,7 @@ namespace qbmws
             properties.SetProperty(MsgPropertyTag.RenderingPosition, renderingPlacement != null && iazca.lzaey(renderingPlacement, out position) ? position : -1);
         }
 
-        public MsgPropertyCollection ythas
+        public MsgPropertyCollection Properties
         {
             get { return properties; }
         }

@@ -6,7 +6,7 @@ namespace MailConverter
     /// One directory entry of a compound file: the root, a storage holding other entries, or a
     /// stream holding data.
     /// </summary>
-    internal class myiof
+    internal class CompoundFileEntry
     {
         internal const byte StorageType = 1;
         internal const byte StreamType = 2;
@@ -15,9 +15,9 @@ namespace MailConverter
         /// <summary>
         /// Entry name, at most 31 characters.
         /// </summary>
-        public readonly string yfxvn;
+        public readonly string Name;
         public readonly byte Type;
-        public readonly List<myiof> Children = new List<myiof>();
+        public readonly List<CompoundFileEntry> Children = new List<CompoundFileEntry>();
 
         /// <summary>
         /// Content of a stream; null for storages.
@@ -29,31 +29,31 @@ namespace MailConverter
         /// </summary>
         internal int StartSector;
 
-        public myiof(string name, byte type)
+        public CompoundFileEntry(string name, byte type)
         {
-            yfxvn = name;
+            Name = name;
             Type = type;
         }
 
         /// <summary>
         /// Opens the content of a stream entry for reading.
         /// </summary>
-        public xzxqg kyngs()
+        public CompoundFileDataStream OpenStream()
         {
-            return new xzxqg(Data ?? new byte[0]);
+            return new CompoundFileDataStream(Data ?? new byte[0]);
         }
 
         /// <summary>
         /// The entries of a storage, in directory order.
         /// </summary>
-        public myiof[] dnios()
+        public CompoundFileEntry[] GetChildren()
         {
             return Children.ToArray();
         }
 
         public override string ToString()
         {
-            return yfxvn;
+            return Name;
         }
     }
 }

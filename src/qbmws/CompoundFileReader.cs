@@ -11,15 +11,15 @@ namespace qbmws
     /// position. The directory and all stream data are read when it is opened, so a damaged file
     /// fails there with a <see cref="CompoundFileException"/>.
     /// </summary>
-    internal class ldezj : CompoundFileArchive
+    internal class CompoundFileReader : CompoundFileArchive
     {
         private const int NoStream = -1;
         private const int EntrySize = 128;
 
         private readonly Stream stream;
         private readonly long baseOffset;
-        private readonly xzxqg header;
-        private readonly Dictionary<string, myiof> entries = new Dictionary<string, myiof>(StringComparer.OrdinalIgnoreCase);
+        private readonly CompoundFileDataStream header;
+        private readonly Dictionary<string, CompoundFileEntry> entries = new Dictionary<string, CompoundFileEntry>(StringComparer.OrdinalIgnoreCase);
         private readonly List<int> fat = new List<int>();
         private readonly List<int> miniFat = new List<int>();
         private readonly List<int> difat = new List<int>();
@@ -28,16 +28,16 @@ namespace qbmws
         private readonly int miniStreamCutoff;
         private readonly long sectorCount;
         private readonly byte[] directory;
-        private readonly myiof root;
+        private readonly CompoundFileEntry root;
 
-        public ldezj(Stream fileStream, bool leaveOpen) : base(fileStream, leaveOpen)
+        public CompoundFileReader(Stream fileStream, bool leaveOpen) : base(fileStream, leaveOpen)
         {
             stream = fileStream;
             baseOffset = fileStream.Position;
             byte[] block = new byte[512];
             if (ReadAt(baseOffset, block) < block.Length)
                 throw new CompoundFileException("The compound file is truncated: its header is incomplete.");
-            header = new xzxqg(block);
+            header = new CompoundFileDataStream(block);
             BinaryReader r = new BinaryReader(header);
             if (r.ReadInt64() != Signature)
                 throw new CompoundFileException("Not a compound file: the signature is missing.");
@@ -77,17 +77,17 @@ namespace qbmws
 
             directory = ReadChain(firstDirectorySector, -1);
             AddEntries(miniFat, ReadChain(firstMiniFatSector, -1));
-            if (directory.Length < EntrySize || directory[66] != myiof.RootType)
+            if (directory.Length < EntrySize || directory[66] != CompoundFileEntry.RootType)
                 throw new CompoundFileException("The compound file has no root entry.");
-            root = new myiof(GetName(0), myiof.RootType);
+            root = new CompoundFileEntry(GetName(0), CompoundFileEntry.RootType);
             root.Data = ReadChain(BitConverter.ToInt32(directory, 116), GetSize(0));
             AddChildren(root, string.Empty, BitConverter.ToInt32(directory, 76), new bool[directory.Length / EntrySize]);
         }
 
         internal override Stream BaseStream { get { return stream; } }
-        internal override xzxqg Header { get { return header; } }
-        internal override Dictionary<string, myiof> Entries { get { return entries; } }
-        internal override myiof RootEntry { get { return root; } }
+        internal override CompoundFileDataStream Header { get { return header; } }
+        internal override Dictionary<string, CompoundFileEntry> Entries { get { return entries; } }
+        internal override CompoundFileEntry RootEntry { get { return root; } }
         internal override List<int> Fat { get { return fat; } }
         internal override List<int> MiniFat { get { return miniFat; } }
         internal override List<int> Difat { get { return difat; } }
@@ -104,7 +104,7 @@ namespace qbmws
         /// Walks one red-black tree of siblings in order (left, entry, right), so each storage
         /// lists its entries sorted, and descends into the storages met.
         /// </summary>
-        private void AddChildren(myiof parent, string path, int id, bool[] seen)
+        private void AddChildren(CompoundFileEntry parent, string path, int id, bool[] seen)
         {
             if (id == NoStream)
                 return;
@@ -114,14 +114,14 @@ namespace qbmws
             int offset = id * EntrySize;
             AddChildren(parent, path, BitConverter.ToInt32(directory, offset + 68), seen);
             byte type = directory[offset + 66];
-            if (type != myiof.StorageType && type != myiof.StreamType)
+            if (type != CompoundFileEntry.StorageType && type != CompoundFileEntry.StreamType)
                 throw new CompoundFileException("Directory entry {0} has the invalid type {1}.", id, type);
-            myiof entry = new myiof(GetName(id), type);
-            string entryPath = CombinePath(path, entry.yfxvn);
+            CompoundFileEntry entry = new CompoundFileEntry(GetName(id), type);
+            string entryPath = CombinePath(path, entry.Name);
             entries[entryPath] = entry;
             parent.Children.Add(entry);
             entry.StartSector = BitConverter.ToInt32(directory, offset + 116);
-            if (type == myiof.StreamType)
+            if (type == CompoundFileEntry.StreamType)
             {
                 long size = GetSize(id);
                 entry.Data = size < miniStreamCutoff ? ReadMiniChain(entry.StartSector, (int)size) : ReadChain(entry.StartSector, size);
