@@ -8,7 +8,7 @@ namespace qbmws
     {
         /// <summary>Initializes a new instance of the <see cref="AttributeElement"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed and its parameter.</param>
-        public AttributeElement(jyecx controlWordInfo)
+        public AttributeElement(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
         }

@@ -5,7 +5,7 @@ namespace qbmws
     /// <summary>
     /// Represents the top element of an HTML document that has been converted from RTF.
     /// </summary>
-    internal class BodyElement : bxbja
+    internal class BodyElement : GroupElement
     {
         /// <summary>Gets the tag used for this body element.</summary>
         public override string udgxx { get { return vkaaa == null ? "body" : "div"; } }
@@ -14,17 +14,17 @@ namespace qbmws
         public override bool nlaft { get { return udgxx != "div"; } }
 
         /// <summary>Gets the global paragraph style.</summary>
-        public paema ParagraphStyle { get { return (paema)ipniy; } }
+        public ParagraphStyle ParagraphStyle { get { return (ParagraphStyle)ipniy; } }
 
         /// <summary>Initializes a new instance of the <see cref="BodyElement"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
         /// <param name="top">A reference to the topmost group of the document.</param>
-        public BodyElement(jyecx controlWordInfo, paema top)
+        public BodyElement(ControlWordInfo controlWordInfo, ParagraphStyle top)
             : base(controlWordInfo, top)
         {
             // The body always starts with one empty child built from the same control word, so it
             // never begins with zero children.
-            sgfyu(new swtvy("", controlWordInfo, controlWordInfo.yuzzx));
+            sgfyu(new SpanElement("", controlWordInfo, controlWordInfo.yuzzx));
         }
 
         /// <summary>Gets this group's root group.</summary>
@@ -46,7 +46,7 @@ namespace qbmws
                     // Order matters: the state is reset first, so the new global paragraph style
                     // is built from the reset state and not from the old paragraph.
                     hugvj.mxqjo();
-                    ipniy = new paema(hugvj);
+                    ipniy = new ParagraphStyle(hugvj);
                     break;
                 case "intbl":
                 case "trowd":
@@ -59,28 +59,28 @@ namespace qbmws
 
                     // A table is created only when not already inside one, so repeated "intbl" or
                     // "trowd" words within a table do not nest new tables.
-                    if (vkaaa is qlhbb == false)
+                    if (vkaaa is CellGroup == false)
                     {
-                        var table = new itomo(hugvj, vkaaa);
+                        var table = new TableGroup(hugvj, vkaaa);
                         vkaaa.sgfyu(table);
-                        hugvj.eatup = table.wukmn as dprti;
+                        hugvj.eatup = table.wukmn as RowGroup;
                     }
 
                     return true;
                 case "row":
                     // Outside a table "row" is ignored but still reported as handled. Inside one,
                     // a new row group is added and made current.
-                    var tableRow = vkaaa as qlhbb;
+                    var tableRow = vkaaa as CellGroup;
                     if (tableRow != null)
                     {
-                        tableRow.bcrgk.ittqt.sgfyu(new dprti(hugvj, tableRow.bcrgk.zvbhi));
+                        tableRow.bcrgk.ittqt.sgfyu(new RowGroup(hugvj, tableRow.bcrgk.zvbhi));
                         hugvj.eatup = tableRow.bcrgk.ittqt.wukmn;
                     }
 
                     return true;
                 case "cell":
                     // Outside a table "cell" is ignored but still reported as handled.
-                    var tableCell = vkaaa as qlhbb;
+                    var tableCell = vkaaa as CellGroup;
                     if (tableCell != null)
                     {
                         tableCell.bcrgk.oyppp();
@@ -90,19 +90,19 @@ namespace qbmws
                 case "qc":
                     // Alignment is set on both the current and the global style, and the word is
                     // not passed on.
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = tzwos.smoppAlignCenter;
+                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignCenter;
                     return true;
                 case "ql":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = tzwos.smoppAlignLeft;
+                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignLeft;
                     return true;
                 case "qr":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = tzwos.smoppAlignRight;
+                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignRight;
                     return true;
                 case "qj":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = tzwos.smoppJustify;
+                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppJustify;
                     return true;
                 case "qd":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = tzwos.smoppDistribute;
+                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppDistribute;
                     return true;
                 default:
                     // "sb" and "sa" set the spacing on the global style only, then fall through so
@@ -129,7 +129,7 @@ namespace qbmws
             // eiprh is read again on each pass because merging removes children.
             for (int i = 0; i < eiprh; i++)
             {
-                var span = this[i] as swtvy;
+                var span = this[i] as SpanElement;
                 if (span == null)
                 {
                     this[i].lhyva(); // Process nested elements.
@@ -142,7 +142,7 @@ namespace qbmws
                     break;
                 }
 
-                var nextSpan = this[i + 1] as swtvy;
+                var nextSpan = this[i + 1] as SpanElement;
                 // Spans merge only when their formatting objects are equal according to Equals.
                 if (nextSpan != null && span.ipniy.Equals(nextSpan.ipniy))
                 {

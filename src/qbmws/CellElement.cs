@@ -4,15 +4,15 @@ using System.Text;
 namespace qbmws
 {
     /// <summary>Holds the current cell settings.</summary>
-    internal partial class CellElement : ufsjr
+    internal partial class CellElement : CssElement
     {
         private int borderWidth;
 
         /// <summary>The cluster (resizable group) which represents the current table.</summary>
-        internal itomo Table { get { return ContentGroup.ittqt; } }
+        internal TableGroup Table { get { return ContentGroup.ittqt; } }
 
         /// <summary>The group which holds the cell's content.</summary>
-        internal dprti ContentGroup { get; private set; }
+        internal RowGroup ContentGroup { get; private set; }
 
         /// <summary>Gets or sets a value indicating whether this cell shall be rendered as white space (<c>"\clcbpatraw"</c>).</summary>
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly")]
@@ -51,7 +51,7 @@ namespace qbmws
         /// <summary>Initializes a new instance of the <see cref="CellElement"/> class.</summary>
         /// <param name="cellGroup">The cell group.</param>
         /// <param name="top">The top group.</param>
-        public CellElement(jyecx cellGroup, dprti top)
+        public CellElement(ControlWordInfo cellGroup, RowGroup top)
             : base(cellGroup)
         {
             ContentGroup = top;

@@ -25,7 +25,7 @@ namespace qbmws
 
         /// <summary>Initializes a new instance of the <see cref="CharacterStyle"/> class with plain formatting.</summary>
         /// <param name="controlWordInfo">The control word info.</param>
-        internal CharacterStyle(jyecx controlWordInfo)
+        internal CharacterStyle(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             Decoration = new TextDecoration(controlWordInfo);

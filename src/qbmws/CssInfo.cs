@@ -7,11 +7,11 @@ namespace qbmws
     internal abstract class CssInfo
     {
         /// <summary>A reference to all control words.</summary>
-        public readonly jyecx WordInfo;
+        public readonly ControlWordInfo WordInfo;
 
         /// <summary>Initializes a new instance of the <see cref="CssInfo"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        public CssInfo(jyecx controlWordInfo)
+        public CssInfo(ControlWordInfo controlWordInfo)
         {
             // Assigned only here. Because it is readonly, the field cannot be reassigned after
             // construction.

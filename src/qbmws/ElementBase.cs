@@ -4,7 +4,7 @@ namespace qbmws
     internal abstract class ElementBase
     {
         /// <summary>A reference to all control words.</summary>
-        public readonly jyecx WordInfo;
+        public readonly ControlWordInfo WordInfo;
 
         /// <summary>Serializes this element subset to HTML.</summary>
         /// <returns>The serialized HTML string representing this element and its children.</returns>
@@ -12,7 +12,7 @@ namespace qbmws
 
         /// <summary>Initializes a new instance of the <see cref="ElementBase"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        public ElementBase(jyecx controlWordInfo)
+        public ElementBase(ControlWordInfo controlWordInfo)
         {
             // Assigned only in the constructor. MemberwiseClone copies fields as they are,
             // readonly ones included, so a clone from CloneElement carries the same WordInfo.

@@ -8,7 +8,7 @@ namespace qbmws
 
         /// <summary>Initializes a new instance of the <see cref="FontCss"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontCss(jyecx controlWordInfo)
+        internal FontCss(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             // No name and charset 0 until they are assigned.
@@ -20,7 +20,7 @@ namespace qbmws
         /// <param name="fontName">The name of the font entry.</param>
         /// <param name="charSet">The character set.</param>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontCss(string fontName, int charSet, jyecx controlWordInfo)
+        internal FontCss(string fontName, int charSet, ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             name = fontName;

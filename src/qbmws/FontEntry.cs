@@ -19,7 +19,7 @@ namespace qbmws
         /// Initializes a new instance of the <see cref="FontEntry"/> class.
         /// </summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontEntry(jyecx controlWordInfo)
+        internal FontEntry(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             fontName = null;
@@ -52,7 +52,7 @@ namespace qbmws
         /// <param name="fontName">Name of the font.</param>
         /// <param name="charSet">The character set.</param>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontEntry(string fontName, int charSet, jyecx controlWordInfo)
+        internal FontEntry(string fontName, int charSet, ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             this.fontName = fontName;

@@ -7,7 +7,7 @@ namespace qbmws
 
         /// <summary>Initializes a new instance of the <see cref="FontSize"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontSize(jyecx controlWordInfo)
+        internal FontSize(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             // -1 is the "not set" marker that ToCss checks for.
@@ -17,7 +17,7 @@ namespace qbmws
         /// <summary>Initializes a new instance of the <see cref="FontSize"/> class.</summary>
         /// <param name="value">The value.</param>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal FontSize(int value, jyecx controlWordInfo)
+        internal FontSize(int value, ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
             // Zero and negative sizes are stored as -1 so they count as unset. The Size setter

@@ -11,13 +11,13 @@ namespace qbmws {
   /// Holds a cell's row, column and span plus a link to its parent. All four are plain fields, with
   /// no validation and no checks between them.
   /// </summary>
-  internal partial class CellElement:ufsjr
+  internal partial class CellElement:CssElement
   {
-    private tzwos parent;
+    private ParagraphAlignment parent;
     private int column ;
     private int row ;
     private int span ;
-    public tzwos Parent
+    public ParagraphAlignment Parent
     {
       get
       {
@@ -64,7 +64,7 @@ namespace qbmws {
         this.span = value ;
       }
     }
-    public CellElement(jyecx codepageDecoder):base(codepageDecoder)
+    public CellElement(ControlWordInfo codepageDecoder):base(codepageDecoder)
     {
     }
     /// <summary>
@@ -85,9 +85,9 @@ namespace qbmws {
   using Rebex.Mime ;
   using Rebex.Mime.Headers ;
   using Rebex.Security.Certificates ;
-  internal class TableElement:ufsjr
+  internal class TableElement:CssElement
   {
-    public TableElement(jyecx codepageDecoder):base(codepageDecoder)
+    public TableElement(ControlWordInfo codepageDecoder):base(codepageDecoder)
     {
     }
     internal override string sxhdj()

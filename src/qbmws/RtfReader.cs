@@ -65,7 +65,7 @@ namespace qbmws
         }
 
         /// <summary>Gets or sets the control word info given to the font table entries.</summary>
-        internal jyecx Info { get; set; }
+        internal ControlWordInfo Info { get; set; }
 
         /// <summary>Called at the start of a group that is read.</summary>
         protected abstract void OnGroupStart();

@@ -19,20 +19,20 @@ namespace qbmws
         internal CharacterStyle Style;
 
         /// <summary>The paragraph formatting in force.</summary>
-        internal paema pebsg;
+        internal ParagraphStyle pebsg;
 
         /// <summary>The table (or its row) that paragraphs marked \intbl go to, or <c>null</c> outside tables.</summary>
-        internal bxbja eatup;
+        internal GroupElement eatup;
 
         /// <summary>Initializes a new instance of the <see cref="RtfTreeReader"/> class.</summary>
         /// <param name="rtf">The RTF document.</param>
         internal RtfTreeReader(byte[] rtf)
             : base(rtf)
         {
-            Info = new jyecx(this);
+            Info = new ControlWordInfo(this);
             Style = new CharacterStyle(Info);
             mxqjo();
-            root = new BodyElement(Info, new paema(this));
+            root = new BodyElement(Info, new ParagraphStyle(this));
         }
 
         /// <summary>Reads the document and returns it as HTML.</summary>
@@ -52,7 +52,7 @@ namespace qbmws
         internal void mxqjo()
         {
             pebsg = null;
-            pebsg = new paema(this);
+            pebsg = new ParagraphStyle(this);
         }
 
         /// <summary>Gets the font with the specified number, or <c>null</c>.</summary>
@@ -91,7 +91,7 @@ namespace qbmws
                 filled = true;
             }
 
-            paragraph.sgfyu(new swtvy(text, Info, Info.yuzzx));
+            paragraph.sgfyu(new SpanElement(text, Info, Info.yuzzx));
         }
 
         /// <summary>Ends the paragraph at \par, \cell and \row; hands the other words to the paragraph.</summary>
@@ -134,7 +134,7 @@ namespace qbmws
         {
             if (paragraph == null)
             {
-                paragraph = new BodyElement(Info, new paema(this));
+                paragraph = new BodyElement(Info, new ParagraphStyle(this));
                 filled = false;
                 root.sgfyu(paragraph);
                 Place(false);
@@ -148,7 +148,7 @@ namespace qbmws
         /// </summary>
         private void Place(bool open)
         {
-            bxbja target = root;
+            GroupElement target = root;
             if (eatup != null)
             {
                 if (open && !pebsg.secnw)
@@ -157,7 +157,7 @@ namespace qbmws
                 }
                 else
                 {
-                    target = (eatup as dprti ?? (dprti)eatup.wukmn).Cell(open);
+                    target = (eatup as RowGroup ?? (RowGroup)eatup.wukmn).Cell(open);
                 }
             }
 
@@ -168,7 +168,7 @@ namespace qbmws
             }
         }
 
-        private static void Remove(bxbja element)
+        private static void Remove(GroupElement element)
         {
             var parent = element.vkaaa;
             for (int i = 0; i < parent.eiprh; i++)

@@ -5,7 +5,7 @@ namespace qbmws
     {
         /// <summary>Initializes a new instance of the <see cref="TextDecoration"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
-        internal TextDecoration(jyecx controlWordInfo)
+        internal TextDecoration(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
         }

@@ -9,7 +9,7 @@ namespace qbmws
         /// <summary>
         /// Holds no state of its own and only passes the control word info on to ElementBase.
         /// </summary>
-        public UngroupElement(jyecx controlWordInfo)
+        public UngroupElement(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
         }

@@ -1,11 +1,11 @@
 namespace qbmws
 {
     /// <summary>A table cell: its children are its paragraphs.</summary>
-    internal class qlhbb : bxbja
+    internal class CellGroup : GroupElement
     {
-        /// <summary>Initializes a new instance of the <see cref="qlhbb"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="CellGroup"/> class.</summary>
         /// <param name="controlWordInfo">The control word info.</param>
-        internal qlhbb(jyecx controlWordInfo)
+        internal CellGroup(ControlWordInfo controlWordInfo)
             : base(controlWordInfo, null)
         {
         }
@@ -17,9 +17,9 @@ namespace qbmws
         }
 
         /// <summary>Gets the row of this cell.</summary>
-        internal dprti bcrgk
+        internal RowGroup bcrgk
         {
-            get { return (dprti)vkaaa; }
+            get { return (RowGroup)vkaaa; }
         }
 
         /// <summary>Serializes the cell; a cell that got no paragraph gives nothing.</summary>

@@ -1,15 +1,15 @@
 namespace qbmws
 {
     /// <summary>A table: its children are its rows.</summary>
-    internal class itomo : bxbja
+    internal class TableGroup : GroupElement
     {
-        /// <summary>Initializes a new instance of the <see cref="itomo"/> class with its first row.</summary>
+        /// <summary>Initializes a new instance of the <see cref="TableGroup"/> class with its first row.</summary>
         /// <param name="state">The parser state.</param>
         /// <param name="container">The group the table is placed in.</param>
-        internal itomo(RtfTreeReader state, bxbja container)
+        internal TableGroup(RtfTreeReader state, GroupElement container)
             : base(state.Info, null)
         {
-            sgfyu(new dprti(state, null));
+            sgfyu(new RowGroup(state, null));
         }
 
         /// <summary>Gets the tag used for this element.</summary>

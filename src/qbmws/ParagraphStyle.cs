@@ -1,7 +1,7 @@
 namespace qbmws
 {
     /// <summary>The formatting of a paragraph.</summary>
-    internal class paema : CssInfo
+    internal class ParagraphStyle : CssInfo
     {
         private static readonly string[] Alignments = { null, "center", "right", "justify", "justify" };
 
@@ -9,7 +9,7 @@ namespace qbmws
         internal bool secnw;
 
         /// <summary>The alignment.</summary>
-        internal tzwos rhfgi;
+        internal ParagraphAlignment rhfgi;
 
         /// <summary>The space before the paragraph (\sb) [twips].</summary>
         internal int vqlua;
@@ -17,9 +17,9 @@ namespace qbmws
         /// <summary>The space after the paragraph (\sa) [twips].</summary>
         internal int kcdwx;
 
-        /// <summary>Initializes a new instance of the <see cref="paema"/> class with the paragraph formatting in force.</summary>
+        /// <summary>Initializes a new instance of the <see cref="ParagraphStyle"/> class with the paragraph formatting in force.</summary>
         /// <param name="state">The parser state.</param>
-        internal paema(RtfTreeReader state)
+        internal ParagraphStyle(RtfTreeReader state)
             : base(state.Info)
         {
             var current = state.pebsg;

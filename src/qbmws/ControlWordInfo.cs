@@ -4,14 +4,14 @@ namespace qbmws
     /// What the elements of the converted tree know of the RTF reader: the parser state, the character
     /// formatting in force, and the code page and tables through it.
     /// </summary>
-    internal sealed class jyecx
+    internal sealed class ControlWordInfo
     {
         /// <summary>The parser state of the document.</summary>
         internal readonly RtfTreeReader State;
 
-        /// <summary>Initializes a new instance of the <see cref="jyecx"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="ControlWordInfo"/> class.</summary>
         /// <param name="state">The parser state of the document.</param>
-        internal jyecx(RtfTreeReader state)
+        internal ControlWordInfo(RtfTreeReader state)
         {
             State = state;
         }

@@ -5,17 +5,17 @@ using System.Text;
 namespace qbmws
 {
     /// <summary>Base class of the elements of the converted tree that hold child elements (groups).</summary>
-    internal abstract class bxbja : ElementBase
+    internal abstract class GroupElement : ElementBase
     {
-        private readonly List<bxbja> children = new List<bxbja>();
+        private readonly List<GroupElement> children = new List<GroupElement>();
 
         /// <summary>The formatting of this group: a paragraph style, a character style or none.</summary>
         internal CssInfo ipniy;
 
-        /// <summary>Initializes a new instance of the <see cref="bxbja"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="GroupElement"/> class.</summary>
         /// <param name="controlWordInfo">The control word info.</param>
         /// <param name="style">The formatting of this group.</param>
-        protected bxbja(jyecx controlWordInfo, CssInfo style)
+        protected GroupElement(ControlWordInfo controlWordInfo, CssInfo style)
             : base(controlWordInfo)
         {
             ipniy = style;
@@ -31,7 +31,7 @@ namespace qbmws
         }
 
         /// <summary>Gets the parent group, or <c>null</c> for the root.</summary>
-        internal bxbja vkaaa { get; private set; }
+        internal GroupElement vkaaa { get; private set; }
 
         /// <summary>Gets the parser state.</summary>
         internal RtfTreeReader hugvj
@@ -46,19 +46,19 @@ namespace qbmws
         }
 
         /// <summary>Gets the child at the specified index.</summary>
-        internal bxbja this[int index]
+        internal GroupElement this[int index]
         {
             get { return children[index]; }
         }
 
         /// <summary>Gets the last child, or <c>null</c> if there is none.</summary>
-        internal bxbja wukmn
+        internal GroupElement wukmn
         {
             get { return children.Count == 0 ? null : children[children.Count - 1]; }
         }
 
         /// <summary>Appends a child.</summary>
-        internal void sgfyu(bxbja child)
+        internal void sgfyu(GroupElement child)
         {
             child.vkaaa = this;
             children.Add(child);

@@ -1,6 +1,6 @@
 namespace qbmws
 {
-	internal static class fuvda
+	internal static class AlgorithmNames
 	{
 		/// <summary>
 		/// The decimal number at the end of an algorithm name, e.g. 768 for "mlkem768"; zero when

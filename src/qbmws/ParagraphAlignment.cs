@@ -1,7 +1,7 @@
 namespace qbmws
 {
     /// <summary>Paragraph alignments set by the RTF control words \ql, \qc, \qr, \qj and \qd.</summary>
-    internal enum tzwos
+    internal enum ParagraphAlignment
     {
         smoppAlignLeft,
         smoppAlignCenter,

@@ -1,11 +1,11 @@
 namespace qbmws
 {
     /// <summary>Base class of the elements that contribute CSS declarations (tables and cells).</summary>
-    internal abstract class ufsjr : UngroupElement
+    internal abstract class CssElement : UngroupElement
     {
-        /// <summary>Initializes a new instance of the <see cref="ufsjr"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="CssElement"/> class.</summary>
         /// <param name="controlWordInfo">The control word info.</param>
-        protected ufsjr(jyecx controlWordInfo)
+        protected CssElement(ControlWordInfo controlWordInfo)
             : base(controlWordInfo)
         {
         }

@@ -3,15 +3,15 @@ using System.Net;
 namespace qbmws
 {
     /// <summary>A run of text with one character formatting (an HTML span).</summary>
-    internal class swtvy : bxbja
+    internal class SpanElement : GroupElement
     {
         private string text;
 
-        /// <summary>Initializes a new instance of the <see cref="swtvy"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="SpanElement"/> class.</summary>
         /// <param name="text">The text.</param>
         /// <param name="controlWordInfo">The control word info.</param>
         /// <param name="style">The character formatting of the text.</param>
-        public swtvy(string text, jyecx controlWordInfo, CharacterStyle style)
+        public SpanElement(string text, ControlWordInfo controlWordInfo, CharacterStyle style)
             : base(controlWordInfo, style)
         {
             this.text = text;

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 namespace qbmws
 {
-    /// <summary>A table row: its children are its cells (<see cref="qlhbb"/>).</summary>
-    internal class dprti : bxbja
+    /// <summary>A table row: its children are its cells (<see cref="CellGroup"/>).</summary>
+    internal class RowGroup : GroupElement
     {
         private CellElement next;
         private int right;
@@ -13,10 +13,10 @@ namespace qbmws
         /// <summary>The settings of the row's cells, in order (from \cellx and the cell words before each).</summary>
         internal List<CellElement> zvbhi;
 
-        /// <summary>Initializes a new instance of the <see cref="dprti"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="RowGroup"/> class.</summary>
         /// <param name="state">The parser state.</param>
         /// <param name="cells">The cell settings of the row before, kept until the row defines its own.</param>
-        internal dprti(RtfTreeReader state, List<CellElement> cells)
+        internal RowGroup(RtfTreeReader state, List<CellElement> cells)
             : base(state.Info, null)
         {
             zvbhi = cells;
@@ -30,9 +30,9 @@ namespace qbmws
         }
 
         /// <summary>Gets the table of this row.</summary>
-        internal itomo ittqt
+        internal TableGroup ittqt
         {
-            get { return (itomo)vkaaa; }
+            get { return (TableGroup)vkaaa; }
         }
 
         /// <summary>Ends the current cell (\cell): the next content starts a new one.</summary>
@@ -42,15 +42,15 @@ namespace qbmws
         }
 
         /// <summary>Gets the cell content goes to: with <paramref name="open"/>, a new cell after an ended one.</summary>
-        internal qlhbb Cell(bool open)
+        internal CellGroup Cell(bool open)
         {
             if (eiprh == 0 || (open && closed))
             {
-                sgfyu(new qlhbb(WordInfo));
+                sgfyu(new CellGroup(WordInfo));
                 closed = false;
             }
 
-            return (qlhbb)wukmn;
+            return (CellGroup)wukmn;
         }
 
         /// <summary>Handles the words that define the row's cells.</summary>
