@@ -309,7 +309,7 @@ namespace qbmws
 
             // The key size is derived from the name; a zero size rejects the name even though it
             // was recognised.
-            fktvt           keySize       = new fktvt(AlgorithmNames.ytvgd(complexName));
+            fktvt           keySize       = new fktvt(AlgorithmNames.TrailingNumber(complexName));
 
             if (keySize.pnhiw == 0)
                 return null;
@@ -410,7 +410,7 @@ namespace qbmws
             if (name.gyxjt == true)
                 return null;
 
-            fktvt           keySize       = new fktvt(AlgorithmNames.ytvgd(complexName));
+            fktvt           keySize       = new fktvt(AlgorithmNames.TrailingNumber(complexName));
 
             if (keySize.pnhiw == 0)
                 return null;

@@ -8,13 +8,13 @@ namespace qbmws
     internal class BodyElement : GroupElement
     {
         /// <summary>Gets the tag used for this body element.</summary>
-        public override string udgxx { get { return vkaaa == null ? "body" : "div"; } }
+        public override string TagName { get { return Parent == null ? "body" : "div"; } }
 
         /// <summary>Gets a value indicating whether this element is rendered as the document body.</summary>
-        public override bool nlaft { get { return udgxx != "div"; } }
+        public override bool IsBody { get { return TagName != "div"; } }
 
         /// <summary>Gets the global paragraph style.</summary>
-        public ParagraphStyle ParagraphStyle { get { return (ParagraphStyle)ipniy; } }
+        public ParagraphStyle ParagraphStyle { get { return (ParagraphStyle)Style; } }
 
         /// <summary>Initializes a new instance of the <see cref="BodyElement"/> class.</summary>
         /// <param name="controlWordInfo">A structure containing the control word that was parsed (or inserted by NRTFTree) and its parameter.</param>
@@ -24,12 +24,12 @@ namespace qbmws
         {
             // The body always starts with one empty child built from the same control word, so it
             // never begins with zero children.
-            sgfyu(new SpanElement("", controlWordInfo, controlWordInfo.yuzzx));
+            AddChild(new SpanElement("", controlWordInfo, controlWordInfo.CurrentStyle));
         }
 
         /// <summary>Gets this group's root group.</summary>
         /// <returns> This group.</returns>
-        public override BodyElement rjcgt()
+        public override BodyElement GetRoot()
         {
             // The body is the root, so the search for the root group ends here.
             return this;
@@ -38,15 +38,15 @@ namespace qbmws
         /// <summary>Appends the specified child element to this element's children.</summary>
         /// <param name="controlWord">The control word of the inserted element.</param>
         /// <returns><c>true</c> if the <paramref name="controlWord"/> has been processed; <c>false</c> if the word cannot be handled or is ignored by this (or derived) classes.</returns>
-        internal override bool kxmzm(string controlWord)
+        internal override bool HandleControlWord(string controlWord)
         {
             switch (controlWord)
             {
                 case "pard":
                     // Order matters: the state is reset first, so the new global paragraph style
                     // is built from the reset state and not from the old paragraph.
-                    hugvj.mxqjo();
-                    ipniy = new ParagraphStyle(hugvj);
+                    State.ResetParagraph();
+                    Style = new ParagraphStyle(State);
                     break;
                 case "intbl":
                 case "trowd":
@@ -54,101 +54,101 @@ namespace qbmws
                     // global style; "trowd" only makes sure a table exists.
                     if (controlWord == "intbl")
                     {
-                        hugvj.pebsg.secnw = ParagraphStyle.secnw = true;
+                        State.ParagraphStyle.InTable = ParagraphStyle.InTable = true;
                     }
 
                     // A table is created only when not already inside one, so repeated "intbl" or
                     // "trowd" words within a table do not nest new tables.
-                    if (vkaaa is CellGroup == false)
+                    if (Parent is CellGroup == false)
                     {
-                        var table = new TableGroup(hugvj, vkaaa);
-                        vkaaa.sgfyu(table);
-                        hugvj.eatup = table.wukmn as RowGroup;
+                        var table = new TableGroup(State, Parent);
+                        Parent.AddChild(table);
+                        State.Table = table.LastChild as RowGroup;
                     }
 
                     return true;
                 case "row":
                     // Outside a table "row" is ignored but still reported as handled. Inside one,
                     // a new row group is added and made current.
-                    var tableRow = vkaaa as CellGroup;
-                    if (tableRow != null)
+                    var currentCell = Parent as CellGroup;
+                    if (currentCell != null)
                     {
-                        tableRow.bcrgk.ittqt.sgfyu(new RowGroup(hugvj, tableRow.bcrgk.zvbhi));
-                        hugvj.eatup = tableRow.bcrgk.ittqt.wukmn;
+                        currentCell.Row.Table.AddChild(new RowGroup(State, currentCell.Row.Cells));
+                        State.Table = currentCell.Row.Table.LastChild;
                     }
 
                     return true;
                 case "cell":
                     // Outside a table "cell" is ignored but still reported as handled.
-                    var tableCell = vkaaa as CellGroup;
+                    var tableCell = Parent as CellGroup;
                     if (tableCell != null)
                     {
-                        tableCell.bcrgk.oyppp();
+                        tableCell.Row.EndCell();
                     }
 
                     return true;
                 case "qc":
                     // Alignment is set on both the current and the global style, and the word is
                     // not passed on.
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignCenter;
+                    State.ParagraphStyle.Alignment = ParagraphStyle.Alignment = ParagraphAlignment.AlignCenter;
                     return true;
                 case "ql":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignLeft;
+                    State.ParagraphStyle.Alignment = ParagraphStyle.Alignment = ParagraphAlignment.AlignLeft;
                     return true;
                 case "qr":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppAlignRight;
+                    State.ParagraphStyle.Alignment = ParagraphStyle.Alignment = ParagraphAlignment.AlignRight;
                     return true;
                 case "qj":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppJustify;
+                    State.ParagraphStyle.Alignment = ParagraphStyle.Alignment = ParagraphAlignment.Justify;
                     return true;
                 case "qd":
-                    hugvj.pebsg.rhfgi = ParagraphStyle.rhfgi = ParagraphAlignment.smoppDistribute;
+                    State.ParagraphStyle.Alignment = ParagraphStyle.Alignment = ParagraphAlignment.Distribute;
                     return true;
                 default:
                     // "sb" and "sa" set the spacing on the global style only, then fall through so
-                    // base and wukmn still see the word.
+                    // base and LastChild still see the word.
                     if (controlWord.StartsWith("sb") && oxtqv.ihczk(controlWord, "sb", out var num))
                     {
-                        ParagraphStyle.vqlua = num;
+                        ParagraphStyle.SpaceBefore = num;
                     }
                     else if (controlWord.StartsWith("sa") && oxtqv.ihczk(controlWord, "sa", out num))
                     {
-                        ParagraphStyle.kcdwx = num;
+                        ParagraphStyle.SpaceAfter = num;
                     }
 
                     break;
             }
 
-            // Short-circuit: wukmn is asked only when the base class did not handle the word.
-            return base.kxmzm(controlWord) || wukmn.kxmzm(controlWord);
+            // Short-circuit: LastChild is asked only when the base class did not handle the word.
+            return base.HandleControlWord(controlWord) || LastChild.HandleControlWord(controlWord);
         }
 
         /// <summary>A second pass, which can e.g. combine adjacent identical elements.</summary>
-        public override void lhyva()
+        public override void PostProcess()
         {
-            // eiprh is read again on each pass because merging removes children.
-            for (int i = 0; i < eiprh; i++)
+            // ChildCount is read again on each pass because merging removes children.
+            for (int i = 0; i < ChildCount; i++)
             {
                 var span = this[i] as SpanElement;
                 if (span == null)
                 {
-                    this[i].lhyva(); // Process nested elements.
+                    this[i].PostProcess(); // Process nested elements.
                     continue;
                 }
 
                 // The last child has no right neighbour to merge with.
-                if (i == eiprh - 1)
+                if (i == ChildCount - 1)
                 {
                     break;
                 }
 
                 var nextSpan = this[i + 1] as SpanElement;
                 // Spans merge only when their formatting objects are equal according to Equals.
-                if (nextSpan != null && span.ipniy.Equals(nextSpan.ipniy))
+                if (nextSpan != null && span.Style.Equals(nextSpan.Style))
                 {
                     // The two spans have the same formatting and can be combined into one.
-                    span.jouru(nextSpan.siukv());
-                    jvzlu(i + 1);
+                    span.AppendText(nextSpan.GetText());
+                    RemoveChildAt(i + 1);
                     i--;   // Operate on new shifted down child element at the same spot next time. (Example "ABC" in RTF => 2x <span>A</span>, 1x <span>BC</span> => result "ABC".)
                 }
             }

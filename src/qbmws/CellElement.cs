@@ -9,7 +9,7 @@ namespace qbmws
         private int borderWidth;
 
         /// <summary>The cluster (resizable group) which represents the current table.</summary>
-        internal TableGroup Table { get { return ContentGroup.ittqt; } }
+        internal TableGroup Table { get { return ContentGroup.Table; } }
 
         /// <summary>The group which holds the cell's content.</summary>
         internal RowGroup ContentGroup { get; private set; }
@@ -49,12 +49,12 @@ namespace qbmws
         public double ExplicitWidth { get { return explicitWidth; } set { if (value >= 0) explicitWidth = value; } }
 
         /// <summary>Initializes a new instance of the <see cref="CellElement"/> class.</summary>
-        /// <param name="cellGroup">The cell group.</param>
-        /// <param name="top">The top group.</param>
-        public CellElement(ControlWordInfo cellGroup, RowGroup top)
-            : base(cellGroup)
+        /// <param name="controlWordInfo">The control word info.</param>
+        /// <param name="row">The row group.</param>
+        public CellElement(ControlWordInfo controlWordInfo, RowGroup row)
+            : base(controlWordInfo)
         {
-            ContentGroup = top;
+            ContentGroup = row;
         }
 
         /// <summary>Gets or sets this cell's final width.</summary>
@@ -84,7 +84,7 @@ namespace qbmws
 
             if (HasBorder)
             {
-                string borderStyle = WordInfo.mhqem(BorderWidth);
+                string borderStyle = WordInfo.BorderWidthCss(BorderWidth);
                 sb.Append(borderStyle);
             }
 

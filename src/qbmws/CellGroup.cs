@@ -11,32 +11,32 @@ namespace qbmws
         }
 
         /// <summary>Gets the tag used for this element.</summary>
-        public override string udgxx
+        public override string TagName
         {
             get { return "td"; }
         }
 
         /// <summary>Gets the row of this cell.</summary>
-        internal RowGroup bcrgk
+        internal RowGroup Row
         {
-            get { return (RowGroup)vkaaa; }
+            get { return (RowGroup)Parent; }
         }
 
         /// <summary>Serializes the cell; a cell that got no paragraph gives nothing.</summary>
         internal override string ToHtml()
         {
-            return eiprh == 0 ? string.Empty : base.ToHtml();
+            return ChildCount == 0 ? string.Empty : base.ToHtml();
         }
 
         /// <summary>Gets the attributes of the start tag from the cell's settings.</summary>
         protected override string Attributes()
         {
-            var row = bcrgk;
-            for (int i = 0; i < row.eiprh; i++)
+            var row = Row;
+            for (int i = 0; i < row.ChildCount; i++)
             {
-                if (row[i] == this && row.zvbhi != null && i < row.zvbhi.Count)
+                if (row[i] == this && row.Cells != null && i < row.Cells.Count)
                 {
-                    var cell = row.zvbhi[i];
+                    var cell = row.Cells[i];
                     string align = cell.VerticalAlignMiddle ? " valign=\"middle\"" : cell.VerticalAlignBottom ? " valign=\"bottom\"" : string.Empty;
                     return " style=\"" + cell.ToHtml() + "\"" + align;
                 }

@@ -17,13 +17,13 @@ namespace qbmws
         }
 
         /// <summary>Gets a copy of the character formatting in force.</summary>
-        internal CharacterStyle yuzzx
+        internal CharacterStyle CurrentStyle
         {
             get { return State.Style.Clone(); }
         }
 
         /// <summary>Gets the CSS border width for an RTF border width [twips].</summary>
-        internal string mhqem(int width)
+        internal string BorderWidthCss(int width)
         {
             return iazca.ccira("border-width:{0}pt;", width / 20.0);
         }

@@ -11,12 +11,12 @@ namespace qbmws
         }
 
         /// <summary>Gets the CSS declarations of this element.</summary>
-        internal abstract string sxhdj();
+        internal abstract string ToCss();
 
         /// <summary>Serializes this element to HTML: its CSS declarations.</summary>
         internal override string ToHtml()
         {
-            return sxhdj();
+            return ToCss();
         }
     }
 }

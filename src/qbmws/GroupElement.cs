@@ -10,7 +10,7 @@ namespace qbmws
         private readonly List<GroupElement> children = new List<GroupElement>();
 
         /// <summary>The formatting of this group: a paragraph style, a character style or none.</summary>
-        internal CssInfo ipniy;
+        internal CssInfo Style;
 
         /// <summary>Initializes a new instance of the <see cref="GroupElement"/> class.</summary>
         /// <param name="controlWordInfo">The control word info.</param>
@@ -18,29 +18,29 @@ namespace qbmws
         protected GroupElement(ControlWordInfo controlWordInfo, CssInfo style)
             : base(controlWordInfo)
         {
-            ipniy = style;
+            Style = style;
         }
 
         /// <summary>Gets the HTML tag of this group.</summary>
-        public abstract string udgxx { get; }
+        public abstract string TagName { get; }
 
         /// <summary>Gets a value indicating whether this element is rendered as the document body.</summary>
-        public virtual bool nlaft
+        public virtual bool IsBody
         {
             get { return false; }
         }
 
         /// <summary>Gets the parent group, or <c>null</c> for the root.</summary>
-        internal GroupElement vkaaa { get; private set; }
+        internal GroupElement Parent { get; private set; }
 
         /// <summary>Gets the parser state.</summary>
-        internal RtfTreeReader hugvj
+        internal RtfTreeReader State
         {
             get { return WordInfo.State; }
         }
 
         /// <summary>Gets the number of children.</summary>
-        internal int eiprh
+        internal int ChildCount
         {
             get { return children.Count; }
         }
@@ -52,45 +52,45 @@ namespace qbmws
         }
 
         /// <summary>Gets the last child, or <c>null</c> if there is none.</summary>
-        internal GroupElement wukmn
+        internal GroupElement LastChild
         {
             get { return children.Count == 0 ? null : children[children.Count - 1]; }
         }
 
         /// <summary>Appends a child.</summary>
-        internal void sgfyu(GroupElement child)
+        internal void AddChild(GroupElement child)
         {
-            child.vkaaa = this;
+            child.Parent = this;
             children.Add(child);
         }
 
         /// <summary>Removes the child at the specified index.</summary>
-        internal void jvzlu(int index)
+        internal void RemoveChildAt(int index)
         {
-            children[index].vkaaa = null;
+            children[index].Parent = null;
             children.RemoveAt(index);
         }
 
         /// <summary>Gets this group's root group.</summary>
-        public virtual BodyElement rjcgt()
+        public virtual BodyElement GetRoot()
         {
-            return vkaaa == null ? null : vkaaa.rjcgt();
+            return Parent == null ? null : Parent.GetRoot();
         }
 
         /// <summary>Handles a control word (name and number, e.g. "cellx1440").</summary>
         /// <returns><c>true</c> if the word has been processed. Here: words of the table being read go to its current row.</returns>
-        internal virtual bool kxmzm(string controlWord)
+        internal virtual bool HandleControlWord(string controlWord)
         {
-            var table = hugvj.eatup;
-            return table != null && table != this && table.kxmzm(controlWord);
+            var table = State.Table;
+            return table != null && table != this && table.HandleControlWord(controlWord);
         }
 
         /// <summary>A second pass, which can e.g. combine adjacent identical elements.</summary>
-        public virtual void lhyva()
+        public virtual void PostProcess()
         {
             foreach (var child in children)
             {
-                child.lhyva();
+                child.PostProcess();
             }
         }
 
@@ -104,19 +104,19 @@ namespace qbmws
             }
 
             // An empty paragraph still takes its line.
-            if (sb.Length == 0 && udgxx == "div")
+            if (sb.Length == 0 && TagName == "div")
             {
                 sb.Append("&nbsp;");
             }
 
-            string html = "<" + udgxx + Attributes() + ">" + sb + "</" + udgxx + ">";
-            return nlaft ? "<html>" + html + "</html>" : html;
+            string html = "<" + TagName + Attributes() + ">" + sb + "</" + TagName + ">";
+            return IsBody ? "<html>" + html + "</html>" : html;
         }
 
         /// <summary>Gets the attributes of the start tag, with their leading space.</summary>
         protected virtual string Attributes()
         {
-            string css = ipniy == null ? string.Empty : ipniy.ToStyle();
+            string css = Style == null ? string.Empty : Style.ToStyle();
             return css.Length == 0 ? string.Empty : " style=\"" + WebUtility.HtmlEncode(css) + "\"";
         }
     }

@@ -64,13 +64,13 @@ namespace qbmws {
         this.span = value ;
       }
     }
-    public CellElement(ControlWordInfo codepageDecoder):base(codepageDecoder)
+    public CellElement(ControlWordInfo controlWordInfo):base(controlWordInfo)
     {
     }
     /// <summary>
     /// Always returns the empty string, so this element adds no declarations of its own.
     /// </summary>
-    internal override string sxhdj()
+    internal override string ToCss()
     {
       return "" ;
     }
@@ -87,10 +87,10 @@ namespace qbmws {
   using Rebex.Security.Certificates ;
   internal class TableElement:CssElement
   {
-    public TableElement(ControlWordInfo codepageDecoder):base(codepageDecoder)
+    public TableElement(ControlWordInfo controlWordInfo):base(controlWordInfo)
     {
     }
-    internal override string sxhdj()
+    internal override string ToCss()
     {
       // A fixed declaration list with no border style and zero spacing with collapsed borders. It
       // never depends on any table state.

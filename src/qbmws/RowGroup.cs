@@ -11,7 +11,7 @@ namespace qbmws
         private bool closed;
 
         /// <summary>The settings of the row's cells, in order (from \cellx and the cell words before each).</summary>
-        internal List<CellElement> zvbhi;
+        internal List<CellElement> Cells;
 
         /// <summary>Initializes a new instance of the <see cref="RowGroup"/> class.</summary>
         /// <param name="state">The parser state.</param>
@@ -19,24 +19,24 @@ namespace qbmws
         internal RowGroup(RtfTreeReader state, List<CellElement> cells)
             : base(state.Info, null)
         {
-            zvbhi = cells;
+            Cells = cells;
             inherited = true;
         }
 
         /// <summary>Gets the tag used for this element.</summary>
-        public override string udgxx
+        public override string TagName
         {
             get { return "tr"; }
         }
 
         /// <summary>Gets the table of this row.</summary>
-        internal TableGroup ittqt
+        internal TableGroup Table
         {
-            get { return (TableGroup)vkaaa; }
+            get { return (TableGroup)Parent; }
         }
 
         /// <summary>Ends the current cell (\cell): the next content starts a new one.</summary>
-        internal void oyppp()
+        internal void EndCell()
         {
             closed = true;
         }
@@ -44,17 +44,17 @@ namespace qbmws
         /// <summary>Gets the cell content goes to: with <paramref name="open"/>, a new cell after an ended one.</summary>
         internal CellGroup Cell(bool open)
         {
-            if (eiprh == 0 || (open && closed))
+            if (ChildCount == 0 || (open && closed))
             {
-                sgfyu(new CellGroup(WordInfo));
+                AddChild(new CellGroup(WordInfo));
                 closed = false;
             }
 
-            return (CellGroup)wukmn;
+            return (CellGroup)LastChild;
         }
 
         /// <summary>Handles the words that define the row's cells.</summary>
-        internal override bool kxmzm(string controlWord)
+        internal override bool HandleControlWord(string controlWord)
         {
             string name;
             int value;
@@ -63,9 +63,9 @@ namespace qbmws
             {
                 // Boundaries grow within one definition: a smaller one starts the definition again
                 // (writers repeat it before \row).
-                if (inherited || zvbhi == null || value <= right)
+                if (inherited || Cells == null || value <= right)
                 {
-                    zvbhi = new List<CellElement>();
+                    Cells = new List<CellElement>();
                     right = 0;
                     inherited = false;
                 }
@@ -74,7 +74,7 @@ namespace qbmws
                 next = null;
                 cell.ExplicitWidth = (value - right) / 20.0;
                 right = value;
-                zvbhi.Add(cell);
+                Cells.Add(cell);
             }
             else if (name == "clvertalc")
             {

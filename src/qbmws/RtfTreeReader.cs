@@ -19,10 +19,10 @@ namespace qbmws
         internal CharacterStyle Style;
 
         /// <summary>The paragraph formatting in force.</summary>
-        internal ParagraphStyle pebsg;
+        internal ParagraphStyle ParagraphStyle;
 
         /// <summary>The table (or its row) that paragraphs marked \intbl go to, or <c>null</c> outside tables.</summary>
-        internal GroupElement eatup;
+        internal GroupElement Table;
 
         /// <summary>Initializes a new instance of the <see cref="RtfTreeReader"/> class.</summary>
         /// <param name="rtf">The RTF document.</param>
@@ -31,7 +31,7 @@ namespace qbmws
         {
             Info = new ControlWordInfo(this);
             Style = new CharacterStyle(Info);
-            mxqjo();
+            ResetParagraph();
             root = new BodyElement(Info, new ParagraphStyle(this));
         }
 
@@ -44,15 +44,15 @@ namespace qbmws
                 Remove(paragraph);
             }
 
-            root.lhyva();
+            root.PostProcess();
             return root.ToHtml();
         }
 
         /// <summary>Resets the paragraph formatting (\pard).</summary>
-        internal void mxqjo()
+        internal void ResetParagraph()
         {
-            pebsg = null;
-            pebsg = new ParagraphStyle(this);
+            ParagraphStyle = null;
+            ParagraphStyle = new ParagraphStyle(this);
         }
 
         /// <summary>Gets the font with the specified number, or <c>null</c>.</summary>
@@ -91,7 +91,7 @@ namespace qbmws
                 filled = true;
             }
 
-            paragraph.sgfyu(new SpanElement(text, Info, Info.yuzzx));
+            paragraph.AddChild(new SpanElement(text, Info, Info.CurrentStyle));
         }
 
         /// <summary>Ends the paragraph at \par, \cell and \row; hands the other words to the paragraph.</summary>
@@ -101,7 +101,7 @@ namespace qbmws
             Paragraph();
             if (name == "row")
             {
-                paragraph.kxmzm(word);
+                paragraph.HandleControlWord(word);
                 if (!filled)
                 {
                     Remove(paragraph);
@@ -118,12 +118,12 @@ namespace qbmws
                     Place(true);
                 }
 
-                paragraph.kxmzm(word);
+                paragraph.HandleControlWord(word);
                 paragraph = null;
                 return;
             }
 
-            paragraph.kxmzm(word);
+            paragraph.HandleControlWord(word);
             if (!filled)
             {
                 Place(false);
@@ -136,7 +136,7 @@ namespace qbmws
             {
                 paragraph = new BodyElement(Info, new ParagraphStyle(this));
                 filled = false;
-                root.sgfyu(paragraph);
+                root.AddChild(paragraph);
                 Place(false);
             }
         }
@@ -149,33 +149,33 @@ namespace qbmws
         private void Place(bool open)
         {
             GroupElement target = root;
-            if (eatup != null)
+            if (Table != null)
             {
-                if (open && !pebsg.secnw)
+                if (open && !ParagraphStyle.InTable)
                 {
-                    eatup = null;
+                    Table = null;
                 }
                 else
                 {
-                    target = (eatup as RowGroup ?? (RowGroup)eatup.wukmn).Cell(open);
+                    target = (Table as RowGroup ?? (RowGroup)Table.LastChild).Cell(open);
                 }
             }
 
-            if (paragraph.vkaaa != target)
+            if (paragraph.Parent != target)
             {
                 Remove(paragraph);
-                target.sgfyu(paragraph);
+                target.AddChild(paragraph);
             }
         }
 
         private static void Remove(GroupElement element)
         {
-            var parent = element.vkaaa;
-            for (int i = 0; i < parent.eiprh; i++)
+            var parent = element.Parent;
+            for (int i = 0; i < parent.ChildCount; i++)
             {
                 if (parent[i] == element)
                 {
-                    parent.jvzlu(i);
+                    parent.RemoveChildAt(i);
                     return;
                 }
             }

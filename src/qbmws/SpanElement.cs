@@ -18,30 +18,30 @@ namespace qbmws
         }
 
         /// <summary>Gets the tag used for this element.</summary>
-        public override string udgxx
+        public override string TagName
         {
             get { return "span"; }
         }
 
         /// <summary>Gets the text.</summary>
-        internal string siukv()
+        internal string GetText()
         {
             return text;
         }
 
         /// <summary>Appends text.</summary>
-        internal void jouru(string more)
+        internal void AppendText(string more)
         {
             text += more;
         }
 
         /// <summary>Handles the character formatting words: they change the formatting in force, which the following text takes.</summary>
-        internal override bool kxmzm(string controlWord)
+        internal override bool HandleControlWord(string controlWord)
         {
             string name;
             int value;
             bool on = !oxtqv.Split(controlWord, out name, out value) || value != 0;
-            var style = hugvj.Style;
+            var style = State.Style;
             var decoration = style.Decoration;
             switch (name)
             {
@@ -52,14 +52,14 @@ namespace qbmws
                 case "strike": case "striked": decoration.StrikeOut = on; break;
                 case "scaps": decoration.SmallCaps = on; break;
                 case "v": decoration.Hidden = on; break;
-                case "f": style.Font = hugvj.Font(value); break;
+                case "f": style.Font = State.Font(value); break;
                 case "fs": style.Size = new FontSize(value / 2, WordInfo); break;
-                case "cf": style.Colour = hugvj.Colour(value); break;
-                case "cb": case "chcbpat": case "highlight": style.Background = hugvj.Colour(value); break;
+                case "cf": style.Colour = State.Colour(value); break;
+                case "cb": case "chcbpat": case "highlight": style.Background = State.Colour(value); break;
                 case "super": style.Script = 1; break;
                 case "sub": style.Script = -1; break;
                 case "nosupersub": style.Script = 0; break;
-                case "plain": hugvj.Style = new CharacterStyle(WordInfo); break;
+                case "plain": State.Style = new CharacterStyle(WordInfo); break;
                 default: return false;
             }
 

@@ -9,19 +9,19 @@ namespace qbmws
         internal TableGroup(RtfTreeReader state, GroupElement container)
             : base(state.Info, null)
         {
-            sgfyu(new RowGroup(state, null));
+            AddChild(new RowGroup(state, null));
         }
 
         /// <summary>Gets the tag used for this element.</summary>
-        public override string udgxx
+        public override string TagName
         {
             get { return "table"; }
         }
 
         /// <summary>Passes the control word to the current (last) row.</summary>
-        internal override bool kxmzm(string controlWord)
+        internal override bool HandleControlWord(string controlWord)
         {
-            return wukmn.kxmzm(controlWord);
+            return LastChild.HandleControlWord(controlWord);
         }
 
         /// <summary>Gets the attributes of the start tag.</summary>

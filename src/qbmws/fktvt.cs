@@ -38,7 +38,7 @@ namespace qbmws
 		/// </summary>
 		public static fktvt? lruru(string name)
 		{
-			int bits = AlgorithmNames.ytvgd(name);
+			int bits = AlgorithmNames.TrailingNumber(name);
 			if (bits == 0)
 				return null;
 			return new fktvt(bits);
