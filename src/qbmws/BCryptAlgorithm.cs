@@ -309,7 +309,7 @@ namespace qbmws
 
             // The key size is derived from the name; a zero size rejects the name even though it
             // was recognised.
-            BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
+            BCryptKeySize           keySize       = new BCryptKeySize(AlgorithmNames.TrailingNumber(complexName));
 
             if (keySize.Bits == 0)
                 return null;
@@ -410,7 +410,7 @@ namespace qbmws
             if (name.gyxjt)
                 return null;
 
-            BCryptKeySize           keySize       = new BCryptKeySize(fuvda.ytvgd(complexName));
+            BCryptKeySize           keySize       = new BCryptKeySize(AlgorithmNames.TrailingNumber(complexName));
 
             if (keySize.Bits == 0)
                 return null;

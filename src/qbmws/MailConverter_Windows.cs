@@ -11,13 +11,13 @@ namespace qbmws {
   /// Holds a cell's row, column and span plus a link to its parent. All four are plain fields, with
   /// no validation and no checks between them.
   /// </summary>
-  internal partial class CellElement:ufsjr
+  internal partial class CellElement:CssElement
   {
-    private tzwos parent;
+    private ParagraphAlignment parent;
     private int column ;
     private int row ;
     private int span ;
-    public tzwos Parent
+    public ParagraphAlignment Parent
     {
       get
       {
@@ -64,13 +64,13 @@ namespace qbmws {
         this.span = value ;
       }
     }
-    public CellElement(jyecx codepageDecoder):base(codepageDecoder)
+    public CellElement(ControlWordInfo controlWordInfo):base(controlWordInfo)
     {
     }
     /// <summary>
     /// Always returns the empty string, so this element adds no declarations of its own.
     /// </summary>
-    internal override string sxhdj()
+    internal override string ToCss()
     {
       return "" ;
     }
@@ -85,12 +85,12 @@ namespace qbmws {
   using Rebex.Mime ;
   using Rebex.Mime.Headers ;
   using Rebex.Security.Certificates ;
-  internal class TableElement:ufsjr
+  internal class TableElement:CssElement
   {
-    public TableElement(jyecx codepageDecoder):base(codepageDecoder)
+    public TableElement(ControlWordInfo controlWordInfo):base(controlWordInfo)
     {
     }
-    internal override string sxhdj()
+    internal override string ToCss()
     {
       // A fixed declaration list with no border style and zero spacing with collapsed borders. It
       // never depends on any table state.

@@ -19,20 +19,20 @@ namespace qbmws
         internal CharacterStyle Style;
 
         /// <summary>The paragraph formatting in force.</summary>
-        internal paema pebsg;
+        internal ParagraphStyle ParagraphStyle;
 
         /// <summary>The table (or its row) that paragraphs marked \intbl go to, or <c>null</c> outside tables.</summary>
-        internal bxbja eatup;
+        internal GroupElement Table;
 
         /// <summary>Initializes a new instance of the <see cref="RtfTreeReader"/> class.</summary>
         /// <param name="rtf">The RTF document.</param>
         internal RtfTreeReader(byte[] rtf)
             : base(rtf)
         {
-            Info = new jyecx(this);
+            Info = new ControlWordInfo(this);
             Style = new CharacterStyle(Info);
-            mxqjo();
-            root = new BodyElement(Info, new paema(this));
+            ResetParagraph();
+            root = new BodyElement(Info, new ParagraphStyle(this));
         }
 
         /// <summary>Reads the document and returns it as HTML.</summary>
@@ -44,15 +44,15 @@ namespace qbmws
                 Remove(paragraph);
             }
 
-            root.lhyva();
+            root.PostProcess();
             return root.ToHtml();
         }
 
         /// <summary>Resets the paragraph formatting (\pard).</summary>
-        internal void mxqjo()
+        internal void ResetParagraph()
         {
-            pebsg = null;
-            pebsg = new paema(this);
+            ParagraphStyle = null;
+            ParagraphStyle = new ParagraphStyle(this);
         }
 
         /// <summary>Gets the font with the specified number, or <c>null</c>.</summary>
@@ -91,7 +91,7 @@ namespace qbmws
                 filled = true;
             }
 
-            paragraph.sgfyu(new swtvy(text, Info, Info.yuzzx));
+            paragraph.AddChild(new SpanElement(text, Info, Info.CurrentStyle));
         }
 
         /// <summary>Ends the paragraph at \par, \cell and \row; hands the other words to the paragraph.</summary>
@@ -101,7 +101,7 @@ namespace qbmws
             Paragraph();
             if (name == "row")
             {
-                paragraph.kxmzm(word);
+                paragraph.HandleControlWord(word);
                 if (!filled)
                 {
                     Remove(paragraph);
@@ -118,12 +118,12 @@ namespace qbmws
                     Place(true);
                 }
 
-                paragraph.kxmzm(word);
+                paragraph.HandleControlWord(word);
                 paragraph = null;
                 return;
             }
 
-            paragraph.kxmzm(word);
+            paragraph.HandleControlWord(word);
             if (!filled)
             {
                 Place(false);
@@ -134,9 +134,9 @@ namespace qbmws
         {
             if (paragraph == null)
             {
-                paragraph = new BodyElement(Info, new paema(this));
+                paragraph = new BodyElement(Info, new ParagraphStyle(this));
                 filled = false;
-                root.sgfyu(paragraph);
+                root.AddChild(paragraph);
                 Place(false);
             }
         }
@@ -148,34 +148,34 @@ namespace qbmws
         /// </summary>
         private void Place(bool open)
         {
-            bxbja target = root;
-            if (eatup != null)
+            GroupElement target = root;
+            if (Table != null)
             {
-                if (open && !pebsg.secnw)
+                if (open && !ParagraphStyle.InTable)
                 {
-                    eatup = null;
+                    Table = null;
                 }
                 else
                 {
-                    target = (eatup as dprti ?? (dprti)eatup.wukmn).Cell(open);
+                    target = (Table as RowGroup ?? (RowGroup)Table.LastChild).Cell(open);
                 }
             }
 
-            if (paragraph.vkaaa != target)
+            if (paragraph.Parent != target)
             {
                 Remove(paragraph);
-                target.sgfyu(paragraph);
+                target.AddChild(paragraph);
             }
         }
 
-        private static void Remove(bxbja element)
+        private static void Remove(GroupElement element)
         {
-            var parent = element.vkaaa;
-            for (int i = 0; i < parent.eiprh; i++)
+            var parent = element.Parent;
+            for (int i = 0; i < parent.ChildCount; i++)
             {
                 if (parent[i] == element)
                 {
-                    parent.jvzlu(i);
+                    parent.RemoveChildAt(i);
                     return;
                 }
             }
