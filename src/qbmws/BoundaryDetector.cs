@@ -23,7 +23,7 @@ namespace qbmws{
 		/// Returns a list of detected boundaries.
 		/// </summary>
 		/// <returns>A list of detected boundaries.</returns>
-		public string[] fieft(){
+		public string[] GetBoundaries(){
 			return this.boundaries.ToArray();
 		}
 
@@ -37,7 +37,7 @@ namespace qbmws{
 		/// buffer.</param>
 		/// <param name="eol">Specifies whether the passed input is
 		/// terminated by EOL.</param>
-		protected override void uetct(byte[] buffer,int index,int length,
+		protected override void ProcessLine(byte[] buffer,int index,int length,
 			bool eol){
 			// Only complete lines with more than three bytes that start with "--" count, and at
 			// most 80 bytes of each line are used.

@@ -51,20 +51,20 @@ namespace qbmws
         {
             // Runs after the object graph is deserialized; the constructor does not run then, so
             // items is only rebuilt through the serialization data.
-            serializationData = serializationData.btqkv(this);
+            serializationData = serializationData.RestoreTo(this);
         }
 
 		#region xkwhj Members
 
-		SerializationState ISerializationStateOwner.dxssr
+		SerializationState ISerializationStateOwner.SerializationState
 		{
 			get { return serializationData; }
 		}
 
-		void ISerializationStateOwner.odayq(SerializationState info)
+		void ISerializationStateOwner.SaveState(SerializationState info)
 		{
 			// Pairs are written under "k0","v0","k1","v1" and so on, then the total under "count";
-			// two entries give k0, v0, k1, v1 and count 2. tdcrr reads the same names back, so
+			// two entries give k0, v0, k1, v1 and count 2. LoadState reads the same names back, so
 			// both methods must change together.
 			int count = 0;
 			using (var e = items.pcamr())
@@ -72,25 +72,25 @@ namespace qbmws
 				while (e.MoveNext())
 				{
 					KeyValuePair<string, string> data = e.Current;
-					info.kfxjj("k" + count, data.Key);
-					info.kfxjj("v" + count, data.Value);
+					info.SetValue("k" + count, data.Key);
+					info.SetValue("v" + count, data.Value);
 
 					count++;
 				}
 			}
-			info.kfxjj("count", count);
+			info.SetValue("count", count);
 		}
 
-		void ISerializationStateOwner.tdcrr(SerializationState info)
+		void ISerializationStateOwner.LoadState(SerializationState info)
 		{
-			int count = info.ikrdt<int>("count");
+			int count = info.GetValue<int>("count");
 			// Recreated with the same OrdinalIgnoreCase comparer as the constructor, so restored
 			// keys still match case-insensitively.
 			items = new fddag<string, string>(System.StringComparer.OrdinalIgnoreCase);
 			for (int i = 0; i < count; i++)
 			{
-				string key = info.ikrdt<string>("k" + i);
-				string val = info.ikrdt<string>("v" + i);
+				string key = info.GetValue<string>("k" + i);
+				string val = info.GetValue<string>("v" + i);
 				items.Add(key, val);
 			}
 		}

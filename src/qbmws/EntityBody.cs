@@ -26,7 +26,7 @@ namespace qbmws
 		/// <summary>
 		/// Indicates whether data is absent.
 		/// </summary>
-		public bool vznzt
+		public bool IsAbsent
         {
 			// Absent means both fields are null. An empty string or empty array counts as present.
 			get { return text == null && data == null; }
@@ -35,7 +35,7 @@ namespace qbmws
 		/// <summary>
 		/// Indicates whether data is present but the value is empty.
 		/// </summary>
-		public bool kumkl
+		public bool IsEmpty
         {
 			get
 			{
@@ -46,7 +46,7 @@ namespace qbmws
 					return text.Length == 0;
 				}
 
-				// Absent data also reports empty here, so vznzt must be checked first to tell the
+				// Absent data also reports empty here, so IsAbsent must be checked first to tell the
 				// two cases apart.
 				return data == null || data.Length == 0;
 			}
@@ -55,7 +55,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns textual data or <c>null</c>.
 		/// </summary>
-		public string nmyxt
+		public string Text
         {
 			get { return text; }
 		}
@@ -63,7 +63,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns binary data or <c>null</c>.
 		/// </summary>
-		public byte[] zredu
+		public byte[] Data
         {
 			get { return data; }
 		}
@@ -91,7 +91,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns data in bytes.
 		/// </summary>
-		internal byte[] ypuxq(Encoding encoding)
+		internal byte[] GetBytes(Encoding encoding)
 		{
 			if (data != null)
 			{
@@ -113,7 +113,7 @@ namespace qbmws
 		/// <summary>
 		/// Returns data in string.
 		/// </summary>
-		internal string dmvie(Encoding encoding)
+		internal string GetString(Encoding encoding)
 		{
 			if (text != null)
 			{
@@ -133,7 +133,7 @@ namespace qbmws
 		/// </summary>
 		public override string ToString()
 		{
-			return dmvie(null);
+			return GetString(null);
 		}
 	}
 }

@@ -1,13 +1,13 @@
 namespace qbmws
 {
 	/// <summary>
-	/// An object that keeps its state for serialization in a SerializationState: odayq writes the state into it,
-	/// tdcrr reads it back.
+	/// An object that keeps its state for serialization in a SerializationState: SaveState writes the state into it,
+	/// LoadState reads it back.
 	/// </summary>
 	internal interface ISerializationStateOwner
 	{
-		SerializationState dxssr { get; }
-		void odayq(SerializationState info);
-		void tdcrr(SerializationState info);
+		SerializationState SerializationState { get; }
+		void SaveState(SerializationState info);
+		void LoadState(SerializationState info);
 	}
 }

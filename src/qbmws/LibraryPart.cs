@@ -6,8 +6,8 @@ namespace qbmws
 	internal enum LibraryPart
 	{
 		/// <summary>The common core (BuildInfo).</summary>
-		jssxo = 0,
+		Common = 0,
 		/// <summary>The mail library (LibraryInfo).</summary>
-		cuwvc = 1,
+		Mail = 1,
 	}
 }

@@ -24,12 +24,12 @@ namespace qbmws{
 		private bool atPartStart;
 		private bool previousLineIncomplete;
 
-		public bool nsonw{
+		public bool StopAfterHeaders{
 			get{return this.stopAfterHeaders;}
 			set{this.stopAfterHeaders=value;}
 		}
 
-		public bool pubjb{
+		public bool ParsingStopped{
 			get{return this.parsingStopped;}
 		}
 
@@ -48,7 +48,7 @@ namespace qbmws{
 			this.lineBuffer=new MemoryStream();
 			this.rootEntity=destination;
 			this.currentEntity=destination;
-			this.currentEntity.scvhp();
+			this.currentEntity.Reset();
 			this.ResetCharset();
 			this.checkSignature=true;
 		}
@@ -66,7 +66,7 @@ namespace qbmws{
 			for(int i=start;i<this.boundaryStack.Count;i++){
 				BoundaryEntry entry=this.boundaryStack[i];
 				if(entry.CapturesRaw){
-					entry.Entity.vykvw();
+					entry.Entity.EndRawCapture();
 				}
 			}
 
@@ -121,22 +121,22 @@ namespace qbmws{
 
 					this.WriteRawData(buffer,index,length,true);
 					this.currentEntity=new MimeEntity();
-					this.currentEntity.scvhp();
-					if(this.parentEntity.erlyk){
+					this.currentEntity.Reset();
+					if(this.parentEntity.IsSigned){
 						if(this.parentEntity.ContentMessage==null){
 							// This entry has no boundary but captures raw data, so the lines of
 							// the new part are also written to it via WriteRawData.
 							this.boundaryStack.Add(new BoundaryEntry(this.currentEntity,null,true));
-							this.currentEntity.nafgh();
-							this.parentEntity.trjmx(this.currentEntity);
-						} else if(this.parentEntity.tizdq==null){
-							this.parentEntity.wxcpd(this.currentEntity);
+							this.currentEntity.StartRawCapture();
+							this.parentEntity.SetContentMessage(this.currentEntity);
+						} else if(this.parentEntity.Signature==null){
+							this.parentEntity.SetSignature(this.currentEntity);
 						}
 					} else{
 						this.currentEntity.Parent=this.parentEntity;
 					}
 
-					this.currentEntity.acnch(this.parentEntity);
+					this.currentEntity.InheritOptions(this.parentEntity);
 					this.ResetCharset();
 					this.state=ParserState.Headers;
 				}
@@ -174,10 +174,10 @@ namespace qbmws{
 			if(this.atPartStart){
 				this.atPartStart=false;
 			} else if(!continuation){
-				this.currentEntity.aagtu(crlfBytes,0,crlfBytes.Length);
+				this.currentEntity.AppendBody(crlfBytes,0,crlfBytes.Length);
 			}
 
-			this.currentEntity.aagtu(buffer,index,length);
+			this.currentEntity.AppendBody(buffer,index,length);
 		}
 
 		private void ProcessHeaderLine(byte[] buffer,int index,int length){
@@ -204,7 +204,7 @@ namespace qbmws{
 					this.currentEntity=null;
 					this.state=ParserState.Preamble;
 					this.atPartStart=true;
-				} else if(this.currentEntity.lovmy&&
+				} else if(this.currentEntity.IsEmbeddedMessage&&
 					(this.currentEntity.Options&(MimeOptions)0x100000000L)==0){
 					// Embedded messages in 7bit, 8bit or binary are parsed inline as a new header
 					// block. Other encodings are kept as a body and re-parsed in FinishPart.
@@ -214,25 +214,25 @@ namespace qbmws{
 						case TransferEncoding.SevenBit:
 							this.parentEntity=this.currentEntity;
 							this.currentEntity=new MimeMessage();
-							this.parentEntity.trjmx(this.currentEntity);
-							this.currentEntity.scvhp();
-							this.currentEntity.acnch(this.parentEntity);
+							this.parentEntity.SetContentMessage(this.currentEntity);
+							this.currentEntity.Reset();
+							this.currentEntity.InheritOptions(this.parentEntity);
 							this.ResetCharset();
 							this.state=ParserState.Headers;
 							break;
 						default:
-							this.currentEntity.wdczp();
+							this.currentEntity.StartBody();
 							this.state=ParserState.Body;
 							this.atPartStart=true;
 							break;
 					}
 				} else{
-					this.currentEntity.wdczp();
+					this.currentEntity.StartBody();
 					this.state=ParserState.Body;
 					this.atPartStart=true;
 					if(this.currentEntity.ContentTransferEncoding.Encoding==
 						TransferEncoding.Binary){
-						this.wokto=true;
+						this.binaryMode=true;
 					}
 				}
 
@@ -277,7 +277,7 @@ namespace qbmws{
 		/// buffer.</param>
 		/// <param name="eol">Specifies whether the passed input is
 		/// terminated by EOL.</param>
-		protected override void uetct(byte[] buffer,int index,int length,bool eol){
+		protected override void ProcessLine(byte[] buffer,int index,int length,bool eol){
 			if(this.parsingStopped){
 				return;
 			}
@@ -322,8 +322,8 @@ namespace qbmws{
 				case ParserState.Headers:
 					if(!eol){
 						// Unterminated header data is an error: too long if it exceeds half of
-						// wfzue, otherwise allowed only with OnlyParseHeaders.
-						if(length>this.wfzue/2){
+						// maxLineLength, otherwise allowed only with OnlyParseHeaders.
+						if(length>this.maxLineLength/2){
 							throw new MimeException(
 								"Unable to parse mail message, headers contains a line that is too long.",
 								MimeExceptionStatus.MessageParserError);
@@ -346,8 +346,8 @@ namespace qbmws{
 		/// <summary>
 		/// Processes the end of the input.
 		/// </summary>
-		protected override void thmzl(){
-			base.thmzl();
+		protected override void ProcessEnd(){
+			base.ProcessEnd();
 			this.FinishPart(true);
 		}
 
@@ -358,7 +358,7 @@ namespace qbmws{
 						// If no preamble line was seen, nothing is set. A single empty line still
 						// sets an empty preamble.
 						if(!this.atPartStart||this.lineBuffer.Length>0L){
-							this.parentEntity.zbpne(this.lineBuffer.GetBuffer(),0,
+							this.parentEntity.SetPreamble(this.lineBuffer.GetBuffer(),0,
 								(int)this.lineBuffer.Length);
 						}
 					}
@@ -368,7 +368,7 @@ namespace qbmws{
 				case ParserState.Epilogue:
 					if(this.parentEntity!=null){
 						if(!this.atPartStart||this.lineBuffer.Length>0L){
-							this.parentEntity.xoynx(this.lineBuffer.GetBuffer(),0,
+							this.parentEntity.SetEpilogue(this.lineBuffer.GetBuffer(),0,
 								(int)this.lineBuffer.Length);
 						}
 					}
@@ -376,9 +376,9 @@ namespace qbmws{
 					this.lineBuffer.SetLength(0L);
 					return;
 				case ParserState.Body:
-					this.currentEntity.iwkho(this.currentCharset);
-					this.wokto=false;
-					if(this.currentEntity.lovmy){
+					this.currentEntity.EndBody(this.currentCharset);
+					this.binaryMode=false;
+					if(this.currentEntity.IsEmbeddedMessage){
 						switch(this.currentEntity.ContentTransferEncoding.Encoding){
 							// Only quoted-printable and base64 embedded messages are parsed here,
 							// from the decoded content with 1024-byte lines.
@@ -390,8 +390,8 @@ namespace qbmws{
 						}
 
 						MimeMessage message1=new MimeMessage();
-						message1.scvhp();
-						message1.acnch(this.currentEntity);
+						message1.Reset();
+						message1.InheritOptions(this.currentEntity);
 						try{
 							using(Stream stream1=this.currentEntity.GetContentStream()){
 								message1.Load(stream1,true,
@@ -457,7 +457,7 @@ namespace qbmws{
 				this.currentCharset=null;
 			}
 
-			this.currentEntity.mnwel();
+			this.currentEntity.ClearRawHeaders();
 		}
 
 		private void AddHeaderData(byte[] buffer,int index,int length){
@@ -470,7 +470,7 @@ namespace qbmws{
 				length-=3;
 			}
 
-			this.currentEntity.djcxm(buffer,index,length,this.currentCharset);
+			this.currentEntity.AddRawHeader(buffer,index,length,this.currentCharset);
 		}
 
 		private void FinishHeaders(){
@@ -482,7 +482,7 @@ namespace qbmws{
 				encoding1=null;
 			}
 
-			this.currentEntity.pdtsn(this.currentCharset,encoding1);
+			this.currentEntity.ParseRawHeaders(this.currentCharset,encoding1);
 		}
 
 		private void WriteRawData(byte[] buffer,int index,int length,bool eol){
@@ -494,11 +494,11 @@ namespace qbmws{
 
 				MimeEntity entity1=entry.Entity;
 				if(length>0){
-					entity1.fnubp(buffer,index,length);
+					entity1.AppendRaw(buffer,index,length);
 				}
 
 				if(eol){
-					entity1.fnubp(crlfBytes,0,crlfBytes.Length);
+					entity1.AppendRaw(crlfBytes,0,crlfBytes.Length);
 				}
 			}
 		}

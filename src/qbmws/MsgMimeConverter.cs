@@ -113,7 +113,7 @@ namespace qbmws
             {
                 MimeEntity part = attachments[i];
                 string name = GetFileName(part);
-                if (part.lovmy && part.ContentMessage != null)
+                if (part.IsEmbeddedMessage && part.ContentMessage != null)
                 {
                     MessageCreationFlags embedded = new MessageCreationFlags
                     {
@@ -141,7 +141,7 @@ namespace qbmws
             {
                 foreach (MimeEntity part in entity.Parts)
                     Collect(part, entity.ContentType.MediaType == "multipart/related", ref text, ref html, attachments, inline);
-                if (entity.erlyk && entity.ContentMessage != null)
+                if (entity.IsSigned && entity.ContentMessage != null)
                     Collect(entity.ContentMessage, related, ref text, ref html, attachments, inline);
                 return;
             }
@@ -323,7 +323,7 @@ namespace qbmws
             entity.ContentType = type;
             entity.ContentTransferEncoding = new ContentTransferEncoding(TransferEncoding.Base64);
             byte[] encoded = Encoding.ASCII.GetBytes(Convert.ToBase64String(data, Base64FormattingOptions.InsertLineBreaks) + "\r\n");
-            entity.aagtu(encoded, 0, encoded.Length);
+            entity.AppendBody(encoded, 0, encoded.Length);
         }
 
         private static string Decode(MimeEntity entity)

@@ -21,12 +21,12 @@ namespace qbmws
 			this.owner = owner;
 		}
 
-		public void kfxjj(string name, object value)
+		public void SetValue(string name, object value)
 		{
 			values[name] = value;
 		}
 
-		public T ikrdt<T>(string name)
+		public T GetValue<T>(string name)
 		{
 			object value;
 			return values.TryGetValue(name, out value) ? (T)value : default(T);
@@ -37,15 +37,15 @@ namespace qbmws
 		{
 			values.Clear();
 			if (owner != null)
-				owner.odayq(this);
+				owner.SaveState(this);
 		}
 
 		/// <summary>
 		/// Restores the new owner's state from these values and returns fresh data bound to it.
 		/// </summary>
-		public SerializationState btqkv(ISerializationStateOwner newOwner)
+		public SerializationState RestoreTo(ISerializationStateOwner newOwner)
 		{
-			newOwner.tdcrr(this);
+			newOwner.LoadState(this);
 			return new SerializationState(newOwner);
 		}
 	}

@@ -1,7 +1,7 @@
 namespace qbmws
 {
 	/// <summary>
-	/// Reads a text segment line by line. position advances past each line terminator, and ayqjs
+	/// Reads a text segment line by line. position advances past each line terminator, and EndOfText
 	/// reports the end.
 	/// </summary>
 	internal class TextLineReader
@@ -12,7 +12,7 @@ namespace qbmws
 
 		private readonly int length;
 
-		public int rkqrs
+		public int Position
         {
 			get { return position; }
 			set
@@ -26,12 +26,12 @@ namespace qbmws
 			}
 		}
 
-		public int qzfmk
+		public int Length
         {
 			get { return length; }
 		}
 
-		public bool ayqjs
+		public bool EndOfText
         {
 			get { return position >= length; }
 		}
@@ -47,7 +47,7 @@ namespace qbmws
 			length = segment.utpgj;
 		}
 
-		public kpxwl bxzqf()
+		public kpxwl ReadLine()
 		{
 			// The returned index is relative to the segment, and the search starts at position.
 			int lineEnd = zmwxw.uiuza(data, '\n', position);

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 namespace qbmws
 {
 	/// <summary>
-	/// Base of the library's streams: a subclass closes what it holds in thmzl, and may close it
+	/// Base of the library's streams: a subclass closes what it holds in ProcessEnd, and may close it
 	/// asynchronously in zqfga.
 	/// </summary>
 	internal abstract class ymbfb : Stream, IAsyncDisposableResource

@@ -80,7 +80,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// The signature part of a multipart/signed entity.
 		/// </summary>
-		internal MimeEntity tizdq
+		internal MimeEntity Signature
 		{
 			get { return signature; }
 		}
@@ -135,7 +135,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// A message/rfc822 entity, whose content is a message of its own.
 		/// </summary>
-		internal bool lovmy
+		internal bool IsEmbeddedMessage
 		{
 			get { return ContentType.MediaType == "message/rfc822"; }
 		}
@@ -144,7 +144,7 @@ namespace Rebex.Mime
 		/// A multipart/signed entity: its first part is the signed content, captured raw, and its
 		/// second part the signature.
 		/// </summary>
-		internal bool erlyk
+		internal bool IsSigned
 		{
 			get { return ContentType.MediaType == "multipart/signed"; }
 		}
@@ -154,7 +154,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Empties the entity before it is parsed into.
 		/// </summary>
-		internal void scvhp()
+		internal void Reset()
 		{
 			headers.Clear();
 			rawHeaders.Clear();
@@ -170,7 +170,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Takes the parsing options of the parent entity.
 		/// </summary>
-		internal void acnch(MimeEntity parentEntity)
+		internal void InheritOptions(MimeEntity parentEntity)
 		{
 			options = parentEntity.options;
 			defaultCharset = parentEntity.defaultCharset;
@@ -179,7 +179,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Drops header data read but not yet finished.
 		/// </summary>
-		internal void mnwel()
+		internal void ClearRawHeaders()
 		{
 			rawHeaders.Clear();
 		}
@@ -187,7 +187,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Adds the data of one header field; folded lines are joined by LF.
 		/// </summary>
-		internal void djcxm(byte[] buffer, int index, int length, Encoding charset)
+		internal void AddRawHeader(byte[] buffer, int index, int length, Encoding charset)
 		{
 			byte[] data = new byte[length];
 			Buffer.BlockCopy(buffer, index, data, 0, length);
@@ -198,7 +198,7 @@ namespace Rebex.Mime
 		/// Decodes and parses the header fields read. Bytes above 127 are read in headerCharset if
 		/// given, else in charset, else as UTF-8 when they form valid UTF-8, else as Latin-1.
 		/// </summary>
-		internal void pdtsn(Encoding charset, Encoding headerCharset)
+		internal void ParseRawHeaders(Encoding charset, Encoding headerCharset)
 		{
 			foreach (byte[] data in rawHeaders)
 			{
@@ -243,7 +243,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Starts the body.
 		/// </summary>
-		internal void wdczp()
+		internal void StartBody()
 		{
 			body = new MemoryStream();
 		}
@@ -251,7 +251,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Appends body data, still in its transfer encoding.
 		/// </summary>
-		internal void aagtu(byte[] buffer, int index, int length)
+		internal void AppendBody(byte[] buffer, int index, int length)
 		{
 			if (body == null)
 				body = new MemoryStream();
@@ -261,7 +261,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Ends the body. A charset chosen by a byte order mark is recorded on a text entity that names none.
 		/// </summary>
-		internal void iwkho(Encoding charset)
+		internal void EndBody(Encoding charset)
 		{
 			if (charset == null || ContentType.CharSet != null || !ContentType.MediaType.StartsWith("text/", StringComparison.Ordinal))
 				return;
@@ -270,12 +270,12 @@ namespace Rebex.Mime
 			ContentType = type;
 		}
 
-		internal void zbpne(byte[] buffer, int index, int length)
+		internal void SetPreamble(byte[] buffer, int index, int length)
 		{
 			preamble = Copy(buffer, index, length);
 		}
 
-		internal void xoynx(byte[] buffer, int index, int length)
+		internal void SetEpilogue(byte[] buffer, int index, int length)
 		{
 			epilogue = Copy(buffer, index, length);
 		}
@@ -290,7 +290,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Sets the embedded message, or the signed content of a multipart/signed entity.
 		/// </summary>
-		internal void trjmx(MimeEntity content)
+		internal void SetContentMessage(MimeEntity content)
 		{
 			contentMessage = content;
 			content.parent = this;
@@ -299,7 +299,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Sets the signature part of a multipart/signed entity.
 		/// </summary>
-		internal void wxcpd(MimeEntity part)
+		internal void SetSignature(MimeEntity part)
 		{
 			signature = part;
 			part.parent = this;
@@ -308,7 +308,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Starts capturing the raw data of this entity.
 		/// </summary>
-		internal void nafgh()
+		internal void StartRawCapture()
 		{
 			rawContent = new MemoryStream();
 		}
@@ -316,7 +316,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Appends raw data of this entity.
 		/// </summary>
-		internal void fnubp(byte[] buffer, int index, int length)
+		internal void AppendRaw(byte[] buffer, int index, int length)
 		{
 			if (rawContent != null)
 				rawContent.Write(buffer, index, length);
@@ -325,7 +325,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Ends the raw capture. The CRLF before the next delimiter belongs to the delimiter, so it is dropped.
 		/// </summary>
-		internal void vykvw()
+		internal void EndRawCapture()
 		{
 			if (rawContent == null)
 				return;
@@ -340,7 +340,7 @@ namespace Rebex.Mime
 		/// </summary>
 		public void SetContent(MimeMessage message)
 		{
-			trjmx(message);
+			SetContentMessage(message);
 		}
 
 		/// <summary>
@@ -454,7 +454,7 @@ namespace Rebex.Mime
 		/// <summary>
 		/// Makes the entity ready to be written: every multipart entity gets a boundary.
 		/// </summary>
-		internal void mwfug()
+		internal void PrepareToWrite()
 		{
 			if (IsMultipart && string.IsNullOrEmpty(ContentType.Boundary))
 			{
@@ -463,18 +463,18 @@ namespace Rebex.Mime
 				ContentType = type;
 			}
 			foreach (MimeEntity part in parts)
-				part.mwfug();
+				part.PrepareToWrite();
 			if (contentMessage != null)
-				contentMessage.mwfug();
+				contentMessage.PrepareToWrite();
 			if (signature != null)
-				signature.mwfug();
+				signature.PrepareToWrite();
 		}
 
 		/// <summary>
 		/// Flattens the entity into items for MimeEntityStream: headers, null for a blank line,
 		/// strings for lines, byte arrays for raw data and entities for bodies.
 		/// </summary>
-		internal void lkoud(ArrayList items, bool omitBoundaryAfterPreamble, bool omitInitialBoundary)
+		internal void Flatten(ArrayList items, bool omitBoundaryAfterPreamble, bool omitInitialBoundary)
 		{
 			foreach (MimeHeader header in headers)
 				items.Add(header);
@@ -484,7 +484,7 @@ namespace Rebex.Mime
 			{
 				string boundary = ContentType.Boundary;
 				List<MimeEntity> children = parts;
-				if (erlyk && contentMessage != null)
+				if (IsSigned && contentMessage != null)
 					children = signature == null ? new List<MimeEntity> { contentMessage } : new List<MimeEntity> { contentMessage, signature };
 
 				if (preamble != null && !omitInitialBoundary)
@@ -501,7 +501,7 @@ namespace Rebex.Mime
 					}
 					else
 					{
-						child.lkoud(items, false, false);
+						child.Flatten(items, false, false);
 					}
 				}
 				items.Add("--" + boundary + "--");
@@ -512,7 +512,7 @@ namespace Rebex.Mime
 
 			if (contentMessage != null && body == null)
 			{
-				contentMessage.lkoud(items, false, false);
+				contentMessage.Flatten(items, false, false);
 				return;
 			}
 
@@ -526,17 +526,17 @@ namespace Rebex.Mime
 		}
 
 		/// <summary>
-		/// Writes the body to output. Returns null when it is written whole, else a state for fepbr.
+		/// Writes the body to output. Returns null when it is written whole, else a state for ContinueWriteBody.
 		/// </summary>
-		internal object otfii(Stream output)
+		internal object StartWriteBody(Stream output)
 		{
-			return fepbr(new WriteState { Output = output });
+			return ContinueWriteBody(new WriteState { Output = output });
 		}
 
 		/// <summary>
 		/// Writes the next part of the body; null once it is all written.
 		/// </summary>
-		internal object fepbr(object state)
+		internal object ContinueWriteBody(object state)
 		{
 			WriteState ws = (WriteState)state;
 			if (body == null)

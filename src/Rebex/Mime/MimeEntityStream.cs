@@ -30,11 +30,11 @@ namespace Rebex.Mime
 		/// <param name="encoding">Encoding used for encoding strings within the string-items contained in <paramref name="message"/> (not related to MIME encoding).</param>
 		public MimeEntityStream(Rebex.Mime.MimeEntity message, bool omitBoundaryAfterPreamble, bool omitInitialBoundary, Encoding encoding)
 		{
-			// Unless the top bit of Options is set, mwfug runs before the message is flattened.
+			// Unless the top bit of Options is set, PrepareToWrite runs before the message is flattened.
 			if ((message.Options & unchecked((MimeOptions)0x80000000)) == 0)
 			{
 				// need to encode the message since the callers need to know the message length and thus we should prepare the collection arrays first
-				message.mwfug();
+				message.PrepareToWrite();
 			}
 
 			// Items may be null, strings, MimeHeader, MimeEntity, ArraySlice<byte> or byte arrays;
@@ -42,10 +42,10 @@ namespace Rebex.Mime
 			items = new ArrayList();
 
 			// flatten the tree
-			message.lkoud(this.items, omitBoundaryAfterPreamble, omitInitialBoundary);
+			message.Flatten(this.items, omitBoundaryAfterPreamble, omitInitialBoundary);
 
 			// Holds bytes produced from items until Read drains them. It is also the output stream
-			// handed to JoinableStringWriter and otfii.
+			// handed to JoinableStringWriter and StartWriteBody.
 			this.outputBuffer = new eqtdf();
 
 			this.encoding = encoding;
@@ -59,12 +59,12 @@ namespace Rebex.Mime
 		/// </summary>
 		private bool ReadNextItem()
 		{
-			// An entity left unfinished by otfii is continued before any later item is taken,
+			// An entity left unfinished by StartWriteBody is continued before any later item is taken,
 			// which keeps the output in item order.
 			if (this.entityState != null)
 			{
 				// we are in the middle of writing a mime-entity
-				this.entityState = currentEntity.fepbr(this.entityState);
+				this.entityState = currentEntity.ContinueWriteBody(this.entityState);
 
 				// restore vars
 				if (this.entityState == null)
@@ -125,9 +125,9 @@ namespace Rebex.Mime
 				MimeEntity mime = next as MimeEntity;
 				if (mime != null)
 				{
-					// A non-null state means the entity is not fully written; fepbr continues it
+					// A non-null state means the entity is not fully written; ContinueWriteBody continues it
 					// on later calls.
-					this.entityState = mime.otfii(this.outputBuffer);
+					this.entityState = mime.StartWriteBody(this.outputBuffer);
 					if (this.entityState != null)
 					{
 						// this might need some nested calls until the mime-entity is written fully
