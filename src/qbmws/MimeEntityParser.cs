@@ -205,7 +205,7 @@ namespace qbmws{
 					this.state=ParserState.Preamble;
 					this.atPartStart=true;
 				} else if(this.currentEntity.IsEmbeddedMessage&&
-					(this.currentEntity.Options&(MimeOptions)0x100000000L)==0){
+					(this.currentEntity.Options&MimeOptionValues.Option32)==0){
 					// Embedded messages in 7bit, 8bit or binary are parsed inline as a new header
 					// block. Other encodings are kept as a body and re-parsed in FinishPart.
 					switch(this.currentEntity.ContentTransferEncoding.Encoding){
@@ -241,11 +241,11 @@ namespace qbmws{
 
 			// A line starting with space or tab folds into the previous header and is joined with
 			// a bare LF. With nothing pending it is added on its own.
-			if(buffer[index]==' '||buffer[index]==(byte)9){
+			if(buffer[index]==' '||buffer[index]==9){
 				if(this.lineBuffer.Length==0L){
 					this.AddHeaderData(buffer,index,length);
 				} else{
-					this.lineBuffer.WriteByte((byte)10);
+					this.lineBuffer.WriteByte(10);
 					this.lineBuffer.Write(buffer,index,length);
 				}
 
@@ -389,30 +389,30 @@ namespace qbmws{
 								return;
 						}
 
-						MimeMessage message1=new MimeMessage();
-						message1.Reset();
-						message1.InheritOptions(this.currentEntity);
+						MimeMessage embeddedMessage=new MimeMessage();
+						embeddedMessage.Reset();
+						embeddedMessage.InheritOptions(this.currentEntity);
 						try{
-							using(Stream stream1=this.currentEntity.GetContentStream()){
-								message1.Load(stream1,true,
+							using(Stream content=this.currentEntity.GetContentStream()){
+								embeddedMessage.Load(content,true,
 									EmbeddedMessageLineLength);
 							}
-						} catch(MimeException exception1){
+						} catch(MimeException exception){
 							// When the embedded message fails to parse, the part is downgraded to
 							// application/octet-stream and keeps its "name" parameter. Any other
 							// exception propagates.
-							if(exception1.Status==
+							if(exception.Status==
 								MimeExceptionStatus.HeaderParserError||
-								exception1.Status==
+								exception.Status==
 								MimeExceptionStatus.MessageParserError){
-								string text1=
+								string name=
 									this.currentEntity.ContentType.Parameters["name"];
 								this.currentEntity.ContentType=
 									new Rebex.Mime.Headers.ContentType(
 									"application/octet-stream");
-								if(text1!=null){
+								if(name!=null){
 									this.currentEntity.ContentType.Parameters.Add(
-										"name",text1);
+										"name",name);
 								}
 
 								return;
@@ -421,7 +421,7 @@ namespace qbmws{
 							throw;
 						}
 
-						this.currentEntity.SetContent(message1);
+						this.currentEntity.SetContent(embeddedMessage);
 						return;
 					}
 
@@ -430,15 +430,15 @@ namespace qbmws{
 					// A part with no header data is invalid for the root unless input has ended. A
 					// nested one is removed from its parent.
 					if(this.lineBuffer.Length==0L){
-						MimeEntity entity1=this.currentEntity.Parent;
-						if(entity1==null){
+						MimeEntity parent=this.currentEntity.Parent;
+						if(parent==null){
 							if(!endOfInput){
 								throw new MimeException(
 									"Unable to parse mail message, no body was found.",
 									MimeExceptionStatus.MessageParserError);
 							}
 						} else{
-							entity1.Parts.Remove(this.currentEntity);
+							parent.Parts.Remove(this.currentEntity);
 						}
 					} else{
 						this.AddHeaderData(this.lineBuffer.GetBuffer(),0,
@@ -451,7 +451,7 @@ namespace qbmws{
 		}
 
 		private void ResetCharset(){
-			if((this.rootEntity.Options&(MimeOptions)0x400000L)!=0){
+			if((this.rootEntity.Options&MimeOptionValues.Option22)!=0){
 				this.currentCharset=this.rootEntity.DefaultCharset;
 			} else{
 				this.currentCharset=null;
@@ -474,15 +474,15 @@ namespace qbmws{
 		}
 
 		private void FinishHeaders(){
-			Encoding encoding1;
+			Encoding headerCharset;
 			if((this.rootEntity.Options&MimeOptions.UseDefaultCharsetForHeaders)
 				!=0){
-				encoding1=this.rootEntity.DefaultCharset;
+				headerCharset=this.rootEntity.DefaultCharset;
 			} else{
-				encoding1=null;
+				headerCharset=null;
 			}
 
-			this.currentEntity.ParseRawHeaders(this.currentCharset,encoding1);
+			this.currentEntity.ParseRawHeaders(this.currentCharset,headerCharset);
 		}
 
 		private void WriteRawData(byte[] buffer,int index,int length,bool eol){
@@ -492,13 +492,13 @@ namespace qbmws{
 					continue;
 				}
 
-				MimeEntity entity1=entry.Entity;
+				MimeEntity entity=entry.Entity;
 				if(length>0){
-					entity1.AppendRaw(buffer,index,length);
+					entity.AppendRaw(buffer,index,length);
 				}
 
 				if(eol){
-					entity1.AppendRaw(crlfBytes,0,crlfBytes.Length);
+					entity.AppendRaw(crlfBytes,0,crlfBytes.Length);
 				}
 			}
 		}

@@ -31,7 +31,7 @@ namespace Rebex.Mime
 		public MimeEntityStream(Rebex.Mime.MimeEntity message, bool omitBoundaryAfterPreamble, bool omitInitialBoundary, Encoding encoding)
 		{
 			// Unless the top bit of Options is set, PrepareToWrite runs before the message is flattened.
-			if ((message.Options & unchecked((MimeOptions)0x80000000)) == 0)
+			if ((message.Options & MimeOptionValues.Option31) == 0)
 			{
 				// need to encode the message since the callers need to know the message length and thus we should prepare the collection arrays first
 				message.PrepareToWrite();
