@@ -54,7 +54,7 @@ namespace qbmws
             serializationData = serializationData.RestoreTo(this);
         }
 
-		#region xkwhj Members
+		#region ISerializationStateOwner Members
 
 		SerializationState ISerializationStateOwner.SerializationState
 		{
