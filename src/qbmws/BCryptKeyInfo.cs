@@ -8,7 +8,7 @@ namespace qbmws
     {
         private string          _importPrivateKeyBlobId;
 		private string			_importPublicKeyBlobId;
-        [atvzq]
+        [WriteOnce]
         private BCryptKeySize           _keySize;
         private string          _exportPublicKeyBlobId;
 		private string			_exportPrivateKeyBlobId;

@@ -38,7 +38,7 @@ namespace qbmws
 		/// </summary>
 		public static BCryptKeySize? FromName(string name)
 		{
-			int bits = fuvda.ytvgd(name);
+			int bits = AlgorithmNames.TrailingNumber(name);
 			if (bits == 0)
 				return null;
 			return new BCryptKeySize(bits);
@@ -56,7 +56,7 @@ namespace qbmws
 
 		public override string ToString()
 		{
-			return iazca.ccira("{0}", bits);
+			return Invariant.Format("{0}", bits);
 		}
 	}
 }

@@ -112,7 +112,7 @@ namespace qbmws {
         /// changed.
         /// </summary>
         private struct StreamCharSource : ICharSource {
-            [atvzq] private StreamReader reader;
+            [WriteOnce] private StreamReader reader;
             private long position;
 
             public char Read() {
@@ -181,7 +181,7 @@ namespace qbmws {
 
         private struct StringCharSource : ICharSource {
             private int position;
-            [atvzq] private string text;
+            [WriteOnce] private string text;
 
             public char Read() {
                 var value = text[position];
@@ -320,7 +320,7 @@ namespace qbmws {
 
             private const int InitialBufferCapacity = 32;
 
-            [atvzq] private TSource source;
+            [WriteOnce] private TSource source;
             private int line;
             private int column;
             private readonly StringBuilder buffer;

@@ -17,7 +17,7 @@ namespace qbmws
         private bool cached;
         private Native.BCryptBufferDesc desc;
 
-        [atvzq]
+        [WriteOnce]
         private ArraySlice<ManagedBCryptBuffer> buffers;
         private Native.HGlobalHandle bufferPoolHolder;
         private bool disposed;
@@ -42,7 +42,7 @@ namespace qbmws
         }
 
         public ManagedBCryptBufferDesc()
-            : this(ArraySlice<ManagedBCryptBuffer>.lgeuv)
+            : this(ArraySlice<ManagedBCryptBuffer>.Empty)
         {
         }
 

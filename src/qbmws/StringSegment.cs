@@ -10,13 +10,13 @@ namespace qbmws
 	/// </summary>
 	internal struct StringSegment
 	{
-		[atvzq]
+		[WriteOnce]
 		private string text;
 
-		[atvzq]
+		[WriteOnce]
 		private int offset;
 
-		[atvzq]
+		[WriteOnce]
 		private int count;
 
 		public static StringSegment Empty
@@ -147,7 +147,7 @@ namespace qbmws
 		/// <summary>
 		/// Empty segment.
 		/// </summary>
-		[atvzq]
+		[WriteOnce]
 		private static StringSegment empty = new StringSegment(string.Empty);
 	}
 }
