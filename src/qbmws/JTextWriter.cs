@@ -33,7 +33,6 @@ internal class JTextWriter : TextWriter {
     /// <summary>
     /// Writes a new line to <see cref="TextWriter"/>. This is called by all JSON visitor handler methods. 
     /// Overriden method decide whether to call standard Writeln, Writeln with indentation or smth.
-    /// <see cref="kplen"/>    
     /// </summary>
     public virtual void WriteLineBreak() { }
 
@@ -44,43 +43,36 @@ internal class JTextWriter : TextWriter {
 
 	/// <summary>
 	/// Writes the '{' to internal JSON formatted TextWriter.    
-    /// <see cref="pnsdy"/>
 	/// </summary>
     public virtual void WriteStartObject() => Write('{');
 
     /// <summary>
     /// Writes the '}' to internal JSON formatted TextWriter.    
-    /// <see cref="pnsdy"/>
     /// </summary>
     public virtual void WriteEndObject() => Write('}');
 
     /// <summary>
     /// Writes the ',' to internal JSON formatted TextWriter.    
-    /// <see cref="qzxco"/>
     /// </summary>
     public virtual void WritePropertySeparator() => Write(',');
 
     /// <summary>
     /// Writes the '[' to internal JSON formatted TextWriter.    
-    /// <see cref="yzjri"/>
     /// </summary>
     public virtual void WriteStartArray() => Write('[');
 
     /// <summary>
     /// Writes the ',' to internal JSON formatted TextWriter. 
-    /// <see cref="fdlnh"/>
     /// </summary>
     public virtual void WriteItemSeparator() => Write(',');
 
     /// <summary>
     /// Writes the ']' to internal JSON formatted TextWriter.
-    /// <seealso cref="yzjri"/>
     /// </summary>
     public virtual void WriteEndArray() => Write(']');
 
     /// <summary>
     /// Writes a JSON property name to internal JSON formatted TextWriter.
-    /// <see cref="iepwc"/>
     /// </summary>
     public virtual void WritePropertyName(string name) {
         // The name is written as it stands, with no escaping; callers must pass a name that is
@@ -88,14 +80,8 @@ internal class JTextWriter : TextWriter {
         Write(Invariant.Format(@"""{0}"":", name));
     }
 
-    /// <summary>
-    /// <see cref="miajp"/>
-    /// </summary>
     public virtual void BeginPropertyValue() { }
 
-    /// <summary>
-    /// <see cref="hcvol"/>
-    /// </summary>
     public virtual void WriteValue(string value, JValueType kind) {
         // Only string-kind values are quoted; numbers, booleans and null are written bare.
         if (kind == JValueType.String)
@@ -109,7 +95,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the byte to JSON formatted TextWriter.    
-    /// <see cref="sewrh"/>
     /// </summary>
     public virtual void WriteByte(byte value) {
         // Every numeric overload formats through the same provider, so decimal marks do not follow
@@ -119,7 +104,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the sbyte to JSON formatted TextWriter.    
-    /// <see cref="zepgq"/>
     /// </summary>
     public virtual void WriteSByte(sbyte value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -127,7 +111,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the short to JSON formatted TextWriter.
-    /// <see cref="wvnmc"/>
     /// </summary>
     public virtual void WriteInt16(short value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -135,7 +118,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the ushort to JSON formatted TextWriter.
-    /// <see cref="vgkkv"/>
     /// </summary>
     public virtual void WriteUInt16(ushort value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -144,7 +126,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the int to JSON formatted TextWriter.
-    /// <see cref="smaww"/>
     /// </summary>
     public virtual void WriteInt32(int value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -152,7 +133,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the uint to JSON formatted TextWriter.    
-    /// <see cref="grwvw"/>
     /// </summary>
     public virtual void WriteUInt32(uint value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -161,7 +141,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the long to JSON formatted TextWriter.
-    /// <see cref="yifef"/>
     /// </summary>
     public virtual void WriteInt64(long value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -169,7 +148,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the ulong to JSON formatted TextWriter.
-    /// <see cref="aypie"/>
     /// </summary>
     public virtual void WriteUInt64(ulong value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -178,7 +156,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the float to JSON formatted TextWriter.
-    /// <see cref="dzxoz"/>
     /// </summary>
     public virtual void WriteSingle(float value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -187,7 +164,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the double to JSON formatted TextWriter.
-    /// <see cref="wxsbo"/>
     /// </summary>
     public virtual void WriteDouble(double value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -195,7 +171,6 @@ internal class JTextWriter : TextWriter {
     }
     /// <summary>
     /// Writes the decimal to JSON formatted TextWriter.
-    /// <see cref="qhgwh"/>
     /// </summary>
     public virtual void WriteDecimal(decimal value) {
         var text = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -204,7 +179,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the string to JSON formatted TextWriter.
-    /// <see cref="oeyjz"/>
     /// </summary>
     public virtual void WriteString(string value) {
         if (value == null)
@@ -217,7 +191,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the $json$ to JSON formatted TextWriter.
-    /// <see cref="kxxnw"/>
     /// </summary>
     public virtual void WriteRawString(string value) {
         if (value == null)
@@ -228,7 +201,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the bool to JSON formatted TextWriter.
-    /// <see cref="lrogj"/>
     /// </summary>
     public virtual void WriteBoolean(bool value) {
         var text = value ? "true" : "false";
@@ -237,7 +209,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the DateTime to JSON formatted TextWriter.    
-    /// <see cref="mjrgm"/>
     /// </summary>
     public virtual void WriteDateTime(DateTime value, string format = "O") {
         // Converted to UTC first, so the round-trip "O" format ends in 'Z'.
@@ -248,7 +219,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the enumerable bytes to JSON formatted TextWriter.
-    /// <see cref="lsrfx"/>
     /// </summary>
     public virtual void WriteBytes(byte[] data) {
         if (data == null)
@@ -260,7 +230,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the guid to JSON formatted TextWriter.
-    /// <see cref="zgpij"/>
     /// </summary>
     public virtual void WriteGuid(Guid value, string format = "D") {
         var text = value.ToString(format);
@@ -269,7 +238,6 @@ internal class JTextWriter : TextWriter {
 
     /// <summary>
     /// Writes the $json$ to JSON formatted TextWriter.
-    /// <see cref="mubpw"/>
     /// </summary>
 	public virtual void WriteNull() {
 		WriteValue("null", JValueType.Null);
