@@ -81,10 +81,10 @@ namespace MailConverter
         internal abstract int FirstDifatSectorIndex { get; set; }
 
         /// <summary>
-        /// GetEntryDetails and GetChildren throw when the path is missing. FindEntry and the
+        /// OpenStream and GetChildren throw when the path is missing. FindEntry and the
         /// indexer return null instead.
         /// </summary>
-        public CompoundFileDataStream GetEntryDetails(string path)
+        public CompoundFileDataStream OpenStream(string path)
         {
             return GetEntry(path, true).OpenStream();
         }
@@ -121,10 +121,10 @@ namespace MailConverter
                 return RootEntry;
             }
 
-            CompoundFileEntry m;
-            if (Entries.TryGetValue(path, out m))
+            CompoundFileEntry entry;
+            if (Entries.TryGetValue(path, out entry))
             {
-                return m;
+                return entry;
             }
             if (throwIfMissing)
             {
@@ -195,11 +195,11 @@ namespace MailConverter
             if (second.Length == 0)
                 return first;
 
-            bool a = first[first.Length - 1] == PathSeparator;
-            bool b = second[0] == PathSeparator;
-            if (b && a)
+            bool firstEndsWithSeparator = first[first.Length - 1] == PathSeparator;
+            bool secondStartsWithSeparator = second[0] == PathSeparator;
+            if (secondStartsWithSeparator && firstEndsWithSeparator)
                 return first.TrimEnd(PathSeparator) + second;
-            if (!b && !a)
+            if (!secondStartsWithSeparator && !firstEndsWithSeparator)
                 return string.Format("{0}{1}{2}", first, PathSeparator, second);
             return first + second;
         }
@@ -209,10 +209,10 @@ namespace MailConverter
         /// </summary>
         internal static string GetFileName(string path)
         {
-            int a = path.LastIndexOf(PathSeparator);
-            if (a < 0)
+            int index = path.LastIndexOf(PathSeparator);
+            if (index < 0)
                 return path;
-            return path.Substring(a + 1);
+            return path.Substring(index + 1);
         }
 
         /// <summary>
@@ -220,12 +220,12 @@ namespace MailConverter
         /// </summary>
         internal static string GetParentPath(string path)
         {
-            int a = path.LastIndexOf(PathSeparator);
-            if (a < 0)
+            int index = path.LastIndexOf(PathSeparator);
+            if (index < 0)
                 return string.Empty;
-            if (a == 0)
+            if (index == 0)
                 return path[0].ToString();
-            return path.Substring(0, a);
+            return path.Substring(0, index);
         }
 
         protected virtual void Dispose(bool disposing)

@@ -10,32 +10,32 @@ namespace qbmws
     {
 
         /// <include file="NetMail.namespace.xdoc" path="NetMail/AttachmentCollection/Constructor[not(@backref)]/*" />
-        internal AttachmentCollection(MsgMessage p0)
-            : base(p0)
+        internal AttachmentCollection(MsgMessage owner)
+            : base(owner)
         {
         }
 
         /// <summary>
         /// Adds a new <see cref="Attachment"/> from the already-opened stream to the message.
         /// </summary>
-        /// <param name="contentStream">Stream with attachment content.</param>
+        /// <param name="message">Message to attach as an embedded message.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public MsgAttachment AddOpened(MsgMessage contentStream)
+        public MsgAttachment AddOpened(MsgMessage message)
         {
-            return this.AddOpened(contentStream, null);
+            return this.AddOpened(message, null);
         }
 
         /// <summary>
         /// Adds a new <see cref="Attachment"/> from the already-opened stream to the message.
         /// </summary>
-        /// <param name="contentStream">Stream with attachment content.</param>
+        /// <param name="message">Message to attach as an embedded message.</param>
         /// <param name="fileName">Attachment file name.</param>
         /// <returns>The <see cref="Attachment"/> object representing just-added attachment.</returns>
-        public MsgAttachment AddOpened(MsgMessage contentStream, string fileName)
+        public MsgAttachment AddOpened(MsgMessage message, string fileName)
         {
             // The collection's count is read before Add stores the attachment, so each new one
             // receives the number already present, 0 for the first.
-            return this.Add(new MsgAttachment(base.Owner, contentStream, base.Items.Count, fileName));
+            return this.Add(new MsgAttachment(base.Owner, message, base.Items.Count, fileName));
         }
 
         /// <summary>

@@ -7,11 +7,11 @@ namespace qbmws
     /// List that records changes in IsDirty. Only Add, Remove, RemoveAt and Clear set it; nothing
     /// here clears it, so the caller must reset it once the change is handled.
     /// </summary>
-    internal class CheckedList<T0> : IEnumerable<T0>, IEnumerable
+    internal class CheckedList<T> : IEnumerable<T>, IEnumerable
     {
         private readonly MsgMessage owner;
 
-        private readonly List<T0> items;
+        private readonly List<T> items;
 
         private bool isDirty;
 
@@ -36,7 +36,7 @@ namespace qbmws
             }
         }
 
-        protected List<T0> Items
+        protected List<T> Items
         {
             get
             {
@@ -47,7 +47,7 @@ namespace qbmws
         protected internal CheckedList(MsgMessage owner)
         {
             this.owner = owner;
-            this.items = new List<T0>();
+            this.items = new List<T>();
         }
 
         internal static spzgh GetFirst(CheckedList<spzgh> list)
@@ -69,7 +69,7 @@ namespace qbmws
             return first.wpnku as string;
         }
 
-        internal virtual T0 Add(T0 item)
+        internal virtual T Add(T item)
         {
             this.Items.Add(item);
             // Always marks dirty, even when the item is a duplicate.
@@ -77,7 +77,7 @@ namespace qbmws
             return item;
         }
 
-        internal virtual bool Remove(T0 item)
+        internal virtual bool Remove(T item)
         {
             bool removed = this.Items.Remove(item);
             // Marks dirty only when an item was actually removed.
@@ -86,11 +86,11 @@ namespace qbmws
             return removed;
         }
 
-        internal virtual T0 RemoveAt(int index)
+        internal virtual T RemoveAt(int index)
         {
             // The item is read first so it can be returned. An out-of-range index throws here,
             // before anything changes.
-            T0 item = this.Items[index];
+            T item = this.Items[index];
             this.Items.RemoveAt(index);
             this.IsDirty = true;
             return item;
@@ -111,7 +111,7 @@ namespace qbmws
             }
         }
 
-        public T0 this[int index]
+        public T this[int index]
         {
             get
             {
@@ -119,7 +119,7 @@ namespace qbmws
             }
         }
 
-        public IEnumerator<T0> GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
             return this.Items.GetEnumerator();
         }

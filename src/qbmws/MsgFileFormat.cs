@@ -82,26 +82,26 @@ namespace qbmws
         /// </summary>
         private static int FindSignature(byte[] data, out int signatureIndex, params byte[][] signatures)
         {
-            byte[] array;
+            byte[] signature;
             for (int i = 0; i < data.Length; i++)
             {
                 for (int j = 0; j < signatures.Length; j++)
                 {
-                    array = signatures[j];
+                    signature = signatures[j];
                     // A signature that would run past the end of the data is not compared.
-                    if (data.Length - i >= array.Length)
+                    if (data.Length - i >= signature.Length)
                     {
-                        bool flag = true;
-                        for (int k = 0; k < array.Length; k++)
+                        bool matches = true;
+                        for (int k = 0; k < signature.Length; k++)
                         {
-                            if (array[k] != data[(i + k)])
+                            if (signature[k] != data[(i + k)])
                             {
-                                flag = false;
+                                matches = false;
                                 break;
                             }
                         } //inner loop
 
-                        if (flag)
+                        if (matches)
                         {
                             signatureIndex = j;
                             return i;

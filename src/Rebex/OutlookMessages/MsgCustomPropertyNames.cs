@@ -38,14 +38,14 @@ namespace Rebex.OutlookMessages
 			public readonly int Entry;
 			public readonly MsgPropertyId Lid;
 			public readonly string Name;
-			public readonly MsgPropertySet Guid;
+			public readonly MsgPropertySet PropertySet;
 
-			internal Name8Id(int entry, MsgPropertyId lid, string name, MsgPropertySet guid)
+			internal Name8Id(int entry, MsgPropertyId lid, string name, MsgPropertySet propertySet)
 			{
 				Entry = entry;
 				Lid = lid;
 				Name = name;
-				Guid = guid;
+				PropertySet = propertySet;
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace Rebex.OutlookMessages
 		{
 			foreach (Name8Id n in names)
 			{
-				if (n.Name == null && n.Lid == lid && n.Guid == propertySet)
+				if (n.Name == null && n.Lid == lid && n.PropertySet == propertySet)
 					return n;
 			}
 			Name8Id added = new Name8Id(names.Count, lid, null, propertySet);
@@ -82,15 +82,15 @@ namespace Rebex.OutlookMessages
 			foreach (Name8Id n in names)
 			{
 				// GUID index 1 is PS_MAPI and 2 PS_PUBLIC_STRINGS; others index the GUID stream from 3.
-				int guidIndex = (int)n.Guid;
-				if (n.Guid != MsgPropertySet.Mapi && n.Guid != MsgPropertySet.PublicStrings)
+				int guidIndex = (int)n.PropertySet;
+				if (n.PropertySet != MsgPropertySet.Mapi && n.PropertySet != MsgPropertySet.PublicStrings)
 				{
-					if (!guidOrder.Contains(n.Guid))
+					if (!guidOrder.Contains(n.PropertySet))
 					{
-						guidOrder.Add(n.Guid);
-						guids.Write(SetGuids[(int)n.Guid].ToByteArray(), 0, 16);
+						guidOrder.Add(n.PropertySet);
+						guids.Write(SetGuids[(int)n.PropertySet].ToByteArray(), 0, 16);
 					}
-					guidIndex = 3 + guidOrder.IndexOf(n.Guid);
+					guidIndex = 3 + guidOrder.IndexOf(n.PropertySet);
 				}
 				if (n.Name == null)
 				{

@@ -61,7 +61,7 @@ namespace Rebex.OutlookMessages
 			get { return this.name == null ? null : this.name.Name; }
 		}
 
-		public MsgCustomPropertyNames.Name8Id PropertySet
+		public MsgCustomPropertyNames.Name8Id NameId
 		{
 			get { return this.name; }
 		}

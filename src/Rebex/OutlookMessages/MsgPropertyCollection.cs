@@ -174,7 +174,7 @@ namespace Rebex.OutlookMessages
 					MsgProperty property = properties[i];
 					// Only properties whose property set matches are removed; others with the same
 					// LID stay.
-					if (property.PropertySet.Guid == propertySet)
+					if (property.NameId.PropertySet == propertySet)
 					{
 						properties.Remove(i--);
 						base.Remove(property);
@@ -202,7 +202,7 @@ namespace Rebex.OutlookMessages
 				for (int i = 0; i < properties.Count; i++)
 				{
 					MsgProperty property = properties[i];
-					if (property.PropertySet.Guid == propertySet)
+					if (property.NameId.PropertySet == propertySet)
 					{
 						properties.Remove(i--);
 						base.Remove(property);
