@@ -137,7 +137,7 @@ namespace MailConverter
         {
             // The shift is done on a long so large sector numbers do not overflow. With HeaderSize
             // 512 and SectorShift 9, sector 3 is at BaseOffset + 512 + 1536.
-            return (long)BaseOffset + HeaderSize + ((long)sector << SectorShift);
+            return BaseOffset + HeaderSize + ((long)sector << SectorShift);
         }
 
         internal long GetMiniSectorOffset(int miniSector)

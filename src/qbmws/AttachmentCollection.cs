@@ -75,8 +75,7 @@ namespace qbmws
         {
             // The name comes from ewxpb.gsweq applied to the stream, and the media type stays
             // null.
-            string text = ewxpb.gsweq(stream);
-            return this.Add(stream, text, null);
+            return this.Add(stream, ewxpb.gsweq(stream), null);
         }
 
         /// <summary>

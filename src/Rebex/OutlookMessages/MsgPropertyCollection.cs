@@ -681,7 +681,7 @@ namespace Rebex.OutlookMessages
 		{
 			// The string data type code follows the owner's IsUnicode setting, so the same call
 			// stores different types per message.
-			return Add(new MsgProperty(this, tag, (MsgPropertyType)(this.Owner.IsUnicode ? 0x1F : 0x1E), value));
+			return Add(new MsgProperty(this, tag, this.Owner.IsUnicode ? MsgPropertyType.String : MsgPropertyType.String8, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, byte[] value)
@@ -745,7 +745,7 @@ namespace Rebex.OutlookMessages
 		public MsgProperty SetProperty(MsgPropertyTag tag, string[] value)
 		{
 			// The string array type code likewise follows the owner's IsUnicode setting.
-			return Add(new MsgProperty(this, tag, (MsgPropertyType)(this.Owner.IsUnicode ? 0x101F : 0x101E), value));
+			return Add(new MsgProperty(this, tag, this.Owner.IsUnicode ? MsgPropertyType.MultipleString : MsgPropertyType.MultipleString8, value));
 		}
 
 		public MsgProperty SetProperty(MsgPropertyTag tag, byte[][] value)
