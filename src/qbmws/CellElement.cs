@@ -84,8 +84,7 @@ namespace qbmws
 
             if (HasBorder)
             {
-                string borderStyle = WordInfo.BorderWidthCss(BorderWidth);
-                sb.Append(borderStyle);
+                sb.Append(WordInfo.BorderWidthCss(BorderWidth));
             }
 
             // The explicit width is used when it is requested, or when no final width was computed

@@ -284,7 +284,6 @@ namespace qbmws {
 				return name;
 			}
 			int code;
-			char character;
 			// The length check keeps a bare "#" from being parsed as an empty number. A bare "#",
 			// or a "#..." that fails to parse, falls through to the lookup. No key starts with
 			// '#', so it misses and comes back unchanged. A code point above U+FFFF gives a
@@ -293,8 +292,7 @@ namespace qbmws {
 				if (code > 0xFFFF && code <= 0x10FFFF) {
 					return char.ConvertFromUtf32(code);
 				}
-				character = (char)code;
-				return character.ToString();
+				return ((char)code).ToString();
 			}
 			string value;
 			// The lookup is case-sensitive, so "AMP" misses and comes back as "&AMP;".

@@ -105,20 +105,20 @@ namespace qbmws {
     /// </summary>
     internal static uint ComputeHash(string inputString)
     {
-      uint num1 = 0 ;
+      uint hash = 0 ;
       if (inputString != null) {
         // FNV-1a offset basis. Any other start value changes every hash produced.
-        num1 = 2166136261U ;
-        int num2 ;
-        for (num2 = 0 ; num2 < inputString.Length ; num2 = num2 + 1)
+        hash = 2166136261U ;
+        int i ;
+        for (i = 0 ; i < inputString.Length ; i = i + 1)
         {
           // Each char is XORed in as one 16-bit unit, so non-ASCII text hashes differently from a
           // byte-wise FNV-1a over UTF-8. The product wraps modulo 2^32 in the default unchecked
           // context; in a checked context it would throw OverflowException.
-          num1 = (inputString[num2] ^ num1) * 16777619U ;
+          hash = (inputString[i] ^ hash) * 16777619U ;
         }
       }
-      return num1 ;
+      return hash ;
     }
   }
 }
