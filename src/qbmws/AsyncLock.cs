@@ -117,7 +117,7 @@ namespace qbmws
         {
         }
 
-        private Task lastTask = sbelp.dyrna;
+        private Task lastTask = TaskEx.CompletedTask;
 
         private readonly CancellationTokenSource cancellation = new CancellationTokenSource();
     }

@@ -31,7 +31,7 @@ namespace qbmws
 			};
 		}
 
-		public void SetStateMachine(bpwtd stateMachine)
+		public void SetStateMachine(IAsyncStateMachine stateMachine)
 		{
 		}
 
@@ -55,9 +55,9 @@ namespace qbmws
 		}
 
 		[DebuggerStepThrough]
-		public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : bpwtd
+		public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
 		{
-			stateMachine.tlatf();
+			stateMachine.MoveNext();
 		}
 	}
 }

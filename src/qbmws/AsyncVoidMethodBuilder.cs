@@ -23,7 +23,7 @@ namespace qbmws
 			};
 		}
 
-		public void SetStateMachine(bpwtd stateMachine)
+		public void SetStateMachine(IAsyncStateMachine stateMachine)
 		{
 		}
 
@@ -46,10 +46,10 @@ namespace qbmws
 		}
 
 		[DebuggerStepThrough]
-		public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : bpwtd
+		public void Start<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
 		{
 			// Runs on the calling thread; nothing is scheduled.
-			stateMachine.tlatf();
+			stateMachine.MoveNext();
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace qbmws
 	{
 		static AwaitHelper()
 		{
-			sbelp.nwatp();
+			TaskEx.EnsureInitialized();
 		}
 
 		internal static void ScheduleContinuation(Task task, Action continuation, bool continueOnCapturedContext)
@@ -31,7 +31,7 @@ namespace qbmws
 			{
 				action = t => continuation();
 			}
-			jjcdn.rzxpo(task, action);
+			TaskAwaitHelper.ContinueWithSynchronously(task, action);
 		}
 
 		private static void PostContinuation(SynchronizationContext context, Action continuation)

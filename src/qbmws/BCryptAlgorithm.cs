@@ -302,9 +302,9 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlKem(string complexName)
         {
-            jercy<htzhf> name   = GetMlKemComplexName(complexName);
+            Maybe<htzhf> name   = GetMlKemComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.IsNone == true)
                 return null;
 
             // The key size is derived from the name; a zero size rejects the name even though it
@@ -314,7 +314,7 @@ namespace qbmws
             if (keySize.pnhiw == 0)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
+            htzhf       complex     = name.GetValue();
             BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, yknhc.vuzlx);
 
             return s_cache.GetOrAdd(complexName, result);
@@ -322,12 +322,12 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterEcdsa(string complexName, bool skipSupportCheck)
         {
-            jercy<htzhf> name = GetEcdsaComplexName(complexName);
+            Maybe<htzhf> name = GetEcdsaComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.IsNone == true)
                 return null;
 
-            htzhf           complex = name.mmrqp();
+            htzhf           complex = name.GetValue();
             BCryptAlgorithm           result = null;
             yknhc         capability = yknhc.saptx;
 
@@ -405,9 +405,9 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlDsa(string complexName)
         {
-            jercy<htzhf> name   = GetMlDsaComplexName(complexName);
+            Maybe<htzhf> name   = GetMlDsaComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.IsNone == true)
                 return null;
 
             fktvt           keySize       = new fktvt(fuvda.ytvgd(complexName));
@@ -415,7 +415,7 @@ namespace qbmws
             if (keySize.pnhiw == 0)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
+            htzhf       complex     = name.GetValue();
             BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, yknhc.saptx);
 
             return s_cache.GetOrAdd(complexName, result);
@@ -423,12 +423,12 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterEcdh(string complexName, bool skipSupportCheck)
         {
-            jercy<htzhf> name = GetEcdhComplexName(complexName);
+            Maybe<htzhf> name = GetEcdhComplexName(complexName);
 
-            if (name.gyxjt == true)
+            if (name.IsNone == true)
                 return null;
 
-            htzhf       complex     = name.mmrqp();
+            htzhf       complex     = name.GetValue();
             BCryptAlgorithm       result    = null;
             yknhc     capability = yknhc.jxruz;
 
@@ -507,7 +507,7 @@ namespace qbmws
         }
 
         // SSH-based names, https://tools.ietf.org/html/rfc5656#section-10.1
-        private static jercy<htzhf> GetEcdsaComplexName(string complexName)
+        private static Maybe<htzhf> GetEcdsaComplexName(string complexName)
         {
             switch (complexName)
             {
@@ -538,10 +538,10 @@ namespace qbmws
 
             // Returns the empty result for any name not listed; matching is exact and
             // case-sensitive.
-            return jercy<htzhf>.kdphv;
+            return Maybe<htzhf>.None;
         }
 
-        private static jercy<htzhf> GetMlDsaComplexName(string complexName)
+        private static Maybe<htzhf> GetMlDsaComplexName(string complexName)
         {
             uwazq algorithmName;
 
@@ -560,14 +560,14 @@ namespace qbmws
                     break;
 
                 default:
-                    return jercy<htzhf>.kdphv;
+                    return Maybe<htzhf>.None;
             }
 
             return new htzhf(complexName, ywele.aibys, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
         }
 
         // SSH-based names and further ECDH variants
-        private static jercy<htzhf> GetEcdhComplexName(string complexName)
+        private static Maybe<htzhf> GetEcdhComplexName(string complexName)
         {
             switch (complexName)
             {
@@ -596,10 +596,10 @@ namespace qbmws
                     return new htzhf("ecdh-sha2-secp256k1", ywele.njscu, uwazq.vapzt, AsymmetricKeyAlgorithmId.ECDH);
             }
 
-            return jercy<htzhf>.kdphv;
+            return Maybe<htzhf>.None;
         }
 
-        private static jercy<htzhf> GetMlKemComplexName(string complexName)
+        private static Maybe<htzhf> GetMlKemComplexName(string complexName)
         {
             uwazq algorithmName;
 
@@ -618,7 +618,7 @@ namespace qbmws
                     break;
 
                 default:
-                    return jercy<htzhf>.kdphv;
+                    return Maybe<htzhf>.None;
             }
 
             // The algorithm id is a cast numeric value rather than a named member.

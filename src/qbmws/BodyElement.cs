@@ -107,11 +107,11 @@ namespace qbmws
                 default:
                     // "sb" and "sa" set the spacing on the global style only, then fall through so
                     // base and wukmn still see the word.
-                    if (controlWord.StartsWith("sb") && oxtqv.ihczk(controlWord, "sb", out var num))
+                    if (controlWord.StartsWith("sb") && ControlWordParser.TryGetNumber(controlWord, "sb", out var num))
                     {
                         ParagraphStyle.vqlua = num;
                     }
-                    else if (controlWord.StartsWith("sa") && oxtqv.ihczk(controlWord, "sa", out num))
+                    else if (controlWord.StartsWith("sa") && ControlWordParser.TryGetNumber(controlWord, "sa", out num))
                     {
                         ParagraphStyle.kcdwx = num;
                     }

@@ -50,7 +50,7 @@ namespace qbmws
             this.items = new List<T0>();
         }
 
-        internal static spzgh GetFirst(CheckedList<spzgh> list)
+        internal static CheckedValue GetFirst(CheckedList<CheckedValue> list)
         {
             // A null or empty list gives null instead of throwing.
             if (list == null || list.Count == 0)
@@ -59,14 +59,14 @@ namespace qbmws
             return list[0];
         }
 
-        internal static string GetFirstValueAsString(CheckedList<spzgh> list)
+        internal static string GetFirstValueAsString(CheckedList<CheckedValue> list)
         {
-            spzgh first = GetFirst(list);
+            CheckedValue first = GetFirst(list);
             if (first == null)
                 return null;
 
             // Gives null when the first value is not a string.
-            return first.wpnku as string;
+            return first.Value as string;
         }
 
         internal virtual T0 Add(T0 item)

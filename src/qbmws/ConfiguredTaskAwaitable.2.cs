@@ -6,7 +6,7 @@ namespace qbmws
 	/// <summary>
 	/// Generic awaitable that is its own awaiter. GetResult passes through the task's value.
 	/// </summary>
-	internal struct ConfiguredTaskAwaitable<TResult> : vvkjg
+	internal struct ConfiguredTaskAwaitable<TResult> : IAwaiter
 	{
 		private ConfiguredTaskAwaiter<TResult> m_awaiter;
 

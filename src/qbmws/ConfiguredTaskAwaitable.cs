@@ -7,7 +7,7 @@ namespace qbmws
 	/// Configured awaitable that serves as its own awaiter. It only forwards calls to the wrapped
 	/// ConfiguredTaskAwaiter.
 	/// </summary>
-	internal struct ConfiguredTaskAwaitable : vvkjg
+	internal struct ConfiguredTaskAwaitable : IAwaiter
 	{
 		private ConfiguredTaskAwaiter m_awaiter;
 

@@ -8,7 +8,7 @@ namespace qbmws
 	/// Generic counterpart of the non-generic awaiter; GetResult hands back the task's value.
 	/// </summary>
 	[HostProtection(Synchronization = true, ExternalThreading = true)]
-	internal struct ConfiguredTaskAwaiter<TResult> : vvkjg
+	internal struct ConfiguredTaskAwaiter<TResult> : IAwaiter
 	{
 		private readonly Task<TResult> m_task;
 
@@ -40,7 +40,7 @@ namespace qbmws
 
 		public TResult GetResult()
 		{
-			return jjcdn.wlnmt(m_task);
+			return TaskAwaitHelper.GetResult(m_task);
 		}
 	}
 }

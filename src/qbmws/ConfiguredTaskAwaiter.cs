@@ -11,7 +11,7 @@ namespace qbmws
 	/// </summary>
 	[DebuggerStepThrough]
 	[HostProtection(Synchronization = true, ExternalThreading = true)]
-	internal struct ConfiguredTaskAwaiter : vvkjg
+	internal struct ConfiguredTaskAwaiter : IAwaiter
 	{
 		private readonly Task m_task;
 
@@ -43,7 +43,7 @@ namespace qbmws
 
 		public void GetResult()
 		{
-			jjcdn.lfpxw(m_task);
+			TaskAwaitHelper.GetResult(m_task);
 		}
 	}
 }

@@ -3,7 +3,7 @@ namespace qbmws
 {
 	internal interface IAsyncStream : IAsyncMailConverter
 	{
-		long Seek(psyla origin, long offset);
+		long Seek(FileMoveMethod origin, long offset);
 		Task<int> ReadAsync(byte[] buffer, int offset, int count);
 		Task WriteAsync(byte[] buffer, int offset, int count);
 		Task FlushAsync();

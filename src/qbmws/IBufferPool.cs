@@ -2,8 +2,8 @@ namespace qbmws
 {
 	internal interface IBufferPool<T>
 	{
-		zhrmm<T> Rent(int size);
-		void Return(zhrmm<T> buffer);
+		RentedBlock<T> Rent(int size);
+		void Return(RentedBlock<T> buffer);
 		T[] RentArray(int size);
 		void ReturnArray(T[] buffer);
 	}

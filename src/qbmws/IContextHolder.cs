@@ -2,6 +2,6 @@ namespace qbmws
 {
 	internal interface IContextHolder
 	{
-		ivatb Context { get; }
+		IContext Context { get; }
 	}
 }

@@ -1,6 +1,6 @@
 namespace qbmws
 {
-	internal interface ISecureChannel : emccm
+	internal interface ISecureChannel : IChannel
 	{
 		bool IsSecure { get; }
 	}

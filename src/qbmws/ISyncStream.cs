@@ -5,7 +5,7 @@ namespace qbmws
 		long Length { get; }
 		int Read(byte[] buffer, int offset, int count);
 		void Write(byte[] buffer, int offset, int count);
-		long Seek(psyla origin, long offset);
+		long Seek(FileMoveMethod origin, long offset);
 		void Flush();
 	}
 }

@@ -74,7 +74,7 @@ namespace qbmws
         byte[] Transform(byte[] data);
     }
 
-    internal interface IAsyncReceiver : hcrir, System.IDisposable, IAsyncDisposableResource
+    internal interface IAsyncReceiver : IAsyncTransport, System.IDisposable, IAsyncDisposableResource
     {
         System.Threading.Tasks.Task<int> ReceiveAsync(System.ArraySegment<byte> data);
     }
@@ -193,7 +193,7 @@ namespace qbmws
 
     internal interface IContextProvider
     {
-        ursml Context { get; }
+        IProviderContext Context { get; }
     }
 
     internal interface IReadOnlyMap
@@ -209,7 +209,7 @@ namespace qbmws
         System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, object>> GetEnumerator();
     }
 
-    internal interface IAsyncSender : hcrir, System.IDisposable, IAsyncDisposableResource
+    internal interface IAsyncSender : IAsyncTransport, System.IDisposable, IAsyncDisposableResource
     {
         System.Threading.Tasks.Task<int> SendAsync(System.ArraySegment<byte> data);
 

@@ -130,12 +130,12 @@ namespace qbmws {
             public void ReadBlock(pqotd<char> block) => position += reader.ReadBlock(block.qkwef, block.spgkl, block.zplfo);
 
             public string ReadString(int count) {
-                var pooled = qjaqp.sswvz<char>(count);
-                var whole = pooled.jsggq();
+                var pooled = PooledLists.WithCapacity<char>(count);
+                var whole = pooled.GetBuffer();
                 var slice = whole.tzntj(0, count);
                 ReadBlock(slice);
                 var result = new string(slice.qkwef, 0, count);
-                pooled.dktsh();
+                pooled.Release();
                 return result;
             }
             public char Peek() => (char)reader.Peek();
@@ -493,20 +493,20 @@ namespace qbmws {
                     return new chbfe(EmptyArray, start, GetPosition());
                 }
 
-                // Items go into a pooled list starting at capacity 8; cbstd hands the finished
+                // Items go into a pooled list starting at capacity 8; ToArrayAndRelease hands the finished
                 // items to the array node.
-                var items = qjaqp.sswvz<JToken>(8);
+                var items = PooledLists.WithCapacity<JToken>(8);
 
                 do {
                     var item = ParseValue();
-                    items.bbfnz(item);
+                    items.Add(item);
                     // After each item the next char must be ']' or ','; Next consumes it, and the
                     // loop ends on ']'.
                     ExpectEither(']', ',', ArraySeparatorMessage);
                     current = Next();
                 } while (current != ']');
 
-                return new chbfe(items.cbstd(), start, GetPosition());
+                return new chbfe(items.ToArrayAndRelease(), start, GetPosition());
             }
 
             private void ReadLiteral(string literal) {

@@ -7,7 +7,7 @@ namespace qbmws
     /// </summary>
     internal class LittleEndianWriter : BinaryWriter
     {
-        public LittleEndianWriter() : base(new eqtdf())
+        public LittleEndianWriter() : base(new ByteQueueStream())
         {
         }
 

@@ -8,25 +8,25 @@ namespace qbmws
 	internal struct PooledArrayProvider<T0> : IBufferPool<T0>
 	{
 		/// <summary>
-		/// Rent and RentArray rent from the shared zknzs&lt;T0&gt;.mwxvg pool; Return and ReturnArray return
+		/// Rent and RentArray rent from the shared SharedArrayPool&lt;T0&gt;.Instance pool; Return and ReturnArray return
 		/// arrays to it.
 		/// </summary>
-		public zhrmm<T0> Rent(int length)
+		public RentedBlock<T0> Rent(int length)
 		{
-			T0[] array = zknzs<T0>.mwxvg.pbzyf(length);
-			return new zhrmm<T0>(array, array);
+			T0[] array = SharedArrayPool<T0>.Instance.Rent(length);
+			return new RentedBlock<T0>(array, array);
 		}
-		public void Return(zhrmm<T0> segment)
+		public void Return(RentedBlock<T0> segment)
 		{
-			zknzs<T0>.mwxvg.lqhxo(segment.nfewv, true);
+			SharedArrayPool<T0>.Instance.Return(segment.RentedArray, true);
 		}
 		public T0[] RentArray(int length)
 		{
-			return zknzs<T0>.mwxvg.pbzyf(length);
+			return SharedArrayPool<T0>.Instance.Rent(length);
 		}
 		public void ReturnArray(T0[] array)
 		{
-			zknzs<T0>.mwxvg.lqhxo(array, true);
+			SharedArrayPool<T0>.Instance.Return(array, true);
 		}
 	}
 }

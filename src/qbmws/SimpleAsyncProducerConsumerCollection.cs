@@ -36,7 +36,7 @@ namespace qbmws
             this.innerCollection = innerCollection;
             // The count starts at zero, so a take waits until an add signals; int.MaxValue leaves
             // no practical cap on pending signals.
-            this.semaphore = new tyvmd(0, 2147483647);
+            this.semaphore = new AsyncSemaphore(0, 2147483647);
             this.disposed = false;
             // Cached once so that each take reuses this delegate instead of allocating a new one.
             this.takeContinuation = new Func<Task, T>(this.TakeAfterWait);
@@ -63,7 +63,7 @@ namespace qbmws
             this.ThrowIfDisposed();
             this.AddItem(item);
             // The add is done synchronously before returning; nothing is awaited.
-            return sbelp.dyrna;
+            return TaskEx.CompletedTask;
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace qbmws
             // If the wait faults or is cancelled, the continuation is skipped and the returned
             // task ends Canceled rather than carrying the wait's exception. CancellationToken.None
             // keeps the caller's token from cancelling the take once the wait has succeeded.
-            return this.semaphore.xuuev(cancellationToken).ContinueWith<T>(this.takeContinuation, CancellationToken.None, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+            return this.semaphore.WaitOneAsync(cancellationToken).ContinueWith<T>(this.takeContinuation, CancellationToken.None, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace qbmws
                 throw new InvalidOperationException("Could not add item to the collection.");
             }
             // Signal only after the item is stored, so that a woken taker finds it.
-            this.semaphore.aeuns();
+            this.semaphore.ReleaseOne();
         }
 
         private T TakeAfterWait(Task waitTask)
@@ -174,7 +174,7 @@ namespace qbmws
 
         private const string CouldNotTakeMessage = "Could not take item from the collection.";
 
-        private readonly tyvmd semaphore;
+        private readonly AsyncSemaphore semaphore;
 
         private readonly IProducerConsumerCollection<T> innerCollection;
 

@@ -9,19 +9,19 @@ namespace qbmws
 	/// Forwards every call to the inner stream. Access after dispose throws
 	/// ObjectDisposedException.
 	/// </summary>
-	internal class StreamWrapper : ymbfb, IAsyncByteSource, IAsyncWriter
+	internal class StreamWrapper : StreamBase, IAsyncByteSource, IAsyncWriter
 	{
 		private readonly bool leaveOpen;
 
 		private Stream inner;
 
-		private readonly bool innerFlag;
+		private readonly bool innerIsAvailable;
 
-		private readonly bool innerSecondFlag;
+		private readonly bool innerCanWriteAsync;
 
-		bool IAsyncByteSource.IsAvailable => innerFlag;
+		bool IAsyncByteSource.IsAvailable => innerIsAvailable;
 
-		bool IAsyncWriter.CanWriteAsync => innerSecondFlag;
+		bool IAsyncWriter.CanWriteAsync => innerCanWriteAsync;
 
 		public override bool CanRead => GetInner().CanRead;
 
@@ -52,8 +52,8 @@ namespace qbmws
 			inner = stream;
 			this.leaveOpen = leaveOpen;
 			// The two interface flags are read once, at construction, from the inner stream.
-			innerFlag = (stream as IAsyncByteSource)?.IsAvailable ?? false;
-			innerSecondFlag = (stream as IAsyncWriter)?.CanWriteAsync ?? false;
+			innerIsAvailable = (stream as IAsyncByteSource)?.IsAvailable ?? false;
+			innerCanWriteAsync = (stream as IAsyncWriter)?.CanWriteAsync ?? false;
 		}
 
 		internal static Stream CreateLeaveOpen(Stream stream)
@@ -83,7 +83,7 @@ namespace qbmws
 
 		public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
 		{
-			return vgrqp.pgdhl(GetInner(), buffer, offset, count, cancellationToken);
+			return AsyncStreamHelper.ReadAsync(GetInner(), buffer, offset, count, cancellationToken);
 		}
 
 		public override long Seek(long offset, SeekOrigin origin)
@@ -103,10 +103,10 @@ namespace qbmws
 
 		public override Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
 		{
-			return vgrqp.upuis(GetInner(), buffer, offset, count, cancellationToken);
+			return AsyncStreamHelper.WriteAsync(GetInner(), buffer, offset, count, cancellationToken);
 		}
 
-		protected override void thmzl()
+		protected override void DisposeCore()
 		{
 			Stream stream = inner;
 			if (stream == null)
@@ -122,7 +122,7 @@ namespace qbmws
 			}
 		}
 
-		protected override async Task<bool> zqfga()
+		protected override async Task<bool> DisposeCoreAsync()
 		{
 			Stream stream = inner;
 			if (stream == null)
@@ -137,7 +137,7 @@ namespace qbmws
 				IAsyncDisposableResource asyncDisposable = stream as IAsyncDisposableResource;
 				if (asyncDisposable != null)
 				{
-					await jjcdn.woaym(asyncDisposable.DisposeAsync(), false);
+					await TaskAwaitHelper.ConfigureAwait(asyncDisposable.DisposeAsync(), false);
 				}
 				else
 				{

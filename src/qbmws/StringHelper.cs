@@ -535,13 +535,13 @@ namespace qbmws
 				{
 					throw new FormatException("Data are not base32 encoded.");
 				}
-				nrynn<byte, PooledArrayProvider<byte>> list = qjaqp.rtuap<byte>(8);
+				PooledList<byte, PooledArrayProvider<byte>> list = PooledLists.Create<byte>(8);
 				pqotd<char> underlyingArray = new pqotd<char>(data.ToCharArray());
 				for (int i = 0; i < data.Length; i += 8)
 				{
 					StringHelper.DecodeBase32Block(underlyingArray.tzntj(i, 8), ref list);
 				}
-				return list.cbstd();
+				return list.ToArrayAndRelease();
 			}
 		}
 		/// <summary>
@@ -549,7 +549,7 @@ namespace qbmws
 		/// bits, enough for 1 byte; 4 carry 20 for 2; 5 carry 25 for 3; 7 carry 35 for 4. Any other
 		/// position is malformed.
 		/// </summary>
-		private static void DecodeBase32Block(pqotd<char> block, ref nrynn<byte, PooledArrayProvider<byte>> output)
+		private static void DecodeBase32Block(pqotd<char> block, ref PooledList<byte, PooledArrayProvider<byte>> output)
 		{
 			long value = 0L;
 			int paddingIndex = block.lbidg(StringHelper.PaddingChar);
@@ -600,7 +600,7 @@ namespace qbmws
 			int shift = 32;
 			for (int j = 0; j < byteCount; j++)
 			{
-				output.bbfnz((byte)(value >> shift & 255L));
+				output.Add((byte)(value >> shift & 255L));
 				shift -= 8;
 			}
 		}

@@ -16,11 +16,11 @@ namespace qbmws
 			{
 				throw new ArgumentNullException("task");
 			}
-			// Negative timeouts throw, except a value equal to sbelp.cqlnw, which returns the task
+			// Negative timeouts throw, except a value equal to TaskEx.InfiniteTimeSpan, which returns the task
 			// unchanged.
 			if (timeout < TimeSpan.Zero)
 			{
-				if (timeout == sbelp.cqlnw)
+				if (timeout == TaskEx.InfiniteTimeSpan)
 				{
 					return task;
 				}
@@ -42,7 +42,7 @@ namespace qbmws
 			}
 			if (timeout < TimeSpan.Zero)
 			{
-				if (timeout == sbelp.cqlnw)
+				if (timeout == TaskEx.InfiniteTimeSpan)
 				{
 					return task;
 				}
@@ -106,10 +106,10 @@ namespace qbmws
 			// touches cancelSource.
 			using (cancellationToken.Register(state => ((TaskCompletionSource<T>)state).TrySetCanceled(), cancelSource))
 			{
-				Task<T> completed = await jjcdn.czhzp(sbelp.rtnpw(task, cancelSource.Task), false);
+				Task<T> completed = await TaskAwaitHelper.ConfigureAwait(TaskEx.WhenAny(task, cancelSource.Task), false);
 				// Awaiting the finished task rethrows its outcome: cancellation when cancelSource
 				// won, otherwise the original result or fault.
-				return await jjcdn.czhzp(completed, false);
+				return await TaskAwaitHelper.ConfigureAwait(completed, false);
 			}
 		}
 
@@ -118,8 +118,8 @@ namespace qbmws
 			var cancelSource = new TaskCompletionSource<qnsgn>();
 			using (cancellationToken.Register(state => ((TaskCompletionSource<qnsgn>)state).TrySetCanceled(), cancelSource))
 			{
-				Task completed = await jjcdn.czhzp(sbelp.uadma(task, cancelSource.Task), false);
-				await jjcdn.woaym(completed, false);
+				Task completed = await TaskAwaitHelper.ConfigureAwait(TaskEx.WhenAny(task, cancelSource.Task), false);
+				await TaskAwaitHelper.ConfigureAwait(completed, false);
 			}
 		}
 
@@ -127,8 +127,8 @@ namespace qbmws
 		{
 			using (var timeoutSource = new CancellationTokenSource())
 			{
-				Task delay = sbelp.uwjkg(timeout, timeoutSource.Token);
-				Task completed = await jjcdn.czhzp(sbelp.uadma(task, delay), false);
+				Task delay = TaskEx.Delay(timeout, timeoutSource.Token);
+				Task completed = await TaskAwaitHelper.ConfigureAwait(TaskEx.WhenAny(task, delay), false);
 				// When the delay finishes first, a TimeoutException is thrown while the original
 				// task keeps running.
 				if (completed == delay)
@@ -137,7 +137,7 @@ namespace qbmws
 				}
 				// Cancels the pending delay once the task wins, so the delay does not run on.
 				timeoutSource.Cancel();
-				await jjcdn.woaym(completed, false);
+				await TaskAwaitHelper.ConfigureAwait(completed, false);
 			}
 		}
 
@@ -145,8 +145,8 @@ namespace qbmws
 		{
 			using (var timeoutSource = new CancellationTokenSource())
 			{
-				Task delay = sbelp.uwjkg(timeout, timeoutSource.Token);
-				Task completed = await jjcdn.czhzp(sbelp.uadma(task, delay), false);
+				Task delay = TaskEx.Delay(timeout, timeoutSource.Token);
+				Task completed = await TaskAwaitHelper.ConfigureAwait(TaskEx.WhenAny(task, delay), false);
 				if (completed == delay)
 				{
 					throw new TimeoutException();
@@ -154,7 +154,7 @@ namespace qbmws
 				timeoutSource.Cancel();
 				// Awaits task rather than completed, because completed is typed as a non-generic
 				// Task.
-				return await jjcdn.czhzp(task, false);
+				return await TaskAwaitHelper.ConfigureAwait(task, false);
 			}
 		}
 	}

@@ -112,7 +112,7 @@ namespace qbmws
 
 		private static readonly DateTime FileTimeEpoch = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		private static readonly cteer PathFormat = new cteer('\\', '/', ':', false, true, qmyoz.jqhec(), false);
+		private static readonly cteer PathFormat = new cteer('\\', '/', ':', false, true, RuntimePlatform.GetInvalidPathChars(), false);
 
 		private readonly uint share;
 
@@ -159,12 +159,12 @@ namespace qbmws
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
-				if (!jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, psyla.txphh))
+				if (!jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer, FileMoveMethod.Current))
 				{
 					throw LastErrorException();
 				}
 				long num = info.mpdoy;
-				if (lpNewFilePointer != num && !jfxfk.SetFilePointerEx(handle, num, out long lpNewFilePointer2, psyla.cocyx))
+				if (lpNewFilePointer != num && !jfxfk.SetFilePointerEx(handle, num, out long lpNewFilePointer2, FileMoveMethod.Begin))
 				{
 					throw LastErrorException();
 				}
@@ -176,7 +176,7 @@ namespace qbmws
 				// pointer is left at the new end, because it was cut off.
 				if (lpNewFilePointer != num)
 				{
-					if ((lpNewFilePointer >= num) ? !jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, psyla.jvuyo) : !jfxfk.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, psyla.cocyx))
+					if ((lpNewFilePointer >= num) ? !jfxfk.SetFilePointerEx(handle, 0L, out long lpNewFilePointer3, FileMoveMethod.End) : !jfxfk.SetFilePointerEx(handle, lpNewFilePointer, out long lpNewFilePointer4, FileMoveMethod.Begin))
 					{
 						throw LastErrorException();
 					}

@@ -58,7 +58,7 @@ namespace qbmws
         {
             string name;
             int value;
-            oxtqv.Split(controlWord, out name, out value);
+            ControlWordParser.Split(controlWord, out name, out value);
             if (name == "cellx")
             {
                 // Boundaries grow within one definition: a smaller one starts the definition again

@@ -7,7 +7,7 @@ using Rebex.IO;
 using Rebex.IO.FileSystem;
 using System.Threading.Tasks;
 namespace qbmws{
-internal class yibxi:ymbfb{
+internal class yibxi:StreamBase{
 private readonly yibxi.adoag streamMapping;
 public yibxi(yibxi.adoag mapping){
 streamMapping=mapping;
@@ -76,7 +76,7 @@ defaultMapping.boyeq=p=>stream.Position=p;
 defaultMapping.rasmy=stream.Write;
 var mappedStream=mapping(defaultMapping);
 return new yibxi(mappedStream);}
-protected override void thmzl(){
+protected override void DisposeCore(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
 if(streamMapping.pydry==null){
 return;}
@@ -118,10 +118,10 @@ handle=sfh;
 /// </summary>
 Task IAsyncMailConverter.ConvertAsync(bool abrupt){
 if(disposed){
-return sbelp.dyrna;}
+return TaskEx.CompletedTask;}
 disposed=true;
 stream.Close();
-return sbelp.dyrna;
+return TaskEx.CompletedTask;
 }
 long ISyncStream.Length{
 get{
@@ -151,7 +151,7 @@ stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
-public long Seek(psyla origin,long offset){
+public long Seek(FileMoveMethod origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
@@ -177,7 +177,7 @@ async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 ibcii();
 try{
-var result=await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
+var result=await TaskAwaitHelper.ConfigureAwait<int>(AsyncStreamHelper.ReadAsync(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 return result;
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.ReadFault,e);
@@ -189,22 +189,22 @@ async Task IAsyncStream.WriteAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 cquwn();
 try{
-await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
+await TaskAwaitHelper.ConfigureAwait(AsyncStreamHelper.WriteAsync(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
 throw jukte.hqjaq(FilesystemExceptionStatus.WriteFault,e);
 }}
 Task IAsyncStream.FlushAsync(){
 CheckDisposed();
 stream.Flush(true);
-return sbelp.dyrna;
+return TaskEx.CompletedTask;
 }
-private global::System.IO.SeekOrigin TranslateSeekOrigin(psyla origin){
+private global::System.IO.SeekOrigin TranslateSeekOrigin(FileMoveMethod origin){
 switch(origin){
-case psyla.cocyx:
+case FileMoveMethod.Begin:
 return global::System.IO.SeekOrigin.Begin;
-case psyla.txphh:
+case FileMoveMethod.Current:
 return global::System.IO.SeekOrigin.Current;
-case psyla.jvuyo:
+case FileMoveMethod.End:
 return global::System.IO.SeekOrigin.End;
 default:
 throw new global::System.InvalidOperationException(iazca.ccira("Unknown FileSeekOrigin: {0}",origin));
@@ -242,9 +242,9 @@ var currentItem=CreateItem(di,".");
 var parentItem=CreateItem(di,"..");
 blmvk.DirectoryEnumerator result=null;
 try{
-// Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
+// Chooses between lazy enumeration and an eager array depending on RuntimePlatform.IsMono. Either way,
 // listing errors raised here are converted through uwpmk.
-if(!qmyoz.zzywm){
+if(!RuntimePlatform.IsMono){
 result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
 }else{
 result=new blmvk.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
@@ -396,7 +396,7 @@ throw uwpmk(e);
 }}
 public override cteer GetCapabilities(){
 var flag=true;
-return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,qmyoz.jqhec(),qmyoz.wjusq);
+return new cteer(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,flag,RuntimePlatform.GetInvalidPathChars(),RuntimePlatform.IsLinux);
 }
 private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
@@ -443,29 +443,29 @@ return jukte.mgszq(FilesystemExceptionStatus.InvalidPath);
 int errorCode=dyqqo.erowl(e);
 FilesystemExceptionStatus status;
 string message;
-if(qmyoz.ozocp){
+if(RuntimePlatform.IsWindows){
 // Only the low 16 bits are kept, so an HRESULT is reduced to its system error code before lookup.
 errorCode&=0xffff;
 message=Win32FileSystem.GetErrorMessage(errorCode,out status);
 if(status!=FilesystemExceptionStatus.Unspecified){
 return new FileSystemException(status,errorCode,message,e);
 }}else{
-// Checked whether or not ozocp is set, before the platform-specific codes. Values 66 and 39 are
-// compared as raw error numbers for the platforms named by the qmyoz flags.
+// Checked whether or not IsWindows is set, before the platform-specific codes. Values 66 and 39 are
+// compared as raw error numbers for the platforms named by the RuntimePlatform flags.
 if((uint)errorCode==0x80070005){
 return new FileSystemException(FilesystemExceptionStatus.AccessDenied,errorCode,"Access denied.",e);}
-if(qmyoz.egdef||qmyoz.kcbgc){
+if(RuntimePlatform.IsMacOS||RuntimePlatform.IsFreeBSD){
 switch((uint)errorCode){
 case 66:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
-else if(qmyoz.wjusq){
+else if(RuntimePlatform.IsLinux){
 switch((uint)errorCode){
 case 39:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
 }
-if(qmyoz.zzywm){
+if(RuntimePlatform.IsMono){
 switch((uint)errorCode){
 case 0x80070091:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
@@ -586,7 +586,7 @@ get{
 return available;
 }}
 public int titxe(byte[]buffer,int offset,int count){
-qmyoz.anaxq(buffer,offset,count);
+RuntimePlatform.CheckBufferArguments(buffer,offset,count);
 if(count==0){
 return 0;
 }
@@ -608,7 +608,7 @@ available-=write;
 return result;
 }}
 public void xyukc(byte[]buffer,int offset,int count){
-qmyoz.anaxq(buffer,offset,count);
+RuntimePlatform.CheckBufferArguments(buffer,offset,count);
 if(count==0){
 return;
 }

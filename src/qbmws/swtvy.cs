@@ -40,7 +40,7 @@ namespace qbmws
         {
             string name;
             int value;
-            bool on = !oxtqv.Split(controlWord, out name, out value) || value != 0;
+            bool on = !ControlWordParser.Split(controlWord, out name, out value) || value != 0;
             var style = hugvj.Style;
             var decoration = style.Decoration;
             switch (name)

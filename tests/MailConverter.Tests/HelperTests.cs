@@ -10,17 +10,17 @@ public class HelperTests
 	[Fact]
 	public async Task AsyncReadOfABufferCanBeAwaited()
 	{
-		using var buffer = new pspzn<byte>(16);
-		buffer.qznjr(segment => 4);
-		int consumed = await buffer.uilty(async segment => { await Task.Yield(); return 3; });
+		using var buffer = new PooledBuffer<byte>(16);
+		buffer.Write(segment => 4);
+		int consumed = await buffer.ReadAsync(async segment => { await Task.Yield(); return 3; });
 		Assert.Equal(3, consumed);
-		Assert.Equal(1, buffer.vhawv);
+		Assert.Equal(1, buffer.Length);
 	}
 
 	[Fact]
 	public void FixedKeySizeIsListedOnce()
 	{
-		Assert.Equal(new[] { 256 }, new KeySizes(256, 256, 0).ltzdr().Take(3));
+		Assert.Equal(new[] { 256 }, new KeySizes(256, 256, 0).Enumerate().Take(3));
 	}
 
 	[Fact]

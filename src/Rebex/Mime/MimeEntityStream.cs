@@ -15,7 +15,7 @@ namespace Rebex.Mime
 		private static readonly byte[] NewLine = new byte[] { (byte)'\r', (byte)'\n' };
 		private int itemIndex;
 		private readonly ArrayList items;
-		private readonly eqtdf outputBuffer;
+		private readonly ByteQueueStream outputBuffer;
 		private readonly Encoding encoding;
 		private object entityState;
 		private MimeEntity currentEntity;
@@ -46,7 +46,7 @@ namespace Rebex.Mime
 
 			// Holds bytes produced from items until Read drains them. It is also the output stream
 			// handed to JoinableStringWriter and otfii.
-			this.outputBuffer = new eqtdf();
+			this.outputBuffer = new ByteQueueStream();
 
 			this.encoding = encoding;
 

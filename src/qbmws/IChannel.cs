@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// Marks a communication channel.
+	/// </summary>
+	internal interface IChannel
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace qbmws
+{
+	/// <summary>
+	/// The context an object works in.
+	/// </summary>
+	internal interface IContext
+	{
+	}
+}

@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// Marks a communication channel.
-	/// </summary>
-	internal interface emccm
-	{
-	}
-}

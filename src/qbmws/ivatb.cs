@@ -1,9 +1,0 @@
-namespace qbmws
-{
-	/// <summary>
-	/// The context an object works in.
-	/// </summary>
-	internal interface ivatb
-	{
-	}
-}
