@@ -43,8 +43,7 @@ namespace qbmws
         /// <param name="nextTask">The task to cancel.</param>
         private void ThrowIfDisposed(TaskCompletionSource<object> nextTask)
         {
-            bool flag = this.cancellation.IsCancellationRequested;
-            if (flag)
+            if (this.cancellation.IsCancellationRequested)
             {
                 nextTask.SetCanceled();
                 this.cancellation.Token.ThrowIfCancellationRequested();
@@ -66,10 +65,9 @@ namespace qbmws
             {
                 Task task = operation();
                 await task.ConfigureAwait(false);
-                Action<Task> action = afterPost;
-                if (action != null)
+                if (afterPost != null)
                 {
-                    action(task);
+                    afterPost(task);
                 }
             }
             finally
@@ -93,10 +91,9 @@ namespace qbmws
             {
                 Task<T> task = operation();
                 await task.ConfigureAwait(false);
-                Action<Task<T>> action = afterPost;
-                if (action != null)
+                if (afterPost != null)
                 {
-                    action(task);
+                    afterPost(task);
                 }
                 return task.Result;
             }

@@ -5,12 +5,12 @@ namespace qbmws
 	/// </summary>
 	internal static class MaybeFactory
 	{
-		public static Maybe<T0> None<T0>()
+		public static Maybe<T> None<T>()
 		{
-			return Maybe<T0>.None;
+			return Maybe<T>.None;
 		}
 
-		public static Maybe<T0> Some<T0>(T0 value)
+		public static Maybe<T> Some<T>(T value)
 		{
 			return value;
 		}

@@ -6,9 +6,9 @@ namespace qbmws
 	/// A pool of reusable items: Rent hands out a kept item or a new one, Return keeps an item for
 	/// later unless the pool already holds its maximum.
 	/// </summary>
-	internal abstract class PoolBase<T0>
+	internal abstract class PoolBase<T>
 	{
-		private readonly ConcurrentBag<T0> items = new ConcurrentBag<T0>();
+		private readonly ConcurrentBag<T> items = new ConcurrentBag<T>();
 
 		private readonly int maximumBufferSize;
 
@@ -20,25 +20,25 @@ namespace qbmws
 		/// <summary>
 		/// Prepares a kept item before it is handed out again.
 		/// </summary>
-		protected virtual void Reuse(T0 item)
+		protected virtual void Reuse(T item)
 		{
 		}
 
 		/// <summary>
 		/// Makes a new item when none is kept.
 		/// </summary>
-		protected abstract T0 Create();
+		protected abstract T Create();
 
 		/// <summary>
 		/// Cleans up an item given back to the pool.
 		/// </summary>
-		protected virtual void Recycle(T0 item)
+		protected virtual void Recycle(T item)
 		{
 		}
 
-		public T0 Rent()
+		public T Rent()
 		{
-			T0 item;
+			T item;
 			if (items.TryTake(out item))
 			{
 				Reuse(item);
@@ -47,7 +47,7 @@ namespace qbmws
 			return Create();
 		}
 
-		public void Return(T0 item)
+		public void Return(T item)
 		{
 			Recycle(item);
 			if (items.Count < maximumBufferSize)

@@ -5,28 +5,28 @@ namespace qbmws
 	/// <summary>
 	/// Cache of segment arrays.
 	/// </summary>
-	internal struct PooledArrayProvider<T0> : IBufferPool<T0>
+	internal struct PooledArrayProvider<T> : IBufferPool<T>
 	{
 		/// <summary>
-		/// Rent and RentArray rent from the shared SharedArrayPool&lt;T0&gt;.Instance pool; Return and ReturnArray return
+		/// Rent and RentArray rent from the shared SharedArrayPool&lt;T&gt;.Instance pool; Return and ReturnArray return
 		/// arrays to it.
 		/// </summary>
-		public RentedBlock<T0> Rent(int length)
+		public RentedBlock<T> Rent(int length)
 		{
-			T0[] array = SharedArrayPool<T0>.Instance.Rent(length);
-			return new RentedBlock<T0>(array, array);
+			T[] array = SharedArrayPool<T>.Instance.Rent(length);
+			return new RentedBlock<T>(array, array);
 		}
-		public void Return(RentedBlock<T0> segment)
+		public void Return(RentedBlock<T> segment)
 		{
-			SharedArrayPool<T0>.Instance.Return(segment.RentedArray, true);
+			SharedArrayPool<T>.Instance.Return(segment.RentedArray, true);
 		}
-		public T0[] RentArray(int length)
+		public T[] RentArray(int length)
 		{
-			return SharedArrayPool<T0>.Instance.Rent(length);
+			return SharedArrayPool<T>.Instance.Rent(length);
 		}
-		public void ReturnArray(T0[] array)
+		public void ReturnArray(T[] array)
 		{
-			SharedArrayPool<T0>.Instance.Return(array, true);
+			SharedArrayPool<T>.Instance.Return(array, true);
 		}
 	}
 }

@@ -7,12 +7,12 @@ namespace qbmws {
 	/// <summary>
 	/// Represents a buffer with an unused space encapsulated over an array allocated by a <see cref="SharedArrayPool{T}"/> instance.
 	/// </summary>
-	internal class PooledBuffer<T0> : IDisposable 
+	internal class PooledBuffer<T> : IDisposable 
 	{
 		/// <summary>
 		/// The buffer inside of which we're placing valid data.
 		/// </summary>
-		private T0[] buffer;
+		private T[] buffer;
 
 		/// <summary>Offset from 0 to where the valid data starts.</summary>
 		private int offset;
@@ -25,7 +25,7 @@ namespace qbmws {
 		{
 			// The array comes from the shared pool, so its length may exceed minimumSize. Capacity
 			// is reported by Capacity, never by the requested size.
-			buffer = SharedArrayPool<T0>.Instance.Rent(minimumSize);
+			buffer = SharedArrayPool<T>.Instance.Rent(minimumSize);
 		}
 
 		/// <summary>Length of the data placed in the <see cref="buffer"/>.</summary>
@@ -110,7 +110,7 @@ namespace qbmws {
 
 			if (array != null)
 			{
-				SharedArrayPool<T0>.Instance.Return(array, false);
+				SharedArrayPool<T>.Instance.Return(array, false);
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace qbmws {
 		/// <returns>
 		/// An <see cref="ArraySegment{T}"/> with the buffer etc.
 		/// </returns>
-		public PooledValue<ArraySegment<T0>> Detach()
+		public PooledValue<ArraySegment<T>> Detach()
 		{
 			// Once the array is taken, this instance no longer owns it. Dispose will then find
 			// null and will not return the array to the pool a second time.
@@ -133,7 +133,7 @@ namespace qbmws {
 
 			// The returned wrapper carries the pool, so releasing it is now the caller's
 			// responsibility.
-			return PooledSegment.Create(array, offset, Length, SharedArrayPool<T0>.Instance);
+			return PooledSegment.Create(array, offset, Length, SharedArrayPool<T>.Instance);
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace qbmws {
 
 			// The new array is taken before the old one goes back to the pool. The copy needs both
 			// alive at once.
-			var newBuffer = SharedArrayPool<T0>.Instance.Rent(minimumSize);
+			var newBuffer = SharedArrayPool<T>.Instance.Rent(minimumSize);
 
 			// Only the valid range is copied, and it lands at index 0. That is why offset is reset
 			// below.
@@ -161,7 +161,7 @@ namespace qbmws {
 
 			// The old array must not be touched after this line, because the pool may hand it to
 			// another user.
-			SharedArrayPool<T0>.Instance.Return(buffer, false);
+			SharedArrayPool<T>.Instance.Return(buffer, false);
 
 			offset = 0;
 			buffer = newBuffer;
@@ -171,9 +171,9 @@ namespace qbmws {
 		/// Gets the segment of the inner buffer containing valid data.
 		/// </summary>
 		/// <returns>An <see cref="ArraySegment{T}"/> with the buffer etc.</returns>
-		public ArraySegment<T0> GetData()
+		public ArraySegment<T> GetData()
 		{
-			return new ArraySegment<T0>(buffer, offset, Length);
+			return new ArraySegment<T>(buffer, offset, Length);
 		}
 
 		/// <summary>
@@ -181,28 +181,28 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="length">The number of items to include in the segment.</param>
 		/// <returns>An <see cref="ArraySegment{T}"/> with the buffer etc.</returns>
-		public ArraySegment<T0> GetData(int length)
+		public ArraySegment<T> GetData(int length)
 		{
 			if (length > Length)
 			{
 				throw new ArgumentOutOfRangeException("length", "Not enough items in the buffer");
 			}
 
-			return new ArraySegment<T0>(buffer, offset, length);
+			return new ArraySegment<T>(buffer, offset, length);
 		}
 
 		/// <summary>
 		/// Copies the valid contents of the buffer to an array.
 		/// </summary>
 		/// <param name="length">The number of items to include in the copy.</param>
-		public pqotd<T0> GetDataSlice(int length)
+		public pqotd<T> GetDataSlice(int length)
 		{
 			if (length > Length)
 			{
 				throw new ArgumentOutOfRangeException("length", "Not enough items in the buffer");
 			}
 
-		    return new pqotd<T0>(buffer, offset, length);
+		    return new pqotd<T>(buffer, offset, length);
 		}
 
 		/// <summary>
@@ -210,7 +210,7 @@ namespace qbmws {
 		/// the potential blocks of new data.
 		/// </summary>
 		/// <returns>An <see cref="ArraySegment{T}"/> with the buffer etc.</returns>
-		public ArraySegment<T0> GetFreeSpace()
+		public ArraySegment<T> GetFreeSpace()
 		{
 			// Valid data is slid to the front first, so the free segment covers all space not
 			// holding valid data.
@@ -218,7 +218,7 @@ namespace qbmws {
 
 			int start = offset + Length;
 
-			return new ArraySegment<T0>(buffer, start, buffer.Length - start);
+			return new ArraySegment<T>(buffer, start, buffer.Length - start);
 		}
 
 		/// <summary>
@@ -228,7 +228,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="reader">The method to invoke to consume existing data.</param>
 		/// <returns>The <paramref name="reader"/>'s return value.</returns>
-		public int Read(SegmentProcessor<T0> reader)
+		public int Read(SegmentProcessor<T> reader)
 		{
 			var segment = GetData();
 
@@ -248,7 +248,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="reader">The method to invoke to consume existing data.</param>
 		/// <returns>The <paramref name="reader"/>'s return value.</returns>
-		public async Task<int> ReadAsync(AsyncSegmentReader<T0> reader)
+		public async Task<int> ReadAsync(AsyncSegmentReader<T> reader)
 		{
 			var segment = GetData();
 
@@ -266,7 +266,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="writer">The method to invoke to produce new data.</param>
 		/// <returns>The <paramref name="writer"/>'s return value.</returns>
-		public int Write(SegmentHandler<T0> writer)
+		public int Write(SegmentHandler<T> writer)
 		{
 			var segment = GetFreeSpace();
 
@@ -286,7 +286,7 @@ namespace qbmws {
 		/// </summary>
 		/// <param name="writer">The method to invoke to produce new data.</param>
 		/// <returns>The <paramref name="writer"/>'s return value.</returns>
-		public async Task<int> WriteAsync(AsyncSegmentWriter<T0> writer)
+		public async Task<int> WriteAsync(AsyncSegmentWriter<T> writer)
 		{
 			var segment = GetFreeSpace();
 

@@ -6,19 +6,19 @@ namespace qbmws
 	/// <summary>
 	/// A value whose backing storage goes back to its owner when the holder is disposed.
 	/// </summary>
-	internal sealed class PooledValue<T0> : IDisposable
+	internal sealed class PooledValue<T> : IDisposable
 	{
-		private readonly T0 value;
+		private readonly T value;
 
 		private Action release;
 
-		public PooledValue(T0 value, Action release)
+		public PooledValue(T value, Action release)
 		{
 			this.value = value;
 			this.release = release;
 		}
 
-		public T0 Value
+		public T Value
 		{
 			get { return value; }
 		}

@@ -1,5 +1,5 @@
 using System;
 namespace qbmws
 {
-	internal delegate int SegmentHandler<T0>(ArraySegment<T0> segment);
+	internal delegate int SegmentHandler<T>(ArraySegment<T> segment);
 }

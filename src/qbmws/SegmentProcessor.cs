@@ -5,5 +5,5 @@ namespace qbmws
 	/// The int return value is supplied by the implementation for each segment. It has the same
 	/// shape as SegmentHandler.
 	/// </summary>
-	internal delegate int SegmentProcessor<T0>(ArraySegment<T0> segment);
+	internal delegate int SegmentProcessor<T>(ArraySegment<T> segment);
 }

@@ -3,29 +3,29 @@ using System.Buffers;
 namespace qbmws
 {
 	/// <summary>
-	/// A pool of arrays of <typeparamref name="T0"/>, kept by the runtime's shared array pool.
+	/// A pool of arrays of <typeparamref name="T"/>, kept by the runtime's shared array pool.
 	/// </summary>
-	internal sealed class SharedArrayPool<T0>
+	internal sealed class SharedArrayPool<T>
 	{
 		/// <summary>
-		/// The pool shared by all users of <typeparamref name="T0"/> arrays.
+		/// The pool shared by all users of <typeparamref name="T"/> arrays.
 		/// </summary>
-		public static readonly SharedArrayPool<T0> Instance = new SharedArrayPool<T0>();
+		public static readonly SharedArrayPool<T> Instance = new SharedArrayPool<T>();
 
 		/// <summary>
 		/// Rents an array of at least <paramref name="minimumLength"/> items; it may be longer.
 		/// </summary>
-		public T0[] Rent(int minimumLength)
+		public T[] Rent(int minimumLength)
 		{
-			return ArrayPool<T0>.Shared.Rent(minimumLength);
+			return ArrayPool<T>.Shared.Rent(minimumLength);
 		}
 
 		/// <summary>
 		/// Returns a rented array to the pool, clearing its items first when asked.
 		/// </summary>
-		public void Return(T0[] array, bool clearArray)
+		public void Return(T[] array, bool clearArray)
 		{
-			ArrayPool<T0>.Shared.Return(array, clearArray);
+			ArrayPool<T>.Shared.Return(array, clearArray);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace qbmws
             this.innerCollection = innerCollection;
             // The count starts at zero, so a take waits until an add signals; int.MaxValue leaves
             // no practical cap on pending signals.
-            this.semaphore = new AsyncSemaphore(0, 2147483647);
+            this.semaphore = new AsyncSemaphore(0, int.MaxValue);
             this.disposed = false;
             // Cached once so that each take reuses this delegate instead of allocating a new one.
             this.takeContinuation = new Func<Task, T>(this.TakeAfterWait);
@@ -94,8 +94,7 @@ namespace qbmws
         public void Dispose()
         {
             // Only the first call reaches the disposal step; later calls do nothing.
-            bool flag = this.disposed;
-            if (!flag)
+            if (!this.disposed)
             {
                 zklqx.rqzca(new Action(this.DisposeSemaphore));
                 this.disposed = true;
@@ -107,8 +106,7 @@ namespace qbmws
         /// </summary>
         protected void ThrowIfDisposed()
         {
-            bool flag = this.disposed;
-            if (flag)
+            if (this.disposed)
             {
                 throw new ObjectDisposedException("SimpleAsyncProducerConsumerCollection");
             }
@@ -134,12 +132,11 @@ namespace qbmws
         private T TakeItem()
         {
             T t;
-            bool flag = !this.innerCollection.TryTake(out t);
-            if (flag)
+            if (!this.innerCollection.TryTake(out t))
             {
                 // Reached only when the inner collection holds fewer items than were signalled,
                 // for example if it is also drained outside this class.
-                throw new InvalidOperationException("Could not take item from the collection.");
+                throw new InvalidOperationException(CouldNotTakeMessage);
             }
             return t;
         }
@@ -151,10 +148,9 @@ namespace qbmws
         private void AddItem(T item)
         {
             // A rejected item is never signalled, which keeps signals equal to stored items.
-            bool flag = !this.innerCollection.TryAdd(item);
-            if (flag)
+            if (!this.innerCollection.TryAdd(item))
             {
-                throw new InvalidOperationException("Could not add item to the collection.");
+                throw new InvalidOperationException(CouldNotAddMessage);
             }
             // Signal only after the item is stored, so that a woken taker finds it.
             this.semaphore.ReleaseOne();

@@ -6,21 +6,21 @@ namespace qbmws
 	/// <summary>
 	/// Provides static access to a resource pool of a particular type.
 	/// </summary>
-	/// <typeparam name="T0">The type of item in the buffer pool.</typeparam>
-	internal static class StaticPool<T0>
+	/// <typeparam name="T">The type of item in the buffer pool.</typeparam>
+	internal static class StaticPool<T>
 	{
 		/// <summary>
-		/// Gets the pool singleton serving instances of <typeparamref name="T0"/>.
+		/// Gets the pool singleton serving instances of <typeparamref name="T"/>.
 		/// </summary>
-		public static SharedArrayPool<T0> Pool
+		public static SharedArrayPool<T> Pool
 		{
 			get { return pool; }
 		}
 
 		/// <summary>
-		/// This is the same instance as SharedArrayPool&lt;T0&gt;.Instance, so both access paths share one pool
-		/// per T0.
+		/// This is the same instance as SharedArrayPool&lt;T&gt;.Instance, so both access paths share one pool
+		/// per T.
 		/// </summary>
-		private static readonly SharedArrayPool<T0> pool = SharedArrayPool<T0>.Instance;
+		private static readonly SharedArrayPool<T> pool = SharedArrayPool<T>.Instance;
 	}
 }

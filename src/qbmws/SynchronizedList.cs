@@ -14,12 +14,12 @@ namespace qbmws
 	/// </summary>
     /// <seealso cref="System.Collections.Generic.IEnumerable{T0}" />
     /// <seealso cref="System.Collections.IEnumerable" />
-    internal class SynchronizedList<T0> : IEnumerable<T0>, IEnumerable
+    internal class SynchronizedList<T> : IEnumerable<T>, IEnumerable
     {
         /// <summary>
         /// List with the stored items
         /// </summary>
-        private readonly List<T0> items;
+        private readonly List<T> items;
 
         /// <summary>
         /// Lock object
@@ -31,7 +31,7 @@ namespace qbmws
         /// </summary>
         public SynchronizedList()
         {
-            items = new List<T0>();
+            items = new List<T>();
             syncRoot = new object();
         }
 
@@ -39,7 +39,7 @@ namespace qbmws
         /// Adds the specified item to the collection.
         /// </summary>
         /// <param name="item">The item.</param>
-        public void Add(T0 item)
+        public void Add(T item)
         {
             lock (syncRoot)
             {
@@ -51,7 +51,7 @@ namespace qbmws
         /// Adds the range of items to the collection.
         /// </summary>
         /// <param name="collection">The collection of items.</param>
-        public void AddRange(IEnumerable<T0> collection)
+        public void AddRange(IEnumerable<T> collection)
         {
             lock (syncRoot)
             {
@@ -64,7 +64,7 @@ namespace qbmws
         /// </summary>
         /// <param name="item">The item.</param>
         /// <returns>true is item has been removed, otherwise false.</returns>
-        public bool Remove(T0 item)
+        public bool Remove(T item)
         {
             lock (syncRoot)
             {
@@ -77,7 +77,7 @@ namespace qbmws
         /// </summary>
         /// <param name="item">The item.</param>
         /// <returns>true if item is present in collection, otherwise false.</returns>
-        public bool Contains(T0 item)
+        public bool Contains(T item)
         {
             lock (syncRoot)
             {
@@ -89,11 +89,11 @@ namespace qbmws
         /// Returns a <see cref="List{T}"/> with the items of the collection.
         /// </summary>
         /// <returns>A new <see cref="List{T}"/> with the items.</returns>
-        public List<T0> ToList()
+        public List<T> ToList()
         {
             lock (syncRoot)
             {
-                return new List<T0>(items);
+                return new List<T>(items);
             }
         }
 
@@ -116,13 +116,13 @@ namespace qbmws
         /// Removes the first item of the collection.
         /// </summary>
         /// <returns>The first item, or an empty result if the collection is empty.</returns>
-        public Maybe<T0> TakeFirst()
+        public Maybe<T> TakeFirst()
         {
             lock (syncRoot)
             {
                 if (items.Count == 0)
                 {
-                    return MaybeFactory.None<T0>();
+                    return MaybeFactory.None<T>();
                 }
 
                 var first = MaybeFactory.Some(items[0]);
@@ -136,7 +136,7 @@ namespace qbmws
         /// Returns an array that contains the elements from the collection.
         /// </summary>
         /// <returns>An array.</returns>
-        public T0[] ToArray()
+        public T[] ToArray()
         {
             lock (syncRoot)
             {
@@ -147,7 +147,7 @@ namespace qbmws
         /// <summary>
         /// Returns an enumerator that iterates through the collection.
         /// </summary>
-        public IEnumerator<T0> GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
             return ToList().GetEnumerator();
         }
@@ -163,7 +163,7 @@ namespace qbmws
         /// <summary>
         /// Gets the item at the specified index.
         /// </summary>
-        public T0 this[int index]
+        public T this[int index]
         {
             get
             {

@@ -9,7 +9,7 @@ namespace qbmws
     /// <summary>
     /// This class is a copy of System.Threading.ThreadLocal but it fixes the problem with "trimming" in iOS runtime.
     /// </summary>
-    internal class TrimSafeThreadLocal<T0> : IDisposable
+    internal class TrimSafeThreadLocal<T> : IDisposable
     {
         /// <summary>
         /// Cached delegate that produces the initial value for a thread.
@@ -27,13 +27,13 @@ namespace qbmws
         /// Initializes a new instance of the <see cref="TrimSafeThreadLocal{T}"/> class.
         /// </summary>
         /// <remarks>
-        /// Each thread starts with the default value of <typeparamref name="T0"/>.
+        /// Each thread starts with the default value of <typeparamref name="T"/>.
         /// </remarks>
         public TrimSafeThreadLocal()
         {
             // The default value is boxed through the implicit conversion, so every new thread gets
             // its own Boxed holder.
-            factory = key => (Boxed)default(T0);
+            factory = key => (Boxed)default(T);
            
             values = new ConcurrentDictionary<int, Boxed>();
         }
@@ -47,7 +47,7 @@ namespace qbmws
         /// <exception cref="System.ArgumentNullException">
         /// The <paramref name="valueFactory"/> argument is null.
         /// </exception>
-        public TrimSafeThreadLocal(Func<T0> valueFactory)
+        public TrimSafeThreadLocal(Func<T> valueFactory)
         {
             if (valueFactory == null)
                 throw new ArgumentNullException("valueFactory");
@@ -72,7 +72,7 @@ namespace qbmws
         /// <summary>
         /// Gets or sets the value of this instance for the current thread.
         /// </summary>
-        public T0 Value
+        public T Value
         {
             get
             {
@@ -95,7 +95,7 @@ namespace qbmws
         /// <summary>
         /// Gets all of the values that have been created for all access threads.
         /// </summary>
-        public IList<T0> Values
+        public IList<T> Values
         {
             get
             {
@@ -184,7 +184,7 @@ namespace qbmws
             /// Gets the or sets the value.
             /// </summary>
             /// <value>The value.</value>
-            public T0 Value
+            public T Value
             {
                 get
                 {
@@ -202,7 +202,7 @@ namespace qbmws
                 }
             }
 
-            private T0 value;
+            private T value;
 
             private Exception Exception
             {
@@ -212,7 +212,7 @@ namespace qbmws
 
             private Exception exception;
 
-            public static implicit operator Boxed(T0 value)
+            public static implicit operator Boxed(T value)
             {
                 return new Boxed { Value = value };
             }
