@@ -4,7 +4,7 @@ namespace qbmws
 {
 	internal interface IAsyncByteSource
 	{
-		bool IsAvailable { get; }
-		Task<int> ReadAsync(byte[] array, int start, int end, CancellationToken cancellationToken);
+		bool CanReadAsync { get; }
+		Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken);
 	}
 }

@@ -15,11 +15,11 @@ namespace qbmws
 
 		private Stream inner;
 
-		private readonly bool innerIsAvailable;
+		private readonly bool innerCanReadAsync;
 
 		private readonly bool innerCanWriteAsync;
 
-		bool IAsyncByteSource.IsAvailable => innerIsAvailable;
+		bool IAsyncByteSource.CanReadAsync => innerCanReadAsync;
 
 		bool IAsyncWriter.CanWriteAsync => innerCanWriteAsync;
 
@@ -52,7 +52,7 @@ namespace qbmws
 			inner = stream;
 			this.leaveOpen = leaveOpen;
 			// The two interface flags are read once, at construction, from the inner stream.
-			innerIsAvailable = (stream as IAsyncByteSource)?.IsAvailable ?? false;
+			innerCanReadAsync = (stream as IAsyncByteSource)?.CanReadAsync ?? false;
 			innerCanWriteAsync = (stream as IAsyncWriter)?.CanWriteAsync ?? false;
 		}
 

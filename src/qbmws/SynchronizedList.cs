@@ -12,7 +12,7 @@ namespace qbmws
 	/// <summary>
 	/// Thread-safe <see cref="List{T}"/> alternative.
 	/// </summary>
-    /// <seealso cref="System.Collections.Generic.IEnumerable{T0}" />
+    /// <seealso cref="System.Collections.Generic.IEnumerable{T}" />
     /// <seealso cref="System.Collections.IEnumerable" />
     internal class SynchronizedList<T> : IEnumerable<T>, IEnumerable
     {
