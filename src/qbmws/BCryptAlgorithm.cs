@@ -302,9 +302,9 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlKem(string complexName)
         {
-            jercy<BCryptComplexName> name   = GetMlKemComplexName(complexName);
+            Maybe<BCryptComplexName> name   = GetMlKemComplexName(complexName);
 
-            if (name.gyxjt)
+            if (name.IsNone)
                 return null;
 
             // The key size is derived from the name; a zero size rejects the name even though it
@@ -314,7 +314,7 @@ namespace qbmws
             if (keySize.Bits == 0)
                 return null;
 
-            BCryptComplexName       complex     = name.mmrqp();
+            BCryptComplexName       complex     = name.GetValue();
             BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlKem(complex, keySize), BCryptAlgorithmFactories.CreateMlKem, BCryptAlgorithmCapability.Encapsulate);
 
             return s_cache.GetOrAdd(complexName, result);
@@ -322,12 +322,12 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterEcdsa(string complexName, bool skipSupportCheck)
         {
-            jercy<BCryptComplexName> name = GetEcdsaComplexName(complexName);
+            Maybe<BCryptComplexName> name = GetEcdsaComplexName(complexName);
 
-            if (name.gyxjt)
+            if (name.IsNone)
                 return null;
 
-            BCryptComplexName           complex = name.mmrqp();
+            BCryptComplexName           complex = name.GetValue();
             BCryptAlgorithm           result = null;
             BCryptAlgorithmCapability         capability = BCryptAlgorithmCapability.Sign;
 
@@ -405,9 +405,9 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterMlDsa(string complexName)
         {
-            jercy<BCryptComplexName> name   = GetMlDsaComplexName(complexName);
+            Maybe<BCryptComplexName> name   = GetMlDsaComplexName(complexName);
 
-            if (name.gyxjt)
+            if (name.IsNone)
                 return null;
 
             BCryptKeySize           keySize       = new BCryptKeySize(AlgorithmNames.TrailingNumber(complexName));
@@ -415,7 +415,7 @@ namespace qbmws
             if (keySize.Bits == 0)
                 return null;
 
-            BCryptComplexName       complex     = name.mmrqp();
+            BCryptComplexName       complex     = name.GetValue();
             BCryptAlgorithm       result    = new BCryptAlgorithm(complex, BCryptKeyInfo.ForMlDsa(complex, keySize), BCryptAlgorithmFactories.CreateMlDsa, BCryptAlgorithmCapability.Sign);
 
             return s_cache.GetOrAdd(complexName, result);
@@ -423,12 +423,12 @@ namespace qbmws
 
         private static BCryptAlgorithm RegisterEcdh(string complexName, bool skipSupportCheck)
         {
-            jercy<BCryptComplexName> name = GetEcdhComplexName(complexName);
+            Maybe<BCryptComplexName> name = GetEcdhComplexName(complexName);
 
-            if (name.gyxjt)
+            if (name.IsNone)
                 return null;
 
-            BCryptComplexName       complex     = name.mmrqp();
+            BCryptComplexName       complex     = name.GetValue();
             BCryptAlgorithm       result    = null;
             BCryptAlgorithmCapability     capability = BCryptAlgorithmCapability.AgreeKey;
 
@@ -507,7 +507,7 @@ namespace qbmws
         }
 
         // SSH-based names, https://tools.ietf.org/html/rfc5656#section-10.1
-        private static jercy<BCryptComplexName> GetEcdsaComplexName(string complexName)
+        private static Maybe<BCryptComplexName> GetEcdsaComplexName(string complexName)
         {
             switch (complexName)
             {
@@ -538,10 +538,10 @@ namespace qbmws
 
             // Returns the empty result for any name not listed; matching is exact and
             // case-sensitive.
-            return jercy<BCryptComplexName>.kdphv;
+            return Maybe<BCryptComplexName>.None;
         }
 
-        private static jercy<BCryptComplexName> GetMlDsaComplexName(string complexName)
+        private static Maybe<BCryptComplexName> GetMlDsaComplexName(string complexName)
         {
             BCryptAlgorithmName algorithmName;
 
@@ -560,14 +560,14 @@ namespace qbmws
                     break;
 
                 default:
-                    return jercy<BCryptComplexName>.kdphv;
+                    return Maybe<BCryptComplexName>.None;
             }
 
             return new BCryptComplexName(complexName, KeyBlobFamily.None, algorithmName, AsymmetricKeyAlgorithmId.MLDsa);
         }
 
         // SSH-based names and further ECDH variants
-        private static jercy<BCryptComplexName> GetEcdhComplexName(string complexName)
+        private static Maybe<BCryptComplexName> GetEcdhComplexName(string complexName)
         {
             switch (complexName)
             {
@@ -596,10 +596,10 @@ namespace qbmws
                     return new BCryptComplexName("ecdh-sha2-secp256k1", KeyBlobFamily.NamedCurveKeyAgreement, BCryptAlgorithmName.EcdhSecP256K1, AsymmetricKeyAlgorithmId.ECDH);
             }
 
-            return jercy<BCryptComplexName>.kdphv;
+            return Maybe<BCryptComplexName>.None;
         }
 
-        private static jercy<BCryptComplexName> GetMlKemComplexName(string complexName)
+        private static Maybe<BCryptComplexName> GetMlKemComplexName(string complexName)
         {
             BCryptAlgorithmName algorithmName;
 
@@ -618,7 +618,7 @@ namespace qbmws
                     break;
 
                 default:
-                    return jercy<BCryptComplexName>.kdphv;
+                    return Maybe<BCryptComplexName>.None;
             }
 
             // The algorithm id is a cast numeric value rather than a named member.

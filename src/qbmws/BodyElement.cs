@@ -107,11 +107,11 @@ namespace qbmws
                 default:
                     // "sb" and "sa" set the spacing on the global style only, then fall through so
                     // base and LastChild still see the word.
-                    if (controlWord.StartsWith("sb") && oxtqv.ihczk(controlWord, "sb", out var num))
+                    if (controlWord.StartsWith("sb") && ControlWordParser.TryGetNumber(controlWord, "sb", out var num))
                     {
                         ParagraphStyle.SpaceBefore = num;
                     }
-                    else if (controlWord.StartsWith("sa") && oxtqv.ihczk(controlWord, "sa", out num))
+                    else if (controlWord.StartsWith("sa") && ControlWordParser.TryGetNumber(controlWord, "sa", out num))
                     {
                         ParagraphStyle.SpaceAfter = num;
                     }

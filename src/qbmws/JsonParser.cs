@@ -130,12 +130,12 @@ namespace qbmws {
             public void ReadBlock(ArraySlice<char> block) => position += reader.ReadBlock(block.UnderlyingArray, block.Offset, block.Count);
 
             public string ReadString(int count) {
-                var pooled = qjaqp.sswvz<char>(count);
-                var whole = pooled.jsggq();
+                var pooled = PooledLists.WithCapacity<char>(count);
+                var whole = pooled.GetBuffer();
                 var slice = whole.Slice(0, count);
                 ReadBlock(slice);
                 var result = new string(slice.UnderlyingArray, 0, count);
-                pooled.dktsh();
+                pooled.Release();
                 return result;
             }
             public char Peek() => (char)reader.Peek();
@@ -493,20 +493,20 @@ namespace qbmws {
                     return new JArray(EmptyArray, start, GetPosition());
                 }
 
-                // Items go into a pooled list starting at capacity 8; cbstd hands the finished
+                // Items go into a pooled list starting at capacity 8; ToArrayAndRelease hands the finished
                 // items to the array node.
-                var items = qjaqp.sswvz<JToken>(8);
+                var items = PooledLists.WithCapacity<JToken>(8);
 
                 do {
                     var item = ParseValue();
-                    items.bbfnz(item);
+                    items.Add(item);
                     // After each item the next char must be ']' or ','; Next consumes it, and the
                     // loop ends on ']'.
                     ExpectEither(']', ',', ArraySeparatorMessage);
                     current = Next();
                 } while (current != ']');
 
-                return new JArray(items.cbstd(), start, GetPosition());
+                return new JArray(items.ToArrayAndRelease(), start, GetPosition());
             }
 
             private void ReadLiteral(string literal) {

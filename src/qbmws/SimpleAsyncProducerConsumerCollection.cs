@@ -36,7 +36,7 @@ namespace qbmws
             this.innerCollection = innerCollection;
             // The count starts at zero, so a take waits until an add signals; int.MaxValue leaves
             // no practical cap on pending signals.
-            this.semaphore = new tyvmd(0, 2147483647);
+            this.semaphore = new AsyncSemaphore(0, int.MaxValue);
             this.disposed = false;
             // Cached once so that each take reuses this delegate instead of allocating a new one.
             this.takeContinuation = new Func<Task, T>(this.TakeAfterWait);
@@ -63,7 +63,7 @@ namespace qbmws
             this.ThrowIfDisposed();
             this.AddItem(item);
             // The add is done synchronously before returning; nothing is awaited.
-            return sbelp.dyrna;
+            return TaskEx.CompletedTask;
         }
 
         /// <summary>
@@ -94,8 +94,7 @@ namespace qbmws
         public void Dispose()
         {
             // Only the first call reaches the disposal step; later calls do nothing.
-            bool flag = this.disposed;
-            if (!flag)
+            if (!this.disposed)
             {
                 DelegateHelper.RunIgnoringExceptions(new Action(this.DisposeSemaphore));
                 this.disposed = true;
@@ -107,8 +106,7 @@ namespace qbmws
         /// </summary>
         protected void ThrowIfDisposed()
         {
-            bool flag = this.disposed;
-            if (flag)
+            if (this.disposed)
             {
                 throw new ObjectDisposedException("SimpleAsyncProducerConsumerCollection");
             }
@@ -124,7 +122,7 @@ namespace qbmws
             // If the wait faults or is cancelled, the continuation is skipped and the returned
             // task ends Canceled rather than carrying the wait's exception. CancellationToken.None
             // keeps the caller's token from cancelling the take once the wait has succeeded.
-            return this.semaphore.xuuev(cancellationToken).ContinueWith<T>(this.takeContinuation, CancellationToken.None, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+            return this.semaphore.WaitOneAsync(cancellationToken).ContinueWith<T>(this.takeContinuation, CancellationToken.None, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
         }
 
         /// <summary>
@@ -134,12 +132,11 @@ namespace qbmws
         private T TakeItem()
         {
             T t;
-            bool flag = !this.innerCollection.TryTake(out t);
-            if (flag)
+            if (!this.innerCollection.TryTake(out t))
             {
                 // Reached only when the inner collection holds fewer items than were signalled,
                 // for example if it is also drained outside this class.
-                throw new InvalidOperationException("Could not take item from the collection.");
+                throw new InvalidOperationException(CouldNotTakeMessage);
             }
             return t;
         }
@@ -151,13 +148,12 @@ namespace qbmws
         private void AddItem(T item)
         {
             // A rejected item is never signalled, which keeps signals equal to stored items.
-            bool flag = !this.innerCollection.TryAdd(item);
-            if (flag)
+            if (!this.innerCollection.TryAdd(item))
             {
-                throw new InvalidOperationException("Could not add item to the collection.");
+                throw new InvalidOperationException(CouldNotAddMessage);
             }
             // Signal only after the item is stored, so that a woken taker finds it.
-            this.semaphore.aeuns();
+            this.semaphore.ReleaseOne();
         }
 
         private T TakeAfterWait(Task waitTask)
@@ -174,7 +170,7 @@ namespace qbmws
 
         private const string CouldNotTakeMessage = "Could not take item from the collection.";
 
-        private readonly tyvmd semaphore;
+        private readonly AsyncSemaphore semaphore;
 
         private readonly IProducerConsumerCollection<T> innerCollection;
 

@@ -112,7 +112,7 @@ namespace qbmws
 
 		private static readonly DateTime FileTimeEpoch = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		private static readonly PathSyntax PathFormat = new PathSyntax('\\', '/', ':', false, true, qmyoz.jqhec(), false);
+		private static readonly PathSyntax PathFormat = new PathSyntax('\\', '/', ':', false, true, RuntimePlatform.GetInvalidPathChars(), false);
 
 		private readonly uint share;
 
@@ -159,12 +159,12 @@ namespace qbmws
 			{
 				// Reads the current position, so it can be restored after the end of file is
 				// moved.
-				if (!Kernel32.SetFilePointerEx(handle, 0L, out long position, psyla.txphh))
+				if (!Kernel32.SetFilePointerEx(handle, 0L, out long position, FileMoveMethod.Current))
 				{
 					throw LastErrorException();
 				}
 				long length = info.Length;
-				if (position != length && !Kernel32.SetFilePointerEx(handle, length, out _, psyla.cocyx))
+				if (position != length && !Kernel32.SetFilePointerEx(handle, length, out _, FileMoveMethod.Begin))
 				{
 					throw LastErrorException();
 				}
@@ -176,7 +176,7 @@ namespace qbmws
 				// pointer is left at the new end, because it was cut off.
 				if (position != length)
 				{
-					if ((position >= length) ? !Kernel32.SetFilePointerEx(handle, 0L, out _, psyla.jvuyo) : !Kernel32.SetFilePointerEx(handle, position, out _, psyla.cocyx))
+					if ((position >= length) ? !Kernel32.SetFilePointerEx(handle, 0L, out _, FileMoveMethod.End) : !Kernel32.SetFilePointerEx(handle, position, out _, FileMoveMethod.Begin))
 					{
 						throw LastErrorException();
 					}

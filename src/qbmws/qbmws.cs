@@ -7,7 +7,7 @@ using Rebex.IO;
 using Rebex.IO.FileSystem;
 using System.Threading.Tasks;
 namespace qbmws{
-internal class DelegatingStream:ymbfb{
+internal class DelegatingStream:StreamBase{
 private readonly DelegatingStream.Operations streamMapping;
 public DelegatingStream(DelegatingStream.Operations mapping){
 streamMapping=mapping;
@@ -75,7 +75,7 @@ defaultMapping.SetLength=stream.SetLength;
 defaultMapping.SetPosition=p=>stream.Position=p;
 defaultMapping.Write=stream.Write;
 return new DelegatingStream(mapping(defaultMapping));}
-protected override void thmzl(){
+protected override void DisposeCore(){
 // The close delegate may be cleared by the mapping to leave the inner stream open.
 if(streamMapping.Close==null){
 return;}
@@ -117,10 +117,10 @@ handle=sfh;
 /// </summary>
 Task IAsyncMailConverter.CloseAsync(bool abrupt){
 if(disposed){
-return sbelp.dyrna;}
+return TaskEx.CompletedTask;}
 disposed=true;
 stream.Close();
-return sbelp.dyrna;
+return TaskEx.CompletedTask;
 }
 long ISyncStream.Length{
 get{
@@ -150,7 +150,7 @@ stream.Write(buffer,offset,count);
 }catch(global::System.Exception e){
 throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
-public long Seek(psyla origin,long offset){
+public long Seek(FileMoveMethod origin,long offset){
 CheckDisposed();
 try{
 return stream.Seek(offset,TranslateSeekOrigin(origin));
@@ -176,7 +176,7 @@ async Task<int>IAsyncStream.ReadAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 CheckCanRead();
 try{
-return await jjcdn.czhzp<int>(vgrqp.pgdhl(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
+return await TaskAwaitHelper.ConfigureAwait<int>(AsyncStreamHelper.ReadAsync(stream,buffer,offset,count,global::System.Threading.CancellationToken.None),false);
 }catch(global::System.Exception e){
 throw FileSystemBase.CreateError(FilesystemExceptionStatus.ReadFault,e);
 }}
@@ -187,22 +187,22 @@ async Task IAsyncStream.WriteAsync(byte[]buffer,int offset,int count){
 CheckDisposed();
 CheckCanWrite();
 try{
-await jjcdn.woaym(vgrqp.xncvw(stream,buffer,offset,count),false);
+await TaskAwaitHelper.ConfigureAwait(AsyncStreamHelper.WriteAsync(stream,buffer,offset,count),false);
 }catch(global::System.Exception e){
 throw FileSystemBase.CreateError(FilesystemExceptionStatus.WriteFault,e);
 }}
 Task IAsyncStream.FlushAsync(){
 CheckDisposed();
 stream.Flush(true);
-return sbelp.dyrna;
+return TaskEx.CompletedTask;
 }
-private global::System.IO.SeekOrigin TranslateSeekOrigin(psyla origin){
+private global::System.IO.SeekOrigin TranslateSeekOrigin(FileMoveMethod origin){
 switch(origin){
-case psyla.cocyx:
+case FileMoveMethod.Begin:
 return global::System.IO.SeekOrigin.Begin;
-case psyla.txphh:
+case FileMoveMethod.Current:
 return global::System.IO.SeekOrigin.Current;
-case psyla.jvuyo:
+case FileMoveMethod.End:
 return global::System.IO.SeekOrigin.End;
 default:
 throw new global::System.InvalidOperationException(Invariant.Format("Unknown FileSeekOrigin: {0}",origin));
@@ -240,9 +240,9 @@ var currentItem=CreateItem(di,".");
 var parentItem=CreateItem(di,"..");
 DotNetFileSystem.DirectoryEnumerator result=null;
 try{
-// Chooses between lazy enumeration and an eager array depending on qmyoz.zzywm. Either way,
+// Chooses between lazy enumeration and an eager array depending on RuntimePlatform.IsMono. Either way,
 // listing errors raised here are converted through ConvertException.
-if(!qmyoz.zzywm){
+if(!RuntimePlatform.IsMono){
 result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.EnumerateFileSystemEntries(path,pattern));
 }else{
 result=new DotNetFileSystem.DirectoryEnumerator(currentItem,parentItem,Directory.GetFileSystemEntries(path,pattern));
@@ -393,7 +393,7 @@ Directory.Move(sourcePath,targetPath);
 throw ConvertException(e);
 }}
 public override PathSyntax GetPathSyntax(){
-return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,true,qmyoz.jqhec(),qmyoz.wjusq);
+return new PathSyntax(Path.DirectorySeparatorChar,Path.AltDirectorySeparatorChar,Path.VolumeSeparatorChar,false,true,RuntimePlatform.GetInvalidPathChars(),RuntimePlatform.IsLinux);
 }
 private static global::System.IO.FileInfo GetFileInfo(string path){
 try{
@@ -440,29 +440,29 @@ return FileSystemBase.CreateError(FilesystemExceptionStatus.InvalidPath);
 int errorCode=ExceptionHelper.GetHResult(e);
 FilesystemExceptionStatus status;
 string message;
-if(qmyoz.ozocp){
+if(RuntimePlatform.IsWindows){
 // Only the low 16 bits are kept, so an HRESULT is reduced to its system error code before lookup.
 errorCode&=0xffff;
 message=Win32FileSystem.GetErrorMessage(errorCode,out status);
 if(status!=FilesystemExceptionStatus.Unspecified){
 return new FileSystemException(status,errorCode,message,e);
 }}else{
-// Checked whether or not ozocp is set, before the platform-specific codes. Values 66 and 39 are
-// compared as raw error numbers for the platforms named by the qmyoz flags.
+// Checked whether or not IsWindows is set, before the platform-specific codes. Values 66 and 39 are
+// compared as raw error numbers for the platforms named by the RuntimePlatform flags.
 if((uint)errorCode==0x80070005){
 return new FileSystemException(FilesystemExceptionStatus.AccessDenied,errorCode,"Access denied.",e);}
-if(qmyoz.egdef||qmyoz.kcbgc){
+if(RuntimePlatform.IsMacOS||RuntimePlatform.IsFreeBSD){
 switch((uint)errorCode){
 case 66:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
-else if(qmyoz.wjusq){
+else if(RuntimePlatform.IsLinux){
 switch((uint)errorCode){
 case 39:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
 }}
 }
-if(qmyoz.zzywm){
+if(RuntimePlatform.IsMono){
 switch((uint)errorCode){
 case 0x80070091:
 return new FileSystemException(FilesystemExceptionStatus.DirectoryNotEmpty,errorCode,"Directory is not empty.",e);
@@ -583,7 +583,7 @@ get{
 return available;
 }}
 public int Read(byte[]buffer,int offset,int count){
-qmyoz.anaxq(buffer,offset,count);
+RuntimePlatform.CheckBufferArguments(buffer,offset,count);
 if(count==0){
 return 0;
 }
@@ -605,7 +605,7 @@ available-=write;
 return result;
 }}
 public void Write(byte[]buffer,int offset,int count){
-qmyoz.anaxq(buffer,offset,count);
+RuntimePlatform.CheckBufferArguments(buffer,offset,count);
 if(count==0){
 return;
 }
