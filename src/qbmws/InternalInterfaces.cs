@@ -216,9 +216,9 @@ namespace qbmws
         System.Threading.Tasks.Task ShutdownAsync();
     }
 
-    internal interface IAsyncSegmentSource<T0>
+    internal interface IAsyncSegmentSource<T>
     {
-        System.Threading.Tasks.Task ForEachAsync(System.Func<System.ArraySegment<T0>, object, System.Threading.Tasks.Task> callback, object state);
+        System.Threading.Tasks.Task ForEachAsync(System.Func<System.ArraySegment<T>, object, System.Threading.Tasks.Task> callback, object state);
     }
 
     internal interface IByteTransform
@@ -256,9 +256,9 @@ namespace qbmws
         void GenerateIV();
     }
 
-    internal interface IIndexedList<T0>
+    internal interface IIndexedList<T>
     {
-        T0 this[int index] { get; }
+        T this[int index] { get; }
 
         int Count { get; }
     }
@@ -287,7 +287,7 @@ namespace qbmws
         long Length { get; }
     }
 
-    internal delegate T1 Transformer<T0, T1>(T0 input);
+    internal delegate TOutput Transformer<TInput, TOutput>(TInput input);
 
     internal interface ICipherFactory
     {
