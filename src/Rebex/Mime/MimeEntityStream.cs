@@ -30,7 +30,7 @@ namespace Rebex.Mime
 		/// <param name="encoding">Encoding used for encoding strings within the string-items contained in <paramref name="message"/> (not related to MIME encoding).</param>
 		public MimeEntityStream(Rebex.Mime.MimeEntity message, bool omitBoundaryAfterPreamble, bool omitInitialBoundary, Encoding encoding)
 		{
-			// Unless the top bit of Options is set, PrepareToWrite runs before the message is flattened.
+			// Unless bit 31 of Options (Option31) is set, PrepareToWrite runs before the message is flattened.
 			if ((message.Options & MimeOptionValues.Option31) == 0)
 			{
 				// need to encode the message since the callers need to know the message length and thus we should prepare the collection arrays first
